@@ -1,0 +1,9 @@
+using ICSharpCode.SharpZipLib;
+
+namespace ICSharpCode.SharpZipLib.Core
+{
+	/// <summary>
+	/// Delegate invoked when a directory failure is detected.
+	/// </summary>
+	public delegate void DirectoryFailureHandler(object sender, ScanFailureEventArgs e);
+}

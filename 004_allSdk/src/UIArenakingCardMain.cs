@@ -1,0 +1,9 @@
+using UnityEngine;
+using LitJson;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class UIArenakingCardMain : MonoBehaviour
+{
+}
