@@ -552,6 +552,12 @@ namespace Protocol
             /// </summary>
             [global::ProtoBuf.ProtoEnum(Name=@"Unkown", Value = 65536)]
             Unkown = 65536,
+            /// <summary>
+            /// Set by the client itself for requests still pending when its connection closes. It
+            /// is never sent: the mapper has no wire code for it and throws if asked to write it.
+            /// </summary>
+            [global::ProtoBuf.ProtoEnum(Name=@"NetClosed", Value = -1)]
+            NetClosed = -1,
         
         }
         ProtoBuf.IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)

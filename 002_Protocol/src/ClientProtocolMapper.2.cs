@@ -14,7 +14,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         // for a wrong code.
         if (num == 8236)
         {
-            result = ActiveMercenaryTeam_Ack.Type.ActiveMercenaryTeam_Ack;
+            result = ActiveMercenaryTeam_Ack.Type.id;
         }
         else
         {
@@ -39,7 +39,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         // absent, so a new object ends up with 0 either way.
         if (num != 0)
         {
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt32(num, dest);
         }
         // Fields kept as extension data on read are written back after the known ones. A round
@@ -92,8 +92,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
     {
         // Enum writers emit their own header at field 1. The matching Read takes only the value
         // and expects the header to be consumed already.
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == ActiveMercenaryTeam_Req.Type.ActiveMercenaryTeam_Req)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == ActiveMercenaryTeam_Req.Type.id)
         {
             // 8235 is the wire code for the request and 8236 for its reply. Both ends must use the
             // same numbers, or decoding fails with an enum exception.
@@ -111,7 +111,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         int num = source.ReadInt32();
         if (num == 8235)
         {
-            result = ActiveMercenaryTeam_Req.Type.ActiveMercenaryTeam_Req;
+            result = ActiveMercenaryTeam_Req.Type.id;
         }
         else
         {
@@ -193,8 +193,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(ActiveUserRole_Ack.Type val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == ActiveUserRole_Ack.Type.ActiveUserRole_Ack)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == ActiveUserRole_Ack.Type.id)
         {
             // 8228 is the reply code paired with request code 8227. It must stay in step with the
             // Read below.
@@ -216,7 +216,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         // as the wrong type.
         if (num == 8228)
         {
-            result = ActiveUserRole_Ack.Type.ActiveUserRole_Ack;
+            result = ActiveUserRole_Ack.Type.id;
         }
         else
         {
@@ -286,8 +286,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(ActiveUserRole_Req.Type val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == ActiveUserRole_Req.Type.ActiveUserRole_Req)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == ActiveUserRole_Req.Type.id)
         {
             // 8227 is the request code for ActiveUserRole_Req. Changing it here without changing
             // the Read below breaks symmetric decoding.
@@ -305,7 +305,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         int num = source.ReadInt32();
         if (num == 8227)
         {
-            result = ActiveUserRole_Req.Type.ActiveUserRole_Req;
+            result = ActiveUserRole_Req.Type.id;
         }
         else
         {
@@ -378,8 +378,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(AddMercenary_Ack.Type val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == AddMercenary_Ack.Type.AddMercenary_Ack)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == AddMercenary_Ack.Type.id)
         {
             // 8232 is the reply code paired with request code 8231.
             ProtoWriter.WriteInt32(8232, dest);
@@ -396,7 +396,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         int num = source.ReadInt32();
         if (num == 8232)
         {
-            result = AddMercenary_Ack.Type.AddMercenary_Ack;
+            result = AddMercenary_Ack.Type.id;
         }
         else
         {
@@ -417,7 +417,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         {
             // Field number 2 must match the reader below. Writing prototype under any other number
             // sends it to extension data on the far side.
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteInt32(num, dest);
         }
         ProtoWriter.AppendExtensionData(obj, dest);
@@ -463,8 +463,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(AddMercenary_Req.Type val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == AddMercenary_Req.Type.AddMercenary_Req)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == AddMercenary_Req.Type.id)
         {
             // 8231 is the request code for AddMercenary_Req. The reply uses 8232.
             ProtoWriter.WriteInt32(8231, dest);
@@ -481,7 +481,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         int num = source.ReadInt32();
         if (num == 8231)
         {
-            result = AddMercenary_Req.Type.AddMercenary_Req;
+            result = AddMercenary_Req.Type.id;
         }
         else
         {
@@ -504,25 +504,25 @@ public sealed partial class ClientProtocolMapper : TypeModel
             ProtoWriter.WriteString(id, dest);
         }
         BattleResultType result = obj.result;
-        // ATTACKER_WON is treated as the default, so field 2 is left out for it. A decoded record
-        // shows ATTACKER_WON only through whatever value a new BattleRecord starts with.
-        // DEFENDER_WON, DRAW and NULL go out as 2, 3 and 4.
-        if (result != BattleResultType.BattleResultType_ATTACKER_WON)
+        // draw is treated as the default, so field 2 is left out for it. A decoded record
+        // shows draw only through whatever value a new BattleRecord starts with.
+        // win_attack, win_defend and not_the_end go out as 2, 3 and 4.
+        if (result != BattleResultType.draw)
         {
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
-            if (result == BattleResultType.BattleResultType_ATTACKER_WON)
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
+            if (result == BattleResultType.draw)
             {
                 ProtoWriter.WriteInt32(1, dest);
             }
-            else if (result == BattleResultType.BattleResultType_DEFENDER_WON)
+            else if (result == BattleResultType.win_attack)
             {
                 ProtoWriter.WriteInt32(2, dest);
             }
-            else if (result == BattleResultType.BattleResultType_DRAW)
+            else if (result == BattleResultType.win_defend)
             {
                 ProtoWriter.WriteInt32(3, dest);
             }
-            else if (result == BattleResultType.BattleResultType_NULL)
+            else if (result == BattleResultType.not_the_end)
             {
                 ProtoWriter.WriteInt32(4, dest);
             }
@@ -637,19 +637,19 @@ public sealed partial class ClientProtocolMapper : TypeModel
                 int num2 = source.ReadInt32();
                 if (num2 == 1)
                 {
-                    result = BattleResultType.BattleResultType_ATTACKER_WON;
+                    result = BattleResultType.draw;
                 }
                 else if (num2 == 2)
                 {
-                    result = BattleResultType.BattleResultType_DEFENDER_WON;
+                    result = BattleResultType.win_attack;
                 }
                 else if (num2 == 3)
                 {
-                    result = BattleResultType.BattleResultType_DRAW;
+                    result = BattleResultType.win_defend;
                 }
                 else if (num2 == 4)
                 {
-                    result = BattleResultType.BattleResultType_NULL;
+                    result = BattleResultType.not_the_end;
                 }
                 else
                 {
@@ -761,22 +761,22 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(BattleResultType val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         // The mapping goes by member name, not by the enum's numeric value. Reordering
         // BattleResultType members in C# does not change the wire values 1 to 4.
-        if (val == BattleResultType.BattleResultType_ATTACKER_WON)
+        if (val == BattleResultType.draw)
         {
             ProtoWriter.WriteInt32(1, dest);
         }
-        else if (val == BattleResultType.BattleResultType_DEFENDER_WON)
+        else if (val == BattleResultType.win_attack)
         {
             ProtoWriter.WriteInt32(2, dest);
         }
-        else if (val == BattleResultType.BattleResultType_DRAW)
+        else if (val == BattleResultType.win_defend)
         {
             ProtoWriter.WriteInt32(3, dest);
         }
-        else if (val == BattleResultType.BattleResultType_NULL)
+        else if (val == BattleResultType.not_the_end)
         {
             ProtoWriter.WriteInt32(4, dest);
         }
@@ -794,19 +794,19 @@ public sealed partial class ClientProtocolMapper : TypeModel
         // fails to decode.
         if (num == 1)
         {
-            result = BattleResultType.BattleResultType_ATTACKER_WON;
+            result = BattleResultType.draw;
         }
         else if (num == 2)
         {
-            result = BattleResultType.BattleResultType_DEFENDER_WON;
+            result = BattleResultType.win_attack;
         }
         else if (num == 3)
         {
-            result = BattleResultType.BattleResultType_DRAW;
+            result = BattleResultType.win_defend;
         }
         else if (num == 4)
         {
-            result = BattleResultType.BattleResultType_NULL;
+            result = BattleResultType.not_the_end;
         }
         else
         {
@@ -827,7 +827,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         {
             // exp goes out only when nonzero. A reader keeps its existing exp when field 1 is
             // absent.
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt32(num, dest);
         }
         List<Item> droplist = obj.droplist;
@@ -920,9 +920,9 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(BattleType val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        // Only LADDER has a wire value, 1. Any other BattleType throws on write.
-        if (val == BattleType.BattleType_LADDER)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        // Only battle_map has a wire value, 1. Any other BattleType throws on write.
+        if (val == BattleType.battle_map)
         {
             ProtoWriter.WriteInt32(1, dest);
         }
@@ -939,7 +939,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
         // Only 1 decodes. Any other value throws, including 0.
         if (num == 1)
         {
-            result = BattleType.BattleType_LADDER;
+            result = BattleType.battle_map;
         }
         else
         {
@@ -1014,8 +1014,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
     private static void Write(CreateUserRole_Ack.Type val, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
-        if (val == CreateUserRole_Ack.Type.CreateUserRole_Ack)
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
+        if (val == CreateUserRole_Ack.Type.id)
         {
             // 8230 is the reply code for role creation. The reader must use the same number.
             ProtoWriter.WriteInt32(8230, dest);

@@ -21,7 +21,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.CreateUserRole_Ack.Type.ID;
+			result = Protocol.CreateUserRole_Ack.Type.id;
 		}
 		return result;
 	}
@@ -43,7 +43,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		// written, and as a protobuf int32 varint it takes ten bytes.
 		if (num != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, b);
 			ProtoWriter.WriteInt32(num, b);
 		}
 		string text = a.rname;
@@ -131,8 +131,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 	/// </summary>
 	private static void Write(Protocol.CreateUserRole_Req.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.CreateUserRole_Req.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.CreateUserRole_Req.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -154,7 +154,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.CreateUserRole_Req.Type.ID;
+			result = Protocol.CreateUserRole_Req.Type.id;
 		}
 		return result;
 	}
@@ -170,7 +170,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		bool flag = a.success;
 		if (flag)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 			ProtoWriter.WriteBoolean(flag, b);
 		}
 		ProtoWriter.AppendExtensionData(a, b);
@@ -215,8 +215,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.EnterMap_Ack.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.EnterMap_Ack.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.EnterMap_Ack.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -237,7 +237,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.EnterMap_Ack.Type.ID;
+			result = Protocol.EnterMap_Ack.Type.id;
 		}
 		return result;
 	}
@@ -251,7 +251,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		int num = a.mapId;
 		if (num != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 			ProtoWriter.WriteInt32(num, b);
 		}
 		ProtoWriter.AppendExtensionData(a, b);
@@ -295,8 +295,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.EnterMap_Req.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.EnterMap_Req.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.EnterMap_Req.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -316,7 +316,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.EnterMap_Req.Type.ID;
+			result = Protocol.EnterMap_Req.Type.id;
 		}
 		return result;
 	}
@@ -330,7 +330,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		bool flag = a.success;
 		if (flag)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 			ProtoWriter.WriteBoolean(flag, b);
 		}
 		ProtoWriter.AppendExtensionData(a, b);
@@ -374,8 +374,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.EquipSpell_Ack.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.EquipSpell_Ack.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.EquipSpell_Ack.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -395,7 +395,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.EquipSpell_Ack.Type.ID;
+			result = Protocol.EquipSpell_Ack.Type.id;
 		}
 		return result;
 	}
@@ -415,7 +415,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 			while (enumerator.MoveNext())
 			{
 				int num = enumerator.Current;
-				ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+				ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 				ProtoWriter.WriteInt32(num, b);
 			}
 		}
@@ -498,7 +498,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 					// In a packed block, ints are read until the block's length is used up.
 					// EndSubItem then checks that the reader stopped exactly at the block's end.
 					SubItemToken token3 = ProtoReader.StartSubItem(b);
-					while (ProtoReader.HasSubValue(WireType.Varint, b))
+					while (ProtoReader.HasSubValue(WireType.Variant, b))
 					{
 						list.Add(b.ReadInt32());
 					}
@@ -517,8 +517,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.EquipSpell_Req.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.EquipSpell_Req.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.EquipSpell_Req.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -538,7 +538,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.EquipSpell_Req.Type.ID;
+			result = Protocol.EquipSpell_Req.Type.id;
 		}
 		return result;
 	}
@@ -552,7 +552,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		bool flag = a.success;
 		if (flag)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
 			ProtoWriter.WriteBoolean(flag, b);
 		}
 		ProtoWriter.AppendExtensionData(a, b);
@@ -596,8 +596,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.ExitMap_Ack.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.ExitMap_Ack.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.ExitMap_Ack.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -617,7 +617,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.ExitMap_Ack.Type.ID;
+			result = Protocol.ExitMap_Ack.Type.id;
 		}
 		return result;
 	}
@@ -657,8 +657,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.ExitMap_Req.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.ExitMap_Req.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.ExitMap_Req.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -678,7 +678,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.ExitMap_Req.Type.ID;
+			result = Protocol.ExitMap_Req.Type.id;
 		}
 		return result;
 	}
@@ -828,8 +828,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.GetBattleProcess_Ack.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.GetBattleProcess_Ack.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.GetBattleProcess_Ack.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -849,7 +849,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.GetBattleProcess_Ack.Type.ID;
+			result = Protocol.GetBattleProcess_Ack.Type.id;
 		}
 		return result;
 	}
@@ -873,7 +873,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		uint num = a.round;
 		if (num != 0u)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, b);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, b);
 			ProtoWriter.WriteUInt32(num, b);
 		}
 		ProtoWriter.AppendExtensionData(a, b);
@@ -938,8 +938,8 @@ public sealed partial class ClientProtocolMapper : TypeModel
 
 	private static void Write(Protocol.GetBattleProcess_Req.Type a, ProtoBuf.ProtoWriter b)
 	{
-		ProtoWriter.WriteFieldHeader(1, WireType.Varint, b);
-		if (a != Protocol.GetBattleProcess_Req.Type.ID)
+		ProtoWriter.WriteFieldHeader(1, WireType.Variant, b);
+		if (a != Protocol.GetBattleProcess_Req.Type.id)
 		{
 			ProtoWriter.ThrowEnumException(b, a);
 		}
@@ -959,7 +959,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
 		}
 		else
 		{
-			result = Protocol.GetBattleProcess_Req.Type.ID;
+			result = Protocol.GetBattleProcess_Req.Type.id;
 		}
 		return result;
 	}

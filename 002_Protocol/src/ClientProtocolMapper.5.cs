@@ -474,7 +474,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         switch (instance)
         {
-            case global::Protocol.SaveMercenaryTeam_Ack.Type.OkSaveMercenaryTeam_Ack:
+            case global::Protocol.SaveMercenaryTeam_Ack.Type.id:
                 // The Req and Ack codes for saving a mercenary team are 8233 and 8234. The Read
                 // methods accept only these exact values. As varints after the 08 header, 8234
                 // becomes 08 AA 40.
@@ -494,7 +494,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         switch (token = source.ReadInt32())
         {
             case 8234:
-                result = global::Protocol.SaveMercenaryTeam_Ack.Type.OkSaveMercenaryTeam_Ack;
+                result = global::Protocol.SaveMercenaryTeam_Ack.Type.id;
                 break;
             default:
                 source.ThrowEnumException(typeof(global::Protocol.SaveMercenaryTeam_Ack.Type), token);
@@ -579,7 +579,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         switch (instance)
         {
-            case global::Protocol.SaveMercenaryTeam_Req.Type.OkSaveMercenaryTeam_Req:
+            case global::Protocol.SaveMercenaryTeam_Req.Type.id:
                 // The start-level-battle codes are 16384 for Req and 16385 for Ack. 16384 is 2^14,
                 // so its varint needs three bytes: 80 80 01.
                 global::ProtoBuf.ProtoWriter.WriteInt32(8233, dest);
@@ -596,7 +596,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         switch (token = source.ReadInt32())
         {
             case 8233:
-                result = global::Protocol.SaveMercenaryTeam_Req.Type.OkSaveMercenaryTeam_Req;
+                result = global::Protocol.SaveMercenaryTeam_Req.Type.id;
                 break;
             default:
                 source.ThrowEnumException(typeof(global::Protocol.SaveMercenaryTeam_Req.Type), token);
@@ -720,7 +720,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         switch (instance)
         {
-            case global::Protocol.StartLevelBattle_Ack.Type.OkStartLevelBattle_Ack:
+            case global::Protocol.StartLevelBattle_Ack.Type.id:
                 global::ProtoBuf.ProtoWriter.WriteInt32(16385, dest);
                 break;
             default:
@@ -735,7 +735,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         switch (token = source.ReadInt32())
         {
             case 16385:
-                result = global::Protocol.StartLevelBattle_Ack.Type.OkStartLevelBattle_Ack;
+                result = global::Protocol.StartLevelBattle_Ack.Type.id;
                 break;
             default:
                 source.ThrowEnumException(typeof(global::Protocol.StartLevelBattle_Ack.Type), token);
@@ -796,7 +796,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
         switch (instance)
         {
-            case global::Protocol.StartLevelBattle_Req.Type.OkStartLevelBattle_Req:
+            case global::Protocol.StartLevelBattle_Req.Type.id:
                 global::ProtoBuf.ProtoWriter.WriteInt32(16384, dest);
                 break;
             default:
@@ -811,7 +811,7 @@ public sealed partial class ClientProtocolMapper : global::ProtoBuf.Meta.TypeMod
         switch (token = source.ReadInt32())
         {
             case 16384:
-                result = global::Protocol.StartLevelBattle_Req.Type.OkStartLevelBattle_Req;
+                result = global::Protocol.StartLevelBattle_Req.Type.id;
                 break;
             default:
                 source.ThrowEnumException(typeof(global::Protocol.StartLevelBattle_Req.Type), token);

@@ -118,10 +118,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
     /// </summary>
     private static void Write(global::Protocol.StartOutBattle_Ack.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.StartOutBattle_Ack.Type.STARTOUTBATTLE_ACK:
+            case global::Protocol.StartOutBattle_Ack.Type.id:
                 // 0x4007 is 16391, which is above 16383, so its varint takes three bytes: 0x87
                 // 0x80 0x01.
                 ProtoWriter.WriteInt32(0x4007, dest);
@@ -140,7 +140,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x4007:
-                return global::Protocol.StartOutBattle_Ack.Type.STARTOUTBATTLE_ACK;
+                return global::Protocol.StartOutBattle_Ack.Type.id;
         }
         // Every other code throws here. The return after it only satisfies the compiler.
         source.ThrowEnumException(typeof(global::Protocol.StartOutBattle_Ack.Type), num);
@@ -192,10 +192,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.StartOutBattle_Req.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.StartOutBattle_Req.Type.STARTOUTBATTLE_REQ:
+            case global::Protocol.StartOutBattle_Req.Type.id:
                 // 0x4006 is 16390, so this also takes three varint bytes: 0x86 0x80 0x01.
                 ProtoWriter.WriteInt32(0x4006, dest);
                 break;
@@ -212,7 +212,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x4006:
-                return global::Protocol.StartOutBattle_Req.Type.STARTOUTBATTLE_REQ;
+                return global::Protocol.StartOutBattle_Req.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.StartOutBattle_Req.Type), num);
         return value;
@@ -277,10 +277,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.UserCall_Ack.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserCall_Ack.Type.USERCALL_ACK:
+            case global::Protocol.UserCall_Ack.Type.id:
                 // 0x2031 is 8241, which is under 16384, so it fits in two varint bytes: 0xB1 0x40.
                 ProtoWriter.WriteInt32(0x2031, dest);
                 break;
@@ -297,7 +297,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x2031:
-                return global::Protocol.UserCall_Ack.Type.USERCALL_ACK;
+                return global::Protocol.UserCall_Ack.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserCall_Ack.Type), num);
         return value;
@@ -375,10 +375,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.UserCall_Req.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserCall_Req.Type.USERCALL_REQ:
+            case global::Protocol.UserCall_Req.Type.id:
                 // 0x2030 is 8240, two varint bytes: 0xB0 0x40.
                 ProtoWriter.WriteInt32(0x2030, dest);
                 break;
@@ -395,7 +395,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x2030:
-                return global::Protocol.UserCall_Req.Type.USERCALL_REQ;
+                return global::Protocol.UserCall_Req.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserCall_Req.Type), num);
         return value;
@@ -427,7 +427,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         // A zero gateway is omitted. The reader then keeps the constructor's value for that field.
         if (gateway != ((ulong) 0L))
         {
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
             // A ulong varint uses 7 bits per byte, so a value with the top bit set takes ten
             // bytes.
             ProtoWriter.WriteUInt64(gateway, dest);
@@ -435,7 +435,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         ulong sourceId = value.source;
         if (sourceId != ((ulong) 0L))
         {
-            ProtoWriter.WriteFieldHeader(4, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(sourceId, dest);
         }
         global::Protocol.RoleData data = value.roleData;
@@ -595,10 +595,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.UserLogin_Ack.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserLogin_Ack.Type.USERLOGIN_ACK:
+            case global::Protocol.UserLogin_Ack.Type.id:
                 // 0x2001 is 8193, two varint bytes: 0x81 0x40.
                 ProtoWriter.WriteInt32(0x2001, dest);
                 break;
@@ -615,7 +615,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x2001:
-                return global::Protocol.UserLogin_Ack.Type.USERLOGIN_ACK;
+                return global::Protocol.UserLogin_Ack.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserLogin_Ack.Type), num);
         return value;
@@ -639,7 +639,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         // A zero sid is not written. A reader cannot tell "zero" from "absent".
         if (sid != ((ulong) 0L))
         {
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
             ProtoWriter.WriteUInt64(sid, dest);
         }
         string credential = value.Credential;
@@ -742,10 +742,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.UserLogin_Req.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserLogin_Req.Type.USERLOGIN_REQ:
+            case global::Protocol.UserLogin_Req.Type.id:
                 // 0x2000 is 8192, two varint bytes: 0x80 0x40.
                 ProtoWriter.WriteInt32(0x2000, dest);
                 break;
@@ -762,7 +762,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x2000:
-                return global::Protocol.UserLogin_Req.Type.USERLOGIN_REQ;
+                return global::Protocol.UserLogin_Req.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserLogin_Req.Type), num);
         return value;
@@ -775,25 +775,25 @@ public sealed partial class ClientProtocolMapper :TypeModel
             TypeModel.ThrowUnexpectedSubtype(typeof(global::Protocol.UserRemove_Notice), value.GetType());
         }
         global::Protocol.UserRemove_Notice.Reason currentReason = value.reason;
-        // REASON_NULL is treated as the default and left off the wire. From this method the switch
+        // Replaced is treated as the default and left off the wire. From this method the switch
         // below therefore only writes 2 or 3.
-        if (currentReason != global::Protocol.UserRemove_Notice.Reason.REASON_NULL)
+        if (currentReason != global::Protocol.UserRemove_Notice.Reason.Replaced)
         {
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             // Reasons map to wire values 1 to 3, not to their position in the enum. Changing this
             // mapping requires the same change in both Read methods.
             global::Protocol.UserRemove_Notice.Reason reason = currentReason;
             switch (reason)
             {
-                case global::Protocol.UserRemove_Notice.Reason.REASON_NULL:
+                case global::Protocol.UserRemove_Notice.Reason.Replaced:
                     ProtoWriter.WriteInt32(1, dest);
                     break;
 
-                case global::Protocol.UserRemove_Notice.Reason.Type:
+                case global::Protocol.UserRemove_Notice.Reason.Hacked:
                     ProtoWriter.WriteInt32(2, dest);
                     break;
 
-                case global::Protocol.UserRemove_Notice.Reason.REASON_TIMEOUT:
+                case global::Protocol.UserRemove_Notice.Reason.Manual:
                     ProtoWriter.WriteInt32(3, dest);
                     break;
 
@@ -829,15 +829,15 @@ public sealed partial class ClientProtocolMapper :TypeModel
                     switch (rawReason)
                     {
                         case 1:
-                            reason = global::Protocol.UserRemove_Notice.Reason.REASON_NULL;
+                            reason = global::Protocol.UserRemove_Notice.Reason.Replaced;
                             break;
 
                         case 2:
-                            reason = global::Protocol.UserRemove_Notice.Reason.Type;
+                            reason = global::Protocol.UserRemove_Notice.Reason.Hacked;
                             break;
 
                         case 3:
-                            reason = global::Protocol.UserRemove_Notice.Reason.REASON_TIMEOUT;
+                            reason = global::Protocol.UserRemove_Notice.Reason.Manual;
                             break;
 
                         default:
@@ -868,22 +868,22 @@ public sealed partial class ClientProtocolMapper :TypeModel
     }
 
     /// <summary>
-    /// This standalone writer emits REASON_NULL as 1. The message writer above omits it instead.
+    /// This standalone writer emits Replaced as 1. The message writer above omits it instead.
     /// </summary>
     private static void Write(global::Protocol.UserRemove_Notice.Reason value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserRemove_Notice.Reason.REASON_NULL:
+            case global::Protocol.UserRemove_Notice.Reason.Replaced:
                 ProtoWriter.WriteInt32(1, dest);
                 return;
 
-            case global::Protocol.UserRemove_Notice.Reason.Type:
+            case global::Protocol.UserRemove_Notice.Reason.Hacked:
                 ProtoWriter.WriteInt32(2, dest);
                 return;
 
-            case global::Protocol.UserRemove_Notice.Reason.REASON_TIMEOUT:
+            case global::Protocol.UserRemove_Notice.Reason.Manual:
                 ProtoWriter.WriteInt32(3, dest);
                 return;
         }
@@ -896,13 +896,13 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 1:
-                return global::Protocol.UserRemove_Notice.Reason.REASON_NULL;
+                return global::Protocol.UserRemove_Notice.Reason.Replaced;
 
             case 2:
-                return global::Protocol.UserRemove_Notice.Reason.Type;
+                return global::Protocol.UserRemove_Notice.Reason.Hacked;
 
             case 3:
-                return global::Protocol.UserRemove_Notice.Reason.REASON_TIMEOUT;
+                return global::Protocol.UserRemove_Notice.Reason.Manual;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserRemove_Notice.Reason), num);
         return value;
@@ -910,10 +910,10 @@ public sealed partial class ClientProtocolMapper :TypeModel
 
     private static void Write(global::Protocol.UserRemove_Notice.Type value, ProtoWriter dest)
     {
-        ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+        ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
         switch (value)
         {
-            case global::Protocol.UserRemove_Notice.Type.USERREMOVE_NOTICE:
+            case global::Protocol.UserRemove_Notice.Type.id:
                 // 0x2010 is 8208, two varint bytes: 0x90 0x40.
                 ProtoWriter.WriteInt32(0x2010, dest);
                 break;
@@ -930,7 +930,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         switch (num)
         {
             case 0x2010:
-                return global::Protocol.UserRemove_Notice.Type.USERREMOVE_NOTICE;
+                return global::Protocol.UserRemove_Notice.Type.id;
         }
         source.ThrowEnumException(typeof(global::Protocol.UserRemove_Notice.Type), num);
         return value;
@@ -951,7 +951,7 @@ public sealed partial class ClientProtocolMapper :TypeModel
         // a ten-byte varint.
         if (spellId != 0)
         {
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             ProtoWriter.WriteInt32(spellId, dest);
         }
         string s = value.rid;

@@ -69,9 +69,9 @@ public sealed partial class ClientProtocolMapper : TypeModel
     {
         // The field header is written before the value is checked.
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-        if (value == global::Protocol.UseSepll_Req.Type.SC_UseSepll_Req)
+        if (value == global::Protocol.UseSepll_Req.Type.id)
         {
-            ProtoWriter.WriteInt32((int)global::Protocol.UseSepll_Req.Type.SC_UseSepll_Req, writer);
+            ProtoWriter.WriteInt32((int)global::Protocol.UseSepll_Req.Type.id, writer);
         }
         else
         {
@@ -87,11 +87,11 @@ public sealed partial class ClientProtocolMapper : TypeModel
     {
         // Example: the varint bytes 0x85 0x60 give 5 + 96 * 128 = 12293, the only value accepted.
         int raw = reader.ReadInt32();
-        if (raw != (int)global::Protocol.UseSepll_Req.Type.SC_UseSepll_Req)
+        if (raw != (int)global::Protocol.UseSepll_Req.Type.id)
         {
             reader.ThrowEnumException(typeof(global::Protocol.UseSepll_Req.Type), raw);
         }
-        return global::Protocol.UseSepll_Req.Type.SC_UseSepll_Req;
+        return global::Protocol.UseSepll_Req.Type.id;
     }
     /// <summary>
     /// Writes the acknowledgement's known field, then any unknown fields retained from an earlier
@@ -150,9 +150,9 @@ public sealed partial class ClientProtocolMapper : TypeModel
     private static void Write(global::Protocol.UseSpell_Ack.Type value, ProtoWriter writer)
     {
         ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-        if (value == global::Protocol.UseSpell_Ack.Type.SC_UseSpell_Ack)
+        if (value == global::Protocol.UseSpell_Ack.Type.id)
         {
-            ProtoWriter.WriteInt32((int)global::Protocol.UseSpell_Ack.Type.SC_UseSpell_Ack, writer);
+            ProtoWriter.WriteInt32((int)global::Protocol.UseSpell_Ack.Type.id, writer);
         }
         else
         {
@@ -166,11 +166,11 @@ public sealed partial class ClientProtocolMapper : TypeModel
     private static global::Protocol.UseSpell_Ack.Type Read(global::Protocol.UseSpell_Ack.Type value, ProtoReader reader)
     {
         int raw = reader.ReadInt32();
-        if (raw != (int)global::Protocol.UseSpell_Ack.Type.SC_UseSpell_Ack)
+        if (raw != (int)global::Protocol.UseSpell_Ack.Type.id)
         {
             reader.ThrowEnumException(typeof(global::Protocol.UseSpell_Ack.Type), raw);
         }
-        return global::Protocol.UseSpell_Ack.Type.SC_UseSpell_Ack;
+        return global::Protocol.UseSpell_Ack.Type.id;
     }
 
     /// <summary>
@@ -187,7 +187,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
     /// enums. Inserting a type shifts every later key, so this switch, Deserialize and the key
     /// table must change together.
     /// </summary>
-    protected internal override void Serialize(int key, object value, ProtoWriter writer)
+    protected override void Serialize(int key, object value, ProtoWriter writer)
     {
         switch (key)
         {
@@ -304,7 +304,7 @@ public sealed partial class ClientProtocolMapper : TypeModel
     /// Dispatch by key, mirroring Serialize. Message keys cast the object directly, because a
     /// reference cast of null is allowed and Read then creates the instance.
     /// </summary>
-    protected internal override object Deserialize(int key, object value, ProtoReader reader)
+    protected override object Deserialize(int key, object value, ProtoReader reader)
     {
         switch (key)
         {

@@ -94,9 +94,9 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     // The enum is written as field 1 holding a fixed wire code rather than the member's ordinal.
     // For example, 258 encodes as header byte 0x08 followed by varint bytes 0x82 0x02.
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // Only Type_server has a wire code. Any other value throws, so adding a member to this enum
+    // Only id has a wire code. Any other value throws, so adding a member to this enum
     // also needs a branch here and in the matching Read.
-    if (value != FrameworkProtocol.ArchNotice.Type.Type_server)
+    if (value != FrameworkProtocol.ArchNotice.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(258, writer);
@@ -111,7 +111,7 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     if (raw != 258)
       reader.ThrowEnumException(typeof (FrameworkProtocol.ArchNotice.Type), raw);
     else
-      type = FrameworkProtocol.ArchNotice.Type.Type_server;
+      type = FrameworkProtocol.ArchNotice.Type.id;
     return type;
   }
 
@@ -187,9 +187,9 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
   private static void Write(FrameworkProtocol.ReportMeAck.Type value, ProtoBuf.ProtoWriter writer)
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // Only AckType_Invalid maps to wire code 257, which encodes as varint bytes 0x81 0x02. Every
+    // Only id maps to wire code 257, which encodes as varint bytes 0x81 0x02. Every
     // other member throws on write.
-    if (value != FrameworkProtocol.ReportMeAck.Type.AckType_Invalid)
+    if (value != FrameworkProtocol.ReportMeAck.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(257, writer);
@@ -204,7 +204,7 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     if (raw != 257)
       reader.ThrowEnumException(typeof (FrameworkProtocol.ReportMeAck.Type), raw);
     else
-      type = FrameworkProtocol.ReportMeAck.Type.AckType_Invalid;
+      type = FrameworkProtocol.ReportMeAck.Type.id;
     return type;
   }
 
@@ -319,8 +319,8 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
   private static void Write(FrameworkProtocol.ReportMeReq.Type value, ProtoBuf.ProtoWriter writer)
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // Only ReportType_Unival maps to wire code 256, which encodes as varint bytes 0x80 0x02.
-    if (value != FrameworkProtocol.ReportMeReq.Type.ReportType_Unival)
+    // Only id maps to wire code 256, which encodes as varint bytes 0x80 0x02.
+    if (value != FrameworkProtocol.ReportMeReq.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(256, writer);
@@ -334,7 +334,7 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     if (raw != 256)
       reader.ThrowEnumException(typeof (FrameworkProtocol.ReportMeReq.Type), raw);
     else
-      type = FrameworkProtocol.ReportMeReq.Type.ReportType_Unival;
+      type = FrameworkProtocol.ReportMeReq.Type.id;
     return type;
   }
 
@@ -549,8 +549,8 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
   private static void Write(FrameworkProtocol.UserRouterEnterNotice.Type value, ProtoBuf.ProtoWriter writer)
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // Type_router maps to wire code 259, which encodes as varint bytes 0x83 0x02.
-    if (value != FrameworkProtocol.UserRouterEnterNotice.Type.Type_router)
+    // id maps to wire code 259, which encodes as varint bytes 0x83 0x02.
+    if (value != FrameworkProtocol.UserRouterEnterNotice.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(259, writer);
@@ -564,7 +564,7 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     if (raw != 259)
       reader.ThrowEnumException(typeof (FrameworkProtocol.UserRouterEnterNotice.Type), raw);
     else
-      type = FrameworkProtocol.UserRouterEnterNotice.Type.Type_router;
+      type = FrameworkProtocol.UserRouterEnterNotice.Type.id;
     return type;
   }
 
@@ -653,8 +653,8 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
   private static void Write(FrameworkProtocol.UserRouterExitNotice.Type value, ProtoBuf.ProtoWriter writer)
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // Type_Logout maps to wire code 260, which encodes as varint bytes 0x84 0x02.
-    if (value != FrameworkProtocol.UserRouterExitNotice.Type.Type_Logout)
+    // id maps to wire code 260, which encodes as varint bytes 0x84 0x02.
+    if (value != FrameworkProtocol.UserRouterExitNotice.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(260, writer);
@@ -668,7 +668,7 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
     if (raw != 260)
       reader.ThrowEnumException(typeof (FrameworkProtocol.UserRouterExitNotice.Type), raw);
     else
-      type = FrameworkProtocol.UserRouterExitNotice.Type.Type_Logout;
+      type = FrameworkProtocol.UserRouterExitNotice.Type.id;
     return type;
   }
 
@@ -875,9 +875,9 @@ public sealed partial class ClientProtocolMapper : ProtoBuf.Meta.TypeModel
   private static void Write(Protocol.ActiveMercenaryTeam_Ack.Type value, ProtoBuf.ProtoWriter writer)
   {
     ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, writer);
-    // TYPE_ActiveMercenaryTeamAck maps to wire code 8236, which encodes as varint bytes 0xAC 0x40.
+    // id maps to wire code 8236, which encodes as varint bytes 0xAC 0x40.
     // Any other member throws.
-    if (value != Protocol.ActiveMercenaryTeam_Ack.Type.TYPE_ActiveMercenaryTeamAck)
+    if (value != Protocol.ActiveMercenaryTeam_Ack.Type.id)
       ProtoBuf.ProtoWriter.ThrowEnumException(writer, (object) value);
     else
       ProtoBuf.ProtoWriter.WriteInt32(8236, writer);

@@ -22,6 +22,7 @@ namespace Protocol
 		}
 	}
 	
+#if false // second copies: 001's PBMessageModule.cs defines both classes in full
 	[ProtoContract]
 	public class ReqMapLevelResult_Ack : IExtensible {
 
@@ -65,4 +66,5 @@ namespace Protocol
 			return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
 		}
 	}
+#endif
 }
