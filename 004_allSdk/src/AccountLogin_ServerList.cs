@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using SimpleFramework;
 using LitJson;
 
 public class AccountLogin_ServerList : UIMessageBox

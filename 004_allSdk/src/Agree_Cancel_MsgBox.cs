@@ -14,7 +14,7 @@ public class Agree_Cancel_MsgBox : UIMessageBox
         m_pobjLabel.stringID = strInfo_id;
     }
 
-    public void Format(string[] paramList)
+    public void Format(params string[] paramList)
     {
         m_pobjLabel.Format(paramList);
     }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using GameStructInfo;
 
 /// <summary>
 /// Arena hall screen: shows the player's cash and fight stats, the equipped cards and runes of the

@@ -276,7 +276,7 @@ public class BattleGround : BattleGroundBase
         {
             Battle_Result_MsgBox battle_Result_MsgBox = layer.GetComponent<Battle_Result_MsgBox>();
             battle_Result_MsgBox.Init(IsMeWinner);
-            if (battleType == BattleType.Campaign || battleType == BattleType.StageCounter)
+            if (battleType == BattleType.Stage || battleType == BattleType.StageCounter)
             {
                 int coinsBonus = 0, expBonus = 0;
 
@@ -484,7 +484,7 @@ public class BattleGround : BattleGroundBase
             battle_Result_MsgBox.SetCallback(delegate(int ret)
             {
                 // Both replay and close lead to closing this screen.
-                if (ret == (int)Battle_Result_MsgBox.Button.Replay || ret == (int)Battle_Result_MsgBox.Button.Close)
+                if (ret == 0 || ret == 1)
                 {
                     OnClose();
                 }
@@ -496,7 +496,7 @@ public class BattleGround : BattleGroundBase
     {
         // Request 3 hands control to the computer while this side is playing manually, and request
         // 4 takes it back while managed. Other statuses send nothing.
-        if (Myself.status == FighterBase.Status.None)
+        if (Myself.status == FighterBase.Status.Normal)
         {
             RealtimeBattleMessageParser.RequestUserControl(3);
         }
@@ -514,7 +514,7 @@ public class BattleGround : BattleGroundBase
             agree_Cancel.Init("realtimebattle_confirm_surrender");
             agree_Cancel.SetCallback(delegate (int result)
             {
-                if (result == (int)Agree_Cancel_MsgBox.Button.Agree)
+                if (result == 1)
                 {
                     RealtimeBattleMessageParser.RequestUserControl(5);
 

@@ -2,11 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using LitJson;
-using UILib;
-using GameSystem;
-using NaturalSelection;
-using MatchMaking;
-using MatchBattle;
 
 /// <summary>
 /// Battle screen for real-time ranked, practice and spectated matches; each server notify is turned

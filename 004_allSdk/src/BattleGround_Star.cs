@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using GameStructs;
-using GameDefine;
 using System.Linq;
 using LitJson;
 
@@ -342,7 +340,7 @@ public class BattleGround_Star : BattleGroundBase
   {
     // Sends code 3 to go from manual to managed and code 4 to go back; in any other status nothing
     // is sent.
-    if (Myself.status == FighterBase.Status.InManualBattle)
+    if (Myself.status == FighterBase.Status.Normal)
     {
       RealtimeBattleMessageParser.RequestUserControl(3);
     }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CommandActionProtocol;
-using AMProtocol;
 
 /// <summary>
 /// One difficulty row of a stage; the row's level index is set by SetLevel and compared against the

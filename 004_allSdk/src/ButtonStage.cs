@@ -1,6 +1,4 @@
 using UnityEngine;
-using CommandActionProtocol;
-using AMProtocol;
 
 /// <summary>
 /// Stage button placed on a map picture; the stage data coordinates are converted to local UI

@@ -11,11 +11,13 @@ public class CardCGNew : UILayer {
     public UITexture speci;
     public UILabel number;
     public string others;
+    protected override void OnLoad(UISystem.Navigation op) {
+    }
     /// <summary>
     /// Only the continue button reacts; the layer is popped before the callback runs, so the
     /// callback sees the screen already gone.
     /// </summary>
-    protected override void OnClick(UnityEngine.GameObject obj) {
+    protected void OnClick(UnityEngine.GameObject obj) {
         if (obj.name == "btnContinui") {
             UISystem.Instance.Backward(base.gameObject);
             if (m_callback != null) {

@@ -317,7 +317,7 @@ public class CardEvolutionWash : UILayer
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.name = "CardElement_" + usercardInfo.UserCardId;
 		UICardElement component = gameObject.GetComponent<UICardElement>();
-		component.setCard(usercardInfo.UserCardId, usercardInfo.Level);
+		component.setCard(usercardInfo.UserCardId, usercardInfo.Level, false, false);
 		// In wash mode the button set depends on how many washes the card has had versus the
 		// server threshold.
 		if (!m_bIsEvolution)
@@ -360,7 +360,7 @@ public class CardEvolutionWash : UILayer
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.name = "CardElement_" + usercardInfo.UserCardId;
 		UICardElement component = gameObject.GetComponent<UICardElement>();
-		component.setCard(usercardInfo.UserCardId, usercardInfo.Level);
+		component.setCard(usercardInfo.UserCardId, usercardInfo.Level, false, false);
 	}
 
 	private void OnGUIClickDefDetailsLeft()
@@ -680,11 +680,11 @@ public class CardEvolutionWash : UILayer
 			StrengthenResult component = layer.gameObject.GetComponent<StrengthenResult>();
 			if (m_bIsEvolution)
 			{
-				component.InitEvolutionCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num);
+				component.InitEvolutionCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num, false);
 			}
 			else
 			{
-				component.InitWashCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num);
+				component.InitWashCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num, false);
 			}
 		});
 	}

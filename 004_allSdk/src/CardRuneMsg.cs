@@ -234,7 +234,7 @@ public class CardRuneMsg : UILayer
                     cardElement.name = "CardElement_" + this.m_SelectData.m_strIDs[0];
 
                     UICardElement elementCard = cardElement.GetComponent<UICardElement>();
-                    elementCard.setCard(userCard.UserCardId, userCard.Level, false);
+                    elementCard.setCard(userCard.UserCardId, userCard.Level, false, false);
 
                     //显示经验
                     m_objExpLine.SetActive(true);

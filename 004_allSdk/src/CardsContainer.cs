@@ -59,9 +59,9 @@ public class CardsContainer
     {
         string[] keys = null;
         keys = new string[m_dictUserCardInfo.Keys.Count];
-        // OrderByOriginal reads the dictionary keys directly; every other type reads the sorted
+        // OrderByGetTime reads the dictionary keys directly; every other type reads the sorted
         // list, which only exists after SetCardsSortType has been called.
-        if (m_eCardsSortType == CardSortType.OrderByOriginal)
+        if (m_eCardsSortType == CardSortType.OrderByGetTime)
         {
             m_dictUserCardInfo.Keys.CopyTo(keys, 0);
         }

@@ -4,9 +4,8 @@ using System.Linq;
 
 using UnityEngine;
 
-using NGUI.Meshing;
 using HTMLEngine;
-using ChatServer;
+using static ChatServer;
 using LitJson;
 
 public class ChatMessage : MonoBehaviour

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Facebook.Unity;
-using GameStructure;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using Led;
 
 using LitJson;
 

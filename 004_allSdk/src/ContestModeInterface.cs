@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using LitJson;
-using UILib;
-using GameSystem;
-using MatchMaking;
-using MatchBattle;
 
 /// <summary>
 /// Ranked lobby: loads rank, stars and season times, then matchmakes and opens the battle screen

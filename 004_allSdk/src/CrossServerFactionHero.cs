@@ -66,7 +66,7 @@ public class CrossServerFactionHero : MonoBehaviour
 	/// <summary>
 	/// Calls made while a move is still running are ignored. Their onFinish is never called.
 	/// </summary>
-	public void MoveTo(CrossServerStation station,Action onFinish)
+	public void MoveTo(CrossServerStation station,Action onFinish = null)
 	{
 		if(m_pobjTweener != null && m_pobjTweener.enabled)
 		{

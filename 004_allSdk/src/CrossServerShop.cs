@@ -166,7 +166,7 @@ public class CrossServerShop : UILayer
             UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate(UIMessageBox layer)
             {
                 Alpha_MsgBox box = layer.GetComponent<Alpha_MsgBox>();
-                box.Init("请先选择商品");
+                box.Init("请先选择商品", "dialog_sclose");
             });
             return;
         }

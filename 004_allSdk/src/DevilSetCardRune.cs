@@ -48,10 +48,10 @@ public class DevilSetCardRune : UILayer
     SelectGroup.OnClickElement m_OnClickSoftElement = null;
     Common.UICardSortType m_eUICardSortType = Common.UICardSortType.OrderByGetTime;
     Common.UIRuneSortType m_eUIRuneSortType = Common.UIRuneSortType.OrderByGetTime;
-    Common.UIStar m_eCardUIStar = Common.UIStar.Star_ALL;
-    Common.UIStar m_eRuneUIStar = Common.UIStar.Star_ALL;
-    Common.UICardRace m_eUICardRace = Common.UICardRace.Race_ALL;
-    Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.Property_ALL;
+    Common.UIStar m_eCardUIStar = Common.UIStar.All;
+    Common.UIStar m_eRuneUIStar = Common.UIStar.All;
+    Common.UICardRace m_eUICardRace = Common.UICardRace.All;
+    Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.All;
 
     int show_race;
 
@@ -671,7 +671,7 @@ public class DevilSetCardRune : UILayer
     {
         if (isCard)
         {
-            if (m_eCardUIStar == Common.UIStar.Star_ALL)
+            if (m_eCardUIStar == Common.UIStar.All)
                 return true;
 
             CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
@@ -683,7 +683,7 @@ public class DevilSetCardRune : UILayer
         }
         else
         {
-            if (m_eRuneUIStar == Common.UIStar.Star_ALL)
+            if (m_eRuneUIStar == Common.UIStar.All)
                 return true;
 
             RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
@@ -700,7 +700,7 @@ public class DevilSetCardRune : UILayer
     {
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 
-        if (m_eUICardRace == Common.UICardRace.Race_ALL)
+        if (m_eUICardRace == Common.UICardRace.All)
         {
             // The "all" filter still hides race "98". A specific race filter never matches it
             // either, so those cards never appear.
@@ -719,7 +719,7 @@ public class DevilSetCardRune : UILayer
 
     bool isSelectProperty(string userID)
     {
-        if (m_eUIRuneProperty == Common.UIRuneProperty.Property_ALL)
+        if (m_eUIRuneProperty == Common.UIRuneProperty.All)
             return true;
 
         RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);

@@ -180,7 +180,7 @@ public class DevilTrialsBuff : UILayer
 
     private void OnBuy(int value)
     {
-        if (value == UIMessageBox.OK)
+        if (value == 1)
         {
             UISystem.Instance.StartLoading(this.gameObject);
             GameServer.Instance.Request(DevilTrialsUrl.DEVILTRIALS_CLEAR_CD, null, OnClearDevilTrialsCD);
@@ -284,7 +284,7 @@ public class DevilTrialsBuffItem : MonoBehaviour
 
     private void OnBuy(int value)
     {
-        if (value == UIMessageBox.OK)
+        if (value == 1)
         {
            
             DevilTrialsBuff devilTrialsBuff = GetComponentInParent<DevilTrialsBuff>();
@@ -303,14 +303,14 @@ public class DevilTrialsBuffItem : MonoBehaviour
             else
             {
 
-                requestBuyBuff(UIMessageBox.OK);
+                requestBuyBuff(1);
             }
         }
     }
 
     private void requestBuyBuff(int value)
     {
-        if (value == UIMessageBox.OK)
+        if (value == 1)
         {
             UISystem.Instance.StartLoading(this.gameObject);
             WWWForm postData = new WWWForm();
@@ -398,12 +398,12 @@ public class DevilTrialsCardItem : MonoBehaviour
               box.Format(new string[] { price.text, null });
             box.SetCallback(delegate (int ret)
             {
-                if (ret == UIMessageBox.CANCEL)
+                if (ret == 0)
                 {
 
                     Debug.Log("click Cancel");
                 }
-                else if (ret == UIMessageBox.OK)
+                else if (ret == 1)
                 {
                     UISystem.Instance.StartLoading(this.gameObject);
                     WWWForm postData = new WWWForm();

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using LevelRes;
 
 /// <summary>
 /// Static queue of pending dialogues, shown one at a time; the state is shared by every caller.

@@ -150,10 +150,10 @@ public class DisplayCardItem : MonoBehaviour
         {
             return;
         }
-        // Preview and upgrade buttons only for a real user card and when this slot allows buttons.
+        // The unequip button only for a real user card and when this slot allows buttons.
         bool flag = this.m_cardObj.UserCard != null && this.m_bShowBtns;
-        TiptopCardRuneDetails.ButtonType button = (!flag) ? TiptopCardRuneDetails.ButtonType.NowOK : TiptopCardRuneDetails.ButtonType.CardPreview;
-        TiptopCardRuneDetails.ButtonType button2 = (!flag) ? TiptopCardRuneDetails.ButtonType.NowOK : TiptopCardRuneDetails.ButtonType.ArmamentUpgrade;
+        TiptopCardRuneDetails.ButtonType button = (!flag) ? TiptopCardRuneDetails.ButtonType.None : TiptopCardRuneDetails.ButtonType.Unequip;
+        TiptopCardRuneDetails.ButtonType button2 = TiptopCardRuneDetails.ButtonType.None;
         TiptopCardRuneDetails.ShowUserCard(obj, button, button2, delegate(TiptopCardRuneDetails.ButtonType btn)
         {
             if (btn == TiptopCardRuneDetails.ButtonType.Unequip)

@@ -305,7 +305,7 @@ public class DisplayCardsSet : UILayer
     bool isSelectRace(string cardID)
     {
         var cardData = Singleton<CardDataBase>.Instance.GetCardForID(cardID);
-        if (m_eUICardRace == Common.UICardRace.UICardRace_All)
+        if (m_eUICardRace == Common.UICardRace.All)
         {
             return cardData != null && RacesCanSelect.Contains(cardData.Race);
         }

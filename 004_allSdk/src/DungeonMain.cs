@@ -33,13 +33,13 @@ public class DungeonMain : UILayer
     public GameObject m_AniFloorPrefab;
     public GameObject m_objShowSweepRusultPrefab;
     JsonData m_JsSweep;
-    protected override void OnLoad(Navigation op)
+    protected override void OnLoad(UISystem.Navigation op)
     {
         // The layer opens behind a loading state that OnUserDungeon clears with OnLoadOK.
         op.startLoading = true;
         GameServer.Instance.Request("dungeon.php?do=GetUserDungeon", null, OnUserDungeon);
     }
-    protected override void OnRefresh(Navigation op)
+    protected override void OnRefresh(UISystem.Navigation op)
     {
         UISystem.Instance.StartLoading(gameObject);
         GameServer.Instance.Request("dungeon.php?do=GetUserDungeon", null, OnUserDungeon);

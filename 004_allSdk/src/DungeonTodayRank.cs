@@ -15,7 +15,7 @@ public class DungeonTodayRank : UILayer
         get;
         set;
     }
-    protected override void OnLoad(Navigation op)
+    protected override void OnLoad(UISystem.Navigation op)
     {
         op.startLoading = true;
 

@@ -58,7 +58,7 @@ public class FactionHero : MonoBehaviour {
 	/// A move requested while another is still tweening is dropped, not queued; onFinish is then
 	/// never called.
 	/// </summary>
-	public void MoveTo( Station station, System.Action onFinish ) {
+	public void MoveTo( Station station, System.Action onFinish = null ) {
 		if( m_pobjTweener != null  &&  m_pobjTweener.enabled )
 			return;
 

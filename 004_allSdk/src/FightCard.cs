@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using com.fps.protocol.s2c;
 
 public class FightCard : MonoBehaviour 
 { 

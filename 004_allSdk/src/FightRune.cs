@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using com.fps.protocol.s2c;
 
 public class FightRune : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FighterBase = BattleGroundBase.FighterBase;
 
 /// <summary>
 /// Screen-side fighter panel: turns card moves from the base battle logic into prefab instances
@@ -516,7 +515,7 @@ public class Fighter : FighterBase
 			CardMoveToWaiting(pobjCard, vFromPosition, onFinish);
 		}
 		
-		else if(targetRegion == FighterBase.Card.Status.Stock)
+		else if(targetRegion == FighterBase.Card.Status.Instock)
 		{
 			CardMoveToStock(pobjCard, vFromPosition, onFinish);
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientProtocol.Friend;
 
 /// <summary>
 /// Incoming friend-request screen; each accept or reject tears down all rows and reloads the whole

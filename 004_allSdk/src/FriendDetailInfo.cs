@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using LitJson;
-using Utility;
 using Protocol;
-using ClientProtocol.PlayerInfo;
 
 /// <summary>
 /// A friend's profile; every action looks the friend up again by id, so one removed meanwhile makes

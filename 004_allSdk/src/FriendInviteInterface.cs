@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientProtocol.Vip;
 
 /// <summary>
 /// Invite screen: fills its labels, shows the card with id "121" as the reward, and picks a share

@@ -2,14 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Panel_DrawPolygon_ns;
 
-using CardGame;
-using GameProtocol;
 
-using StageProtocol;
 
-using Game;
 
 public class GameClient : MonoBehaviour {
     /// <summary>
@@ -581,7 +576,7 @@ public class GameClient : MonoBehaviour {
 		UserSettings.cachedAccounts.Reload();
 		Debug.Log("+++++ Log out and clear all status!!!");
 
-        GameProtocol.ProtoGameServer.Instance.Close();
+        ProtoGameServer.Instance.Close();
 
         UISystem.Instance.CloseAllMessagebox(UILayer.ZOrder.Layer_MessageBox_Low);
 		UISystem.Instance.CreateRootWindow("GUI/LoginRegister/LoginRegister", new Color());
@@ -619,12 +614,12 @@ public class GameClient : MonoBehaviour {
         PopGeneralMessageBox(id, null, string.Empty, GeneralMessageBox.Style.Agree, null);
     }
     
-    public void PopGeneralMessageBox(string id, string text, System.Action<int> callback)
+    public void PopGeneralMessageBox(string id, string text, System.Action<int> callback = null)
     {
         PopGeneralMessageBox(id, null, text, GeneralMessageBox.Style.Agree, callback);
     }
 
-    public void PopGeneralMessageBox(string id, string[] formats, System.Action<int> callback)
+    public void PopGeneralMessageBox(string id, string[] formats, System.Action<int> callback = null)
     {
         PopGeneralMessageBox(id, formats, string.Empty, GeneralMessageBox.Style.Agree, callback);
     }

@@ -81,7 +81,7 @@ public class GameMenu : UILayer {
         }
 
         // 转换账号
-        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.NONE 
+        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None 
  && PluginConnect.Instance.isNativeTest == false
 )
         {
@@ -131,7 +131,7 @@ public class GameMenu : UILayer {
     {
         // Platform logins other than the browser one log out through the native plugin; everyone
         // else gets a confirm box first.
-        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.NONE 
+        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None 
             && GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.WEBGL_RENBEMEX
             )
         {

@@ -7,7 +7,6 @@ using UnityEngine;
 using ComponentAce.Compression.Libs.zlib;
 
 using LitJson;
-using Messages;
 
 /// <summary>
 /// Sends game requests over HTTP, or hands them to ProtoGameServer when the client runs over TCP,

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Helper;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -49,7 +48,7 @@ public class HeadersInterface : UIMessageBox
         // 拥有的头像信息
         var dt = new List<string>(res.Data["CardIds"].Count);
         for (int i = 0, count = res.Data["CardIds"].Count; i < count; ++i) { dt.Add(res.Data["CardIds"][i].ToString()); }
-        var headers = Singleton<CardDataBase>.Instance.GetCards(CardMask.ShouXie);
+        var headers = Singleton<CardDataBase>.Instance.GetCards(CardMask.Race_All | CardMask.Star_All);
         for (int i = 0, count = headers.Length; i < count; ++i)
         {
             // Only cards whose race lies between Human and Mozu, inclusive, are offered; others

@@ -11,7 +11,7 @@ public class HistoryRank : UILayer
     JsonData m_JsData;
     [HideInInspector]
     public ListCycle m_Cycle;
-    protected override void OnLoad(Navigation op)
+    protected override void OnLoad(UISystem.Navigation op)
     {
         op.startLoading = true;
         GameServer.Instance.Request("dungeon.php?do=GetOldRank", null, OnGetRank);

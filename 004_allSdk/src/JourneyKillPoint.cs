@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SimpleFramework;
 using LitJson;
 
 /// <summary>

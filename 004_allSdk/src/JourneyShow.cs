@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 
-using SimpleFramework;
-using GameLogicDefine;
 using LitJson;
-using TypeDefine;
 
 /// <summary>
 /// Screen showing one roaming boss: level, health bar, escape state, cooldown and a pageable list

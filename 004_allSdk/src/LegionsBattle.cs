@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientServerCommon;
-using GameUtility;
-using Test;
 using LitJson;
 
 /// <summary>

@@ -2,12 +2,7 @@ using UnityEngine;
 using System;
 using LitJson;
 using PP;
-using Qihoo;
-using YayaSdkUnity;
-using yijiegame;
-using XD;
 using allSdk;
-using IOSChannelSdk;
 
 public class LoginMsg_YYB: UIMessageBox
 {

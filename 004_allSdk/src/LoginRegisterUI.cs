@@ -3,9 +3,6 @@ using System;
 using System.IO;
 using LitJson;
 using allSdk;
-using IOSChannelSdk;
-using yijiegame;
-using YayaSdkUnity;
 public class LoginRegisterUI : UILayer
 {
 	public GameObject serverSelectUI;
@@ -61,7 +58,7 @@ public class LoginRegisterUI : UILayer
                     }
                     isFirstLauch = false;
                 }
-                else if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.NONE && GameClient.Instance.m_strLanguage == "chs")
+                else if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None && GameClient.Instance.m_strLanguage == "chs")
                 {
                     PluginConnect.Instance.Login(PluginLoginCallBack);
                     PlatformController.Instance().Login(PluginLoginCallBack, LoginType.Passport);
@@ -177,7 +174,7 @@ public class LoginRegisterUI : UILayer
                 PluginConnect.Instance.Login(PluginLoginCallBack);
             }
             Debug.Log("ANDROID_YIJIE Login~~~~~~~~~~~~~~~~~~~~ end");
-        }else  if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.NONE && GameClient.Instance.m_strLanguage == "chs")
+        }else  if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None && GameClient.Instance.m_strLanguage == "chs")
         {
             if (PluginConnect.Instance.PluginInfo != string.Empty)
             {

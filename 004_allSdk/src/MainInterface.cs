@@ -1,7 +1,6 @@
 using UnityEngine;
 using PP;
 using ProtoBuf;
-using GVoice;
 
 /// <summary>
 /// Lobby layer; wires feature buttons to their windows and keeps the left-side reminder buttons in
@@ -533,7 +532,7 @@ public class MainInterface : UILayer
 	{
 		// ID-card binding is checked only on that platform with the "chs" language; everywhere
 		// else the account is treated as bound and both rings are hidden.
-		if(GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.Tencent || GameClient.Instance.m_strLanguage != "chs"){
+		if(GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.Tencent_MSDK || GameClient.Instance.m_strLanguage != "chs"){
 			UserPassportData.isIDCardBound = true;
 			m_pobjBindIDRing.SetActive (false);
 			m_pobjBindPhoneRing.SetActive (false);

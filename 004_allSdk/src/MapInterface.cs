@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using System.Collections.Generic;
-using BattleRenderSystem;
 /// <summary>
 /// Map screen for the faction war. It loads basic info first, then map info. After that, pushed
 /// updates (map changes, attacks, notices) patch the stations, stone bars, buffs and hero in place.
@@ -248,7 +247,7 @@ public class MapInterface : UILayer {
                 {
 
                     var msg = layer.GetComponent<Alpha_MsgBox>();
-                    msg.Init("joinFaction");
+                    msg.Init("joinFaction", "dialog_sclose");
                     msg.setFormatInfo(new string[]{m_strCampName});
                     m_time0.SetCallback(SignUpTimeOver);
                 });

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientProtocol;
 
 /// <summary>
 /// Screen that pages through world maps, fifteen map ids per page, and opens or animates a single

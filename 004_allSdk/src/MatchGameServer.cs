@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using System;
 
-using Connection;
 
 /// <summary>
 /// Battle-server link: logs in with the signed credentials from Connect, then forwards every battle

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using System;
 
-using Connection;
 
 /// <summary>
 /// Matchmaking link: logs in, sends practice or ranked match requests, and passes the results to

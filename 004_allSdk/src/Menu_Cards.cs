@@ -122,7 +122,7 @@ public class Menu_Cards : MonoBehaviour {
         // Ownership is a linear scan of the owned ids for each card, so the cost is cards times
         // owned ids.
         m_JsData = res.Data["CardIds"];
-        CardData[] cards = Singleton<CardDataBase>.Instance.GetCards(CardMask.All);
+        CardData[] cards = Singleton<CardDataBase>.Instance.GetCards(CardMask.Race_All | CardMask.Star_All);
         // Iterating backwards means each bucket lists cards in reverse database order.
         for (int i = cards.Length - 1; i >= 0; i--)
         {

@@ -58,7 +58,7 @@ public class Menu_Runes : MonoBehaviour {
 		UISystem.Instance.OnLoadOK(m_albumInterface.gameObject);
         m_bInited = true;
 
-        RuneData[] runes = Singleton<RuneDataBase>.Instance.GetRunes(RuneMask.All);
+        RuneData[] runes = Singleton<RuneDataBase>.Instance.GetRunes(RuneMask.Property_All | RuneMask.Star_All);
         for (int i = 0; i < runes.Length; i++)
         {
             // Runes whose element is outside 1..4 get no element and are not in m_objRunes, yet

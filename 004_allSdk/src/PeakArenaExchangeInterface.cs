@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using CombatPrototype;
 
 /// <summary>
 /// Shop where arena coins are exchanged for goods, 6 per page, with a limited number of refreshes.

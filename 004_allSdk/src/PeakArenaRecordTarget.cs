@@ -128,7 +128,7 @@ public class PeakArenaRecordTarget : MonoBehaviour
 		UISystem.Instance.CreateWindow("GUI/Battle/BattleGround", delegate(UILayer layer)
         {
 			BattleGroundBase script = layer.GetComponent<BattleGroundBase>();
-            script.StartPeakRecord(m_JsData["Url"].ToString());
+            script.StartPeakRecord(m_JsData["Url"].ToString(), null);
         });
 	}
 

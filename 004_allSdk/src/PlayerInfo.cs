@@ -331,7 +331,7 @@ public class PlayerInfo : UILayer
         UISystem.Instance.CreateWindow("GUI/Battle/BattleGround", delegate(UILayer layer)
         {
             var parent = layer.GetComponent<BattleGroundBase>();
-            parent.StartFreeBattle(uid: UID);
+            parent.StartFreeBattle(null, UID, false);
         });
     }
 

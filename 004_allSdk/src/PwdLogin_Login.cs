@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using ClientProtocol;
 using PP;
 
 public class PwdLogin_Login : MonoBehaviour

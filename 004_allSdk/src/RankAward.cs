@@ -14,7 +14,7 @@ public class RankAward : UILayer
     public UILabel m_labelCurFoor;
     JsonData m_JsData;
 
-    protected override void OnLoad(Navigation op)
+    protected override void OnLoad(UISystem.Navigation op)
     {
         op.startLoading = true;
         // The Awards array drives the row count. A failed reply closes the layer.

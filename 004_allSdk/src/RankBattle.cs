@@ -209,7 +209,7 @@ public class RankBattle : UILayer
         delegate (UIMessageBox layer)
         {
             Agree_Cancel_Buy_MsgBox trainMsg = layer.GetComponent<Agree_Cancel_Buy_MsgBox>();
-			trainMsg.Init("addChallengeNum",m_strCash);
+			trainMsg.Init("addChallengeNum",new string[] { m_strCash });
             trainMsg.SetCallback(MessageBoxCallback);
         });
 	}

@@ -22,7 +22,7 @@ public class RecordItem : MonoBehaviour
         UISystem.Instance.CreateWindow("GUI/Battle/BattleGround", (layer) =>
         {
             BattleGroundBase bg = layer.GetComponent<BattleGroundBase>();
-            bg.StartStageRecord(m_strUrl);
+            bg.StartStageRecord(m_strUrl, null);
         });
     }
 }

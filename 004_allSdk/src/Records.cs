@@ -8,7 +8,7 @@ public class Records : UILayer
 {
     public UIGrid m_pobjGrid;
 
-    protected override void OnLoad(Navigation op)
+    protected override void OnLoad(UISystem.Navigation op)
     {
         // The loading state is cleared only by OnGetRecord. If Init is never called, loading never
         // ends.

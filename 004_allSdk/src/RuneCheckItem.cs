@@ -66,13 +66,13 @@ public class RuneCheckItem : MonoBehaviour {
     {
         switch (btnId)
         {
-            case (int)UIMessageBox.ButtonType.FIRST:// discharge button on the message box
+            case 0:// discharge button on the message box
                 OnDischarge();
                 break;
-            case (int)UIMessageBox.ButtonType.SECOND:// change button on the message box
+            case 1:// change button on the message box
                 OnChangeRune();
                 break;
-            case (int)UIMessageBox.ButtonType.CLOSE:
+            case 2:
                 return;
             default:
                 break;

@@ -98,7 +98,7 @@ public class RuneEditItem : MonoBehaviour
         if (canEdit)
         {
             SetGroup(editInterface.m_group);
-            editInterface.OnChange(m_userRuneInfo.UserRuneId, this.gameObject);
+            editInterface.OnChange(m_userRuneInfo.UserRuneId, this.gameObject, false);
         }
     }
 }

@@ -46,7 +46,7 @@ public class SelectBase : UILayer
 	/// <summary>
 	/// activeAllSelect 全选checkbox是否显式
 	/// </summary>
-	public void Init(SelectElementData sData, bool activeAllSelect, bool activeCheckBox, InterfaceType type, OnSelectInterfaceEnd callback)
+	public void Init(SelectElementData sData, bool activeAllSelect, bool activeCheckBox, InterfaceType type, OnSelectInterfaceEnd callback = null)
 	{
 		m_bEquipAll = false;
 		m_SelectElementData = sData;
@@ -170,7 +170,7 @@ public class SelectBase : UILayer
 	{
 		// The same-team filter applies only to eCard, not eCardMaterial.
 		bool isEquip = (m_bShowEquipCard && m_InterfaceType == InterfaceType.eCard) ? true : false;
-		SelectList.CardRuneForm cardRuneForm = isEquip ? SelectList.CardRuneForm.eSameTeamCard : SelectList.CardRuneForm.eAllCard;
+		SelectList.CardRuneForm cardRuneForm = isEquip ? SelectList.CardRuneForm.eFormGroup : SelectList.CardRuneForm.eFormAll;
 		// Up and Down sort types share one data sort; the direction is passed to the list
 		// separately.
 		bool isOrderByDown = (m_SelectElementData.m_eCardSortType == Common.UICardSortType.OrderByAttackDown ||
@@ -186,7 +186,7 @@ public class SelectBase : UILayer
 	private void setUserRunes()
 	{
 		bool isEquip = (m_bShowEquipRune && m_InterfaceType == InterfaceType.eRune) ? true : false;
-		SelectList.CardRuneForm cardRuneForm = isEquip ? SelectList.CardRuneForm.eEquipRune : SelectList.CardRuneForm.eAllRune;
+		SelectList.CardRuneForm cardRuneForm = isEquip ? SelectList.CardRuneForm.eFormGroup : SelectList.CardRuneForm.eFormAll;
 		bool isOrderByDown = (m_SelectElementData.m_eRuneSortType == Common.UIRuneSortType.OrderByLevelDown ||
 			m_SelectElementData.m_eRuneSortType == Common.UIRuneSortType.OrderByStarDown);
 		m_SelectList.RefreshList(cardRuneForm, isOrderByDown);
@@ -460,7 +460,7 @@ public class SelectBase : UILayer
 	{
 		if(m_bIsEditCards)
 		{
-			if(m_SelectElementData.m_eCardStar == Common.UIStar.eAllStar)
+			if(m_SelectElementData.m_eCardStar == Common.UIStar.All)
 				return true;
 			CardData card = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 			if(card == null)
@@ -470,7 +470,7 @@ public class SelectBase : UILayer
 			if((int)m_SelectElementData.m_eCardStar == card.Star)
 				return true;
 		}else{
-			if(m_SelectElementData.m_eRuneStar == Common.UIStar.eAllStar)
+			if(m_SelectElementData.m_eRuneStar == Common.UIStar.All)
 				return true;
 			RuneData rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
 			if(rune == null)
@@ -483,7 +483,7 @@ public class SelectBase : UILayer
 
 	bool isSelectRace(string userID)
 	{
-		if(m_SelectElementData.m_eCardRace == Common.UICardRace.eAllRace)
+		if(m_SelectElementData.m_eCardRace == Common.UICardRace.All)
 			return true;
 		CardData card = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 		if(card == null)
@@ -496,7 +496,7 @@ public class SelectBase : UILayer
 
 	bool isSelectProperty(string userID)
 	{
-		if(m_SelectElementData.m_eRuneProperty == Common.UIRuneProperty.eAllProperty)
+		if(m_SelectElementData.m_eRuneProperty == Common.UIRuneProperty.All)
 			return true;
 		// Unlike the other checks, this one has no null guard for an unknown rune.
 		RuneData rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);

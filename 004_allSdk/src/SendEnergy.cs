@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientProtocol.Friend;
 /// <summary>
 /// Button that sends energy to the friend on its panel; it disables itself after a successful send.
 /// </summary>

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
-using proto = ProtosHelpTiptop;
 
 /// <summary>
 /// Deck editor for a tournament: the player picks exactly seven cards from the pool in CardAll,
@@ -395,7 +393,7 @@ public class SetCardInterface : UILayer
         {
             // Star values compare directly with the enum as an int, so the enum order must match
             // the data's star numbers.
-            if (m_eCardUIStar == Common.UIStar.allStar)
+            if (m_eCardUIStar == Common.UIStar.All)
 				return true;
             CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 			if(cardData == null)
@@ -405,7 +403,7 @@ public class SetCardInterface : UILayer
         }
 		else
 		{
-			if(m_eRuneUIStar == Common.UIStar.allStar)
+			if(m_eRuneUIStar == Common.UIStar.All)
 				return true;
 			RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
 			if(runeData == null)
@@ -418,7 +416,7 @@ public class SetCardInterface : UILayer
 
     private bool isSelectRace(string userID)
     {
-        if (m_eUICardRace == Common.UICardRace.AllRace)
+        if (m_eUICardRace == Common.UICardRace.All)
             return true;
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
         // Race is stored as a string and parsed on each call, so a non-numeric race throws here.
@@ -431,7 +429,7 @@ public class SetCardInterface : UILayer
 
     private bool isSelectProperty(string userID)
     {
-        if (m_eUIRuneProperty == Common.UIRuneProperty.all)
+        if (m_eUIRuneProperty == Common.UIRuneProperty.All)
             return true;
         RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
         if (int.Parse(runeData.Property) == (int)m_eUIRuneProperty)

@@ -734,7 +734,7 @@ public class SetCardRune: UILayer
     {
         if (isCard)
         {
-            if (m_eCardUIStar == Common.UIStar.ALL)
+            if (m_eCardUIStar == Common.UIStar.All)
             {
                 return true;
             }
@@ -747,7 +747,7 @@ public class SetCardRune: UILayer
         }
         else
         {
-            if (m_eRuneUIStar == Common.UIStar.ALL)
+            if (m_eRuneUIStar == Common.UIStar.All)
             {
                 return true;
             }
@@ -769,7 +769,7 @@ public class SetCardRune: UILayer
     private bool isSelectRace(string userID)
     {
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
-        if (m_eUICardRace == Common.UICardRace.ALL)
+        if (m_eUICardRace == Common.UICardRace.All)
         {
             if (cardData != null && cardData.Race == "98")
                 return false;
@@ -789,7 +789,7 @@ public class SetCardRune: UILayer
     /// <returns></returns>
     private bool isSelectProperty(string userID)
     {
-        if (m_eUIRuneProperty == Common.UIRuneProperty.ALL)
+        if (m_eUIRuneProperty == Common.UIRuneProperty.All)
         {
             return true;
         }

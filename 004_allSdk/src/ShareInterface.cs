@@ -75,7 +75,7 @@ public class ShareInterface : UILayer
     /// </summary>
     private void OnShareFinished(TencentSDK.ErrCode status)
     {
-        if (status == TencentSDK.ErrCode.WX_ERR_OK)
+        if (status == TencentSDK.ErrCode.ERR_OK)
         {
             GameServer.Instance.Request("share.php?do=Default", null, OnNetGetShareAward);
         }

@@ -55,7 +55,7 @@ public class SignUpMoneyInterface : MonoBehaviour {
 			Alpha_MsgBox signInMsg = layer.GetComponent<Alpha_MsgBox>();
 			signInMsg.Init("corpsSignSuccess","dialog_sclose");
 			
-			signInMsg.setFormatInfo(m_strStartT);
+			signInMsg.setFormatInfo(new string[] { m_strStartT });
 		}
 		);
 

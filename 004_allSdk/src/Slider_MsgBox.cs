@@ -24,7 +24,7 @@ public class Slider_MsgBox : UIMessageBox {
 	/// </summary>
 	protected override void OnAtop(UISystem.Navigation op)
 	{
-		if(op.status == UISystem.NavigationStatus.push)
+		if(op.status == UISystem.Navigation.Status.Create)
 		{
 			m_pobjMessageBox.enabled = true;
 			m_pobjMessageBox.Reset();

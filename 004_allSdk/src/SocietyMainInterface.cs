@@ -1,8 +1,4 @@
 using UnityEngine;
-using CFG;
-using UI;
-using CFG.Guide;
-using CFG.Scripting.RoleGreeting;
 
 /// <summary>
 /// Social hub that only opens the friend and legion windows.

@@ -1,4 +1,4 @@
-using Common;
+using static Common;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -158,7 +158,7 @@ public class StarExpeditionCardsRunes : UILayer
     }
     private bool isSelectStar(string cardID)
     {
-        if ((int)m_eCardUIStar == (int)UIStar.AllStar)
+        if ((int)m_eCardUIStar == (int)UIStar.All)
             return true;
 
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(cardID);
@@ -168,7 +168,7 @@ public class StarExpeditionCardsRunes : UILayer
     {
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(cardID);
         
-        if ((int)m_eUICardRace == (int)UICardRace.AllRace)
+        if ((int)m_eUICardRace == (int)UICardRace.All)
             return cardData != null && RacesCanSelect.Contains(cardData.Race);
         else
             return cardData != null && int.Parse(cardData.Race) == (int)m_eUICardRace;
@@ -252,7 +252,7 @@ public class StarExpeditionCardsRunes : UILayer
     {
         if (!string.IsNullOrEmpty(id))
         {
-            Common.UserCardInfo cardInfo = null;
+            UserCardInfo cardInfo = null;
             // CardGroup is checked only when Cards is null.
             if (UserData.Instance.Cards != null)
             {
@@ -391,12 +391,12 @@ public class StarExpeditionCardsRunes : UILayer
         UISystem.Instance.CreateMessageBox("GUI/CommonWindows/SelectGroup", (layer) =>
         {
             SelectGroup group = layer.GetComponent<SelectGroup>();
-            group.AddElement("allStartLv", (int)UIStar.AllStar);
-            group.AddElement("startLv_1", (int)UIStar.Star1);
-            group.AddElement("startLv_2", (int)UIStar.Star2);
-            group.AddElement("startLv_3", (int)UIStar.Star3);
-            group.AddElement("startLv_4", (int)UIStar.Star4);
-            group.AddElement("startLv_5", (int)UIStar.Star5);
+            group.AddElement("allStartLv", (int)UIStar.All);
+            group.AddElement("startLv_1", (int)UIStar.Star_1);
+            group.AddElement("startLv_2", (int)UIStar.Star_2);
+            group.AddElement("startLv_3", (int)UIStar.Star_3);
+            group.AddElement("startLv_4", (int)UIStar.Star_4);
+            group.AddElement("startLv_5", (int)UIStar.Star_5);
 
             group.setSelectElement((int)m_eCardUIStar);
             group.ShowGroup(OnClickStarElement);
@@ -407,12 +407,12 @@ public class StarExpeditionCardsRunes : UILayer
         UISystem.Instance.CreateMessageBox("GUI/CommonWindows/SelectGroup", (layer) =>
         {
             SelectGroup group = layer.GetComponent<SelectGroup>();
-            group.AddElement("all_races", (int)UICardRace.AllRace);
-            group.AddElement("kindom", (int)UICardRace.Race_2);
-            group.AddElement("senlin", (int)UICardRace.Race_3);
-            group.AddElement("hell", (int)UICardRace.Race_5);
-            group.AddElement("manghuan", (int)UICardRace.Race_4);
-            group.AddElement("mozu", (int)UICardRace.Race_6);
+            group.AddElement("all_races", (int)UICardRace.All);
+            group.AddElement("kindom", (int)UICardRace.KingDom);
+            group.AddElement("senlin", (int)UICardRace.ShenLin);
+            group.AddElement("hell", (int)UICardRace.Hell);
+            group.AddElement("manghuan", (int)UICardRace.MangHuan);
+            group.AddElement("mozu", (int)UICardRace.MoZu);
             group.setSelectElement((int)m_eUICardRace);
             group.ShowGroup(OnClickCardRaceElement);
         });

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Text;
 using System.Collections.Generic;
-using Common ;
+using static Common ;
 using System.Linq;
 
 public class StarExpeditionCardsRunesSet : UILayer
@@ -30,10 +30,10 @@ public class StarExpeditionCardsRunesSet : UILayer
 	private int					m_GroupType;
 	private UICardSortType		m_eUICardSortType = UICardSortType.OrderByGetTime;//排序方式
 	private UIRuneSortType		m_eUIRuneSortType = UIRuneSortType.OrderByGetTime;//排序方式
-	private UIStar				m_eCardUIStar = UIStar.NONE;//卡牌星级
-	private UIStar				m_eRuneUIStar = UIStar.NONE;//符印星级
-	private UICardRace			m_eUICardRace = UICardRace.NONE;//卡牌种族
-	private UIRuneProperty		m_eUIRuneProperty = UIRuneProperty.NONE;//符印属性
+	private UIStar				m_eCardUIStar = UIStar.All;//卡牌星级
+	private UIStar				m_eRuneUIStar = UIStar.All;//符印星级
+	private UICardRace			m_eUICardRace = UICardRace.All;//卡牌种族
+	private UIRuneProperty		m_eUIRuneProperty = UIRuneProperty.All;//符印属性
 	private List<UserCardInfo> sortlist;
 	private string[] tempCards;
 	private string[] tempRunes;
@@ -658,16 +658,16 @@ public class StarExpeditionCardsRunesSet : UILayer
 	{
 		//是卡片
 		if (isCard) {
-			if(m_eCardUIStar == UIStar.NONE) return true;
-			CardData temp = Common.Singleton<CardDataBase>.Instance.GetCardForID(userID);
+			if(m_eCardUIStar == UIStar.All) return true;
+			CardData temp = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 			if (temp == null)
 				return false;
 			if((int)m_eCardUIStar == temp.Star) return true;
 			return false;
 		}
 		//是符印
-		if (m_eRuneUIStar == UIStar.NONE) return true;
-		RuneData tRune = Common.Singleton<RuneDataBase>.Instance.GetRuneForID (userID);
+		if (m_eRuneUIStar == UIStar.All) return true;
+		RuneData tRune = Singleton<RuneDataBase>.Instance.GetRuneForID (userID);
 		if (tRune == null)
 			return false;
 		if((int)m_eRuneUIStar == tRune.Star)return true;
@@ -678,8 +678,8 @@ public class StarExpeditionCardsRunesSet : UILayer
 	{
 		// With no race filter a card is still dropped when its CardData is missing, unlike the
 		// rune property filter, which accepts everything when unset.
-		CardData tCard = Common.Singleton<CardDataBase>.Instance.GetCardForID (userID);
-		if (m_eUICardRace == UICardRace.NONE) {
+		CardData tCard = Singleton<CardDataBase>.Instance.GetCardForID (userID);
+		if (m_eUICardRace == UICardRace.All) {
 			return tCard != null;
 		}
 		if (tCard !=null && int.Parse (tCard.Race) == (int)m_eUICardRace) 
@@ -690,11 +690,11 @@ public class StarExpeditionCardsRunesSet : UILayer
 	}
 	private bool isSelectProperty(string userID)//筛选属性
 	{
-		if (m_eUIRuneProperty == UIRuneProperty.NONE) 
+		if (m_eUIRuneProperty == UIRuneProperty.All) 
 		{
 			return true;
 		}
-		RuneData tRune = Common.Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
+		RuneData tRune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
 		if (tRune != null && int.Parse (tRune.Property) == (int)m_eUIRuneProperty) 
 		{
 			return true;
@@ -731,7 +731,7 @@ public class StarExpeditionCardsRunesSet : UILayer
 		}
 		UserCardInfo card = UserData.Instance.Cards.GetUserCardInfo (elem.cardId);
 		if (card != null) {
-			CardData data = Common.Singleton<CardDataBase>.Instance.GetCardForID(card.CardId); 
+			CardData data = Singleton<CardDataBase>.Instance.GetCardForID(card.CardId); 
 			if (data != null) {
 				// The used/allowed counter is only shown for cards limited to 1 or 2 copies per
 				// team, e.g. "1/2" when one copy of a 2-copy card is equipped.
@@ -769,7 +769,7 @@ public class StarExpeditionCardsRunesSet : UILayer
 		}
 		UserCardInfo card = UserData.Instance.Cards.GetUserCardInfo (id);
 		if (card != null) {
-			CardData data = Common.Singleton<CardDataBase>.Instance.GetCardForID(card.CardId); 
+			CardData data = Singleton<CardDataBase>.Instance.GetCardForID(card.CardId); 
 			if (data != null) {
 				if (data.MaxInDeck == 1 || data.MaxInDeck == 2) {
 					int num = m_UICardPlaceMain.getSameCardNum (data.CardId);
@@ -845,7 +845,7 @@ public class StarExpeditionCardsRunesSet : UILayer
 				UserCardInfo card = UserData.Instance.Cards.GetUserCardInfo(element.cardId);
 				if(card != null)
 				{
-					CardData tCardData = Common.Singleton<CardDataBase>.Instance.GetCardForID(card.CardId);
+					CardData tCardData = Singleton<CardDataBase>.Instance.GetCardForID(card.CardId);
 					if(tCardData != null)
 					{
 						TiptopCardRuneDetails.ShowUserCard(userCardId, TiptopCardRuneDetails.ButtonType.None, TiptopCardRuneDetails.ButtonType.None, (btn)=>{
@@ -865,7 +865,7 @@ public class StarExpeditionCardsRunesSet : UILayer
 				UserRuneInfo rune = UserData.Instance.Runes.GetUserRuneInfo(elem.runeId);
 				if(rune != null)
 				{
-					RuneData tRuneData = Common.Singleton<RuneDataBase>.Instance.GetRuneForID(rune.RuneId);
+					RuneData tRuneData = Singleton<RuneDataBase>.Instance.GetRuneForID(rune.RuneId);
 					if(tRuneData != null)
 					{
 						TiptopCardRuneDetails.ShowUserRune(userRuneId,TiptopCardRuneDetails.ButtonType.None,TiptopCardRuneDetails.ButtonType.None, null);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using UISystem;
+using static UISystem;
 using UnityEngine;
 
 /// <summary>
@@ -496,11 +496,11 @@ public class StarExpeditionCreaTeam : UILayer
                 {
                     var script = layer.GetComponent<SelectGroup>();
                     script.AddElement("allStartLv", (int)Common.UIStar.All);
-                    script.AddElement("startLv_1", (int)Common.UIStar.OneStar);
-                    script.AddElement("startLv_2", (int)Common.UIStar.TwoStar);
-                    script.AddElement("startLv_3", (int)Common.UIStar.ThreeStar);
-                    script.AddElement("startLv_4", (int)Common.UIStar.FourStar);
-                    script.AddElement("startLv_5", (int)Common.UIStar.FiveStar);
+                    script.AddElement("startLv_1", (int)Common.UIStar.Star_1);
+                    script.AddElement("startLv_2", (int)Common.UIStar.Star_2);
+                    script.AddElement("startLv_3", (int)Common.UIStar.Star_3);
+                    script.AddElement("startLv_4", (int)Common.UIStar.Star_4);
+                    script.AddElement("startLv_5", (int)Common.UIStar.Star_5);
                     script.setSelectElement((int)m_eCardUIStar);
                     script.ShowGroup(OnClickStarElement);
                 }
@@ -514,11 +514,11 @@ public class StarExpeditionCreaTeam : UILayer
                 {
                     var script = layer.GetComponent<SelectGroup>();
                     script.AddElement("all_races", (int)Common.UICardRace.All);
-                    script.AddElement("kindom", (int)Common.UICardRace.Kindom);
-                    script.AddElement("senlin", (int)Common.UICardRace.Senlin);
+                    script.AddElement("kindom", (int)Common.UICardRace.KingDom);
+                    script.AddElement("senlin", (int)Common.UICardRace.ShenLin);
                     script.AddElement("hell", (int)Common.UICardRace.Hell);
-                    script.AddElement("manghuan", (int)Common.UICardRace.Manghuang);
-                    script.AddElement("mozu", (int)Common.UICardRace.Mozu);
+                    script.AddElement("manghuan", (int)Common.UICardRace.MangHuan);
+                    script.AddElement("mozu", (int)Common.UICardRace.MoZu);
 
                     script.setSelectElement((int)m_eUICardRace);
                     script.ShowGroup(OnClickCardRaceElement);

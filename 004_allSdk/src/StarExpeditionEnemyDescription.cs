@@ -21,11 +21,11 @@ public class StarExpeditionEnemyDescription : MonoBehaviour
     }
     void ShowEnemies(GameServer.Response obj)
     {
-        UISystem.UISystem.Instance.OnLoadOK(gameObject);
+        UISystem.Instance.OnLoadOK(gameObject);
         // Only a network error leaves the screen. Other failures go on to read the body.
         if (obj.NetError)
         {
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
 

@@ -2,11 +2,7 @@ using UnityEngine;
 using LitJson;
 using System;
 using LaserUtility;
-using UISystem;
-using LocalServices;
-using PVPAll.Simple;
-using Fm.Simple;
-using ResCacheSpace;
+using static UISystem;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -107,7 +103,7 @@ public class StarExpeditionInterface : UILayer
     void RequestStarExpeditionData()
     {
         //显示转圈圈
-        UISystem.UISystem.Instance.StartLoading(gameObject);
+        UISystem.Instance.StartLoading(gameObject);
         WWWForm postData = new WWWForm();
         GameServer.Instance.Request("/pve.php?do=Default", postData, RequestGetPlayerInfo);
     }
@@ -115,16 +111,16 @@ public class StarExpeditionInterface : UILayer
     {
         if (res.NetError || !res.Success)
         {
-            UISystem.UISystem.Instance.OnLoadOK(gameObject);
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.OnLoadOK(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
-        UISystem.UISystem.Instance.OnLoadOK(gameObject);
+        UISystem.Instance.OnLoadOK(gameObject);
         JsonData jsdata = res.Body;
         if (jsdata == null)
         {
             UnityEngine.Debug.LogError("找不到数据");
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
         ticketsNum = int.Parse(jsdata["ticketNum"].ToString());
@@ -394,14 +390,14 @@ public class StarExpeditionInterface : UILayer
     /// </summary>
     void OnCardGroup()
     {
-        UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCardsRunesSet", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCardsRunesSet", delegate (UILayer layer)
         {
             (layer as StarExpeditionCardsRunesSet).Init(true, "", 0);
         });
     }
     void RequestConfigurationCard()
     {
-        UISystem.UISystem.Instance.StartLoading(gameObject);
+        UISystem.Instance.StartLoading(gameObject);
         WWWForm postData = new WWWForm();
         GameServer.Instance.Request("pve.php?do=GetCardGroup", postData, OnNetGetConfigurationCard);
     }
@@ -410,11 +406,11 @@ public class StarExpeditionInterface : UILayer
     {
         if (res.NetError || !res.Success)
         {
-            UISystem.UISystem.Instance.OnLoadOK(gameObject);
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.OnLoadOK(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
-        UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCardsRunesSet", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCardsRunesSet", delegate (UILayer layer)
         {
             (layer as StarExpeditionCardsRunesSet).Init(true, "", 0);
         });
@@ -437,17 +433,17 @@ public class StarExpeditionInterface : UILayer
     void ConfirmCanBegin(GameServer.Response obj)
     {
 
-        UISystem.UISystem.Instance.OnLoadOK(this.gameObject);
+        UISystem.Instance.OnLoadOK(this.gameObject);
         if (obj.NetError || !obj.Success)
         {
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
         // status 1 opens team creation and passes RequestStarExpeditionData so this screen reloads
         // afterwards; any other status shows the lack-of-tickets box.
         if (int.Parse(obj.Body["status"].ToString()) == 1)
         {
-            UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCreaTeam", delegate (UILayer layer)
+            UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionCreaTeam", delegate (UILayer layer)
             {
                 (layer as StarExpeditionCreaTeam).Init(RequestStarExpeditionData);
             });
@@ -457,7 +453,7 @@ public class StarExpeditionInterface : UILayer
         {
             BonusShow.Show(delegate (int ret2)
             {
-                UISystem.UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
+                UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
                 {
                     var msgBox = layer.GetComponent<Alpha_MsgBox>();
                     msgBox.Init("StarExpeditionLackofAdmissionTickets", "dialog_sclose");
@@ -480,8 +476,8 @@ public class StarExpeditionInterface : UILayer
             Message("StarExpeditionNotIntilize2");
             return;
         }
-        UISystem.UISystem.Instance.StartLoading(gameObject);
-        UISystem.UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Star", delegate (UILayer layer)
+        UISystem.Instance.StartLoading(gameObject);
+        UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Star", delegate (UILayer layer)
         {
             var bgComponent = layer.GetComponent<BattleGroundBase>();
             bgComponent.StartPVEBattle(new BattleGroundBase.BattleCallback(OnBattleResult));
@@ -497,7 +493,7 @@ public class StarExpeditionInterface : UILayer
     }
     void OnStartReset()
     {
-        UISystem.UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_MsgBox", delegate (UIMessageBox layer)
+        UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_MsgBox", delegate (UIMessageBox layer)
         {
             var msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
             msgBox.Init("StarExpeditioChizhi");
@@ -516,7 +512,7 @@ public class StarExpeditionInterface : UILayer
     }
     void RequestReset(GameServer.Response obj)
     {
-        UISystem.UISystem.Instance.OnLoadOK(this.gameObject);
+        UISystem.Instance.OnLoadOK(this.gameObject);
 
         if (obj.NetError || !obj.Success)
         {
@@ -542,7 +538,7 @@ public class StarExpeditionInterface : UILayer
     /// </summary>
     void OnRanking()
     {
-        UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionRanking", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionRanking", delegate (UILayer layer)
         {
         });
     }
@@ -551,7 +547,7 @@ public class StarExpeditionInterface : UILayer
     /// </summary>
     void OnPauseReward()
     {
-        UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionjiangli", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionjiangli", delegate (UILayer layer)
         {
         });
     }
@@ -564,7 +560,7 @@ public class StarExpeditionInterface : UILayer
         {
             BonusShow.Show(delegate (int ret2)
             {
-                UISystem.UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
+                UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
                 {
                     var msgBox = layer.GetComponent<Alpha_MsgBox>();
                     msgBox.Init("StarExpeditionNotIntilizeForShop", "dialog_sclose");
@@ -572,13 +568,13 @@ public class StarExpeditionInterface : UILayer
             });
             return;
         }
-        UISystem.UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionSecretStore", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/StarExpedition/StarExpeditionSecretStore", delegate (UILayer layer)
         {
         });
     }
     void OnClickAddCnt()
     {
-        UISystem.UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_Buy_MsgBox", delegate (UIMessageBox layer)
+        UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_Buy_MsgBox", delegate (UIMessageBox layer)
         {
             var msgBox = layer.GetComponent<Agree_Cancel_Buy_MsgBox>();
             msgBox.Init("StarExpeditionBuyTickets", new string[] { buyticekt, buyticekt_maxnumber });
@@ -601,12 +597,12 @@ public class StarExpeditionInterface : UILayer
     }
     void Onbuytickets(GameServer.Response obj)
     {
-        UISystem.UISystem.Instance.OnLoadOK(this.gameObject);
+        UISystem.Instance.OnLoadOK(this.gameObject);
 
         if (obj.NetError || !obj.Success)
         {
 
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
         }
         // Cash is lowered locally by the price read at the last screen load, so a price change on
@@ -616,7 +612,7 @@ public class StarExpeditionInterface : UILayer
     }
     void Message(string text)
     {
-        UISystem.UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
+        UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate (UIMessageBox layer)
         {
             var msgBox = layer.GetComponent<Alpha_MsgBox>();
             msgBox.Init(text, "dialog_sclose");
@@ -631,7 +627,7 @@ public class StarExpeditionInterface : UILayer
     }
     void OnZDHF()
     {
-        UISystem.UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Star", delegate (UILayer layer)
+        UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Star", delegate (UILayer layer)
         {
             var bgComponent = layer.GetComponent<BattleGroundBase>();
             bgComponent.StartStageRecord("/pve.php?do=GetRecord", null);
@@ -645,7 +641,7 @@ public class StarExpeditionInterface : UILayer
 	/// </summary>
 	public void Backward()
     {
-        UISystem.UISystem.Instance.Backward(gameObject);
+        UISystem.Instance.Backward(gameObject);
     }
 
     #endregion

@@ -1,4 +1,4 @@
-using UISystem;
+using static UISystem;
 using UnityEngine;
 
 public class StarExpeditionJiangli : UILayer
@@ -23,11 +23,11 @@ public class StarExpeditionJiangli : UILayer
     }
     void  OnNetGetConfigurationJiangli(GameServer.Response res)
     {
-        UISystem.UISystem.Instance.OnLoadOK(this.gameObject);
+        UISystem.Instance.OnLoadOK(this.gameObject);
         // Any status other than 1 closes the window.
         if (int.Parse(res.Body["status"].ToString()) != 1 )
         {
-            UISystem.UISystem.Instance.Backward(gameObject);
+            UISystem.Instance.Backward(gameObject);
             return;
 
         }
@@ -58,12 +58,12 @@ public class StarExpeditionJiangli : UILayer
     /// </summary>
     void onClickBuy(GameObject ob)
     {
-        UISystem.UISystem.Instance.StartLoading(gameObject);
+        UISystem.Instance.StartLoading(gameObject);
         WWWForm postData = new WWWForm();
         postData.AddField("GoodsId", ob.GetComponentInParent<IShopItem>().GetID());
         GameServer.Instance.Request("/pve.php?do=Exchange", postData, delegate (GameServer.Response res)
         {
-            UISystem.UISystem.Instance.OnLoadOK(this.gameObject);
+            UISystem.Instance.OnLoadOK(this.gameObject);
             // Only a successful exchange reloads the list and points; a failure just clears the
             // loading spinner.
             if (res.Success)
@@ -76,6 +76,6 @@ public class StarExpeditionJiangli : UILayer
 
     void OnClickClose(GameObject obj)
     {
-        UISystem.UISystem.Instance.Backward(gameObject);
+        UISystem.Instance.Backward(gameObject);
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientProtocol.Friend;
 /// <summary>
 /// Button that collects energy a friend sent; on success it adds one to the player's energy and
 /// disables itself.

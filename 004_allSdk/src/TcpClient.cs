@@ -120,7 +120,7 @@ public abstract class ActiveClient : MonoBehaviour
 }
 
 
-public class ProtocolBase
+public partial class ProtocolBase
 {
 
     public class Message

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FighterBase = BattleGroundBase.FighterBase;
 
 public class TombShow : MonoBehaviour {
 	

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Boo.Lang;
 using LitJson;
-using proto = ProtosHelpTiptop;
 
 /// <summary>
 /// Read-only view of a player's tournament deck with attack and HP totals. The owner can also pay
@@ -245,7 +243,7 @@ public class TournamentCardGroupInterface : UILayer
     
     private void OnClickSure(int ret)
     {
-        if (ret == (int)Agree_Cancel_MsgBox.Result.agree)
+        if (ret == 1)
         {
             if(m_strType == "1")
             {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using ClientProtocol;
 /// <summary>
 /// Lobby for the two events: "coins" rows use type "1" and "cash" rows use type "2" in every
 /// request and in TournamentLogicData.type.

@@ -40,10 +40,10 @@ public class UIArenakingConfigureCard : UILayer
     private int m_GroupType = 0;
     private Common.UICardSortType m_eUICardSortType = Common.UICardSortType.OrderByGetTime;		//	卡片排序方式
     private Common.UIRuneSortType m_eUIRuneSortType = Common.UIRuneSortType.OrderByGetTime;		//	符文排序方式
-    private Common.UIStar m_eCardUIStar = Common.UIStar.StarAll;		//	卡片星级选择
-    private Common.UIStar m_eRuneUIStar = Common.UIStar.StarAll;		//	符文星级选择
-    private Common.UICardRace m_eUICardRace = Common.UICardRace.RaceAll;		//	卡片善恶选择
-    private Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.PropertyAll;	//	符文属性选择
+    private Common.UIStar m_eCardUIStar = Common.UIStar.All;		//	卡片星级选择
+    private Common.UIStar m_eRuneUIStar = Common.UIStar.All;		//	符文星级选择
+    private Common.UICardRace m_eUICardRace = Common.UICardRace.All;		//	卡片善恶选择
+    private Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.All;	//	符文属性选择
 
     private Effect m_objEffect;       // 卡片选中特效
 
@@ -684,7 +684,7 @@ public class UIArenakingConfigureCard : UILayer
 	{
 		if(isCard)
 		{
-			if(m_eCardUIStar == Common.UIStar.StarAll) 
+			if(m_eCardUIStar == Common.UIStar.All) 
 			{
 				return true;
 			}
@@ -701,7 +701,7 @@ public class UIArenakingConfigureCard : UILayer
 			}
 		}
 		else {
-			if(m_eRuneUIStar == Common.UIStar.StarAll) 
+			if(m_eRuneUIStar == Common.UIStar.All) 
 			{
 				return true;
 			}
@@ -726,7 +726,7 @@ public class UIArenakingConfigureCard : UILayer
 	{
 		CardData baseData = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 		
-		if(m_eUICardRace == Common.UICardRace.RaceAll)
+		if(m_eUICardRace == Common.UICardRace.All)
 		{
 			// Race "98" entries are hidden under "all races" but can still match a single race
 			// choice if that enum value existed.
@@ -751,7 +751,7 @@ public class UIArenakingConfigureCard : UILayer
 	//	select userRune by property
 	private bool isSelectProperty(string userID)
 	{
-		if(m_eUIRuneProperty == Common.UIRuneProperty.PropertyAll)
+		if(m_eUIRuneProperty == Common.UIRuneProperty.All)
 		{
 			return true;
 		}

@@ -88,8 +88,8 @@ public class UICardGroupElement : MonoBehaviour {
 	/// </summary>
 	private void OnClick() {		
 		if(!string.IsNullOrEmpty(cardId)) {
-			TiptopCardRuneDetails.ButtonType btnType = m_bShowLockBtn ? TiptopCardRuneDetails.ButtonType.Down :
-				TiptopCardRuneDetails.ButtonType.HiddenBottom;
+			TiptopCardRuneDetails.ButtonType btnType = m_bShowLockBtn ? TiptopCardRuneDetails.ButtonType.None :
+				TiptopCardRuneDetails.ButtonType.DontShow;
 			TiptopCardRuneDetails.ShowUserCard(cardId, TiptopCardRuneDetails.ButtonType.ConfigureDeck,
 			                                   btnType, (TiptopCardRuneDetails.ButtonType btn) => {
 				if(btn == TiptopCardRuneDetails.ButtonType.ConfigureDeck) {

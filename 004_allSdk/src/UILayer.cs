@@ -232,7 +232,7 @@ public abstract class UILayer : MonoBehaviour
     {
         // When a window is uncovered, its panels are switched off and on so NGUI rebuilds them
         // after the move back into place.
-        if (op.status == UISystem.Navigation.Status.WindowCover)
+        if (op.status == UISystem.Navigation.Status.UnCover)
         {                 
             if (type == Type.Window)
                 Index = 0;

@@ -24,19 +24,19 @@ public class UIRacePropertyTxt : MonoBehaviour
         string id = "all_races";
         switch (type)
         {
-            case Common.UICardRace.KingdomRace:
+            case Common.UICardRace.KingDom:
                 id = "kindom";
                 break;
-            case Common.UICardRace.ForestRace:
+            case Common.UICardRace.ShenLin:
                 id = "senlin";
                 break;
-            case Common.UICardRace.HellRace:
+            case Common.UICardRace.Hell:
                 id = "hell";
                 break;
-            case Common.UICardRace.SavageRace:
+            case Common.UICardRace.MangHuan:
                 id = "manghuan";
                 break;
-            case Common.UICardRace.Monster:
+            case Common.UICardRace.MoZu:
                 id = "mozu";
                 break;
             default:
@@ -56,16 +56,16 @@ public class UIRacePropertyTxt : MonoBehaviour
         string id = "all_qua";
         switch (type)
         {
-            case Common.UIRuneProperty.SoilProperty:
+            case Common.UIRuneProperty.Good:
                 id = "g_qua";
                 break;
-            case Common.UIRuneProperty.WaterProperty:
+            case Common.UIRuneProperty.Bad:
                 id = "w_qua";
                 break;
-            case Common.UIRuneProperty.WindProperty:
+            case Common.UIRuneProperty.Weird:
                 id = "wi_qua";
                 break;
-            case Common.UIRuneProperty.FireProperty:
+            case Common.UIRuneProperty.Fly:
                 id = "f_qua";
                 break;
             default:

@@ -22,19 +22,19 @@ public class UIStarTxt : MonoBehaviour
         string id = "allStartLv";
         switch (star)
         {
-            case Common.UIStar.OneStar:
+            case Common.UIStar.Star_1:
                 id = "startLv_1";
                 break;
-            case Common.UIStar.TwoStar:
+            case Common.UIStar.Star_2:
                 id = "startLv_2";
                 break;
-            case Common.UIStar.ThreeStar:
+            case Common.UIStar.Star_3:
                 id = "startLv_3";
                 break;
-            case Common.UIStar.FourStar:
+            case Common.UIStar.Star_4:
                 id = "startLv_4";
                 break;
-            case Common.UIStar.FiveStar:
+            case Common.UIStar.Star_5:
                 id = "startLv_5";
                 break;
             default:

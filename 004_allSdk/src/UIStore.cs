@@ -232,7 +232,7 @@ public class UIStore : UILayer
                 {
                     NetSBuy(gData, true);
                 }
-            },"tenGatcha");
+            });
 		});
     }
 

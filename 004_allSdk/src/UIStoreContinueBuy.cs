@@ -1,6 +1,4 @@
-using Facebook.Unity;
 using LitJson;
-using P31RestKit;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -892,7 +892,7 @@ public class UISystem
 			return;
 		}
 
-        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.INVALID)
+        if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None)
 		{
 			PluginConnect.Instance.QuitGame();
             PlatformController.Instance().Logout();
@@ -1189,7 +1189,7 @@ public class UISystem
     #endregion
 
     #region  Loading界面
-	public void StartLoading(GameObject pobjLayer)
+	public void StartLoading(GameObject pobjLayer = null)
     {
 		if(inLoading) return;
 
@@ -1242,7 +1242,7 @@ public class UISystem
 		});
 	}
     
-	public void OnLoadOK(GameObject pobjLayer)
+	public void OnLoadOK(GameObject pobjLayer = null)
     {
         if(!inLoading)
         {

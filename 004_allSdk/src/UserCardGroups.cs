@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CitrusFramework;
 using LitJson;
 using System;
 

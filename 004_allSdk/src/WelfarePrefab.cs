@@ -152,7 +152,7 @@ public class WelfarePrefab : MonoBehaviour
 		}
 		else AddBonus(res.Data);
 		
-        BonusShow.Show();
+        BonusShow.Show(null);
     }
 	private void AddBonus(JsonData data)
 	{		

@@ -2,7 +2,6 @@ using UnityEngine;
 using PP;
 using System;
 using LitJson;
-using ClientProtocol;
 /// <summary>
 /// A MonoBehaviour, so the Java side can address it: init passes gameObject.name, and the private
 /// string handlers below are never called from C#. Renaming the object or those methods breaks that

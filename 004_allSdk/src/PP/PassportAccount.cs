@@ -1,7 +1,5 @@
 using System;
-using Pathfinding;
 using UnityEngine;
-using PG;
 using LitJson;
 
 namespace PP

@@ -4,11 +4,8 @@ namespace allSdk
 	using LitJson;
 	using UnityEngine;
 
-	using GameClient;
+	using static GameClient;
 	using ProtoBuf;
-	using Games.LogicObj;
-	using Games.GlobeDefine;
-	using Network;
 	using System.Security.Cryptography;
 
 	/// <summary>

@@ -3,11 +3,8 @@ namespace allSdk
 	using LitJson;
 	using UnityEngine;
 
-	using GameClient;
+	using static GameClient;
 	using ProtoBuf;
-	using Games.LogicObj;
-	using Games.GlobeDefine;
-	using Network;
 
 	/// <summary>
 	/// Adapter whose type is AuthPlatform.ANDROID_Guaimao. init() needs setInitParameter first, and

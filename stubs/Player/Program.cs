@@ -1,0 +1,234 @@
+// Stand-in for the engine's player (the host): builds the game's first scene (the GameClient object with
+// its settings pointing at the server stand-ins on 127.0.0.1, a UIRoot with a Camera + UICamera child
+// holding the LogoScene layer), runs the frames, and takes typed commands from standard input or a file:
+//   click PATH        clicks the object at PATH as the UI kit does; where PATH ends in a handler name of
+//                     the window (the prefab's button wiring is not shipped), the handler is called as the
+//                     button's UIButtonMessage would call it
+//   type PATH TEXT    types TEXT into the UIInput at PATH (and submits it if it has a submit target)
+//   key NAME          presses a key (UnityEngine.KeyCode name)
+//   wait SECONDS      runs the frames for that engine time
+//   show              prints the open windows, the texts of their active widgets and their buttons
+//   quit
+// Options: --passport URL (passport server, default http://127.0.0.1:18080/pp/), --playground URL.
+// The game's own log goes to standard error; the player's answers to standard output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        const float FrameTime = 1f / 30f;
+        static TextWriter Out;
+
+        public static int Main(string[] args)
+        {
+            string passport = "http://127.0.0.1:18080/pp/", playground = null, script = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--passport") passport = args[++i];
+                else if (args[i] == "--playground") playground = args[++i];
+                else script = args[i];
+            }
+            Out = Console.Out;
+            Console.SetOut(Console.Error);   // the game's log (Debug) goes to standard error
+
+            BuildFirstScene(passport, playground ?? passport);
+            Frames(1f);
+
+            TextReader input = script != null ? new StreamReader(script) : Console.In;
+            for (string line = input.ReadLine(); line != null && !EngineLoop.QuitRequested; line = input.ReadLine())
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Out.WriteLine("> " + line);
+                if (!Run(line)) break;
+                Frames(0.5f);
+                Out.Flush();
+            }
+            Out.Flush();
+            return 0;
+        }
+
+        /// <summary>The first scene as the original had it: GameClient, and UIRoot/Camera holding the LogoScene layer.</summary>
+        static void BuildFirstScene(string passport, string playground)
+        {
+            GameObject client = new GameObject("GameClient");
+            client.SetActive(false);
+            GameClient gc = client.AddComponent<GameClient>();
+            gc.m_strPassPortLoginURL = passport;
+            gc.m_strPleasureGroundURL = playground;
+            // This build ships no asset bundles: every asset comes from Resources.
+            gc.m_eUpgradeType = GameClient.UpgradeType.DoNotUpgrading;
+            client.SetActive(true);
+
+            GameObject root = new GameObject("UIRoot");
+            root.AddComponent<UIRoot>();
+            GameObject camera = new GameObject("Camera");
+            camera.transform.parent = root.transform;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UICamera>();
+            GameObject logo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/LogoScene")) as GameObject;
+            logo.name = "LogoScene";
+            logo.transform.parent = camera.transform;
+        }
+
+        /// <summary>Runs frames for the given engine time, giving the network a moment each frame.</summary>
+        public static void Frames(float seconds)
+        {
+            for (float t = 0; t < seconds && !EngineLoop.QuitRequested; t += FrameTime)
+            {
+                try { EngineLoop.Step(FrameTime); }
+                catch (Exception e) { Console.Error.WriteLine("Exception: " + e); }
+                Thread.Sleep(3);
+            }
+        }
+
+        static bool Run(string line)
+        {
+            string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string cmd = parts[0].ToLowerInvariant();
+            try
+            {
+                switch (cmd)
+                {
+                    case "quit": return false;
+                    case "show": Show(); break;
+                    case "wait": Frames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); break;
+                    case "click": Click(parts[1]); break;
+                    case "type": Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty); break;
+                    default: Out.WriteLine("unknown command: " + cmd + " (click, type, key, wait, show, quit)"); break;
+                }
+            }
+            catch (Exception e)
+            {
+                Out.WriteLine("error: " + e.Message);
+            }
+            return true;
+        }
+
+        static void Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go != null)
+            {
+                if (!go.activeInHierarchy) { Out.WriteLine("not active: " + path); return; }
+                if (!UICamera.Click(go))
+                {
+                    // No collider or no camera for it: the press and click the UI kit sends, as the prefab's
+                    // collider would have received them.
+                    UICamera.Notify(go, "OnPress", true);
+                    UICamera.Notify(go, "OnPress", false);
+                    UICamera.Notify(go, "OnClick", null);
+                }
+                return;
+            }
+            int slash = path.LastIndexOf('/');
+            GameObject owner = slash > 0 ? Find(path.Substring(0, slash)) : null;
+            string handler = path.Substring(slash + 1);
+            if (owner != null && owner.activeInHierarchy && Handlers(owner).Contains(handler))
+            {
+                owner.SendMessage(handler, SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            Out.WriteLine("not found: " + path);
+        }
+
+        static void Type(string path, string text)
+        {
+            GameObject go = Find(path);
+            UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+            if (input == null) { Out.WriteLine("no input at " + path); return; }
+            input.selected = true;
+            input.text = text;
+            if (input.eventReceiver != null || input.onSubmit != null) input.Submit();
+            else input.selected = false;
+        }
+
+        /// <summary>Finds an object by its hierarchy path (root name first); active objects win over inactive namesakes.</summary>
+        public static GameObject Find(string path)
+        {
+            string[] names = path.Split('/');
+            IEnumerable<Transform> level = EngineLoop.Roots.Select(g => g.transform);
+            Transform found = null;
+            foreach (string name in names)
+            {
+                found = level.Where(t => t.gameObject.name == name).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+                if (found == null) return null;
+                level = found.Cast<Transform>();
+            }
+            return found.gameObject;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            string p = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.gameObject.name + "/" + p;
+            return p;
+        }
+
+        /// <summary>The open windows (active UILayer objects) and what their active widgets show.</summary>
+        public static void Show()
+        {
+            foreach (GameObject root in EngineLoop.Roots)
+                foreach (UILayer layer in root.GetComponentsInChildren<UILayer>())
+                {
+                    Out.WriteLine("window " + PathOf(layer.gameObject) + " (" + layer.GetType().Name + ")");
+                    ShowWidgets(layer.transform);
+                }
+        }
+
+        static void ShowWidgets(Transform t)
+        {
+            GameObject go = t.gameObject;
+            string path = PathOf(go);
+            UIInput input = go.GetComponent<UIInput>();
+            UICheckbox box = go.GetComponent<UICheckbox>();
+            UILabel label = go.GetComponent<UILabel>();
+            if (input != null) Out.WriteLine("  input    " + path + " = \"" + input.text + "\"");
+            else if (box != null) Out.WriteLine("  checkbox " + path + " = " + (box.isChecked ? "[x]" : "[ ]"));
+            else if (label != null && !string.IsNullOrEmpty(label.text) && go.GetComponentInParent<UIInput>() == null)
+                Out.WriteLine("  label    " + path + " = \"" + label.text + "\"");
+            Collider col = go.GetComponent<Collider>();
+            if (col != null && col.enabled) Out.WriteLine("  button   " + path);
+            foreach (string h in Handlers(go)) Out.WriteLine("  button   " + path + "/" + h);
+            foreach (Transform c in t)
+                if (c.gameObject.activeInHierarchy && c.GetComponent<UILayer>() == null)
+                    ShowWidgets(c);
+        }
+
+        /// <summary>
+        /// The button handlers of the game's scripts on the object: methods named On... that take no
+        /// argument (or the clicked object) and are not engine or window callbacks.
+        /// </summary>
+        static List<string> Handlers(GameObject go)
+        {
+            var list = new List<string>();
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                if (mb == null || mb.GetType().Assembly != typeof(GameClient).Assembly || mb is UIWidget) continue;
+                for (Type type = mb.GetType(); type != null && type.Assembly == typeof(GameClient).Assembly; type = type.BaseType)
+                    foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!m.Name.StartsWith("On") || m.IsVirtual || m.IsSpecialName || s_NotHandlers.Contains(m.Name) || list.Contains(m.Name)) continue;
+                        ParameterInfo[] ps = m.GetParameters();
+                        if (ps.Length == 0 || (ps.Length == 1 && ps[0].ParameterType == typeof(GameObject))) list.Add(m.Name);
+                    }
+            }
+            return list;
+        }
+
+        static readonly HashSet<string> s_NotHandlers = new HashSet<string>
+        {
+            "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus",
+            "OnValidate", "OnBecameVisible", "OnBecameInvisible", "OnPress", "OnSelect", "OnDrag", "OnDrop", "OnHover",
+            "OnTooltip", "OnScroll", "OnKey", "OnInput", "OnLevelWasLoaded", "OnTransformParentChanged",
+        };
+    }
+}

@@ -1,0 +1,174 @@
+// Stand-in for the game's TCP chat server, in the framing of the client's TcpClient.cs/ChatProtocol:
+// int size (bytes after itself), ushort type, then the body; strings are an int byte count + UTF-8.
+// It logs players in, lets them enter channels (everyone is in "chat_world"), relays channel lines
+// to the channel's members and whispers to their target, and answers heartbeats.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Servers
+{
+    class ChatServer
+    {
+        // eChatNetMsg
+        const ushort Ping = 1, Login = 2, LoginAck = 3, Heart = 4, HeartAck = 5, EnterChannel = 6, EnterChannelSucess = 7,
+            SendToChannel = 9, SendToTarget = 10, ServerToChannel = 11, ServerToTarget = 12;
+        const int Wisper = 1;   // ChatMessageType_Wisper
+
+        class Client
+        {
+            public NetworkStream Stream;
+            public string Uid = string.Empty, Nick = string.Empty;
+            public readonly HashSet<string> Channels = new HashSet<string> { "chat_world" };
+        }
+
+        readonly TcpListener m_listener;
+        readonly List<Client> m_clients = new List<Client>();
+
+        public ChatServer(StandIns servers)
+        {
+            m_listener = new TcpListener(IPAddress.Loopback, servers.ChatPort);
+        }
+
+        public void Start()
+        {
+            m_listener.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    TcpClient tcp;
+                    try { tcp = await m_listener.AcceptTcpClientAsync(); }
+                    catch { return; }
+                    _ = Task.Run(() => Run(tcp));
+                }
+            });
+        }
+
+        public void Stop()
+        {
+            m_listener.Stop();
+            lock (m_clients)
+                foreach (var c in m_clients) c.Stream.Close();
+        }
+
+        void Run(TcpClient tcp)
+        {
+            var c = new Client { Stream = tcp.GetStream() };
+            lock (m_clients) m_clients.Add(c);
+            var r = new BinaryReader(c.Stream, Encoding.UTF8);
+            try
+            {
+                while (true)
+                {
+                    int size = r.ReadInt32();
+                    byte[] body = r.ReadBytes(size);
+                    if (body.Length < size) break;
+                    Handle(c, new BinaryReader(new MemoryStream(body), Encoding.UTF8));
+                }
+            }
+            catch (IOException) { }
+            catch (ObjectDisposedException) { }
+            lock (m_clients) m_clients.Remove(c);
+            tcp.Close();
+        }
+
+        void Handle(Client c, BinaryReader m)
+        {
+            ushort type = m.ReadUInt16();
+            switch (type)
+            {
+                case Heart:
+                    Send(c, HeartAck, w => { });
+                    break;
+                case Login:
+                    m.ReadInt32();
+                    ReadString(m);   // server key
+                    c.Uid = ReadString(m);
+                    c.Nick = ReadString(m);
+                    Console.WriteLine("[chat] login " + c.Uid + " " + c.Nick);
+                    Send(c, LoginAck, w => w.Write(0));
+                    break;
+                case EnterChannel:
+                    m.ReadInt32();
+                    string channel = ReadString(m);
+                    lock (m_clients) c.Channels.Add(channel);
+                    Send(c, EnterChannelSucess, w => WriteString(w, channel));
+                    break;
+                case SendToChannel:
+                    {
+                        m.ReadInt32();
+                        int msgType = m.ReadInt32();
+                        string dst = ReadString(m), content = ReadString(m);
+                        Console.WriteLine("[chat] " + c.Nick + " -> " + dst + ": " + content);
+                        foreach (var other in Members(o => o.Channels.Contains(dst)))
+                            Send(other, ServerToChannel, w => WriteLine(w, msgType, c, dst, content));
+                        break;
+                    }
+                case SendToTarget:
+                    {
+                        m.ReadInt32();
+                        m.ReadInt32();
+                        string target = ReadString(m), content = ReadString(m);
+                        var targets = Members(o => o.Uid == target);
+                        if (targets.Count == 0)
+                        {
+                            Send(c, Ping, w => w.Write(3));   // whisper failed
+                            break;
+                        }
+                        targets.Add(c);
+                        foreach (var other in targets)
+                            Send(other, ServerToTarget, w => WriteLine(w, Wisper, c, targets[0].Nick, content));
+                        break;
+                    }
+            }
+        }
+
+        List<Client> Members(Predicate<Client> match)
+        {
+            lock (m_clients) return m_clients.FindAll(match);
+        }
+
+        static void WriteLine(BinaryWriter w, int msgType, Client src, string dst, string content)
+        {
+            w.Write(msgType);
+            WriteString(w, src.Uid);
+            WriteString(w, src.Nick);
+            WriteString(w, dst);
+            WriteString(w, content);
+        }
+
+        static void Send(Client c, ushort type, Action<BinaryWriter> body)
+        {
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms, Encoding.UTF8);
+            w.Write(0);
+            w.Write(type);
+            body(w);
+            w.Flush();
+            byte[] bytes = ms.ToArray();
+            BitConverter.TryWriteBytes(new Span<byte>(bytes, 0, 4), bytes.Length - 4);
+            lock (c)
+            {
+                try { c.Stream.Write(bytes, 0, bytes.Length); } catch (IOException) { } catch (ObjectDisposedException) { }
+            }
+        }
+
+        static string ReadString(BinaryReader r)
+        {
+            int n = r.ReadInt32();
+            return Encoding.UTF8.GetString(r.ReadBytes(n));
+        }
+
+        static void WriteString(BinaryWriter w, string s)
+        {
+            byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            w.Write(b.Length);
+            w.Write(b);
+        }
+    }
+}

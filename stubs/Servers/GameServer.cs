@@ -1,0 +1,141 @@
+// Stand-in for the game's HTTP game server (<host><file>.php?do=<Op>): unpacks the packed body
+// (z = padding + Base64(zlib(JSON)), b = MD5(z + key)), keeps the session cookie, and answers each
+// operation from its data file data/<file>.<Op>.json; the account's own user info is kept per account.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    class GameServer
+    {
+        public string EncryptedKey = "1234567890";   // the client's m_strEncryptedKey
+
+        readonly StandIns m_servers;
+        readonly HttpListener m_listener = new HttpListener();
+        readonly ConcurrentDictionary<string, Account> m_sessions = new ConcurrentDictionary<string, Account>();
+
+        public GameServer(StandIns servers)
+        {
+            m_servers = servers;
+            m_listener.Prefixes.Add("http://127.0.0.1:" + servers.GamePort + "/");
+        }
+
+        public void Start()
+        {
+            m_listener.Start();
+            StandIns.Serve(m_listener, Handle);
+        }
+
+        public void Stop() { m_listener.Close(); }
+
+        string Handle(HttpListenerRequest req, HttpListenerResponse res)
+        {
+            string file = Path.GetFileNameWithoutExtension(req.Url.AbsolutePath);
+            var args = System.Web.HttpUtility.ParseQueryString(req.Url.Query);
+            var form = System.Web.HttpUtility.ParseQueryString(StandIns.ReadBody(req));
+            JsonObject fields = new JsonObject();
+            string z = form["z"];
+            if (z != null)
+            {
+                if (!string.Equals(Md5(z + EncryptedKey), form["b"], StringComparison.OrdinalIgnoreCase))
+                    return Fail("bad checksum");
+                fields = Unpack(z);
+                args = System.Web.HttpUtility.ParseQueryString((string)fields["mzsg"]);
+            }
+            else
+            {
+                foreach (string k in form.AllKeys)
+                    if (k != null) fields[k] = form[k];
+            }
+            string op = args["do"];
+            Console.WriteLine("[game] " + file + ".php?do=" + op);
+
+            Account acc = null;
+            string cookie = req.Headers["Cookie"];
+            if (cookie != null)
+                m_sessions.TryGetValue(SessionId(cookie), out acc);
+
+            if (file == "login" && op == "PassportLogin")
+                return Login(fields, res);
+            if (acc == null && !(file == "login" && op == "cdnurl"))
+                return "{\"status\":0,\"type\":1,\"message\":\"Not logged in.\"}";
+
+            if (file == "user" && op == "GetUserinfo")
+                return new JsonObject { ["status"] = 1, ["data"] = acc.UserInfo.DeepClone() }.ToJsonString();
+            if (file == "user" && op == "EditNickName")
+            {
+                string nick = Str(fields, "NickName").Trim();
+                if (nick.Length == 0)
+                    return Fail("Please enter a nickname.");
+                acc.UserInfo["NickName"] = nick;
+                acc.UserInfo["Sex"] = Str(fields, "Sex");
+                acc.NickSet = true;
+            }
+
+            var reply = m_servers.ReadData(file, op);
+            if (reply == null)
+                return Fail("Unknown operation " + file + ".php?do=" + op);
+            if (file == "login" && op == "cdnurl")
+                reply["data"]["cdnurl"] = m_servers.GameUrl;
+            return reply.ToJsonString();
+        }
+
+        /// <summary>login.php?do=PassportLogin: the passport key must be the account's; starts a session.</summary>
+        string Login(JsonObject fields, HttpListenerResponse res)
+        {
+            Account acc = m_servers.FindByKey(Str(fields, "key"));
+            if (acc == null || acc.UserName != Str(fields, "UserName") || acc.Uid != Str(fields, "Password"))
+                return Fail("Passport check failed, please log in again.");
+            string sid = Guid.NewGuid().ToString("N");
+            m_sessions[sid] = acc;
+            res.Headers.Add("Set-Cookie", "PHPSESSID=" + sid + "; path=/");
+            var reply = m_servers.ReadData("login", "PassportLogin");
+            reply["data"]["isSetNick"] = acc.NickSet ? 0 : 1;
+            reply["data"]["Uid"] = acc.Uid;
+            return reply.ToJsonString();
+        }
+
+        static JsonObject Unpack(string z)
+        {
+            // 5 random characters, one digit n, n random characters, then the payload.
+            int n = z[5] - '0';
+            byte[] packed = Convert.FromBase64String(z.Substring(6 + n));
+            using (var zs = new ZLibStream(new MemoryStream(packed), CompressionMode.Decompress))
+            using (var r = new StreamReader(zs, Encoding.UTF8))
+                return (JsonObject)JsonNode.Parse(r.ReadToEnd());
+        }
+
+        static string SessionId(string cookie)
+        {
+            foreach (string part in cookie.Split(';'))
+            {
+                string p = part.Trim();
+                if (p.StartsWith("PHPSESSID="))
+                    return p.Substring("PHPSESSID=".Length);
+            }
+            return string.Empty;
+        }
+
+        static string Md5(string s)
+        {
+            return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+        }
+
+        static string Fail(string message)
+        {
+            return new JsonObject { ["status"] = 0, ["message"] = message }.ToJsonString();
+        }
+
+        static string Str(JsonObject o, string k)
+        {
+            var v = o[k];
+            return v == null ? string.Empty : v.ToString();
+        }
+    }
+}

@@ -1,0 +1,120 @@
+// Stand-in for the game's passport server (<url>httpService.do, JSON {serviceName, callPara}):
+// register (activeGame), login, guest login (startGameJson) and the game server list; accounts are
+// kept in memory while it runs.
+using System;
+using System.Net;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    class PassportServer
+    {
+        // Return codes: "0" success; the client shows the localized text "passport_<code>" otherwise.
+        const string OK = "0", NameTaken = "90102", WrongPassword = "90202", NoSuchUser = "90203", UnknownService = "90000";
+
+        readonly StandIns m_servers;
+        readonly HttpListener m_listener = new HttpListener();
+
+        public PassportServer(StandIns servers)
+        {
+            m_servers = servers;
+            m_listener.Prefixes.Add("http://127.0.0.1:" + servers.PassportPort + "/");
+        }
+
+        public void Start()
+        {
+            m_listener.Start();
+            StandIns.Serve(m_listener, Handle);
+        }
+
+        public void Stop() { m_listener.Close(); }
+
+        string Handle(HttpListenerRequest req, HttpListenerResponse res)
+        {
+            if (!req.Url.AbsolutePath.EndsWith("httpService.do"))
+            {
+                res.StatusCode = 404;
+                return string.Empty;
+            }
+            var j = JsonNode.Parse(StandIns.ReadBody(req));
+            string service = (string)j["serviceName"];
+            var para = j["callPara"] as JsonObject ?? new JsonObject();
+            Console.WriteLine("[passport] " + service);
+            return Dispatch(service, para).ToJsonString();
+        }
+
+        JsonObject Dispatch(string service, JsonObject para)
+        {
+            string name = Str(para, "userName"), pwd = Str(para, "userPassword");
+            Account acc;
+            switch (service)
+            {
+                case "getLoginGameServers":
+                    var list = new JsonArray(m_servers.ServerEntry());
+                    // GAME_SERVER is a JSON text inside the reply, as the client parses it again.
+                    return Reply(OK, new JsonObject { ["NEED_CAPTCHA"] = "N", ["GAME_SERVER"] = list.ToJsonString(), ["RECOMMENT_SERVER_ID"] = "1" });
+
+                case "activeGame":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                    {
+                        if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(pwd))
+                            return Reply(WrongPassword, null);
+                        acc = m_servers.Create(name, pwd, Str(para, "udid"));
+                        Console.WriteLine("[passport] registered " + name + " uid " + acc.Uid);
+                        return Reply(OK, Passport(acc));
+                    }
+                    return Reply(acc.Password == pwd ? NameTaken : WrongPassword, null);
+
+                case "login":
+                case "checkUserActiveResult":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                        return Reply(NoSuchUser, null);
+                    if (acc.Password != pwd)
+                        return Reply(WrongPassword, null);
+                    return Reply(OK, Passport(acc));
+
+                case "startGameJson":
+                    string udid = Str(para, "udid");
+                    acc = m_servers.FindByUdid(udid) ?? m_servers.Create("guest" + udid.GetHashCode().ToString("x8"), string.Empty, udid);
+                    return Reply(OK, Passport(acc));
+
+                case "checkGameActivatedByUdid":
+                    return Reply(m_servers.FindByName(name) != null ? OK : NoSuchUser, null);
+
+                default:
+                    return Reply(UnknownService, null);
+            }
+        }
+
+        /// <summary>The passport the client stores (PlayerPrefs "PassPort"), with the game server it plays on.</summary>
+        JsonObject Passport(Account acc)
+        {
+            var gs = m_servers.ServerEntry();
+            return new JsonObject
+            {
+                ["key"] = acc.Key, ["U_ID"] = acc.Uid, ["userName"] = acc.UserName, ["timestamp"] = acc.Timestamp,
+                ["uEmailState"] = "1", ["invite_code"] = string.Empty,
+                ["GS_ID"] = (string)gs["gsId"], ["GS_NAME"] = (string)gs["gsName"], ["GS_DESC"] = (string)gs["gsDesc"],
+                ["GS_IP"] = (string)gs["gsIp"], ["GS_PORT"] = (string)gs["gsPort"], ["GS_TYPE"] = (string)gs["gsServiceType"],
+                ["GS_CHAT_IP"] = (string)gs["gsChatIp"], ["GS_CHAT_PORT"] = (string)gs["gsChatPort"],
+                ["GS_USER_NAME"] = (string)gs["gsName"] + "-" + acc.UserName,
+            };
+        }
+
+        static JsonObject Reply(string code, JsonObject objs)
+        {
+            var r = new JsonObject { ["returnCode"] = code };
+            if (objs != null)
+                r["returnObjs"] = objs;
+            return r;
+        }
+
+        static string Str(JsonObject o, string k)
+        {
+            var v = o[k];
+            return v == null ? string.Empty : v.ToString();
+        }
+    }
+}

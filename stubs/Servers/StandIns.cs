@@ -1,0 +1,168 @@
+// Stand-in for the game's servers: starts the passport server, the game server and the chat server
+// on 127.0.0.1 and holds the accounts they share while it runs (see README).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+namespace Servers
+{
+    /// <summary>One player account: passport credentials plus the game data the game server keeps for it.</summary>
+    public class Account
+    {
+        public string UserName, Password, Uid, Key, Udid;
+        public string Timestamp;
+        public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
+        public bool NickSet;
+    }
+
+    public class StandIns
+    {
+        public int PassportPort { get; private set; }
+        public int GamePort { get; private set; }
+        public int ChatPort { get; private set; }
+        public string DataDir { get; private set; }
+
+        public string PassportUrl { get { return "http://127.0.0.1:" + PassportPort + "/pp/"; } }
+        public string GameUrl { get { return "http://127.0.0.1:" + GamePort + "/"; } }
+
+        public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        readonly object m_lock = new object();
+        int m_n32NextUid = 10001;
+
+        PassportServer m_passport;
+        GameServer m_game;
+        ChatServer m_chat;
+
+        /// <summary>Starts the three servers; a port of 0 picks a free one.</summary>
+        public static StandIns Start(string dataDir, int passportPort, int gamePort, int chatPort)
+        {
+            var s = new StandIns();
+            s.DataDir = dataDir;
+            s.PassportPort = passportPort != 0 ? passportPort : FreePort();
+            s.GamePort = gamePort != 0 ? gamePort : FreePort();
+            s.ChatPort = chatPort != 0 ? chatPort : FreePort();
+            s.m_passport = new PassportServer(s);
+            s.m_game = new GameServer(s);
+            s.m_chat = new ChatServer(s);
+            s.m_passport.Start();
+            s.m_game.Start();
+            s.m_chat.Start();
+            return s;
+        }
+
+        public void Stop()
+        {
+            m_passport.Stop();
+            m_game.Stop();
+            m_chat.Stop();
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public Account FindByName(string name)
+        {
+            lock (m_lock) { Account a; return Accounts.TryGetValue(name, out a) ? a : null; }
+        }
+
+        public Account FindByKey(string key)
+        {
+            lock (m_lock)
+            {
+                foreach (var a in Accounts.Values)
+                    if (a.Key == key) return a;
+                return null;
+            }
+        }
+
+        public Account FindByUdid(string udid)
+        {
+            lock (m_lock)
+            {
+                foreach (var a in Accounts.Values)
+                    if (a.Udid == udid) return a;
+                return null;
+            }
+        }
+
+        public Account Create(string name, string password, string udid)
+        {
+            lock (m_lock)
+            {
+                var a = new Account();
+                a.UserName = name;
+                a.Password = password;
+                a.Udid = udid;
+                a.Uid = (m_n32NextUid++).ToString();
+                a.Key = Guid.NewGuid().ToString("N");
+                a.Timestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
+                a.UserInfo = (JsonObject)ReadData("user", "GetUserinfo")["data"];
+                a.UserInfo["Uid"] = a.Uid;
+                Accounts[name] = a;
+                return a;
+            }
+        }
+
+        /// <summary>The reply file of one game-server operation: data/&lt;file&gt;.&lt;Op&gt;.json, or null.</summary>
+        public JsonNode ReadData(string file, string op)
+        {
+            string path = Path.Combine(DataDir, file + "." + op + ".json");
+            if (!File.Exists(path))
+                return null;
+            return JsonNode.Parse(File.ReadAllText(path));
+        }
+
+        /// <summary>The one game server the passport lists, pointing at the stand-ins.</summary>
+        public JsonObject ServerEntry()
+        {
+            return new JsonObject
+            {
+                ["gsId"] = "1", ["gsName"] = "S1", ["gsDesc"] = "S1", ["gsIp"] = GameUrl,
+                ["gsChatIp"] = "127.0.0.1", ["gsChatPort"] = ChatPort.ToString(), ["gsPort"] = GamePort.ToString(),
+                ["gsServiceType"] = "1", ["gsState"] = "1", ["gsPlatform"] = "wp8", ["gsServiceUrl"] = GameUrl,
+                ["gsCreateDate"] = "2013-07-31", ["userCount"] = "0",
+            };
+        }
+
+        // ---- shared HTTP plumbing ----
+        internal static void Serve(HttpListener listener, Func<HttpListenerRequest, HttpListenerResponse, string> handler)
+        {
+            Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = await listener.GetContextAsync(); }
+                    catch { return; }
+                    _ = Task.Run(() =>
+                    {
+                        string body;
+                        try { body = handler(ctx.Request, ctx.Response); }
+                        catch (Exception ex) { Console.Error.WriteLine(ex); ctx.Response.StatusCode = 500; body = ""; }
+                        byte[] bytes = Encoding.UTF8.GetBytes(body);
+                        ctx.Response.ContentType = "application/json; charset=utf-8";
+                        ctx.Response.ContentLength64 = bytes.Length;
+                        try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); } catch { }
+                    });
+                }
+            });
+        }
+
+        internal static string ReadBody(HttpListenerRequest req)
+        {
+            using (var r = new StreamReader(req.InputStream, Encoding.UTF8))
+                return r.ReadToEnd();
+        }
+    }
+}

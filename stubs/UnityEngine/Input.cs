@@ -1,0 +1,47 @@
+// Stand-in for the engine's UnityEngine.Input and KeyCode: keys are fed by the host (Input.PressKey);
+// there is no mouse, touch or joystick.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static readonly List<KeyCode> s_Queued = new List<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+
+        /// <summary>Host call: the key is down during the next frame (GetKeyDown and GetKey true then).</summary>
+        public static void PressKey(KeyCode key) { lock (s_Queued) s_Queued.Add(key); }
+
+        internal static void BeginFrame()
+        {
+            lock (s_Queued) { foreach (KeyCode k in s_Queued) s_Down.Add(k); s_Queued.Clear(); }
+        }
+        internal static void EndFrame() { s_Down.Clear(); }
+
+        public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+        public static float GetAxisRaw(string axisName) { return 0f; }
+        public static float GetAxis(string axisName) { return 0f; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Quote = 39, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        Semicolon = 59, Equals = 61, LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1, Mouse2,
+        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7
+    }
+}

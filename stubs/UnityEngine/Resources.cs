@@ -1,0 +1,186 @@
+// Stand-in for the engine's UnityEngine.Resources. Prefabs are engine assets and are not shipped, so a GUI
+// prefab path gives a GameObject carrying the script the path's last part names (or the one named in
+// prefab-scripts.txt), each public or [SerializeField] GameObject/Component field of that script filled
+// with a new child object named after the field. TextAssets are the game's data files under
+// 004_allSdk/Resources (or $UNITY_RESOURCES). Textures, sounds, shaders and materials are blank placeholders.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
+        static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        static Dictionary<string, string> s_PrefabScripts;
+        static readonly Dictionary<string, Type> s_ScriptTypes = new Dictionary<string, Type>();
+        static string s_Root;
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = path + "|" + systemTypeInstance.FullName;
+            Object found;
+            if (s_Loaded.TryGetValue(key, out found) && found) return found;
+            found = Find(path, systemTypeInstance);
+            if (found != null) s_Loaded[key] = found;
+            return found;
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            List<string> keys = new List<string>();
+            foreach (KeyValuePair<string, Object> p in s_Loaded) if (p.Value == assetToUnload) keys.Add(p.Key);
+            foreach (string k in keys) s_Loaded.Remove(k);
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        static Object Find(string path, Type type)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                TextAsset text = LoadText(path);
+                if (text != null || type == typeof(TextAsset)) return text;
+            }
+            if (typeof(Texture).IsAssignableFrom(type)) return Named(new Texture2D(8, 8), name);
+            if (type == typeof(AudioClip)) return Named(new AudioClip(), name);
+            if (type == typeof(Shader)) return Shader.Find(name);
+            if (type == typeof(Material)) return Named(new Material(Shader.Find("Standard")), name);
+
+            bool wantComponent = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
+            Type script = ScriptFor(path);
+            bool gui = path.StartsWith("GUI/") || path.Contains("/GUI/");
+            if (script != null || wantComponent || (gui && (type == typeof(Object) || type == typeof(GameObject))))
+            {
+                GameObject prefab = MakePrefab(name, script);
+                if (wantComponent && prefab.GetComponent(type) == null) AddScript(prefab, type);
+                if (typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
+                return type.IsInstanceOfType(prefab) ? prefab : null;
+            }
+            if (type != typeof(Object)) return null;
+            // An untyped load outside GUI: the asset kind goes by the folder it is kept in.
+            string top = path.Split('/')[0];
+            if (top == "Imgs" || top == "UIAtlas" || top == "PosterGirl" || path.Contains("/textures/")) return Named(new Texture2D(8, 8), name);
+            if (top == "Sound") return Named(new AudioClip(), name);
+            if (top == "Shaders") return Shader.Find(path.Substring(top.Length + 1));
+            return null;
+        }
+
+        static Object Named(Object o, string name) { o.name = name; return o; }
+
+        // ---------------- text assets ----------------
+        static string Root
+        {
+            get
+            {
+                if (s_Root != null) return s_Root;
+                string env = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+                if (!string.IsNullOrEmpty(env)) return s_Root = env;
+                foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                    for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    {
+                        string candidate = Path.Combine(d.FullName, "004_allSdk", "Resources");
+                        if (Directory.Exists(candidate)) return s_Root = candidate;
+                        if (d.Name == "004_allSdk" && Directory.Exists(Path.Combine(d.FullName, "Resources"))) return s_Root = Path.Combine(d.FullName, "Resources");
+                    }
+                return s_Root = "";
+            }
+        }
+
+        static TextAsset LoadText(string path)
+        {
+            if (Root == "") return null;
+            foreach (string ext in s_TextExtensions)
+            {
+                string file = Path.Combine(Root, path + ext);
+                if (File.Exists(file)) return (TextAsset)Named(new TextAsset(File.ReadAllBytes(file)), Path.GetFileNameWithoutExtension(file));
+            }
+            return null;
+        }
+
+        // ---------------- prefabs ----------------
+        static Type ScriptFor(string path)
+        {
+            if (s_PrefabScripts == null)
+            {
+                s_PrefabScripts = new Dictionary<string, string>();
+                using (Stream s = typeof(Resources).Assembly.GetManifestResourceStream("prefab-scripts.txt"))
+                    if (s != null)
+                        using (StreamReader r = new StreamReader(s))
+                            for (string line = r.ReadLine(); line != null; line = r.ReadLine())
+                            {
+                                int eq = line.IndexOf('=');
+                                if (eq > 0 && !line.StartsWith("#")) s_PrefabScripts[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+                            }
+            }
+            string className;
+            if (!s_PrefabScripts.TryGetValue(path, out className)) className = path.Substring(path.LastIndexOf('/') + 1);
+            return ScriptType(className);
+        }
+
+        static Type ScriptType(string className)
+        {
+            Type found;
+            if (s_ScriptTypes.TryGetValue(className, out found)) return found;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (Type t in types)
+                    if (t != null && t.Name == className && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) { found = t; break; }
+                if (found != null) break;
+            }
+            s_ScriptTypes[className] = found;
+            return found;
+        }
+
+        // A prefab asset: outside the scene (its scripts wake when it is instantiated).
+        static GameObject MakePrefab(string name, Type script)
+        {
+            GameObject prefab = new GameObject(name, false);
+            if (script == null) return prefab;
+            Component main = AddScript(prefab, script);
+            for (Type t = script; t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Cloner.IsSerialized(f) || f.GetValue(main) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
+                    GameObject child = new GameObject(f.Name, false);
+                    child.transform.m_Parent = prefab.transform;
+                    prefab.transform.m_Children.Add(child.transform);
+                    if (ft == typeof(GameObject)) f.SetValue(main, child);
+                    else f.SetValue(main, ft == typeof(Transform) ? child.transform : AddScript(child, ft));
+                }
+            return prefab;
+        }
+
+        // A component as the engine's deserialization leaves it: serialized strings, arrays, Lists and
+        // [Serializable] objects are never null.
+        static Component AddScript(GameObject go, Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type, true);
+            go.AttachComponent(c);
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Cloner.IsSerialized(f) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (Cloner.IsCustomSerializable(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+                }
+            }
+            return c;
+        }
+    }
+}
