@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using AnimationOrTween;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UITweener")]
 public abstract class UITweener : MonoBehaviour
 {
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
@@ -172,6 +173,7 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
+[AddComponentMenu("NGUI/TweenPosition")]
 public class TweenPosition : UITweener
 {
     public Vector3 from;
@@ -190,6 +192,7 @@ public class TweenPosition : UITweener
     }
 }
 
+[AddComponentMenu("NGUI/TweenScale")]
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
@@ -208,6 +211,7 @@ public class TweenScale : UITweener
     }
 }
 
+[AddComponentMenu("NGUI/TweenRotation")]
 public class TweenRotation : UITweener
 {
     public Vector3 from;
@@ -229,6 +233,7 @@ public class TweenRotation : UITweener
     }
 }
 
+[AddComponentMenu("NGUI/TweenAlpha")]
 public class TweenAlpha : UITweener
 {
     public float from = 1f;
@@ -263,6 +268,7 @@ public class TweenAlpha : UITweener
     }
 }
 
+[AddComponentMenu("NGUI/TweenColor")]
 public class TweenColor : UITweener
 {
     public Color from = Color.white;
@@ -287,6 +293,7 @@ public class TweenColor : UITweener
     }
 }
 
+[AddComponentMenu("NGUI/TweenVolume")]
 public class TweenVolume : UITweener
 {
     public float from = 0f;
@@ -316,6 +323,7 @@ public class TweenVolume : UITweener
 }
 
 /// <summary>Moves the object to target with a spring; stops there and calls its finish callbacks.</summary>
+[AddComponentMenu("NGUI/SpringPosition")]
 public class SpringPosition : MonoBehaviour
 {
     public delegate void OnFinished(SpringPosition spring);
@@ -362,6 +370,7 @@ public class SpringPosition : MonoBehaviour
 }
 
 /// <summary>Plays the atlas sprites named namePrefix* on this object's sprite, framesPerSecond a second.</summary>
+[AddComponentMenu("NGUI/UISpriteAnimation")]
 public class UISpriteAnimation : MonoBehaviour
 {
     public int framesPerSecond = 30;

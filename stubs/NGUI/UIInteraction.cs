@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UICamera")]
 public class UICamera : MonoBehaviour
 {
     public class MouseOrTouch
@@ -120,6 +121,7 @@ public class UICamera : MonoBehaviour
 }
 
 /// <summary>A button: colours its target on enable/disable; isEnabled is its collider's state.</summary>
+[AddComponentMenu("NGUI/UIButton")]
 public class UIButton : MonoBehaviour
 {
     public GameObject tweenTarget;
@@ -166,6 +168,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>Sends functionName (with this object) to target when its trigger happens.</summary>
+[AddComponentMenu("NGUI/UIButtonMessage")]
 public class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
@@ -202,6 +205,7 @@ public class UIButtonMessage : MonoBehaviour
 }
 
 /// <summary>Scales its target up while hovered and down while pressed.</summary>
+[AddComponentMenu("NGUI/UIButtonScale")]
 public class UIButtonScale : MonoBehaviour
 {
     public Transform tweenTarget;
@@ -221,6 +225,7 @@ public class UIButtonScale : MonoBehaviour
 }
 
 /// <summary>A checkbox or radio button: a click flips isChecked; a change tells onStateChange and eventReceiver.functionName.</summary>
+[AddComponentMenu("NGUI/UICheckbox")]
 public class UICheckbox : MonoBehaviour
 {
     public delegate void OnStateChange(bool state);
@@ -287,6 +292,7 @@ public class UICheckbox : MonoBehaviour
 /// Enter, or Submit(), tells onSubmit and sends functionName (with the text) to eventReceiver, then
 /// deselects. Its label shows the text (with the caret while selected) or defaultText when empty.
 /// </summary>
+[AddComponentMenu("NGUI/UIInput")]
 public class UIInput : MonoBehaviour
 {
     public delegate void OnSubmit(string inputString);
@@ -389,6 +395,7 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>A drop-down list: setting selection shows it on textLabel and sends functionName to eventReceiver.</summary>
+[AddComponentMenu("NGUI/UIPopupList")]
 public class UIPopupList : MonoBehaviour
 {
     public delegate void OnSelectionChange(string item);
@@ -421,6 +428,7 @@ public class UIPopupList : MonoBehaviour
 }
 
 /// <summary>A scroll bar: changing scrollValue or barSize calls onChange.</summary>
+[AddComponentMenu("NGUI/UIScrollBar")]
 public class UIScrollBar : MonoBehaviour
 {
     public delegate void OnScrollBarChange(UIScrollBar sb);

@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UIGrid")]
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
@@ -57,6 +58,7 @@ public class UIGrid : MonoBehaviour
 }
 
 /// <summary>A panel whose clipped view moves over its content (scale: which axes move).</summary>
+[AddComponentMenu("NGUI/UIDraggablePanel")]
 public class UIDraggablePanel : MonoBehaviour
 {
     public delegate void OnDragFinished();
@@ -151,12 +153,14 @@ public class UIDraggablePanel : MonoBehaviour
     }
 }
 
+[AddComponentMenu("NGUI/UIDragPanelContents")]
 public class UIDragPanelContents : MonoBehaviour
 {
     public UIDraggablePanel draggablePanel;
 }
 
 /// <summary>Springs a panel to target, keeping its clip centre over the same content; calls onFinished there.</summary>
+[AddComponentMenu("NGUI/SpringPanel")]
 public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
@@ -201,6 +205,7 @@ public class SpringPanel : MonoBehaviour
 }
 
 /// <summary>On enable and after each drag, springs the draggable panel above to centre the nearest child.</summary>
+[AddComponentMenu("NGUI/UICenterOnChild")]
 public class UICenterOnChild : MonoBehaviour
 {
     public SpringPanel.OnFinished onFinished;

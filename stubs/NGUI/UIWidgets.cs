@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UIWidget")]
 public class UIWidget : MonoBehaviour
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
@@ -51,6 +52,7 @@ public class UIWidget : MonoBehaviour
     }
 }
 
+[AddComponentMenu("NGUI/UILabel")]
 public class UILabel : UIWidget
 {
     [SerializeField] UIFont mFont;
@@ -94,6 +96,7 @@ public class UILabel : UIWidget
     }
 }
 
+[AddComponentMenu("NGUI/UISprite")]
 public class UISprite : UIWidget
 {
     public enum Type { Simple, Sliced, Tiled, Filled }
@@ -109,6 +112,7 @@ public class UISprite : UIWidget
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }
 
+[AddComponentMenu("NGUI/UITexture")]
 public class UITexture : UIWidget
 {
     [SerializeField] Texture mTexture;
@@ -129,11 +133,13 @@ public class UITexture : UIWidget
     }
 }
 
+[AddComponentMenu("NGUI/UIDrawCall")]
 public class UIDrawCall : MonoBehaviour
 {
     public enum Clipping { None, HardClip, AlphaClip, SoftClip }
 }
 
+[AddComponentMenu("NGUI/UIPanel")]
 public class UIPanel : MonoBehaviour
 {
     [SerializeField] float mAlpha = 1f;
@@ -172,6 +178,7 @@ public class UIPanel : MonoBehaviour
     }
 }
 
+[AddComponentMenu("NGUI/UIFont")]
 public class UIFont : MonoBehaviour
 {
     public enum SymbolStyle { None, Uncolored, Colored }
@@ -242,10 +249,12 @@ public class UIFont : MonoBehaviour
     }
 }
 
+[AddComponentMenu("NGUI/UIAtlas")]
 public class UIAtlas : MonoBehaviour
 {
 }
 
+[AddComponentMenu("NGUI/UIRoot")]
 public class UIRoot : MonoBehaviour
 {
     public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles }
@@ -270,6 +279,7 @@ public class UIRoot : MonoBehaviour
     public float pixelSizeAdjustment { get { return (float)activeHeight / Mathf.Max(2, Screen.height); } }
 }
 
+[AddComponentMenu("NGUI/UIAnchor")]
 public class UIAnchor : MonoBehaviour
 {
     public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
@@ -278,6 +288,7 @@ public class UIAnchor : MonoBehaviour
     public Side side = Side.Center;
 }
 
+[AddComponentMenu("NGUI/UIStretch")]
 public class UIStretch : MonoBehaviour
 {
     public UIWidget widgetContainer;

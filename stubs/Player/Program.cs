@@ -42,11 +42,12 @@ namespace Player
             Frames(1f);
 
             TextReader input = script != null ? new StreamReader(script) : Console.In;
+            bool echo = script != null || Console.IsInputRedirected;
             for (string line = input.ReadLine(); line != null && !EngineLoop.QuitRequested; line = input.ReadLine())
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                Out.WriteLine("> " + line);
+                if (echo) Out.WriteLine("> " + line);
                 if (!Run(line)) break;
                 Frames(0.5f);
                 Out.Flush();

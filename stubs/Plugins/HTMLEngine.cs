@@ -71,6 +71,7 @@ namespace HTMLEngine.NGUI
 }
 
 /// <summary>A link run of an NGUIHTML text; a click sends onLinkClicked(this object) up the tree.</summary>
+[AddComponentMenu("NGUI/NGUILinkText")]
 public class NGUILinkText : MonoBehaviour
 {
     public string linkText;
@@ -85,6 +86,7 @@ public class NGUILinkText : MonoBehaviour
 /// Lays out html as child UILabels, one per run of text, wrapping runs past maxLineWidth; &lt;br&gt;
 /// breaks a line and &lt;a href="..."&gt; makes a link run. Height is the laid-out height in pixels.
 /// </summary>
+[AddComponentMenu("NGUI/NGUIHTML")]
 public class NGUIHTML : MonoBehaviour
 {
     public string html = "";

@@ -46,6 +46,8 @@ public class StoreKitManager : MonoBehaviour
 {
     public static bool autoConfirmTransactions = true;
 
+#pragma warning disable 67 // with no store, most of these are never raised
+
     public static event Action<StoreKitTransaction> transactionUpdatedEvent;
     public static event Action<StoreKitTransaction> productPurchaseAwaitingConfirmationEvent;
     public static event Action<StoreKitTransaction> purchaseSuccessfulEvent;
@@ -56,6 +58,7 @@ public class StoreKitManager : MonoBehaviour
     public static event Action<string> restoreTransactionsFailedEvent;
     public static event Action restoreTransactionsFinishedEvent;
     public static event Action<List<StoreKitDownload>> paymentQueueUpdatedDownloadsEvent;
+#pragma warning restore 67
 
     /// <summary>What the native side calls when a transaction changes state (only a test calls it here).</summary>
     public void transactionUpdated(StoreKitTransaction transaction)

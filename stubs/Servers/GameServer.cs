@@ -73,6 +73,9 @@ namespace Servers
                 string nick = Str(fields, "NickName").Trim();
                 if (nick.Length == 0)
                     return Fail("Please enter a nickname.");
+                Account other = m_servers.FindByNick(nick);
+                if (other != null && other != acc)
+                    return Fail("This nickname is already taken.");
                 acc.UserInfo["NickName"] = nick;
                 acc.UserInfo["Sex"] = Str(fields, "Sex");
                 acc.NickSet = true;

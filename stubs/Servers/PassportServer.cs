@@ -71,13 +71,13 @@ namespace Servers
                     acc = m_servers.FindByName(name);
                     if (acc == null)
                         return Reply(NoSuchUser, null);
-                    if (acc.Password != pwd)
+                    if (pwd.Length == 0 || acc.Password != pwd)
                         return Reply(WrongPassword, null);
                     return Reply(OK, Passport(acc));
 
                 case "startGameJson":
                     string udid = Str(para, "udid");
-                    acc = m_servers.FindByUdid(udid) ?? m_servers.Create("guest" + udid.GetHashCode().ToString("x8"), string.Empty, udid);
+                    acc = m_servers.FindByUdid(udid) ?? m_servers.Create(null, string.Empty, udid);
                     return Reply(OK, Passport(acc));
 
                 case "checkGameActivatedByUdid":

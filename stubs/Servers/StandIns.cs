@@ -86,6 +86,16 @@ namespace Servers
             }
         }
 
+        public Account FindByNick(string nick)
+        {
+            lock (m_lock)
+            {
+                foreach (var a in Accounts.Values)
+                    if (a.NickSet && (string)a.UserInfo["NickName"] == nick) return a;
+                return null;
+            }
+        }
+
         public Account FindByUdid(string udid)
         {
             lock (m_lock)
@@ -101,14 +111,19 @@ namespace Servers
             lock (m_lock)
             {
                 var a = new Account();
+                a.Uid = (m_n32NextUid++).ToString();
+                // A guest (name null) is named after its uid.
+                name = name ?? "guest" + a.Uid;
+                while (Accounts.ContainsKey(name))
+                    name += "_";
                 a.UserName = name;
                 a.Password = password;
                 a.Udid = udid;
-                a.Uid = (m_n32NextUid++).ToString();
                 a.Key = Guid.NewGuid().ToString("N");
                 a.Timestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
                 a.UserInfo = (JsonObject)ReadData("user", "GetUserinfo")["data"];
                 a.UserInfo["Uid"] = a.Uid;
+                a.UserInfo["UserName"] = name;
                 Accounts[name] = a;
                 return a;
             }

@@ -110,14 +110,11 @@ namespace UnityEngine
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
         public Material(Shader shader) { this.shader = shader; color = Color.white; }
-        public Material(Material source) : this(source.shader) { CopyPropertiesFromMaterial(source); }
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-        public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
         public void CopyPropertiesFromMaterial(Material mat)
         {
             mainTexture = mat.mainTexture; color = mat.color;

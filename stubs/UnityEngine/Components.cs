@@ -19,10 +19,8 @@ namespace UnityEngine
         public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; }
@@ -39,7 +37,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
             Vector3 v = ScreenToViewportPoint(p);
-            float h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * p.z;
+            float h = orthographic ? orthographicSize : (float)Math.Tan(60f * Mathf.Deg2Rad / 2f) * p.z;
             Vector3 local = new Vector3((v.x * 2f - 1f) * h * aspect, (v.y * 2f - 1f) * h, p.z);
             return transform.position + transform.rotation * local;
         }
@@ -49,7 +47,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class MeshFilter : Component { }

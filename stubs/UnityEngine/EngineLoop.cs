@@ -98,31 +98,35 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (Component c in go.m_Components.ToArray())
             {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (mb == null || mb.m_Destroyed) continue;
                 if (go.m_Destroyed || go.activeInHierarchy != active) return;   // changed by a callback, which handled it
-                if (active)
-                {
-                    if (!mb.m_Awoken)
-                    {
-                        mb.m_Awoken = true;
-                        s_Behaviours.Add(mb);
-                        CallBack(mb, "Awake");
-                    }
-                    if (mb.m_Enabled && !mb.m_Live && !mb.m_Destroyed && go.activeInHierarchy)
-                    {
-                        mb.m_Live = true;
-                        CallBack(mb, "OnEnable");
-                    }
-                }
-                else
-                {
-                    if (mb.m_Live) { mb.m_Live = false; CallBack(mb, "OnDisable"); }
-                    StopCoroutines(mb, r => true);
-                }
+                RefreshScript(c as MonoBehaviour, active);
             }
             foreach (Transform t in go.transform.m_Children.ToArray())
-                if (go.activeInHierarchy == active) RefreshActive(t.m_GameObject);
+                if (t.m_GameObject.m_ActiveSelf && go.activeInHierarchy == active && t.m_Parent == go.transform) RefreshActive(t.m_GameObject);
+        }
+
+        internal static void RefreshScript(MonoBehaviour mb, bool active)
+        {
+            if (mb == null || mb.m_Destroyed) return;
+            if (active)
+            {
+                if (!mb.m_Awoken)
+                {
+                    mb.m_Awoken = true;
+                    s_Behaviours.Add(mb);
+                    CallBack(mb, "Awake");
+                }
+                if (mb.m_Enabled && !mb.m_Live && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy)
+                {
+                    mb.m_Live = true;
+                    CallBack(mb, "OnEnable");
+                }
+            }
+            else if (mb.m_Awoken)
+            {
+                if (mb.m_Live) { mb.m_Live = false; CallBack(mb, "OnDisable"); }
+                StopCoroutines(mb, r => true);
+            }
         }
 
         internal static void Reparented(GameObject go) { if (go.m_InScene) RefreshActive(go); }
@@ -204,11 +208,11 @@ namespace UnityEngine
         }
 
         // ---------------- callbacks ----------------
-        static readonly Dictionary<string, MethodInfo> s_Callbacks = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_Callbacks = new Dictionary<(Type, string), MethodInfo>();
 
         static object CallBack(MonoBehaviour mb, string name)
         {
-            string key = mb.GetType().AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (mb.GetType(), name);
             MethodInfo m;
             if (!s_Callbacks.TryGetValue(key, out m)) s_Callbacks[key] = m = Messages.FindNoArgs(mb.GetType(), name);
             return m == null ? null : Messages.Call(mb, m, null);

@@ -37,7 +37,6 @@ namespace UnityEngine
         public Transform transform { get { return m_Transform; } }
         public int layer { get; set; }
         public string tag { get { return m_Tag; } set { m_Tag = value; } }
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -61,7 +60,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return m_Transform;
             Component c = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(c);
-            if (m_InScene) EngineLoop.RefreshActive(this);
+            if (m_InScene && activeInHierarchy) EngineLoop.RefreshScript(c as MonoBehaviour, true);
             return c;
         }
         internal void AttachComponent(Component c)
@@ -155,12 +154,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.AllInHierarchyOrder()) if (go.m_Tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
 
         // --- messages ---
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -220,11 +213,11 @@ namespace UnityEngine
     // Method lookup by name over the script's class chain (private methods of base classes included).
     internal static class Messages
     {
-        static readonly Dictionary<string, MethodInfo[]> s_Cache = new Dictionary<string, MethodInfo[]>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> s_Cache = new Dictionary<(Type, string), MethodInfo[]>();
 
         static MethodInfo[] Candidates(Type type, string name)
         {
-            string key = type.AssemblyQualifiedName + ":" + name;
+            (Type, string) key = (type, name);
             lock (s_Cache)
             {
                 MethodInfo[] found;
@@ -248,7 +241,7 @@ namespace UnityEngine
                 ParameterInfo[] ps = m.GetParameters();
                 if (ps.Length == 0) { if (none == null) none = m; continue; }
                 Type pt = ps[0].ParameterType;
-                bool fits = value == null ? !pt.IsValueType || Nullable.GetUnderlyingType(pt) != null : pt.IsInstanceOfType(value);
+                bool fits = value == null || pt.IsInstanceOfType(value);
                 if (fits && one == null) one = m;
             }
             if (value != null) return one ?? none;

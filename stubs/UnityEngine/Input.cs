@@ -20,14 +20,10 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
         public static float GetAxisRaw(string axisName) { return 0f; }
-        public static float GetAxis(string axisName) { return 0f; }
     }
 
     public enum KeyCode

@@ -10,9 +10,7 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Live, m_Started;
 
-        public bool useGUILayout { get; set; }
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

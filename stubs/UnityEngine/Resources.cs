@@ -128,6 +128,8 @@ namespace UnityEngine
         {
             Type found;
             if (s_ScriptTypes.TryGetValue(className, out found)) return found;
+            if (s_ScriptTypes.Count == 0)
+                try { Assembly.Load("Assembly-CSharp"); } catch (Exception) { }   // the game's scripts, if not loaded yet
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
@@ -144,21 +146,41 @@ namespace UnityEngine
         static GameObject MakePrefab(string name, Type script)
         {
             GameObject prefab = new GameObject(name, false);
-            if (script == null) return prefab;
-            Component main = AddScript(prefab, script);
-            for (Type t = script; t != typeof(MonoBehaviour); t = t.BaseType)
+            if (script != null) FillFields(prefab, AddScript(prefab, script), 0);
+            return prefab;
+        }
+
+        // Each serialized GameObject/Component field of a game script gets a child named after the field;
+        // a child carrying a game script of its own is filled the same way (the UI kit's components,
+        // marked "NGUI/" as the kit marks them, and components of the engine are not).
+        static void FillFields(GameObject go, Component main, int depth)
+        {
+            for (Type t = main.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!Cloner.IsSerialized(f) || f.GetValue(main) != null) continue;
                     Type ft = f.FieldType;
                     if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
                     GameObject child = new GameObject(f.Name, false);
-                    child.transform.m_Parent = prefab.transform;
-                    prefab.transform.m_Children.Add(child.transform);
-                    if (ft == typeof(GameObject)) f.SetValue(main, child);
-                    else f.SetValue(main, ft == typeof(Transform) ? child.transform : AddScript(child, ft));
+                    child.transform.m_Parent = go.transform;
+                    go.transform.m_Children.Add(child.transform);
+                    if (ft == typeof(GameObject)) { f.SetValue(main, child); continue; }
+                    if (ft == typeof(Transform)) { f.SetValue(main, child.transform); continue; }
+                    Component c = AddScript(child, ft);
+                    f.SetValue(main, c);
+                    if (depth < 3 && IsGameScript(ft)) FillFields(child, c, depth + 1);
                 }
-            return prefab;
+        }
+
+        static bool IsGameScript(Type t)
+        {
+            if (t.Assembly == typeof(Object).Assembly || !typeof(MonoBehaviour).IsAssignableFrom(t)) return false;
+            for (; t != null; t = t.BaseType)
+            {
+                AddComponentMenu menu = (AddComponentMenu)Attribute.GetCustomAttribute(t, typeof(AddComponentMenu), false);
+                if (menu != null && menu.componentMenu.StartsWith("NGUI/")) return false;
+            }
+            return true;
         }
 
         // A component as the engine's deserialization leaves it: serialized strings, arrays, Lists and

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         /// <summary>The engine's clock in seconds since start (advanced frame by frame by the host).</summary>
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }

@@ -46,6 +46,8 @@ public class CoreTests
     [Fact]
     public void UserCardsSortByEachCardSortType()
     {
+        // The card table goes into a scratch PlayerPrefs file, not the player's own.
+        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "core-tests-prefs.json"));
         // card 1: atk 100, hp 300, cost 5; card 2: atk 200, hp 100, cost 10; card 3: atk 300, hp 200, cost 1
         DataBaseStorage.SetString("AllCards",
             "[{\"CardId\":\"1\",\"CardName\":\"A\",\"Race\":\"1\",\"Color\":\"1\",\"Cost\":\"5\",\"EvoCost\":\"5\",\"Wait\":\"1\",\"AttackArray\":[100,110],\"HpArray\":[300,310],\"ExpArray\":[0,10]}," +

@@ -43,21 +43,12 @@ public class WireTests
     }
 
     [Fact]
-    public void Chat_RequestsAreFramedAndRepliesDispatchAndParse()
+    public void Chat_HeartIsFramedAndRepliesDispatchAndParse()
     {
-        // ChatServer.SendHeartbeat and SendToWorldChannel
+        // ChatServer.SendHeartbeat
         var heart = new ChatProtocol.Heart(0);
         heart.head.size = Marshal.SizeOf(typeof(ChatProtocol.Heart)) - Marshal.SizeOf(heart.head.size.GetType());
         Assert.Equal(Frame((int)eChatNetMsg.EHeart, 0), ProtocolBase.StructToBytes(heart));
-
-        var head = new ChatProtocol.SendToChannel(0);
-        head.m_n32MessageType = 7;
-        var message = new ProtocolBase.Message();
-        message.AddObject(head);
-        message.AddString("chat_world");
-        message.AddString("héllo");
-        byte[] sent = message.Result().Take(message.Length()).ToArray();
-        Assert.Equal(Frame((int)eChatNetMsg.ESendToChannel, 0, 7, "chat_world", "héllo"), sent);
 
         // Two replies and the first half of a third in one read: each handler gets its frame, the
         // partial one waits.
@@ -85,6 +76,77 @@ public class WireTests
         byte[] cut = Frame((int)eChatNetMsg.EServerToChannel, 7, "1001", "Ann", "Legion_5", "hi all");
         Array.Resize(ref cut, cut.Length - 3);
         Assert.ThrowsAny<Exception>(() => ChatProtocol.ServerToChannel.Parse(cut));
+    }
+
+    // Reads one whole frame the game sent over the socket.
+    static byte[] ReadFrame(System.Net.Sockets.TcpClient peer)
+    {
+        peer.ReceiveTimeout = 5000;
+        var r = new BinaryReader(peer.GetStream());
+        byte[] size = r.ReadBytes(4);
+        return size.Concat(r.ReadBytes(BitConverter.ToInt32(size, 0))).ToArray();
+    }
+
+    static System.Net.Sockets.TcpClient Accept(System.Net.Sockets.TcpListener listener)
+    {
+        var accept = listener.AcceptTcpClientAsync();
+        Assert.True(accept.Wait(5000), "the game did not connect");
+        return accept.Result;
+    }
+
+    [Fact]
+    public void ChatAndMatchServers_SendOverTheSocketAndDispatchReplies()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        try
+        {
+            // Chat: a world chat line goes out on the chat connection (one frame: the next one would
+            // wait for the engine's main thread to finish the first send).
+            ChatServer chat = ChatServer.Instance;
+            chat.StartWork("127.0.0.1", port);
+            using (var peer = Accept(listener))
+            {
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => chat.Client.Connected, 5000));
+                chat.SendToWorldChannel("hello");
+                Assert.Equal(Frame((int)eChatNetMsg.ESendToChannel, 0, (int)Common.ChatMessageType.ChatMessageType_Channel, "chat_world", "hello"), ReadFrame(peer));
+            }
+            chat.StopWork();
+
+            // Replies reach ChatServer's handlers by their ids: a channel line goes to the listeners,
+            // a failed login ack tells the login listeners.
+            var lines = new List<string>();
+            var logins = new List<bool>();
+            ChatServer.Process onLine = ack => { lines.Add(ack.src_name + "@" + ack.dst_name + ": " + ack.content); return true; };
+            Action<bool> onLogin = ok => logins.Add(ok);
+            chat.onServerToChannel += onLine;
+            chat.onLoginAck += onLogin;
+            Receive(chat.Client, Frame((int)eChatNetMsg.EServerToChannel, (int)Common.ChatMessageType.ChatMessageType_Channel, "1001", "Ann", "chat_world", "hi")
+                .Concat(Frame((int)eChatNetMsg.ELoginAck, 1)).ToArray());
+            chat.onServerToChannel -= onLine;
+            chat.onLoginAck -= onLogin;
+            Assert.Equal(new[] { "Ann@chat_world: hi" }, lines);
+            Assert.Equal(new[] { false }, logins);
+
+            // Match making: an exercise request goes out; the login ack's status decides the login.
+            var results = new List<bool>();
+            MatchMakingServer match = MatchMakingServer.Instance;
+            match.Connect("127.0.0.1", port, "s1", "sig", 5, ok => results.Add(ok));
+            using (var peer = Accept(listener))
+            {
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => match.Client.Connected, 5000));
+                match.MatchExcercise(3);
+                Assert.Equal(Frame((int)MsgType.MatchExercise_Req, 3), ReadFrame(peer));
+            }
+            Receive(match.Client, Frame((int)MsgType.MatchLogin_Ack, 2).Concat(Frame((int)MsgType.MatchLogin_Ack, 1)).ToArray());
+            match.StopWork();
+            Assert.Equal(new[] { false, true }, results);
+        }
+        finally
+        {
+            listener.Stop();
+        }
     }
 
     [Fact]
