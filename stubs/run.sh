@@ -4,8 +4,9 @@
 # servers when the player ends. The game's own log goes to $GAME_LOG (default /tmp/cardgame-player.log).
 set -e
 cd "$(dirname "$0")/.."
-dotnet build stubs/Servers/Servers.csproj -v q -nologo >/dev/null
-dotnet build stubs/Player/Player.csproj -v q -nologo >/dev/null
+for p in stubs/Servers/Servers.csproj stubs/Player/Player.csproj; do
+  out=$(dotnet build "$p" -v q -nologo 2>&1) || { echo "$out"; exit 1; }
+done
 # The servers keep accounts only while they run, so each run starts with fresh player settings.
 export UNITY_PLAYERPREFS="${UNITY_PLAYERPREFS:-$(mktemp -d)/playerprefs.json}"
 LOG="${GAME_LOG:-/tmp/cardgame-player.log}"

@@ -67,7 +67,8 @@ public class StringIDLabel : MonoBehaviour
 
     void Start()
     {
-        if (!string.IsNullOrEmpty(m_strStringID))
+        // Text set or formatted before the first frame (e.g. by a message box's Init) is kept.
+        if (!string.IsNullOrEmpty(m_strStringID) && string.IsNullOrEmpty(label.text))
             label.text = Lookup(m_strStringID);
     }
 

@@ -21,7 +21,8 @@ public class UIWidget : MonoBehaviour
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
     public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
-    public virtual Material material { get; set; }
+    [SerializeField] Material mMat;   // serialized as the kit does, so clones keep it
+    public virtual Material material { get { return mMat; } set { mMat = value; } }
     public virtual Texture mainTexture { get { return material != null ? material.mainTexture : null; } set { } }
 
     /// <summary>Size in units of the transform's scale (1x1 for a plain widget).</summary>

@@ -82,8 +82,11 @@ namespace Player
         /// <summary>Runs frames for the given engine time, giving the network a moment each frame.</summary>
         public static void Frames(float seconds)
         {
+            var network = System.Diagnostics.Stopwatch.StartNew();
             for (float t = 0; t < seconds && !EngineLoop.QuitRequested; t += FrameTime)
             {
+                // The engine's time does not run ahead of the servers' answers (up to 20 s of real time).
+                while (EngineLoop.PendingRequests > 0 && network.ElapsedMilliseconds < 20000) Thread.Sleep(2);
                 try { EngineLoop.Step(FrameTime); }
                 catch (Exception e) { Console.Error.WriteLine("Exception: " + e); }
                 Thread.Sleep(3);

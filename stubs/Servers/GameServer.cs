@@ -53,7 +53,7 @@ namespace Servers
                 foreach (string k in form.AllKeys)
                     if (k != null) fields[k] = form[k];
             }
-            string op = args["do"];
+            string op = args["do"] ?? "Default";   // a bare <file>.php? runs the file's default operation
             Console.WriteLine("[game] " + file + ".php?do=" + op);
 
             Account acc = null;
@@ -67,7 +67,10 @@ namespace Servers
                 return "{\"status\":0,\"type\":1,\"message\":\"Not logged in.\"}";
 
             if (file == "user" && op == "GetUserinfo")
+            {
+                acc.UserInfo["FriendApplyNum"] = m_servers.Friends.ApplyCount(acc);
                 return new JsonObject { ["status"] = 1, ["data"] = acc.UserInfo.DeepClone() }.ToJsonString();
+            }
             if (file == "user" && op == "EditNickName")
             {
                 string nick = Str(fields, "NickName").Trim();
@@ -81,11 +84,24 @@ namespace Servers
                 acc.NickSet = true;
             }
 
+            JsonObject friendReply = file == "friend" ? m_servers.Friends.Handle(op, fields, acc) : null;
+            if (friendReply != null)
+                return new JsonObject { ["status"] = 1, ["data"] = friendReply }.ToJsonString();
+
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
+            reply["servertime"] = DateTime.Now.ToString("yyyy-M-d-H-m-s");   // the server's clock, as its replies carry it
             if (file == "login" && op == "cdnurl")
                 reply["data"]["cdnurl"] = m_servers.GameUrl;
+            // The player's own summary row of the fight records, and the profile asked for (tuid).
+            if (file == "record" && op == "GetFightRecord")
+                PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
+            Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
+            if (shown != null)
+                PlayerFields(reply["data"], shown, "UserLevel");
+            if (file == "peakwar")
+                PeakWar(op, reply["data"], acc);
             return reply.ToJsonString();
         }
 
@@ -102,6 +118,27 @@ namespace Servers
             reply["data"]["isSetNick"] = acc.NickSet ? 0 : 1;
             reply["data"]["Uid"] = acc.Uid;
             return reply.ToJsonString();
+        }
+
+        /// <summary>peakwar.php: the master servers are this server; the pairing server is the match stand-in, with signed credentials.</summary>
+        void PeakWar(string op, JsonNode data, Account acc)
+        {
+            if (data["masterserver"] != null)
+                data["masterserver"] = new JsonObject { ["1"] = m_servers.GameUrl, ["2"] = m_servers.GameUrl };
+            if (op != "GetPairServer")
+                return;
+            string time = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
+            data["pairserver"] = new JsonObject { ["chathost"] = "127.0.0.1", ["chatport"] = m_servers.MatchPort };
+            data["Time"] = time;
+            data["Sign"] = StandIns.PeakSign(Str((JsonObject)data, "Host"), time, acc.Uid);
+            data["NickName"] = acc.UserInfo["NickName"]?.DeepClone();
+        }
+
+        static void PlayerFields(JsonNode o, Account a, string levelKey)
+        {
+            foreach (string k in new[] { "NickName", "Avatar", "Sex" })
+                o[k] = a.UserInfo[k]?.DeepClone();
+            o[levelKey] = a.UserInfo["Level"]?.DeepClone();
         }
 
         static JsonObject Unpack(string z)

@@ -10,7 +10,8 @@ namespace Servers
     class PassportServer
     {
         // Return codes: "0" success; the client shows the localized text "passport_<code>" otherwise.
-        const string OK = "0", NameTaken = "90102", WrongPassword = "90202", NoSuchUser = "90203", UnknownService = "90000";
+        const string OK = "0", NameTaken = "90102", WrongPassword = "90202", NoSuchUser = "90203", UnknownService = "90000",
+            WrongCode = "90402", IdCardMissing = "90423", IdCardBound = "90424";
 
         readonly StandIns m_servers;
         readonly HttpListener m_listener = new HttpListener();
@@ -33,6 +34,12 @@ namespace Servers
         {
             if (!req.Url.AbsolutePath.EndsWith("httpService.do"))
             {
+                // The playground host (the player's --playground, by default this server): <file>.php?do=<Op>
+                // answered from data/playground.<file>.<Op>.json.
+                var game = req.Url.AbsolutePath.EndsWith(".php") ? m_servers.ReadData("playground." +
+                    System.IO.Path.GetFileNameWithoutExtension(req.Url.AbsolutePath), System.Web.HttpUtility.ParseQueryString(req.Url.Query)["do"]) : null;
+                if (game != null)
+                    return game.ToJsonString();
                 res.StatusCode = 404;
                 return string.Empty;
             }
@@ -80,6 +87,39 @@ namespace Servers
                     acc = m_servers.FindByUdid(udid) ?? m_servers.Create(null, string.Empty, udid);
                     return Reply(OK, Passport(acc));
 
+                // Phone binding: the code goes out by text message (here: the server's log) and must come back.
+                case "bindTelephone":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                        return Reply(NoSuchUser, null);
+                    acc.PhoneCode = acc.PhoneCode ?? Random.Shared.Next(100000, 1000000).ToString();   // a pending code is sent again
+                    Console.WriteLine("[passport] text message to " + Str(para, "telephone") + ": code " + acc.PhoneCode);
+                    return Reply(OK, null);
+
+                case "checkTelephoneCode":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                        return Reply(NoSuchUser, null);
+                    if (acc.PhoneCode == null || acc.PhoneCode != Str(para, "telephoneCode"))
+                        return Reply(WrongCode, null);
+                    acc.PhoneCode = null;
+                    acc.Telephone = Str(para, "telephone");
+                    return Reply(OK, new JsonObject { ["telephone"] = acc.Telephone });
+
+                case "bindIDCard":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                        return Reply(NoSuchUser, null);
+                    if (Str(para, "idCard").Length == 0 || Str(para, "idCardName").Length == 0)
+                        return Reply(IdCardMissing, null);
+                    acc.IdCard = Str(para, "idCard");
+                    acc.RealName = Str(para, "idCardName");
+                    return Reply(OK, null);
+
+                case "isBindIDCard":
+                    acc = m_servers.FindByName(name);
+                    return Reply(acc != null && acc.IdCard != null ? IdCardBound : OK, null);
+
                 case "checkGameActivatedByUdid":
                     return Reply(m_servers.FindByName(name) != null ? OK : NoSuchUser, null);
 
@@ -100,6 +140,7 @@ namespace Servers
                 ["GS_IP"] = (string)gs["gsIp"], ["GS_PORT"] = (string)gs["gsPort"], ["GS_TYPE"] = (string)gs["gsServiceType"],
                 ["GS_CHAT_IP"] = (string)gs["gsChatIp"], ["GS_CHAT_PORT"] = (string)gs["gsChatPort"],
                 ["GS_USER_NAME"] = (string)gs["gsName"] + "-" + acc.UserName,
+                ["telephone"] = acc.Telephone,
             };
         }
 

@@ -18,6 +18,7 @@ namespace Servers
         public string Timestamp;
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;
+        public string Telephone = string.Empty, PhoneCode, IdCard, RealName;   // account security (passport)
     }
 
     public class StandIns
@@ -25,6 +26,8 @@ namespace Servers
         public int PassportPort { get; private set; }
         public int GamePort { get; private set; }
         public int ChatPort { get; private set; }
+        public int MatchPort { get; private set; }
+        public int BattlePort { get; private set; }
         public string DataDir { get; private set; }
 
         public string PassportUrl { get { return "http://127.0.0.1:" + PassportPort + "/pp/"; } }
@@ -37,6 +40,9 @@ namespace Servers
         PassportServer m_passport;
         GameServer m_game;
         ChatServer m_chat;
+        MatchServer m_match;
+        internal BattleServer Battle { get; private set; }
+        internal FriendOps Friends { get; private set; }
 
         /// <summary>Starts the three servers; a port of 0 picks a free one.</summary>
         public static StandIns Start(string dataDir, int passportPort, int gamePort, int chatPort)
@@ -49,9 +55,17 @@ namespace Servers
             s.m_passport = new PassportServer(s);
             s.m_game = new GameServer(s);
             s.m_chat = new ChatServer(s);
+            // The match and battle servers take free ports; the game server's peakwar replies point at them.
+            s.MatchPort = FreePort();
+            s.BattlePort = FreePort();
+            s.m_match = new MatchServer(s);
+            s.Battle = new BattleServer(s);
+            s.Friends = new FriendOps(s);
             s.m_passport.Start();
             s.m_game.Start();
             s.m_chat.Start();
+            s.m_match.Start();
+            s.Battle.Start();
             return s;
         }
 
@@ -60,6 +74,8 @@ namespace Servers
             m_passport.Stop();
             m_game.Stop();
             m_chat.Stop();
+            m_match.Stop();
+            Battle.Stop();
         }
 
         public static int FreePort()
@@ -96,6 +112,27 @@ namespace Servers
             }
         }
 
+        public List<Account> AllAccounts()
+        {
+            lock (m_lock) return new List<Account>(Accounts.Values);
+        }
+
+        public Account FindByUid(string uid)
+        {
+            lock (m_lock)
+            {
+                foreach (var a in Accounts.Values)
+                    if (a.Uid == uid) return a;
+                return null;
+            }
+        }
+
+        /// <summary>The signature of the peak-war credentials the game server hands out and the match/battle servers check.</summary>
+        public static string PeakSign(string host, string time, string uid)
+        {
+            return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(host + time + uid + "peakwar"))).ToLowerInvariant();
+        }
+
         public Account FindByUdid(string udid)
         {
             lock (m_lock)
@@ -124,6 +161,7 @@ namespace Servers
                 a.UserInfo = (JsonObject)ReadData("user", "GetUserinfo")["data"];
                 a.UserInfo["Uid"] = a.Uid;
                 a.UserInfo["UserName"] = name;
+                a.UserInfo["InviteCode"] = "INV" + a.Uid;   // the code friends enter to join by this player's invite
                 Accounts[name] = a;
                 return a;
             }

@@ -31,6 +31,8 @@ namespace UnityEngine
 
         /// <summary>Set by Application.Quit; the host ends the program when it sees it.</summary>
         public static bool QuitRequested { get; internal set; }
+        /// <summary>HTTP requests (WWW) still waiting for their answer.</summary>
+        public static int PendingRequests { get { return WWW.s_InFlight; } }
 
         /// <summary>One frame: pending Start, Update, Invokes, coroutines, LateUpdate, end-of-frame
         /// coroutines, end-of-frame destroys; time advances by deltaSeconds first.</summary>

@@ -59,6 +59,7 @@ namespace UnityEngine
             if (script != null || wantComponent || (gui && (type == typeof(Object) || type == typeof(GameObject))))
             {
                 GameObject prefab = MakePrefab(name, script);
+                AddTableChildren(prefab, path);
                 if (wantComponent && prefab.GetComponent(type) == null) AddScript(prefab, type);
                 if (typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
                 return type.IsInstanceOfType(prefab) ? prefab : null;
@@ -148,6 +149,78 @@ namespace UnityEngine
             GameObject prefab = new GameObject(name, false);
             if (script != null) FillFields(prefab, AddScript(prefab, script), 0);
             return prefab;
+        }
+
+        // Lines "prefab path/child path=Script" of the table name a script a child of the prefab carries (a field's
+        // child, or one the code finds by name); the child is made where missing and filled as above.
+        static void AddTableChildren(GameObject prefab, string path)
+        {
+            foreach (KeyValuePair<string, string> line in s_PrefabScripts)
+            {
+                if (!line.Key.StartsWith(path + "/")) continue;
+                Transform t = prefab.transform;
+                foreach (string part in line.Key.Substring(path.Length + 1).Split('/'))
+                {
+                    if (part == ".") continue;   // the prefab's root itself
+                    Transform next = t.Find(part);
+                    if (next == null)
+                    {
+                        GameObject child = new GameObject(part, false);
+                        child.transform.m_Parent = t;
+                        t.m_Children.Add(child.transform);
+                        next = child.transform;
+                    }
+                    t = next;
+                }
+                // "Script:Function" is the prefab's button wiring: the script is sent Function's message to the prefab's root.
+                // "Script field=value ..." also sets serialized fields of the script (strings, numbers, flags).
+                string[] value = line.Value.Split(':');
+                string[] words = value[0].Split(' ');
+                Type type = ScriptType(words[0]) ?? typeof(Object).Assembly.GetType("UnityEngine." + words[0]);
+                if (type == null) continue;
+                Component c = type == typeof(GameObject) ? null : t.gameObject.GetComponent(type);
+                if (c == null && type != typeof(GameObject))
+                {
+                    c = AddScript(t.gameObject, type);
+                    if (IsGameScript(type)) FillFields(t.gameObject, c, 1);
+                }
+                // ".../field/N": element N of the array field a script on the object above holds.
+                int n;
+                if (int.TryParse(t.name, out n) && t.parent != null && t.parent.parent != null)
+                    foreach (Component owner in t.parent.parent.gameObject.GetComponents<Component>())
+                    {
+                        FieldInfo f = owner.GetType().GetField(t.parent.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        if (f == null || !f.FieldType.IsArray) continue;
+                        Type et = f.FieldType.GetElementType();
+                        object el = et == typeof(GameObject) ? t.gameObject : c != null && et.IsInstanceOfType(c) ? c : (object)t.gameObject.GetComponent(et);
+                        if (el == null) continue;
+                        Array a = (Array)f.GetValue(owner);
+                        if (a == null || a.Length <= n)
+                        {
+                            Array grown = Array.CreateInstance(et, n + 1);
+                            if (a != null) Array.Copy(a, grown, a.Length);
+                            f.SetValue(owner, a = grown);
+                        }
+                        a.SetValue(el, n);
+                    }
+                if (c == null) continue;
+                for (int i = 1; i < words.Length; i++)
+                {
+                    // An asset-typed member (a material...) gets the asset of that name.
+                    int eq = words[i].IndexOf('=');
+                    string member = words[i].Substring(0, eq), text = words[i].Substring(eq + 1);
+                    FieldInfo f = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    PropertyInfo p = f == null ? type.GetProperty(member) : null;
+                    Type mt = f != null ? f.FieldType : p.PropertyType;
+                    object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
+                    if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+                }
+                if (value.Length > 1)
+                {
+                    type.GetField("target").SetValue(c, prefab);
+                    type.GetField("functionName").SetValue(c, value[1]);
+                }
+            }
         }
 
         // Each serialized GameObject/Component field of a game script gets a child named after the field;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 
@@ -36,8 +37,11 @@ namespace UnityEngine
             m_Task = Task.CompletedTask;
         }
 
+        internal static int s_InFlight;
+
         async Task Run(string url, byte[] postData, Dictionary<string, string> headers)
         {
+            Interlocked.Increment(ref s_InFlight);
             try
             {
                 await Task.Yield();
@@ -75,6 +79,7 @@ namespace UnityEngine
             {
                 m_Error = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
+            finally { Interlocked.Decrement(ref s_InFlight); }
         }
 
         void Wait() { if (!m_Task.IsCompleted) m_Task.Wait(); }

@@ -1,0 +1,111 @@
+// Stand-in for the game server's friend.php operations that depend on the accounts: the friends and
+// friend applications each account has, kept while the server runs. Search finds accounts by nickname,
+// Apply files an application with the other account, DisposeFriendApply (agree / reject) answers one,
+// DelFriend ends a friendship, GetFriends / GetFriendApplys / GetAddFriends list them.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    class FriendOps
+    {
+        readonly StandIns m_servers;
+        readonly Dictionary<string, List<string>> m_friends = new Dictionary<string, List<string>>();
+        readonly Dictionary<string, List<string>> m_applys = new Dictionary<string, List<string>>();   // uid -> applicants
+
+        public FriendOps(StandIns servers) { m_servers = servers; }
+
+        /// <summary>The reply data of friend.php?do=op for the account, or null where the data file answers.</summary>
+        public JsonObject Handle(string op, JsonObject fields, Account acc)
+        {
+            lock (this)
+            {
+                var friends = List(m_friends, acc.Uid);
+                switch (op)
+                {
+                    case "GetFriends":
+                        return new JsonObject { ["Friends"] = Rows(friends), ["Applys"] = new JsonArray(), ["FriendNum"] = friends.Count, ["FriendNumMax"] = 20 };
+                    case "GetFriendApplys":
+                        return new JsonObject { ["FriendApplys"] = Rows(List(m_applys, acc.Uid)) };
+                    case "GetAddFriends":
+                        {
+                            var others = new List<string>();
+                            foreach (var a in m_servers.AllAccounts())
+                                if (a.Uid != acc.Uid && a.NickSet && !friends.Contains(a.Uid)) others.Add(a.Uid);
+                            return new JsonObject { ["AddFriends"] = Rows(others) };
+                        }
+                    case "Search":
+                        {
+                            string nick = Str(fields, "NickName");
+                            var found = new List<string>();
+                            foreach (var a in m_servers.AllAccounts())
+                                if (a.NickSet && nick.Length > 0 && ((string)a.UserInfo["NickName"]).Contains(nick)) found.Add(a.Uid);
+                            return new JsonObject { ["Friends"] = Rows(found) };
+                        }
+                    case "Apply":
+                        {
+                            string to = Str(fields, "FUid");
+                            var applys = List(m_applys, to);
+                            if (m_servers.FindByUid(to) != null && !applys.Contains(acc.Uid) && !friends.Contains(to)) applys.Add(acc.Uid);
+                            return new JsonObject();
+                        }
+                    case "DisposeFriendApply":
+                        {
+                            string from = Str(fields, "ApplyUid");
+                            if (List(m_applys, acc.Uid).Remove(from) && Str(fields, "type") == "agree")
+                            {
+                                friends.Add(from);
+                                List(m_friends, from).Add(acc.Uid);
+                            }
+                            return new JsonObject();
+                        }
+                    case "DelFriend":
+                        {
+                            string other = Str(fields, "Fid");
+                            friends.Remove(other);
+                            List(m_friends, other).Remove(acc.Uid);
+                            return new JsonObject();
+                        }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>The user info field FriendApplyNum: the account's open applications.</summary>
+        public int ApplyCount(Account acc)
+        {
+            lock (this) return List(m_applys, acc.Uid).Count;
+        }
+
+        JsonArray Rows(List<string> uids)
+        {
+            var rows = new JsonArray();
+            foreach (string uid in uids)
+            {
+                Account a = m_servers.FindByUid(uid);
+                if (a == null) continue;
+                var u = a.UserInfo;
+                rows.Add(new JsonObject
+                {
+                    ["Uid"] = a.Uid, ["NickName"] = u["NickName"]?.DeepClone(), ["Level"] = u["Level"]?.DeepClone(),
+                    ["Avatar"] = u["Avatar"]?.DeepClone() ?? "0", ["Sex"] = u["Sex"]?.DeepClone() ?? "0", ["Coins"] = u["Coins"]?.DeepClone() ?? 0,
+                    ["Rank"] = 0, ["Win"] = 0, ["Lose"] = 0, ["LegionName"] = "", ["LastLogin"] = 0, ["FEnergySend"] = 1, ["FEnergySurplus"] = 0,
+                });
+            }
+            return rows;
+        }
+
+        static List<string> List(Dictionary<string, List<string>> d, string uid)
+        {
+            List<string> l;
+            if (!d.TryGetValue(uid, out l)) d[uid] = l = new List<string>();
+            return l;
+        }
+
+        static string Str(JsonObject o, string k)
+        {
+            var v = o[k];
+            return v == null ? string.Empty : v.ToString();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+
+/// <summary>
+/// Runs a job as a player would: the server stand-ins in this process, an account that has its
+/// character, the player logged in to the main screen, then the job's typed commands.
+/// </summary>
+static class JobHarness
+{
+    const string Box = "UIRoot/Camera/LoginMainMessagebox/";
+
+    public const string ToMainScreen =
+        "wait 3\nclick UIRoot/Camera/LoginRegister\n" +
+        "type " + Box + "m_pobjLoginPanel/m_objAccount tester\n" +
+        "type " + Box + "m_pobjLoginPanel/m_objPassword secret1\n" +
+        "click " + Box + "m_pobjLoginPanel/OnClickLogin\n" +
+        "wait 5\n";
+
+    /// <summary>Logs in and runs the commands; returns what the player printed.</summary>
+    public static string Run(string commands, Action<Servers.StandIns> setUp = null)
+    {
+        var servers = BootTests.StartServers();
+        try
+        {
+            Servers.Account a = servers.Create("tester", "secret1", string.Empty);
+            a.NickSet = true;
+            a.UserInfo["NickName"] = "Tester";
+            if (setUp != null) setUp(servers);
+            return BootTests.Play(servers, ToMainScreen + commands + "\nquit\n");
+        }
+        finally { servers.Stop(); }
+    }
+
+    /// <summary>What the last "show" printed.</summary>
+    public static string LastShow(string output)
+    {
+        int i = output.LastIndexOf("> show", StringComparison.Ordinal);
+        return i < 0 ? string.Empty : output.Substring(i);
+    }
+}
