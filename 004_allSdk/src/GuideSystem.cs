@@ -270,10 +270,8 @@ public class GuideSystem : Singleton<GuideSystem>
                     // this step and route its callback to MessageBoxCallback.
                     if (!GameClient.Instance.ConsoleMode)
                     {
-                        Debug.Log("GDBG create " + opDialog);
                         UISystem.Instance.CreateDialogGuideBox(opDialog, delegate(StepDialog layer)
                         {
-                            Debug.Log("GDBG created " + (layer == null ? "null" : layer.name));
                             m_objDialog = layer.gameObject;
                             m_objDialog.GetComponent<StepDialog>().stepId = n32Step.ToString();
                             m_objDialog.GetComponent<StepDialog>().Init(this);

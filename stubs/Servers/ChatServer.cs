@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Servers
 {
-    class ChatServer
+    partial class ChatServer
     {
         // eChatNetMsg
         const ushort Ping = 1, Login = 2, LoginAck = 3, Heart = 4, HeartAck = 5, EnterChannel = 6, EnterChannelSucess = 7,
@@ -74,6 +74,7 @@ namespace Servers
             catch (IOException) { }
             catch (ObjectDisposedException) { }
             lock (m_clients) m_clients.Remove(c);
+            Gone(c);
             tcp.Close();
         }
 
@@ -125,6 +126,9 @@ namespace Servers
                             Send(other, ServerToTarget, w => WriteLine(w, Wisper, c, targets[0].Nick, content));
                         break;
                     }
+                default:
+                    Coop(c, type, m);   // co-op maze halls and rooms (CoopRooms.cs)
+                    break;
             }
         }
 

@@ -88,6 +88,10 @@ namespace Servers
             if (friendReply != null)
                 return new JsonObject { ["status"] = 1, ["data"] = friendReply }.ToJsonString();
 
+            if (file == "user" && op == "EditAvatar")
+                acc.UserInfo["Avatar"] = Str(fields, "Avatar");
+            if (file == "ticket")
+                return Tickets(op, fields, acc);
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -102,6 +106,13 @@ namespace Servers
                 PlayerFields(reply["data"], shown, "UserLevel");
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
+            // An arena fight: the account attacks the competitor the player picked (by uid, or by rank on the ladder).
+            if (file == "arena" && (op == "FreeFight" || op == "RankFight"))
+                ArenaFighters(reply["data"], acc, op == "FreeFight" ? "GetCompetitors" : "GetRankCompetitors",
+                    op == "FreeFight" ? "Uid" : "Rank", Str(fields, op == "FreeFight" ? "Competitor" : "CompetitorRank"));
+            // A replay of one of the account's own arena fights.
+            if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
+                ArenaFighters(reply["data"], acc, null, null, null);
             return reply.ToJsonString();
         }
 
@@ -132,6 +143,45 @@ namespace Servers
             data["Time"] = time;
             data["Sign"] = StandIns.PeakSign(Str((JsonObject)data, "Host"), time, acc.Uid);
             data["NickName"] = acc.UserInfo["NickName"]?.DeepClone();
+        }
+
+        /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>
+        string Tickets(string op, JsonObject fields, Account acc)
+        {
+            lock (acc)
+            {
+                acc.Tickets ??= (JsonArray)m_servers.ReadData("ticket", "GetTicket")["data"];
+                if (op == "GetTicket")
+                    return new JsonObject { ["status"] = 1, ["data"] = acc.Tickets.DeepClone() }.ToJsonString();
+                if (op == "SetTicket")
+                {
+                    Console.WriteLine("[game] customer service ticket from " + acc.Uid + ": " + Str(fields, "Title") + " / " + Str(fields, "Content"));
+                    return "{\"status\":1,\"data\":{}}";
+                }
+                JsonNode mail = null;
+                foreach (JsonNode t in acc.Tickets)
+                    if ((string)t["TicketPostId"] == Str(fields, "TicketPostId")) mail = t;
+                if (mail == null || (op != "ReadTicket" && op != "DelTicket"))
+                    return Fail(mail == null ? "This mail no longer exists." : "Unknown operation ticket.php?do=" + op);
+                if (op == "ReadTicket")
+                    mail["Status"] = "1";
+                else
+                    acc.Tickets.Remove(mail);
+                return "{\"status\":1,\"data\":{}}";
+            }
+        }
+
+        /// <summary>An arena battle's sides: the account attacks; the defender is the competitor of that list (if any) whose key matches.</summary>
+        void ArenaFighters(JsonNode battle, Account acc, string list, string key, string value)
+        {
+            battle["AttackPlayer"]["Uid"] = acc.Uid;
+            PlayerFields(battle["AttackPlayer"], acc, "Level");
+            if (list == null)
+                return;
+            foreach (JsonNode c in m_servers.ReadData("arena", list)["data"]["Competitors"].AsArray())
+                if (c[key]?.ToString() == value)
+                    foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
+                        battle["DefendPlayer"][k] = c[k]?.DeepClone();
         }
 
         static void PlayerFields(JsonNode o, Account a, string levelKey)

@@ -124,7 +124,8 @@ namespace Servers
                     return Reply(m_servers.FindByName(name) != null ? OK : NoSuchUser, null);
 
                 default:
-                    return Reply(UnknownService, null);
+                    // Services a job's data file answers (data/passport.<service>.json); the rest are not offered.
+                    return m_servers.ReadData("passport", service) as JsonObject ?? Reply(UnknownService, null);
             }
         }
 

@@ -19,6 +19,7 @@ namespace Servers
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;
         public string Telephone = string.Empty, PhoneCode, IdCard, RealName;   // account security (passport)
+        public JsonArray Tickets;   // the account's mail (ticket.php)
     }
 
     public class StandIns

@@ -51,6 +51,12 @@ namespace UnityEngine
                     m_Bytes = File.ReadAllBytes(uri.LocalPath);
                     return;
                 }
+                // This machine has no network beyond itself: a host other than this machine is not reached.
+                if (!uri.IsLoopback)
+                {
+                    m_Error = "Couldn't resolve host '" + uri.Host + "'";
+                    return;
+                }
                 HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
                 string contentType = "application/x-www-form-urlencoded";
                 if (headers != null)

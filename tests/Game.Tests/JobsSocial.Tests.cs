@@ -20,7 +20,7 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void PeakOfTheWarMatchesTwoPlayersIntoOneBattle()
+    public async Task PeakOfTheWarMatchesTwoPlayersIntoOneBattle()
     {
         const string Match = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\n" +
             "click UIRoot/Camera/EntranceInterface/OnClickExercise\nwait 2\n" +
@@ -32,7 +32,7 @@ public class JobsSocialTests
         Assert.Contains("m_labelCurCardGroup = \"Current deck: Deck 1\"", shown);
         // The match server paired the two queued players: both are sent to the battle.
         Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", shown);
-        Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", JobHarness.LastShow(rival.Result));
+        Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", JobHarness.LastShow(await rival));
     }
 
     [Fact]

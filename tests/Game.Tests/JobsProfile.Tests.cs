@@ -1,0 +1,103 @@
+using Xunit;
+
+/// <summary>The Profile jobs (J5-J14) driven from the main screen as a player would.</summary>
+public class JobsProfileTests
+{
+    const string Main = "UIRoot/Camera/MainInterface/";
+    const string Menu = "click " + Main + "OnSysMenu\nwait 1\nclick UIRoot/Camera/GameMenu/";
+
+    [Fact]
+    public void BindPhoneChecksTheTextedCode()
+    {
+        const string Box = "UIRoot/Camera/TiptopBindingPhone/";
+        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickBindPhoneRing\nwait 1\n" +
+            "type " + Box + "m_objEmail 13800138000\nclick " + Box + "OnSendMessage\nwait 2\n" +
+            "type " + Box + "m_objPassword 246810\nclick " + Box + "OnSureButton\nwait 2\nshow",
+            s => s.FindByName("tester").PhoneCode = "246810"));   // the code the server texts to the phone
+        Assert.Contains("info = \"Binding complete.\"", shown);
+        Assert.DoesNotContain("TiptopBindingPhone", shown);
+    }
+
+    [Fact]
+    public void ProfileShowsTheServersStats()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickAvatar\nwait 2\nshow"));
+        Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.1 Tester\"", shown);
+        // Normal and hard map stars added up (30 + 12).
+        Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
+    }
+
+    [Fact]
+    public void PatchNotesShowTheChosenRecord()
+    {
+        const string W = "UIRoot/Camera/Menu_UpdateRecord/";
+        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickUpdateRecord\nwait 2\n" +
+            "click " + W + "m_objListGrids/001/OnClickRecord\nwait 1\nshow"));
+        Assert.Contains(W + "m_objTitle = \"Version 1.1 notes\"", shown);
+        Assert.Contains(W + "m_objDetailContent = \"Warehouse added to the menu.\"", shown);
+    }
+
+    [Fact]
+    public void AchievementsCountProgressAndClaimTheReward()
+    {
+        const string W = "UIRoot/Camera/Menu_Achievement/";
+        string output = JobHarness.Run(Menu + "OnClickAchievement\nwait 2\nshow\n" +
+            "click " + W + "m_objListGrids/00001/OnClickPoint\nwait 2\nshow");
+        // Two of three reached; progress against the target.
+        Assert.Contains(W + "m_labelCnt = \"2/3\"", output);
+        Assert.Contains("m_objListGrids/3/m_objAmount = \"7/50\"", output);
+        Assert.Contains("Coin_Brief(Clone)/m_pobjLabelDiscp = \"500\"", JobHarness.LastShow(output));
+    }
+
+    [Fact]
+    public void FightRecordsShowTheWinRate()
+    {
+        const string W = "UIRoot/Camera/Menu_FightRecords/";
+        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickFightRecords\nwait 2\nshow"));
+        Assert.Contains(W + "m_objName = \"Tester\"", shown);
+        Assert.Contains(W + "m_objRate = \"77%\"", shown);   // 7 wins of 9
+        Assert.Contains(W + "m_objGrids/000001/m_labelRate = \"66%\"", shown);
+    }
+
+    [Fact]
+    public void AlbumCountsTheOwnedCards()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickAlbum\nwait 2\nshow"));
+        Assert.Contains("AlbumInterface/m_cardsInterface/m_labelCount = \"2/", shown);
+    }
+
+    [Fact]
+    public void WarehouseListsOwnedItemsOfTheTab()
+    {
+        const string W = "UIRoot/Camera/WarehouseInterface/";
+        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickWarehouse\nwait 2\n" +
+            "click " + W + "m_gridItem/001/OnClickItem\nwait 1\nshow"));
+        Assert.Contains(W + "m_gridTabs/0/m_labName = \"Keys & tickets\"", shown);
+        Assert.Contains(W + "m_gridItem/002/m_labCount = \"2\"", shown);
+        Assert.Contains("ItemDetail/m_labelTitle = \"Maze Key\"", shown);
+    }
+
+    [Fact]
+    public void MailIsReadDeletedAndStaysDeleted()
+    {
+        const string W = "UIRoot/Camera/Menu_Mail/";
+        string output = JobHarness.Run(Menu + "OnClickEmail\nwait 2\n" +
+            "click " + W + "m_objGrids/000/OnClickRecord\nwait 1\nshow\n" +
+            "click " + W + "OnClickComplaintOrDel\nwait 1\nclick " + W + "OnClickBack\nwait 1\n" +
+            "click UIRoot/Camera/GameMenu/OnClickEmail\nwait 2\nshow");
+        Assert.Contains(W + "m_awardGrids/0/m_LabelValue = \" X 2000\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("m_objRecordName = \"2026-12-12 Maintenance notice\"", shown);
+        Assert.DoesNotContain("Ranked season reward", shown);
+    }
+
+    [Fact]
+    public void InviteShowsThePlayersCode()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnSociety\nwait 2\n" +
+            "click UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\n" +
+            "click UIRoot/Camera/FriendListInterface/OnClickInviteButton\nwait 2\nshow"));
+        // The server's key of the game server, then the account's own code.
+        Assert.Contains("InviteFriendInterface/m_objInviteCodeLabel = \"1INV10001\"", shown);
+    }
+}
