@@ -291,13 +291,13 @@ public class MainInterface : UILayer
 
 	void OnClickMysticMaze()
 	{
-		UISystem.Instance.CreateWindow("GUI/CoopMaze/CoopMazeHall", layer => { (layer as CoopMazeHall).Init(1);
+		UISystem.Instance.CreateWindow("GUI/MysticMaze/MysticMazeUI", layer => {
 		});
 	}
 
 	void OnClickJourney()
 	{
-		UISystem.Instance.CreateWindow ("GUI/CoopMaze/CoopMazePortalInterface", layer => { (layer as CoopMazePortalInterface).Init("5");
+		UISystem.Instance.CreateWindow ("GUI/Journey/JourneyInterface", layer => {
 
 		});
 	}

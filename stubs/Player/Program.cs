@@ -105,7 +105,7 @@ namespace Player
                     case "show": Show(); break;
                     case "wait": Frames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); break;
-                    case "click": Click(parts[1]); break;
+                    case "click": Click(line.Substring(line.IndexOf(' ') + 1).Trim()); break;   // a path may hold spaces
                     case "type": Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty); break;
                     default: Out.WriteLine("unknown command: " + cmd + " (click, type, key, wait, show, quit)"); break;
                 }
@@ -177,7 +177,10 @@ namespace Player
             return p;
         }
 
-        /// <summary>The open windows (active UILayer objects) and what their active widgets show.</summary>
+        /// <summary>
+        /// The open windows (active UILayer objects) and what their active widgets show; then the open
+        /// panels that are not windows (active game scripts directly under a camera, e.g. the chat panel).
+        /// </summary>
         public static void Show()
         {
             foreach (GameObject root in EngineLoop.Roots)
@@ -186,6 +189,15 @@ namespace Player
                     Out.WriteLine("window " + PathOf(layer.gameObject) + " (" + layer.GetType().Name + ")");
                     ShowWidgets(layer.transform);
                 }
+            foreach (GameObject root in EngineLoop.Roots)
+                foreach (Camera camera in root.GetComponentsInChildren<Camera>())
+                    foreach (Transform c in camera.transform)
+                    {
+                        MonoBehaviour script = c.GetComponents<MonoBehaviour>().FirstOrDefault(mb => mb != null && mb.GetType().Assembly == typeof(GameClient).Assembly && !(mb is UIWidget));
+                        if (script == null || !c.gameObject.activeInHierarchy || c.GetComponent<UILayer>() != null) continue;
+                        Out.WriteLine("panel " + PathOf(c.gameObject) + " (" + script.GetType().Name + ")");
+                        ShowWidgets(c);
+                    }
         }
 
         static void ShowWidgets(Transform t)

@@ -3,7 +3,9 @@
 // operation from its data file data/<file>.<Op>.json; the account's own user info is kept per account.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Net;
 using System.Security.Cryptography;
@@ -19,6 +21,7 @@ namespace Servers
         readonly StandIns m_servers;
         readonly HttpListener m_listener = new HttpListener();
         readonly ConcurrentDictionary<string, Account> m_sessions = new ConcurrentDictionary<string, Account>();
+        readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
 
         public GameServer(StandIns servers)
         {
@@ -92,6 +95,14 @@ namespace Servers
                 acc.UserInfo["Avatar"] = Str(fields, "Avatar");
             if (file == "ticket")
                 return Tickets(op, fields, acc);
+            // Sold cards and runes leave the account: its later card and rune lists go without them.
+            List<string> sold = m_sold.GetOrAdd(acc, a => new List<string>());
+            if (file == "card" && op == "SaleCardRunes")
+                lock (sold)
+                {
+                    foreach (string id in Str(fields, "Cards").Split('_')) sold.Add("card " + id);
+                    foreach (string id in Str(fields, "Runes").Split('_')) sold.Add("rune " + id);
+                }
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -108,11 +119,16 @@ namespace Servers
                 PeakWar(op, reply["data"], acc);
             // An arena fight: the account attacks the competitor the player picked (by uid, or by rank on the ladder).
             if (file == "arena" && (op == "FreeFight" || op == "RankFight"))
-                ArenaFighters(reply["data"], acc, op == "FreeFight" ? "GetCompetitors" : "GetRankCompetitors",
+                ArenaFighters(reply["data"], acc, "arena", op == "FreeFight" ? "GetCompetitors" : "GetRankCompetitors", "Competitors",
                     op == "FreeFight" ? "Uid" : "Rank", Str(fields, op == "FreeFight" ? "Competitor" : "CompetitorRank"));
+            if (file == "arenaking" && (op == "Fight" || op == "FightRevenge"))
+                ArenaFighters(reply["data"], acc, "arenaking", "GetOpponent", "Opponents", "Opponent", Str(fields, "Opponent"));
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
-                ArenaFighters(reply["data"], acc, null, null, null);
+                ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            if ((file == "card" && op == "GetUserCards") || (file == "rune" && op == "GetUserRunes"))
+                lock (sold)
+                    ((JsonArray)reply["data"][file == "card" ? "Cards" : "Runes"]).RemoveAll(e => sold.Contains(file + " " + (string)e[file == "card" ? "UserCardId" : "UserRuneId"]));
             return reply.ToJsonString();
         }
 
@@ -171,17 +187,20 @@ namespace Servers
             }
         }
 
-        /// <summary>An arena battle's sides: the account attacks; the defender is the competitor of that list (if any) whose key matches.</summary>
-        void ArenaFighters(JsonNode battle, Account acc, string list, string key, string value)
+        /// <summary>An arena battle's sides: the account attacks; the defender is the one of the list the server gave
+        /// (data/file.op.json, an array or an object of rows) whose key matches what the player picked.</summary>
+        void ArenaFighters(JsonNode battle, Account acc, string file, string op, string list, string key, string value)
         {
             battle["AttackPlayer"]["Uid"] = acc.Uid;
             PlayerFields(battle["AttackPlayer"], acc, "Level");
             if (list == null)
                 return;
-            foreach (JsonNode c in m_servers.ReadData("arena", list)["data"]["Competitors"].AsArray())
+            JsonNode rows = m_servers.ReadData(file, op)["data"][list];
+            foreach (JsonNode c in rows is JsonArray a ? a : ((JsonObject)rows).Select(p => p.Value))
                 if (c[key]?.ToString() == value)
                     foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
-                        battle["DefendPlayer"][k] = c[k]?.DeepClone();
+                        if (c[k] != null)
+                            battle["DefendPlayer"][k] = c[k].DeepClone();
         }
 
         static void PlayerFields(JsonNode o, Account a, string levelKey)

@@ -121,7 +121,14 @@ namespace UnityEngine
                             }
             }
             string className;
-            if (!s_PrefabScripts.TryGetValue(path, out className)) className = path.Substring(path.LastIndexOf('/') + 1);
+            // "folder/*=Script": every prefab under that folder not named on a line of its own (effects...).
+            if (!s_PrefabScripts.TryGetValue(path, out className))
+                for (string dir = path; className == null && dir.LastIndexOf('/') > 0; )
+                {
+                    dir = dir.Substring(0, dir.LastIndexOf('/'));
+                    s_PrefabScripts.TryGetValue(dir + "/*", out className);
+                }
+            if (className == null) className = path.Substring(path.LastIndexOf('/') + 1);
             return ScriptType(className);
         }
 
@@ -188,39 +195,89 @@ namespace UnityEngine
                 int n;
                 if (int.TryParse(t.name, out n) && t.parent != null && t.parent.parent != null)
                     foreach (Component owner in t.parent.parent.gameObject.GetComponents<Component>())
-                    {
-                        FieldInfo f = owner.GetType().GetField(t.parent.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                        if (f == null || !f.FieldType.IsArray) continue;
-                        Type et = f.FieldType.GetElementType();
-                        object el = et == typeof(GameObject) ? t.gameObject : c != null && et.IsInstanceOfType(c) ? c : (object)t.gameObject.GetComponent(et);
-                        if (el == null) continue;
-                        Array a = (Array)f.GetValue(owner);
-                        if (a == null || a.Length <= n)
-                        {
-                            Array grown = Array.CreateInstance(et, n + 1);
-                            if (a != null) Array.Copy(a, grown, a.Length);
-                            f.SetValue(owner, a = grown);
-                        }
-                        a.SetValue(el, n);
-                    }
+                        SetElement(owner, t.parent.name, n, t.gameObject, c);
                 if (c == null) continue;
                 for (int i = 1; i < words.Length; i++)
                 {
                     // An asset-typed member (a material...) gets the asset of that name.
                     int eq = words[i].IndexOf('=');
+                    // "field[N]": element N of that array field of the nearest script above (parents named freely); "field": that field.
+                    if (eq < 0)
+                    {
+                        int br = words[i].IndexOf('[');
+                        if (br < 0) { SetReference(t, words[i], c); continue; }
+                        n = int.Parse(words[i].Substring(br + 1, words[i].Length - br - 2));
+                        bool set = false;
+                        for (Transform up = t.parent; up != null && !set; up = up.parent)
+                            foreach (Component owner in up.gameObject.GetComponents<Component>())
+                                set |= SetElement(owner, words[i].Substring(0, br), n, t.gameObject, c);
+                        continue;
+                    }
                     string member = words[i].Substring(0, eq), text = words[i].Substring(eq + 1);
                     FieldInfo f = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     PropertyInfo p = f == null ? type.GetProperty(member) : null;
                     Type mt = f != null ? f.FieldType : p.PropertyType;
-                    object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
+                    object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : mt.IsArray ? ArrayOf(text, mt.GetElementType()) : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
                     if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
                 }
                 if (value.Length > 1)
                 {
-                    type.GetField("target").SetValue(c, prefab);
+                    (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, prefab);
                     type.GetField("functionName").SetValue(c, value[1]);
                 }
             }
+        }
+
+        // "field": the object (or its component of the field's type) is that field of the nearest script above holding it,
+        // else of a script elsewhere in the prefab (a reference, or a nested object); the child the fill made for it is dropped.
+        static void SetReference(Transform t, string field, Component c)
+        {
+            List<Component> owners = new List<Component>();
+            Transform root = t;
+            for (; root.parent != null; root = root.parent) owners.AddRange(root.parent.gameObject.GetComponents<Component>());
+            owners.AddRange(root.GetComponentsInChildren<Component>(true));
+            foreach (Component owner in owners)
+            {
+                FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null) continue;
+                Component old = f.GetValue(owner) as Component;
+                GameObject made = old != null ? old.gameObject : f.GetValue(owner) as GameObject;
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? t.gameObject : f.FieldType.IsInstanceOfType(c) ? c : (object)t.gameObject.GetComponent(f.FieldType));
+                if (made != null && made != t.gameObject && made.name == field && made.transform.m_Parent == owner.transform)
+                {
+                    owner.transform.m_Children.Remove(made.transform);
+                    made.transform.m_Parent = null;
+                }
+                return;
+            }
+        }
+
+        // Element n of the owner's array field (grown to fit) becomes the object, or its component of the element type.
+        static bool SetElement(Component owner, string field, int n, GameObject go, Component c)
+        {
+            FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null || !f.FieldType.IsArray) return false;
+            Type et = f.FieldType.GetElementType();
+            object el = et == typeof(GameObject) ? go : c != null && et.IsInstanceOfType(c) ? c : (object)go.GetComponent(et);
+            if (el == null) return false;
+            Array a = (Array)f.GetValue(owner);
+            if (a == null || a.Length <= n)
+            {
+                Array grown = Array.CreateInstance(et, n + 1);
+                if (a != null) Array.Copy(a, grown, a.Length);
+                f.SetValue(owner, a = grown);
+            }
+            a.SetValue(el, n);
+            return true;
+        }
+
+        // "a,b,c" for an array of strings or numbers.
+        static Array ArrayOf(string text, Type element)
+        {
+            string[] items = text.Split(',');
+            Array a = Array.CreateInstance(element, items.Length);
+            for (int i = 0; i < items.Length; i++) a.SetValue(Convert.ChangeType(items[i], element, System.Globalization.CultureInfo.InvariantCulture), i);
+            return a;
         }
 
         // Each serialized GameObject/Component field of a game script gets a child named after the field;

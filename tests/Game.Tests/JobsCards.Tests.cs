@@ -1,0 +1,79 @@
+using Xunit;
+
+/// <summary>The Cards jobs (J15-J20) driven from the main screen as a player would.</summary>
+public class JobsCardsTests
+{
+    const string Room = "click UIRoot/Camera/MainInterface/OnClickStrength\nwait 1\nclick UIRoot/Camera/StrengthenMainInterface/";
+    const string Pick = "click UIRoot/Camera/SelectBase/m_SelectList/m_parentGrid/";
+    const string Ok = "/OnClick\nclick UIRoot/Camera/SelectBase/OnGUIClickOk\nwait 2\n";
+
+    static void Level30(Servers.StandIns s) { s.FindByName("tester").UserInfo["Level"] = 30; }
+
+    [Fact]
+    public void DeckShowsTheEquippedCardsAndTheirTotals()
+    {
+        const string W = "UIRoot/Camera/CardGroup/";
+        string shown = JobHarness.LastShow(JobHarness.Run("click UIRoot/Camera/MainInterface/ButtonCardGroup\nwait 2\nshow"));
+        Assert.Contains(W + "m_UICardMain/m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_level = \"15\"", shown);
+        // Attack of the four deck cards at their levels: 121 + 176 + 400 + 320.
+        Assert.Contains(W + "m_UICardUserInfo/m_uilabAck = \"1017\"", shown);
+    }
+
+    [Fact]
+    public void EnhancePricesTheMaterialAndShowsTheNewLevel()
+    {
+        const string W = "UIRoot/Camera/CardRuneMsg/";
+        string output = JobHarness.Run(Room + "OnClickCardStrengthen\nwait 2\n" +
+            "click " + W + "OnClickSelectCard\nwait 2\n" + Pick + "1" + Ok +
+            "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "3" + Ok + "show\n" +
+            "click " + W + "OnButtonStrengthen\nwait 3\nshow");
+        Assert.Contains(W + "m_uilabPrice = \"70\"", output);
+        // Squire from level 1 to the server's level 2: attack 121 -> 132, 10 of 80 exp into level 2.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("m_StrengthenCardObj(Clone)/m_labelAttack2 = \"132\"", shown);
+        Assert.Contains("StrengthenResult/m_labeExpNum = \"10/80\"", shown);
+    }
+
+    [Fact]
+    public void PowerPromoteAddsTheForceToTheCardsAttack()
+    {
+        const string W = "UIRoot/Camera/EnhanceCard/";
+        string output = JobHarness.Run(Room + "OnClickPowerPromote\nwait 2\nclick " + W + "SelectCard\nwait 2\n" +
+            Pick + "4" + Ok + "show\nclick " + W + "OnClickUpgrade\nwait 3\nshow");
+        // Level-15 attack 400 plus the next force level's 20.
+        Assert.Contains(W + "m_labNextValue = \"420\"", output);
+        Assert.Contains("m_EnhanceCardObj(Clone)/m_labelAttack2 = \"420\"", JobHarness.LastShow(output));
+    }
+
+    [Fact]
+    public void EvolutionShowsTheNewSkill()
+    {
+        const string W = "UIRoot/Camera/CardEvolutionWash/";
+        string output = JobHarness.Run(Room + "OnClickCardEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
+            Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
+            "click " + W + "OnButtonEvolution\nwait 3\nshow", Level30);
+        Assert.Contains(W + "m_coins = \"2000\"", output);
+        // The server's new skill id, named from the skill table.
+        Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));
+    }
+
+    [Fact]
+    public void ComposePaysTheChipsCoins()
+    {
+        const string W = "UIRoot/Camera/FragCompose/";
+        string output = JobHarness.Run(Room + "m_buttonCompose\nwait 2\nshow\n" +
+            "click " + W + "m_objGrid/m_FragMaterialCard(Clone)/OnClickItem\nclick " + W + "OnCompose\nwait 1\nshow", Level30);
+        Assert.Contains("m_FragMaterialCard(Clone)/m_ChipNum = \"12/10\"", output);
+        Assert.Contains(W + "m_objMyCoin = \"4500\"", JobHarness.LastShow(output));
+    }
+
+    [Fact]
+    public void SellCreditsTheCardsPrice()
+    {
+        const string W = "UIRoot/Camera/SellInterface/";
+        string output = JobHarness.Run(Room + "OnClickSell\nwait 2\nclick " + W + "OnSelectCard\nwait 2\n" +
+            Pick + "3" + Ok + "show\nclick " + W + "OnSell\nwait 2\nshow");
+        Assert.Contains(W + "m_uilabPrice = \"300\"", output);
+        Assert.Contains(W + "m_uilabCoin = \"5300\"", JobHarness.LastShow(output));
+    }
+}

@@ -1,0 +1,77 @@
+using Xunit;
+
+/// <summary>PvE jobs (J22-J26) driven from the main screen as a player would.</summary>
+public class JobsPveTests
+{
+    const string Main = "click UIRoot/Camera/MainInterface/";
+    const string Result = "UIRoot/Camera/Battle_Result_MsgBox/";
+
+    [Fact]
+    public void MazeFloorFightWonCountsTheSlainMonster()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\n" +
+            "click UIRoot/Camera/MysticMazeUI/m_MyMaze/myMazeItem(Clone)/OnClickMaze\nwait 2\n" +
+            "click UIRoot/Camera/MazeShow/m_pobjMaze/OnSelectItem\nwait 8\n" +
+            "click " + Result + "OnSureButton\nwait 3\nshow\n"));
+        // Floor 3 of TotalLayer 5; 4 monsters, none slain before: the won fight on the first cell makes it 1/4.
+        Assert.Contains("MazeShow/m_pobjLabelFloor = \"3/5\"", shown);
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"1/4\"", shown);
+    }
+
+    [Fact]
+    public void MysticMazeListsItsSubMazesBuysTimeAndShowsTheRankRewards()
+    {
+        string output = JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\nshow\n" +
+            "click UIRoot/Camera/MysticMazeUI/OnClickAdd\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click UIRoot/Camera/MysticMazeUI/OnBackButton\nwait 1\n" + Main + "OnClickChopShopBtn\nwait 2\nshow\n");
+        // Sub-maze 2 is the maze stage of map 2; the event's 5400 s left plus the bought 1800 s count down from 02:00:00.
+        Assert.Contains("m_Mazes/0/mazeItem(Clone)/m_strlabelName = \"Forest Maze\"", output);
+        Assert.Contains("MysticMazeUI/m_labelT = \"01:59:5", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("ChopShop/m_objGrids/001/m_labelRankNum = \"2~3\"", shown);
+        Assert.Contains("ChopShop/m_objGrids/001/m_lblAwardCount = \"x 300\"", shown);
+    }
+
+    [Fact]
+    public void ThiefFoundIsListedAndFoughtForItsCoins()
+    {
+        string output = JobHarness.Run(Main + "OnClickThieveWar\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ThieveList/OnFight\nwait 8\nshow\n");
+        // HPCurrent 2000 of HPCount 5000 is under half: the list colours it yellow.
+        Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]2000[-]/5000\"", output);
+        Assert.Contains("Thieve_0/m_labelDiscoverer = \"Rook\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.3 Mystic thief\"", shown);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"300\"", shown);
+    }
+
+    [Fact]
+    public void BossWarShowsTheBossAndAFightEarnsHonor()
+    {
+        string output = JobHarness.Run(Main + "OnClickBossWar\nwait 2\nshow\n" +
+            "click UIRoot/Camera/BossWar/OnFight\nwait 16\nshow\n");
+        // The boss card id 2 is named from the card table; its health from boss.php?do=GetBoss.
+        Assert.Contains("BossWar/m_labelBossName = \"Forest Archer\"", output);
+        Assert.Contains("BossWar/m_labelHP = \"64000/100000\"", output);
+        // After the fight the server's status poll opens the battle; its award is shown.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains(Result + "m_pobjLabelHint = \"Honor: +15\"", shown);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"150\"", shown);
+    }
+
+    [Fact]
+    public void DungeonShowsTheNextFloorAndAFloorFight()
+    {
+        string output = JobHarness.Run(Main + "OnClickArenan\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
+            "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
+            "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");
+        // CurrentLayer 24: the next floor is 25, with the server's condition and the revives left.
+        Assert.Contains("BattleMain/m_labelCurFloor = \"25\"", output);
+        Assert.Contains("m_labelCondition = \"Win within 10 rounds\"", output);
+        Assert.Contains("BattleMain/m_strlabelCount = \"Revives left: 2\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains(Result + "m_pobjAnger = \"5\"", shown);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"250\"", shown);
+    }
+}

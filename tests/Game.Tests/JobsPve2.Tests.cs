@@ -1,0 +1,51 @@
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// <summary>The event PvE jobs (J27 journey, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
+public class JobsPve2Tests
+{
+    const string Main = "click UIRoot/Camera/MainInterface/";
+
+    [Fact]
+    public void JourneyListsTheRoamingBossesAndTheKillPointsOfOne()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickJourney\nwait 2\n" +
+            "click UIRoot/Camera/JourneyInterface/m_Thieveparent/Thieve_1/OnClickGet\nwait 2\nshow",
+            s => s.FindByName("tester").UserInfo["JourneyActStatus"] = new JsonObject { ["isOpen"] = true, ["countDown"] = 3600 }));
+        // HP coloured by the share left (8000 of 20000 is yellow), the player's points and the next award.
+        Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]8000[-]/20000\"", shown);
+        Assert.Contains("m_labelCurPoint = \"1250\"", shown);
+        Assert.Contains("JourneykillPoint(Clone)/m_labelTotal = \"450\"", shown);
+    }
+
+    [Fact]
+    public void StarExpeditionShowsTheCampaignAndBuysATicketWithGems()
+    {
+        string output = JobHarness.Run(Main + "OnClickStarExpedition\nwait 2\n" +
+            "click UIRoot/Camera/StarExpeditionInterface/OnClickAddCnt\nwait 1\nshow\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow",
+            s => s.FindByName("tester").UserInfo["actStatus"]["PveOpen"] = "1");
+        Assert.Contains("Spend 20 gems to buy an expedition ticket? (3 purchases left today)", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("m_labelHP = \"45000/100000\"", shown);
+        Assert.Contains("m_5s_RemainingCard = \"(1/2)\"", shown);
+        // 100 gems less the ticket price of 20.
+        Assert.Contains("m_pobjGemLabel = \"80\"", shown);
+    }
+
+    [Fact]
+    public void DevilTrialsShowsTheBossAndPaysToClearTheBuffCooldown()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickDevilTrials\nwait 2\n" +
+            "click UIRoot/Camera/DevilTrialsInterface/OnBuffButton\nwait 2\n" +
+            "click UIRoot/Camera/BuffStatusInterface/OnClearCDButton\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\nshow",
+            s => s.FindByName("tester").UserInfo["actStatus"]["BossTowerOpen"] = "1"));
+        Assert.Contains("txt_devilName = \"Savage Brute\"", shown);
+        Assert.Contains("txt_powerValue = \"12500/50000\"", shown);
+        Assert.Contains("buffs/1/des = \"Guard: HP +30%\"", shown);
+        // 100 gems less the 20 the server charged; the cooldown is cleared.
+        Assert.Contains("BuffStatusInterface/cash = \"80\"", shown);
+        Assert.Contains("count/m_labelTimeTxt = \"00:00:00\"", shown);
+    }
+}
