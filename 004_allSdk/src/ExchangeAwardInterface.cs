@@ -23,7 +23,7 @@ public class ExchangeAwardInterface : UILayer {
 		m_v3DraggablePanelPos = m_objDraggablePanel.gameObject.transform.localPosition;
 		m_objPanel = m_objDraggablePanel.gameObject.GetComponent<UIPanel>();
 		op.startLoading = true;
-		PlayGroundServer.Instance.Request2("login.php?do=getPrizeList", null, OnAckGetPrizeList);
+		PlayGroundServer.Instance.Request2("login.php?do=getPrizeList", new WWWForm(), OnAckGetPrizeList);
 	}
 	void OnAckGetPrizeList (PlayGroundServer.Response res)
 	{
@@ -267,6 +267,6 @@ public class ExchangeAwardInterface : UILayer {
 		// The server's leftToken replaces the local token count instead of subtracting from it.
 		Singleton<PlayGroundData>.Instance.m_n32Tokens = int.Parse(res.Data["leftToken"].ToString());
 		m_labelTokens.text = Singleton<PlayGroundData>.Instance.m_n32Tokens.ToString();
-		PlayGroundServer.Instance.Request2("login.php?do=getPrizeList", null, OnAckGetPrizeList);
+		PlayGroundServer.Instance.Request2("login.php?do=getPrizeList", new WWWForm(), OnAckGetPrizeList);
 	}
 }

@@ -7,7 +7,9 @@
 //   type PATH TEXT    types TEXT into the UIInput at PATH (and submits it if it has a submit target)
 //   key NAME          presses a key (UnityEngine.KeyCode name)
 //   wait SECONDS      runs the frames for that engine time
-//   show              prints the open windows, the texts of their active widgets and their buttons
+//   show              prints the open windows (and open panels that are not windows, e.g. the chat),
+//                     the texts of their active widgets and their buttons
+//   errors            prints the exceptions and errors the game has logged so far (first line and place of each)
 //   quit
 // Options: --passport URL (passport server, default http://127.0.0.1:18080/pp/), --playground URL.
 // The game's own log goes to standard error; the player's answers to standard output.
@@ -25,6 +27,7 @@ namespace Player
     {
         const float FrameTime = 1f / 30f;
         static TextWriter Out;
+        static GameLog Log;
 
         public static int Main(string[] args)
         {
@@ -36,7 +39,7 @@ namespace Player
                 else script = args[i];
             }
             Out = Console.Out;
-            Console.SetOut(Console.Error);   // the game's log (Debug) goes to standard error
+            Console.SetOut(Log = new GameLog(Console.Error));   // the game's log (Debug) goes to standard error
 
             BuildFirstScene(passport, playground ?? passport);
             Frames(1f);
@@ -88,7 +91,7 @@ namespace Player
                 // The engine's time does not run ahead of the servers' answers (up to 20 s of real time).
                 while (EngineLoop.PendingRequests > 0 && network.ElapsedMilliseconds < 20000) Thread.Sleep(2);
                 try { EngineLoop.Step(FrameTime); }
-                catch (Exception e) { Console.Error.WriteLine("Exception: " + e); }
+                catch (Exception e) { Console.Out.WriteLine("Exception: " + e); }
                 Thread.Sleep(3);
             }
         }
@@ -103,11 +106,12 @@ namespace Player
                 {
                     case "quit": return false;
                     case "show": Show(); break;
+                    case "errors": Out.WriteLine(Log.Errors.Count == 0 ? "errors: none" : "errors:\n  " + string.Join("\n  ", Log.Errors)); break;
                     case "wait": Frames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); break;
                     case "click": Click(line.Substring(line.IndexOf(' ') + 1).Trim()); break;   // a path may hold spaces
                     case "type": Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty); break;
-                    default: Out.WriteLine("unknown command: " + cmd + " (click, type, key, wait, show, quit)"); break;
+                    default: Out.WriteLine("unknown command: " + cmd + " (click, type, key, wait, show, errors, quit)"); break;
                 }
             }
             catch (Exception e)
@@ -155,19 +159,23 @@ namespace Player
             else input.selected = false;
         }
 
-        /// <summary>Finds an object by its hierarchy path (root name first); active objects win over inactive namesakes.</summary>
+        /// <summary>
+        /// Finds an object by its hierarchy path (root name first); active objects win over inactive namesakes,
+        /// and where namesakes share a level (e.g. list rows) the first one holding the rest of the path wins.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            string[] names = path.Split('/');
-            IEnumerable<Transform> level = EngineLoop.Roots.Select(g => g.transform);
-            Transform found = null;
-            foreach (string name in names)
+            return Find(EngineLoop.Roots.Select(g => g.transform), path.Split('/'), 0);
+        }
+
+        static GameObject Find(IEnumerable<Transform> level, string[] names, int i)
+        {
+            foreach (Transform t in level.Where(t => t.gameObject.name == names[i]).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).ToList())
             {
-                found = level.Where(t => t.gameObject.name == name).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
-                if (found == null) return null;
-                level = found.Cast<Transform>();
+                GameObject found = i == names.Length - 1 ? t.gameObject : Find(t.Cast<Transform>(), names, i + 1);
+                if (found != null) return found;
             }
-            return found.gameObject;
+            return null;
         }
 
         public static string PathOf(GameObject go)
@@ -246,5 +254,25 @@ namespace Player
             "OnValidate", "OnBecameVisible", "OnBecameInvisible", "OnPress", "OnSelect", "OnDrag", "OnDrop", "OnHover",
             "OnTooltip", "OnScroll", "OnKey", "OnInput", "OnLevelWasLoaded", "OnTransformParentChanged",
         };
+    }
+
+    /// <summary>The game's log (standard error), keeping each logged exception's or error's first line and place.</summary>
+    sealed class GameLog : TextWriter
+    {
+        readonly TextWriter m_Inner;
+        public readonly List<string> Errors = new List<string>();
+
+        public GameLog(TextWriter inner) { m_Inner = inner; }
+        public override System.Text.Encoding Encoding { get { return m_Inner.Encoding; } }
+        public override void Write(char value) { m_Inner.Write(value); }
+        public override void WriteLine(string value)
+        {
+            if (value != null && (value.StartsWith("Exception: ") || value.StartsWith("Error: ")))
+            {
+                string[] lines = value.Split('\n');
+                Errors.Add(lines[0].TrimEnd() + (lines.Length > 1 ? " " + lines[1].Trim() : ""));
+            }
+            m_Inner.WriteLine(value);
+        }
     }
 }

@@ -2,7 +2,9 @@
 // MatchServer.cs. It holds the rooms the matchmaker opened: players (and spectators) log in and join a
 // room; once both players are in, each gets the battle's start (data/matchbattle.Init.json with the two
 // players' uuids, nicknames and levels filled in). Round ends, status changes and chat lines are relayed
-// to the room; a surrender ends the battle with the other player as winner. No battle rules are run.
+// to the room; a surrender ends the battle with the other player as winner. Each player's turn (ManualBattle_Req)
+// gets the room the next turn of the battle's record (data/matchbattle.Turns.json), the last with the winner. No
+// battle rules are run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,14 +17,14 @@ namespace Servers
     class BattleServer
     {
         const ushort Login = 101, LoginAck = 102, Heart = 103, Join = 104, JoinAck = 105, InitNotify = 106, ResultNotify = 108,
-            PlayFinish = 109, PlayFinishNotify = 110, StatusChange = 112, StatusNotify = 113, Chat = 114, ChatNotify = 115;
+            PlayFinish = 109, PlayFinishNotify = 110, ManualBattle = 111, StatusChange = 112, StatusNotify = 113, Chat = 114, ChatNotify = 115;
         const int OK = 0, NotYourRoom = 2, RoomNotMatch = 3, BattleOver = 9;
         const short Surrender = 5;
 
         public class Room
         {
             public string Id, Sign, UidA, NickA, UidB, NickB, HostA, HostB;
-            public int Time;
+            public int Time, Turn;
             public bool Over;
             public readonly List<Frame.Peer> Peers = new List<Frame.Peer>();
             public readonly HashSet<string> Joined = new HashSet<string>();
@@ -107,6 +109,19 @@ namespace Servers
                     if (room == null) break;
                     ToRoom(room, PlayFinishNotify, w => { Frame.WriteString(w, p.Host + p.Uid); w.Write(30); });
                     break;
+                case ManualBattle:
+                    {
+                        if (room == null || room.Over) break;
+                        Console.WriteLine("[battle] " + p.Nick + " plays " + Frame.ReadString(m));
+                        var record = m_servers.ReadData("matchbattle", "Turns")["data"];
+                        var turns = (JsonArray)record["Turns"];
+                        int turn = room.Turn++;
+                        if (turn >= turns.Count) break;
+                        room.Over = turn == turns.Count - 1;
+                        var result = new JsonObject { ["data"] = new JsonObject { ["BattleId"] = room.Id, ["Win"] = room.Over ? record["Win"].DeepClone() : 0, ["Battle"] = turns[turn].DeepClone() } };
+                        ToRoom(room, ResultNotify, w => Frame.WriteString(w, result.ToJsonString()));
+                        break;
+                    }
                 case StatusChange:
                     {
                         if (room == null) break;

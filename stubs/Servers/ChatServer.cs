@@ -123,11 +123,12 @@ namespace Servers
                         }
                         targets.Add(c);
                         foreach (var other in targets)
-                            Send(other, ServerToTarget, w => WriteLine(w, Wisper, c, targets[0].Nick, content));
+                            Send(other, ServerToTarget, w => WriteLine(w, Wisper, c, target, content));
                         break;
                     }
                 default:
-                    Coop(c, type, m);   // co-op maze halls and rooms (CoopRooms.cs)
+                    if (!Duel(c, type, m))   // real-time friend duels (RealtimeDuels.cs)
+                        Coop(c, type, m);   // co-op maze halls and rooms (CoopRooms.cs)
                     break;
             }
         }

@@ -1,7 +1,8 @@
 // Stand-in for the game server's friend.php operations that depend on the accounts: the friends and
 // friend applications each account has, kept while the server runs. Search finds accounts by nickname,
 // Apply files an application with the other account, DisposeFriendApply (agree / reject) answers one,
-// DelFriend ends a friendship, GetFriends / GetFriendApplys / GetAddFriends list them.
+// DelFriend ends a friendship, GetFriends / GetFriendApplys / GetAddFriends list them, Shield gives the
+// details of the players on a blacklist (their uids joined by '_').
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -59,6 +60,11 @@ namespace Servers
                             }
                             return new JsonObject();
                         }
+                    case "Shield":
+                        {
+                            var blocked = new List<string>(Str(fields, "Uids").Split('_', System.StringSplitOptions.RemoveEmptyEntries));
+                            return new JsonObject { ["Friends"] = Rows(blocked) };
+                        }
                     case "DelFriend":
                         {
                             string other = Str(fields, "Fid");
@@ -68,6 +74,15 @@ namespace Servers
                         }
                 }
                 return null;
+            }
+        }
+
+        public void Befriend(string uid1, string uid2)
+        {
+            lock (this)
+            {
+                List(m_friends, uid1).Add(uid2);
+                List(m_friends, uid2).Add(uid1);
             }
         }
 

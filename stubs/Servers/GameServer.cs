@@ -22,6 +22,7 @@ namespace Servers
         readonly HttpListener m_listener = new HttpListener();
         readonly ConcurrentDictionary<string, Account> m_sessions = new ConcurrentDictionary<string, Account>();
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
+        readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
 
         public GameServer(StandIns servers)
         {
@@ -74,7 +75,7 @@ namespace Servers
                 acc.UserInfo["FriendApplyNum"] = m_servers.Friends.ApplyCount(acc);
                 return new JsonObject { ["status"] = 1, ["data"] = acc.UserInfo.DeepClone() }.ToJsonString();
             }
-            if (file == "user" && op == "EditNickName")
+            if (file == "user" && (op == "EditNickName" || op == "ChangeNick"))   // the first nickname, or a paid change
             {
                 string nick = Str(fields, "NickName").Trim();
                 if (nick.Length == 0)
@@ -83,7 +84,10 @@ namespace Servers
                 if (other != null && other != acc)
                     return Fail("This nickname is already taken.");
                 acc.UserInfo["NickName"] = nick;
-                acc.UserInfo["Sex"] = Str(fields, "Sex");
+                if (op == "ChangeNick")
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"];
+                else
+                    acc.UserInfo["Sex"] = Str(fields, "Sex");
                 acc.NickSet = true;
             }
 
@@ -95,7 +99,7 @@ namespace Servers
                 acc.UserInfo["Avatar"] = Str(fields, "Avatar");
             if (file == "ticket")
                 return Tickets(op, fields, acc);
-            // Sold cards and runes leave the account: its later card and rune lists go without them.
+            // Sold or decomposed cards and runes leave the account: its later card and rune lists go without them.
             List<string> sold = m_sold.GetOrAdd(acc, a => new List<string>());
             if (file == "card" && op == "SaleCardRunes")
                 lock (sold)
@@ -103,6 +107,11 @@ namespace Servers
                     foreach (string id in Str(fields, "Cards").Split('_')) sold.Add("card " + id);
                     foreach (string id in Str(fields, "Runes").Split('_')) sold.Add("rune " + id);
                 }
+            if (file == "cardchip" && op == "Decompose")
+                lock (sold) sold.Add("card " + Str(fields, "UserCardId"));
+            // A saved deck is the account's: its later deck lists hold the cards and runes it was saved with.
+            if (file == "card" && op == "SetCardGroup" && Str(fields, "GroupId") != string.Empty)
+                m_decks[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "Cards"), Str(fields, "Runes") };
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -117,15 +126,37 @@ namespace Servers
                 PlayerFields(reply["data"], shown, "UserLevel");
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
+            // The cross-server battle's chat is this machine's chat server.
+            if (file == "crossServerBattle" && op == "JoinCrossServerBattle")
+                reply["data"]["teamInfo"]["BattleServer"]["Port"] = m_servers.ChatPort.ToString();
             // An arena fight: the account attacks the competitor the player picked (by uid, or by rank on the ladder).
             if (file == "arena" && (op == "FreeFight" || op == "RankFight"))
                 ArenaFighters(reply["data"], acc, "arena", op == "FreeFight" ? "GetCompetitors" : "GetRankCompetitors", "Competitors",
                     op == "FreeFight" ? "Uid" : "Rank", Str(fields, op == "FreeFight" ? "Competitor" : "CompetitorRank"));
             if (file == "arenaking" && (op == "Fight" || op == "FightRevenge"))
-                ArenaFighters(reply["data"], acc, "arenaking", "GetOpponent", "Opponents", "Opponent", Str(fields, "Opponent"));
+                ArenaFighters(reply["data"], acc, "arenaking", op == "Fight" ? "GetOpponent" : "RevengeList", op == "Fight" ? "Opponents" : "",
+                    "Opponent", Str(fields, "Opponent"));
+            // A cup deck shows its owner (the Uid asked for).
+            Account owner = file == "melee" && op == "GetCardGroup" ? m_servers.FindByUid(Str(fields, "Uid")) : null;
+            if (owner != null)
+                PlayerFields(reply["data"], owner, "Level");
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // A PvE fight (thief, boss, dungeon floor, maze cell): the account attacks.
+            if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle"))
+                ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
+            if (file == "br" && reply["data"]["AttackPlayer"] != null)
+                Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
+            if (file == "card" && op == "GetCardGroup")
+                foreach (JsonNode group in (JsonArray)reply["data"]["Groups"])
+                {
+                    string[] deck;
+                    if (!m_decks.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out deck)) continue;
+                    group["UserCardInfo"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", deck[0]);
+                    group["UserRuneInfo"] = Pick(m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"], "UserRuneId", deck[1]);
+                }
             if ((file == "card" && op == "GetUserCards") || (file == "rune" && op == "GetUserRunes"))
                 lock (sold)
                     ((JsonArray)reply["data"][file == "card" ? "Cards" : "Runes"]).RemoveAll(e => sold.Contains(file + " " + (string)e[file == "card" ? "UserCardId" : "UserRuneId"]));
@@ -188,19 +219,35 @@ namespace Servers
         }
 
         /// <summary>An arena battle's sides: the account attacks; the defender is the one of the list the server gave
-        /// (data/file.op.json, an array or an object of rows) whose key matches what the player picked.</summary>
+        /// (data/file.op.json: its data, or data[list]; an array or an object of rows) whose key matches what the player picked.</summary>
         void ArenaFighters(JsonNode battle, Account acc, string file, string op, string list, string key, string value)
         {
             battle["AttackPlayer"]["Uid"] = acc.Uid;
             PlayerFields(battle["AttackPlayer"], acc, "Level");
             if (list == null)
                 return;
-            JsonNode rows = m_servers.ReadData(file, op)["data"][list];
+            JsonNode rows = m_servers.ReadData(file, op)["data"];
+            if (list.Length > 0)
+                rows = rows[list];
             foreach (JsonNode c in rows is JsonArray a ? a : ((JsonObject)rows).Select(p => p.Value))
                 if (c[key]?.ToString() == value)
                     foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
                         if (c[k] != null)
                             battle["DefendPlayer"][k] = c[k].DeepClone();
+        }
+
+        void Duel(JsonNode battle, string battleId, string uid1, string uid2)
+        {
+            string[] uids = battleId.Split('-');
+            if (uids.Length == 3) { uid1 = uids[1]; uid2 = uids[2]; }
+            battle["BattleId"] = "br-" + uid1 + "-" + uid2;
+            battle["FirstUid"] = uid1;
+            foreach (var (side, uid) in new[] { ("AttackPlayer", uid1), ("DefendPlayer", uid2) })
+            {
+                Account a = m_servers.FindByUid(uid);
+                battle[side]["Uid"] = uid;
+                if (a != null) PlayerFields(battle[side], a, "Level");
+            }
         }
 
         static void PlayerFields(JsonNode o, Account a, string levelKey)
@@ -229,6 +276,16 @@ namespace Servers
                     return p.Substring("PHPSESSID=".Length);
             }
             return string.Empty;
+        }
+
+        /// <summary>The entries of the list whose key is one of the "_"-joined ids, in the ids' order.</summary>
+        static JsonArray Pick(JsonNode list, string key, string ids)
+        {
+            var picked = new JsonArray();
+            foreach (string id in ids.Split('_'))
+                foreach (JsonNode e in (JsonArray)list)
+                    if ((string)e[key] == id) picked.Add(e.DeepClone());
+            return picked;
         }
 
         static string Md5(string s)

@@ -15,10 +15,12 @@ namespace Servers
 
         readonly StandIns m_servers;
         readonly HttpListener m_listener = new HttpListener();
+        readonly Playground m_playground;
 
         public PassportServer(StandIns servers)
         {
             m_servers = servers;
+            m_playground = new Playground(servers);
             m_listener.Prefixes.Add("http://127.0.0.1:" + servers.PassportPort + "/");
         }
 
@@ -36,10 +38,13 @@ namespace Servers
             {
                 // The playground host (the player's --playground, by default this server): <file>.php?do=<Op>
                 // answered from data/playground.<file>.<Op>.json.
-                var game = req.Url.AbsolutePath.EndsWith(".php") ? m_servers.ReadData("playground." +
-                    System.IO.Path.GetFileNameWithoutExtension(req.Url.AbsolutePath), System.Web.HttpUtility.ParseQueryString(req.Url.Query)["do"]) : null;
+                string file = System.IO.Path.GetFileNameWithoutExtension(req.Url.AbsolutePath), op = System.Web.HttpUtility.ParseQueryString(req.Url.Query)["do"];
+                var game = req.Url.AbsolutePath.EndsWith(".php") ? m_servers.ReadData("playground." + file, op) : null;
                 if (game != null)
+                {
+                    m_playground.Keep(op, System.Web.HttpUtility.ParseQueryString(StandIns.ReadBody(req)), game.AsObject());
                     return game.ToJsonString();
+                }
                 res.StatusCode = 404;
                 return string.Empty;
             }

@@ -118,6 +118,12 @@ namespace Servers
             lock (m_lock) return new List<Account>(Accounts.Values);
         }
 
+        /// <summary>Two accounts that are friends already (what a friend application agreed to gives).</summary>
+        public void MakeFriends(Account a, Account b)
+        {
+            Friends.Befriend(a.Uid, b.Uid);
+        }
+
         public Account FindByUid(string uid)
         {
             lock (m_lock)

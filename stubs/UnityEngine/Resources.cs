@@ -196,7 +196,8 @@ namespace UnityEngine
                 if (int.TryParse(t.name, out n) && t.parent != null && t.parent.parent != null)
                     foreach (Component owner in t.parent.parent.gameObject.GetComponents<Component>())
                         SetElement(owner, t.parent.name, n, t.gameObject, c);
-                if (c == null) continue;
+                if (c == null && type != typeof(GameObject)) continue;
+                object holder = c != null ? (object)c : t.gameObject;   // "GameObject active=false": a child the prefab keeps hidden
                 for (int i = 1; i < words.Length; i++)
                 {
                     // An asset-typed member (a material...) gets the asset of that name.
@@ -218,38 +219,42 @@ namespace UnityEngine
                     PropertyInfo p = f == null ? type.GetProperty(member) : null;
                     Type mt = f != null ? f.FieldType : p.PropertyType;
                     object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : mt.IsArray ? ArrayOf(text, mt.GetElementType()) : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
-                    if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+                    if (f != null) f.SetValue(holder, v); else p.SetValue(holder, v);
                 }
                 if (value.Length > 1)
                 {
                     (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, prefab);
-                    type.GetField("functionName").SetValue(c, value[1]);
+                    (type.GetField("functionName") ?? type.GetField("callWhenFinished")).SetValue(c, value[1]);
                 }
             }
         }
 
         // "field": the object (or its component of the field's type) is that field of the nearest script above holding it,
-        // else of a script elsewhere in the prefab (a reference, or a nested object); the child the fill made for it is dropped.
+        // else of every script elsewhere in the prefab holding it (a reference, or a nested object); the child the fill
+        // made for the field is dropped.
         static void SetReference(Transform t, string field, Component c)
         {
-            List<Component> owners = new List<Component>();
             Transform root = t;
-            for (; root.parent != null; root = root.parent) owners.AddRange(root.parent.gameObject.GetComponents<Component>());
-            owners.AddRange(root.GetComponentsInChildren<Component>(true));
-            foreach (Component owner in owners)
+            for (; root.parent != null; root = root.parent)
+                foreach (Component owner in root.parent.gameObject.GetComponents<Component>())
+                    if (SetField(owner, field, t.gameObject, c)) return;
+            foreach (Component owner in root.GetComponentsInChildren<Component>(true))
+                SetField(owner, field, t.gameObject, c);
+        }
+
+        static bool SetField(Component owner, string field, GameObject go, Component c)
+        {
+            FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null) return false;
+            Component old = f.GetValue(owner) as Component;
+            GameObject made = old != null ? old.gameObject : f.GetValue(owner) as GameObject;
+            f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : f.FieldType.IsInstanceOfType(c) ? c : (object)go.GetComponent(f.FieldType));
+            if (made != null && made != go && made.name == field && made.transform.m_Parent == owner.transform)
             {
-                FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f == null) continue;
-                Component old = f.GetValue(owner) as Component;
-                GameObject made = old != null ? old.gameObject : f.GetValue(owner) as GameObject;
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? t.gameObject : f.FieldType.IsInstanceOfType(c) ? c : (object)t.gameObject.GetComponent(f.FieldType));
-                if (made != null && made != t.gameObject && made.name == field && made.transform.m_Parent == owner.transform)
-                {
-                    owner.transform.m_Children.Remove(made.transform);
-                    made.transform.m_Parent = null;
-                }
-                return;
+                owner.transform.m_Children.Remove(made.transform);
+                made.transform.m_Parent = null;
             }
+            return true;
         }
 
         // Element n of the owner's array field (grown to fit) becomes the object, or its component of the element type.

@@ -10,13 +10,19 @@ public class JobsCardsTests
     static void Level30(Servers.StandIns s) { s.FindByName("tester").UserInfo["Level"] = 30; }
 
     [Fact]
-    public void DeckShowsTheEquippedCardsAndTheirTotals()
+    public void DeckBuiltWithAnOwnedCardShowsTheNewTotals()
     {
-        const string W = "UIRoot/Camera/CardGroup/";
-        string shown = JobHarness.LastShow(JobHarness.Run("click UIRoot/Camera/MainInterface/ButtonCardGroup\nwait 2\nshow"));
-        Assert.Contains(W + "m_UICardMain/m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_level = \"15\"", shown);
-        // Attack of the four deck cards at their levels: 121 + 176 + 400 + 320.
-        Assert.Contains(W + "m_UICardUserInfo/m_uilabAck = \"1017\"", shown);
+        const string W = "UIRoot/Camera/CardGroup/", Set = "UIRoot/Camera/CardsRunesSet/";
+        string output = JobHarness.Run("click UIRoot/Camera/MainInterface/ButtonCardGroup\nwait 2\nshow\n" +
+            "click " + W + "OnGUIShowGroupSet\nwait 3\nclick " + Set + "m_parentCardLoop/6/OnClick\nwait 1\nshow\n" +
+            "click " + Set + "SaveButton\nwait 3\nshow", Level30);
+        // Attack of the server's four deck cards at their levels: 121 + 176 + 400 + 320.
+        Assert.Contains(W + "m_UICardUserInfo/m_uilabAck = \"1017\"", output);
+        // The added card's cost on top of the deck's 23.
+        Assert.Contains(Set + "m_UICardPlaceMain/m_uilabNowCost = \"29\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains(W + "m_UICardMain/m_UICardGroupElements/4/m_transCardParent/CardSmall(Clone)/label_level = \"10\"", shown);
+        Assert.Contains(W + "m_UICardUserInfo/m_uilabAck = \"1337\"", shown);
     }
 
     [Fact]
@@ -72,8 +78,11 @@ public class JobsCardsTests
     {
         const string W = "UIRoot/Camera/SellInterface/";
         string output = JobHarness.Run(Room + "OnClickSell\nwait 2\nclick " + W + "OnSelectCard\nwait 2\n" +
-            Pick + "3" + Ok + "show\nclick " + W + "OnSell\nwait 2\nshow");
+            Pick + "3" + Ok + "show\nclick " + W + "OnSell\nwait 2\nclick " + W + "OnSelectCard\nwait 2\nshow");
         Assert.Contains(W + "m_uilabPrice = \"300\"", output);
-        Assert.Contains(W + "m_uilabCoin = \"5300\"", JobHarness.LastShow(output));
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains(W + "m_uilabCoin = \"5300\"", shown);
+        // The sold card has left the account's cards.
+        Assert.DoesNotContain("m_parentGrid/3/", shown);
     }
 }

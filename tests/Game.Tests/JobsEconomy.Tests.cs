@@ -51,7 +51,7 @@ public class JobsEconomyTests
         string shown = JobHarness.Run("click " + Main + "m_firstPayPanel/OnClickBtnFirstPay\nwait 2\nshow\n" +
             "click " + Main + "m_firstPayPanel/OnClickCloseFirstPay\nclick " + Main + "AwardHint\nwait 2\nshow\n" +
             "click UIRoot/Camera/AwardInterface/OnClickReceive\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 2\nshow");
-        Assert.Contains("m_firstPayPanel/m_bigAward/m_labName = \"Forest Archer\"", shown);
+        Assert.Contains("m_bigAward/m_labName = \"Forest Archer\"", shown);
         Assert.Contains("AwardInterface/m_labelCount = \"2/100\"", shown);
         // The salaries' coins and gems added to the account's 5000 and 100.
         string end = JobHarness.LastShow(shown);
@@ -113,18 +113,35 @@ public class JobsEconomyTests
     }
 
     [Fact]
-    public void PlaygroundHallListsTheArcadeAndBuysTokensWithGems()
+    public void PlaygroundBuysTokensPlaysARouletteRoundAndSpendsTheWinOnAPrize()
     {
-        const string P = "UIRoot/Camera/PlayGroundInterface/";
+        const string P = "UIRoot/Camera/PlayGroundInterface/", R = "UIRoot/Camera/Roulette/", E = "UIRoot/Camera/ExchangeAwardInterface/";
         string shown = JobHarness.Run("click " + Main + "OnClickGame\nwait 2\nclick " + P + "OnAddToken\nwait 1\nshow\n" +
-            "click " + P + "AddTokenInterface(Clone)/OnSureButton\nwait 2\nshow");
+            "click " + P + "AddTokenInterface(Clone)/OnSureButton\nwait 2\nshow\n" +
+            "click " + P + "m_Grid/000/OnClickItem\nwait 2\nclick " + R + "BetPanel/m_pobjBetButtonRoot/Bet103/OnClick\n" +
+            "click " + R + "BetPanel/m_pobjConfirmButton\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 1\nshow\n" +
+            "wait 32\nshow\nclick UIRoot/Camera/RoulettePrize/OnClick\nclick " + R + "OnClickQuit\nwait 2\n" +
+            "click " + P + "OnClickRank\nwait 2\nshow\nclick UIRoot/Camera/TokenRankInterface/OnClickBack\nwait 1\n" +
+            "click " + P + "OnClickExchange\nwait 2\nclick " + E + "m_Grid/001/OnClickItem\nclick " + E + "OnClickBuy\nwait 2\nshow");
         Assert.Contains(P + "m_Grid/000/m_strlabelTitle = \"Roulette\"", shown);
         Assert.Contains(P + "m_Grid/000/m_strlabelPersons = \"12 playing now\"", shown);
         // 10 gems at the hall's rate of 10 give 100 tokens.
         Assert.Contains(P + "AddTokenInterface(Clone)/m_labelToken = \"100\"", shown);
+        Assert.Contains(P + "m_labelToken = \"220\"", shown);
+        Assert.Contains(P + "m_labelCash = \"90\"", shown);
+        // 10 tokens bet on slot 103; the wheel stops on the server's 103, which pays 90.
+        Assert.Contains(R + "BetPanel/m_pobjBetButtonRoot/Bet103/m_pobjBetCount = \"10\"", shown);
+        Assert.Contains(R + "m_pobjTokens = \"210\"", shown);
+        Assert.Contains("RoulettePrize/m_pobjContent/m_pobjLabelTitle = \"You won tokens!\"", shown);
+        Assert.Contains("RoulettePrize/m_pobjContent/m_pobjNumber = \"90\"", shown);
+        Assert.Contains(R + "m_pobjTokens = \"300\"", shown);
+        Assert.Contains("TokenRankInterface/m_Grid/000/m_strlabelName = \"Brenna\"", shown);
+        Assert.Contains("TokenRankInterface/m_labelTokens = \"300\"", shown);
+        // The prize list names the card prize from the card table; the 100-token coin prize is bought.
         string end = JobHarness.LastShow(shown);
-        Assert.Contains(P + "m_labelToken = \"220\"", end);
-        Assert.Contains(P + "m_labelCash = \"90\"", end);
+        Assert.Contains(E + "m_Grid/000/m_strlabelTitle = \"Moon Huntress\"", end);
+        Assert.Contains(E + "m_labelTokens = \"200\"", end);
+        Assert.Contains("Alpha_MsgBox/info = \"Prize exchanged.\"", end);
     }
 
     [Fact]

@@ -1,10 +1,20 @@
 using Xunit;
 
-/// <summary>PvE jobs (J22-J26) driven from the main screen as a player would.</summary>
+/// <summary>PvE jobs (J21-J26) driven from the main screen as a player would.</summary>
 public class JobsPveTests
 {
     const string Main = "click UIRoot/Camera/MainInterface/";
     const string Result = "UIRoot/Camera/Battle_Result_MsgBox/";
+
+    [Fact]
+    public void WorldMapShowsTheUnlockedMapsByName()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\n"));
+        // Map 1 is active in mapstage.php?do=GetUserMapStages: named from the map table; map 2 is locked (no name).
+        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map1/mapName = \"1.Plains\"", shown);
+        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map2/OnClick", shown);
+        Assert.DoesNotContain("map2/mapName", shown);
+    }
 
     [Fact]
     public void MazeFloorFightWonCountsTheSlainMonster()

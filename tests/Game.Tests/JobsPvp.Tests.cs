@@ -64,17 +64,20 @@ public class JobsPvpTests
     }
 
     [Fact]
-    public void CompeteKingDraftsThePickedCard()
+    public void CompeteKingFightsThePickedOpponentOfTheWarZone()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(
+        string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnClickCompete\nwait 2\n" +
-            "click UIRoot/Camera/ArenakingRule/OnCreateGroup\nwait 4\n" +
-            "click UIRoot/Camera/ArenakingGetCard/m_animationCards/0/OnSelectBtn\nwait 3\nshow"));
-        // The usable rune ids turned into rune names.
-        Assert.Contains("ArenakingRule/m_labelRune = \"Runes: Thunder Rune\"", shown);
-        // The picked card joins the two drafted before; the server's next offer is dealt.
-        Assert.Contains("ArenakingGetCard/m_grid/97_3/CardHead(Clone)/label_name = \"Savage Brute\"", shown);
-        Assert.Contains("m_animationCards/0/CardMiddle(Clone)/label_name = \"Forest Archer\"", shown);
+            "click UIRoot/Camera/ArenakingArenaHall/OnGetOpponent\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\n" +
+            "click UIRoot/Camera/GetOpponent/m_gridParent/_2/OnClickRecord\n" +
+            "click UIRoot/Camera/GetOpponent/OnClickFight\nwait 10\nshow");
+        string shown = JobHarness.LastShow(output);
+        // The drafted deck of the server's arena-king group, the war zone, the picked opponent and the points won.
+        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shown);
+        Assert.Contains("GetOpponent/m_warzonename1 = \"War zone 1\"", shown);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Norrin\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_labelPoints = \"25\"", shown);
     }
 
     [Fact]

@@ -20,11 +20,15 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public async Task PeakOfTheWarMatchesTwoPlayersIntoOneBattle()
+    public async Task PeakOfTheWarMatchesTwoPlayersAndPlaysTheBattleToItsResult()
     {
         const string Match = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\n" +
             "click UIRoot/Camera/EntranceInterface/OnClickExercise\nwait 2\n" +
-            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nwait 60\nshow";
+            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nwait 60\n" +
+            // Each turn: the player whose round it is ends it (the other's click is ignored); three turns.
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\nshow";
         Task<string> rival = null;
         string shown = JobHarness.LastShow(JobHarness.Run(Match, Rival(Match, t => rival = t)));
         // The season's time left from the server's countdown (93784 s), the deck from the card groups.
@@ -32,7 +36,18 @@ public class JobsSocialTests
         Assert.Contains("m_labelCurCardGroup = \"Current deck: Deck 1\"", shown);
         // The match server paired the two queued players: both are sent to the battle.
         Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", shown);
-        Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", JobHarness.LastShow(await rival));
+        string rivalShown = JobHarness.LastShow(await rival);
+        Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", rivalShown);
+        // The battle server's record, turn by turn, played on both screens to its end: the defender's hero
+        // falls (1000 - 400 - 600), the attacker keeps 1000 - 300, after round 3; both see the result.
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.1 Rival\"", shown);
+        foreach (string screen in new[] { shown, rivalShown })
+        {
+            Assert.Contains("Fighter/m_pobjLabelHP = \"700\"", screen);
+            Assert.Contains("Fighter/m_pobjLabelHP = \"0\"", screen);
+            Assert.Contains("RoundIndicator/m_pobjLabelRound = \"3\"", screen);
+            Assert.Contains("(BattleGround_MatchResult)", screen);
+        }
     }
 
     [Fact]
@@ -55,22 +70,53 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void ForceBattleSignUpCountsDownToTheBattle()
+    public void ForceBattleSignUpMapMoveCollectShopAndRanks()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nshow"));
-        // Sign-up phase (openStatus 1) and the server's 3725 s shown as hours:minutes:seconds.
-        Assert.Contains("SignUpInterface/m_strlabelStatus = \"Faction battle starts in\"", shown);
-        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"01:02:0", shown);
+        const string M = "UIRoot/Camera/MapInterface/";
+        string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nshow\n" +
+            "click UIRoot/Camera/SignUpInterface/OnClickSignUp\nwait 3\n" +
+            "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
+            "click " + M + "OnClickCollect\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + M + "OnClickProp\nwait 2\nshow\nclick UIRoot/Camera/PowerBattleShop/OnGUIRetrun\n" +
+            "click " + M + "OnClickRank\nwait 2\nshow");
+        string signUp = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
+        // Battle phase (openStatus 2) and the server's 3725 s shown as hours:minutes:seconds.
+        Assert.Contains("SignUpInterface/m_strlabelStatus = \"Faction battle ends in\"", signUp);
+        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"01:02:0", signUp);
+        string map = output.Substring(output.IndexOf("> click " + M + "OnClickCollect", StringComparison.Ordinal));
+        // The 21 stations named from the server's points by their parents' numbers; the stones of each side.
+        Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", map);
+        Assert.Contains(M + "m_labelStribe = \"30\"", map);
+        // Station 2 selected (its players/capacity, its stones) and entered: the hero moved and waits the server's 30 s.
+        Assert.Contains(M + "m_pobjPointer/m_pobjUserCount = \"1/20\"", map);
+        Assert.Contains(M + "m_pobjHero/cd/m_pobjCDLabel = \"00:2", map);
+        // Collecting: the stones the server gave, the honour it counts, its collect countdown.
+        Assert.Contains("Alpha_MsgBox/info = \"You collected 12 stones for your faction.\"", map);
+        Assert.Contains(M + "m_labelHonor = \"135\"", map);
+        Assert.Contains("m_GoodsElement(Clone)/m_labelName = \"Scout Report\"", output);
+        Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", JobHarness.LastShow(output));
     }
 
     [Fact]
-    public void CrossServerBattleSignUpShowsTheTwoTeams()
+    public void CrossServerBattleSignUpShowsTheTwoTeamsThenTheMapMoveAndCollect()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickCrossServer\nwait 2\nshow"));
+        const string M = "UIRoot/Camera/CrossServerBattleMap/";
+        string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickCrossServer\nwait 2\nshow\n" +
+            "click UIRoot/Camera/SignUpCrossServerBattle/OnClickSignUp\nwait 3\n" +
+            "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
+            "click " + M + "OnClickCollect\nwait 2\nshow");
+        string shown = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         Assert.Contains("SignUpCrossServerBattle/m_teamServerName1 = \"Dawn\"", shown);
         Assert.Contains("SignUpCrossServerBattle/m_teamServerName2 = \"Dusk\"", shown);
         // Battle phase (openStatus 4): the countdown to the battle from the server's 5400 s.
         Assert.Contains("SignUpCrossServerBattle/m_TimeCountHint = \"Battle starts in\"", shown);
         Assert.Contains("SignUpCrossServerBattle/m_time/m_labelTimeTxt = \"01:29:", shown);
+        string map = JobHarness.LastShow(output);
+        // The teams' servers from the join, the 21 stations named by their parents' numbers, station 2 entered
+        // (the server's 30 s move wait), and the 12 stones collected added to the server's 48.
+        Assert.Contains(M + "m_RedTeamServer = \"S2\"", map);
+        Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", map);
+        Assert.Contains(M + "m_pobjHero/cd/m_pobjCDLabel = \"00:2", map);
+        Assert.Contains(M + "m_labelHonor = \"60\"", map);
     }
 }
