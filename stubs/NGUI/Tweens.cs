@@ -45,7 +45,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor { get { return mFactor; } }
     public Direction direction { get { return mAmountPerDelta < 0f ? Direction.Reverse : Direction.Forward; } }
 
     protected virtual void Start() { Update(); }

@@ -24,10 +24,7 @@ public class UICamera : MonoBehaviour
     static MouseOrTouch mMouse = new MouseOrTouch();
 
     public static UICamera current;
-    public static Camera currentCamera;
-    public static int currentTouchID = -1;
     public static MouseOrTouch currentTouch;
-    public static GameObject hoveredObject;
     /// <summary>Also receives every message sent to a widget, when set.</summary>
     public static GameObject genericEventHandler;
 
@@ -90,10 +87,7 @@ public class UICamera : MonoBehaviour
         if (cam == null) return false;
 
         current = cam;
-        currentCamera = cam.cachedCamera;
-        currentTouchID = -1;
         currentTouch = mMouse;
-        hoveredObject = go;
         mMouse.current = go;
         mMouse.delta = Vector2.zero;
         mMouse.totalDelta = Vector2.zero;

@@ -66,7 +66,6 @@ public class UIDraggablePanel : MonoBehaviour
     public Vector3 scale = Vector3.one;
     public Vector2 relativePositionOnReset = Vector2.zero;
     public bool repositionClipping = false;
-    public bool restrictWithinPanel = true;
     public OnDragFinished onDragFinished;
 
     UIPanel mPanel;

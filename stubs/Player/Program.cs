@@ -5,12 +5,18 @@
 //                     the window (the prefab's button wiring is not shipped), the handler is called as the
 //                     button's UIButtonMessage would call it
 //   type PATH TEXT    types TEXT into the UIInput at PATH (and submits it if it has a submit target)
+//   drag PATH DX DY   drags the object at PATH by (DX, DY): the draggable list holding it moves so far and
+//                     is let go there (a centring list then centres the row nearest its middle)
 //   key NAME          presses a key (UnityEngine.KeyCode name)
 //   wait SECONDS      runs the frames for that engine time
+//   until TEXT        runs the frames until `show` would print TEXT (at most 60 s of real time), as a
+//                     player waits for a message or another player's move to appear
 //   show              prints the open windows (and open panels that are not windows, e.g. the chat),
 //                     the texts of their active widgets and their buttons
 //   errors            prints the exceptions and errors the game has logged so far (first line and place of each)
 //   quit
+// A PATH part NAME#N names the N-th (0-based) of the siblings called NAME (e.g. list rows all named
+// m_objElement(Clone)); `show` prints that form from the second namesake on (a plain NAME is the first).
 // Options: --passport URL (passport server, default http://127.0.0.1:18080/pp/), --playground URL.
 // The game's own log goes to standard error; the player's answers to standard output.
 using System;
@@ -106,12 +112,14 @@ namespace Player
                 {
                     case "quit": return false;
                     case "show": Show(); break;
+                    case "until": Until(line.Substring(line.IndexOf(' ') + 1).Trim()); break;
                     case "errors": Out.WriteLine(Log.Errors.Count == 0 ? "errors: none" : "errors:\n  " + string.Join("\n  ", Log.Errors)); break;
                     case "wait": Frames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); break;
                     case "click": Click(line.Substring(line.IndexOf(' ') + 1).Trim()); break;   // a path may hold spaces
                     case "type": Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty); break;
-                    default: Out.WriteLine("unknown command: " + cmd + " (click, type, key, wait, show, errors, quit)"); break;
+                    case "drag": Drag(line.Substring(line.IndexOf(' ') + 1).Trim().Split(' ')); break;
+                    default: Out.WriteLine("unknown command: " + cmd + " (click, type, drag, key, wait, show, errors, quit)"); break;
                 }
             }
             catch (Exception e)
@@ -159,9 +167,22 @@ namespace Player
             else input.selected = false;
         }
 
+        /// <summary>The kit's drag of a list's content: the list moves by the drag, then is let go.</summary>
+        static void Drag(string[] words)
+        {
+            string path = string.Join(" ", words, 0, words.Length - 2);
+            GameObject go = Find(path);
+            UIDraggablePanel panel = go != null ? NGUITools.FindInParents<UIDraggablePanel>(go) : null;
+            if (panel == null) { Out.WriteLine("nothing to drag at " + path); return; }
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            panel.MoveRelative(new Vector3(float.Parse(words[words.Length - 2], culture), float.Parse(words[words.Length - 1], culture), 0f));
+            if (panel.onDragFinished != null) panel.onDragFinished();
+        }
+
         /// <summary>
         /// Finds an object by its hierarchy path (root name first); active objects win over inactive namesakes,
-        /// and where namesakes share a level (e.g. list rows) the first one holding the rest of the path wins.
+        /// and where namesakes share a level (e.g. list rows) the first one holding the rest of the path wins;
+        /// NAME#N takes the N-th namesake only.
         /// </summary>
         public static GameObject Find(string path)
         {
@@ -170,7 +191,12 @@ namespace Player
 
         static GameObject Find(IEnumerable<Transform> level, string[] names, int i)
         {
-            foreach (Transform t in level.Where(t => t.gameObject.name == names[i]).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).ToList())
+            string name = names[i];
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+            else nth = -1;
+            List<Transform> namesakes = level.Where(t => t.gameObject.name == name).ToList();
+            foreach (Transform t in nth >= 0 ? namesakes.Skip(nth).Take(1) : namesakes.OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).ToList())
             {
                 GameObject found = i == names.Length - 1 ? t.gameObject : Find(t.Cast<Transform>(), names, i + 1);
                 if (found != null) return found;
@@ -180,15 +206,42 @@ namespace Player
 
         public static string PathOf(GameObject go)
         {
-            string p = go.name;
-            for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.gameObject.name + "/" + p;
+            string p = NameOf(go.transform);
+            for (Transform t = go.transform.parent; t != null; t = t.parent) p = NameOf(t) + "/" + p;
             return p;
+        }
+
+        /// <summary>The object's name, with #N where it is the N-th of namesakes under its parent (N > 0).</summary>
+        static string NameOf(Transform t)
+        {
+            int n = 0;
+            if (t.parent != null)
+                foreach (Transform s in t.parent)
+                {
+                    if (s == t) break;
+                    if (s.gameObject.name == t.gameObject.name) n++;
+                }
+            return n == 0 ? t.gameObject.name : t.gameObject.name + "#" + n;
         }
 
         /// <summary>
         /// The open windows (active UILayer objects) and what their active widgets show; then the open
         /// panels that are not windows (active game scripts directly under a camera, e.g. the chat panel).
         /// </summary>
+        static void Until(string text)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < 60000 && !EngineLoop.QuitRequested)
+            {
+                TextWriter screen = Out;
+                Out = new StringWriter();
+                try { Show(); if (Out.ToString().Contains(text)) return; }
+                finally { Out = screen; }
+                Frames(0.5f);
+            }
+            Out.WriteLine("not seen: " + text);
+        }
+
         public static void Show()
         {
             foreach (GameObject root in EngineLoop.Roots)

@@ -10,7 +10,6 @@ namespace HTMLEngine
 {
     public abstract class HtLogger
     {
-        public abstract void Log(HtLogLevel level, string message);
     }
 
     public abstract class HtDevice
@@ -26,20 +25,11 @@ namespace HTMLEngine
         public static HtLogLevel LogLevel = HtLogLevel.Warning;
         public static string DefaultFontFace = "Arial";
         public static int DefaultFontSize = 16;
-        public static string DefaultColor = "#FFFFFF";
         public static string DefaultLinkColor = "#0000FF";
         public static string LinkHoverColor = "#FF0000";
 
-        public static HtLogger Logger { get; private set; }
-        public static HtDevice Device { get; private set; }
-
-        public static void RegisterLogger(HtLogger logger) { Logger = logger; }
-        public static void RegisterDevice(HtDevice device) { Device = device; }
-
-        internal static void Log(HtLogLevel level, string message)
-        {
-            if (Logger != null && level >= LogLevel) Logger.Log(level, message);
-        }
+        public static void RegisterLogger(HtLogger logger) { }
+        public static void RegisterDevice(HtDevice device) { }
     }
 }
 
@@ -54,12 +44,6 @@ namespace HTMLEngine.Unity3D
 {
     public class Unity3DLogger : HtLogger
     {
-        public override void Log(HtLogLevel level, string message)
-        {
-            if (level >= HtLogLevel.Error) Debug.LogError(message);
-            else if (level == HtLogLevel.Warning) Debug.LogWarning(message);
-            else Debug.Log(message);
-        }
     }
 }
 

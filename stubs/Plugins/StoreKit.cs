@@ -1,7 +1,6 @@
 // Stand-in for the Prime31 StoreKit plugin (iOS in-app purchases): StoreKitBinding, StoreKitManager and
 // their data types, plus Prime31.MonoBehaviourGUI. There is no store: payments cannot be made, product
-// requests, purchases and restores fail, and nothing is ever bought. Only a test's own call
-// (StoreKitManager.transactionUpdated) may report a transaction.
+// requests, purchases and restores fail, and nothing is ever bought.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,12 +59,6 @@ public class StoreKitManager : MonoBehaviour
     public static event Action<List<StoreKitDownload>> paymentQueueUpdatedDownloadsEvent;
 #pragma warning restore 67
 
-    /// <summary>What the native side calls when a transaction changes state (only a test calls it here).</summary>
-    public void transactionUpdated(StoreKitTransaction transaction)
-    {
-        if (StoreKitBinding.sendTransactionUpdateEvents && transactionUpdatedEvent != null) transactionUpdatedEvent(transaction);
-    }
-
     internal static void ProductListRequestFailed(string error) { if (productListRequestFailedEvent != null) productListRequestFailedEvent(error); }
     internal static void PurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
     internal static void RestoreTransactionsFailed(string error) { if (restoreTransactionsFailedEvent != null) restoreTransactionsFailedEvent(error); }
@@ -75,10 +68,8 @@ public static class StoreKitBinding
 {
     const string NoStore = "No App Store on this machine";
 
-    internal static bool sendTransactionUpdateEvents;
-
     public static bool canMakePayments() { return false; }
-    public static void setShouldSendTransactionUpdateEvents(bool shouldSend) { sendTransactionUpdateEvents = shouldSend; }
+    public static void setShouldSendTransactionUpdateEvents(bool shouldSend) { }
     public static void requestProductData(string[] productIdentifiers) { StoreKitManager.ProductListRequestFailed(NoStore); }
     public static void purchaseProduct(string productIdentifier, int quantity) { StoreKitManager.PurchaseFailed(NoStore); }
     public static void restoreCompletedTransactions() { StoreKitManager.RestoreTransactionsFailed(NoStore); }

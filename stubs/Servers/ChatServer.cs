@@ -1,5 +1,5 @@
-// Stand-in for the game's TCP chat server, in the framing of the client's TcpClient.cs/ChatProtocol:
-// int size (bytes after itself), ushort type, then the body; strings are an int byte count + UTF-8.
+// Stand-in for the game's TCP chat server, in the framing of the client's TcpClient.cs/ChatProtocol
+// (MatchServer.cs's Frame): int size (bytes after itself), ushort type, then the body; strings are an int byte count + UTF-8.
 // It logs players in, lets them enter channels (everyone is in "chat_world"), relays channel lines
 // to the channel's members and whispers to their target, and answers heartbeats.
 using System;
@@ -7,8 +7,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using static Servers.Frame;
+using Client = Servers.Frame.Peer;
 
 namespace Servers
 {
@@ -18,13 +18,6 @@ namespace Servers
         const ushort Ping = 1, Login = 2, LoginAck = 3, Heart = 4, HeartAck = 5, EnterChannel = 6, EnterChannelSucess = 7,
             SendToChannel = 9, SendToTarget = 10, ServerToChannel = 11, ServerToTarget = 12;
         const int Wisper = 1;   // ChatMessageType_Wisper
-
-        class Client
-        {
-            public NetworkStream Stream;
-            public string Uid = string.Empty, Nick = string.Empty;
-            public readonly HashSet<string> Channels = new HashSet<string> { "chat_world" };
-        }
 
         readonly TcpListener m_listener;
         readonly List<Client> m_clients = new List<Client>();
@@ -36,17 +29,7 @@ namespace Servers
 
         public void Start()
         {
-            m_listener.Start();
-            Task.Run(async () =>
-            {
-                while (true)
-                {
-                    TcpClient tcp;
-                    try { tcp = await m_listener.AcceptTcpClientAsync(); }
-                    catch { return; }
-                    _ = Task.Run(() => Run(tcp));
-                }
-            });
+            Listen(m_listener, Handle, c => { lock (m_clients) m_clients.Remove(c); Gone(c); }, c => { lock (m_clients) m_clients.Add(c); });
         }
 
         public void Stop()
@@ -56,31 +39,8 @@ namespace Servers
                 foreach (var c in m_clients) c.Stream.Close();
         }
 
-        void Run(TcpClient tcp)
+        void Handle(Client c, ushort type, BinaryReader m)
         {
-            var c = new Client { Stream = tcp.GetStream() };
-            lock (m_clients) m_clients.Add(c);
-            var r = new BinaryReader(c.Stream, Encoding.UTF8);
-            try
-            {
-                while (true)
-                {
-                    int size = r.ReadInt32();
-                    byte[] body = r.ReadBytes(size);
-                    if (body.Length < size) break;
-                    Handle(c, new BinaryReader(new MemoryStream(body), Encoding.UTF8));
-                }
-            }
-            catch (IOException) { }
-            catch (ObjectDisposedException) { }
-            lock (m_clients) m_clients.Remove(c);
-            Gone(c);
-            tcp.Close();
-        }
-
-        void Handle(Client c, BinaryReader m)
-        {
-            ushort type = m.ReadUInt16();
             switch (type)
             {
                 case Heart:
@@ -145,35 +105,6 @@ namespace Servers
             WriteString(w, src.Nick);
             WriteString(w, dst);
             WriteString(w, content);
-        }
-
-        static void Send(Client c, ushort type, Action<BinaryWriter> body)
-        {
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms, Encoding.UTF8);
-            w.Write(0);
-            w.Write(type);
-            body(w);
-            w.Flush();
-            byte[] bytes = ms.ToArray();
-            BitConverter.TryWriteBytes(new Span<byte>(bytes, 0, 4), bytes.Length - 4);
-            lock (c)
-            {
-                try { c.Stream.Write(bytes, 0, bytes.Length); } catch (IOException) { } catch (ObjectDisposedException) { }
-            }
-        }
-
-        static string ReadString(BinaryReader r)
-        {
-            int n = r.ReadInt32();
-            return Encoding.UTF8.GetString(r.ReadBytes(n));
-        }
-
-        static void WriteString(BinaryWriter w, string s)
-        {
-            byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
-            w.Write(b.Length);
-            w.Write(b);
         }
     }
 }

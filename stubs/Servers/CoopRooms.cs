@@ -3,6 +3,8 @@
 // ready, and the room's fight messages are relayed to its members. Shorts, ints and strings as ChatServer.cs.
 using System.Collections.Generic;
 using System.IO;
+using static Servers.Frame;
+using Client = Servers.Frame.Peer;
 
 namespace Servers
 {

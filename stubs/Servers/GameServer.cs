@@ -21,8 +21,16 @@ namespace Servers
         readonly StandIns m_servers;
         readonly HttpListener m_listener = new HttpListener();
         readonly ConcurrentDictionary<string, Account> m_sessions = new ConcurrentDictionary<string, Account>();
+        readonly ConcurrentDictionary<Account, string[]> m_bets = new ConcurrentDictionary<Account, string[]>();   // cross-server bet: side ("1" blue, "2" red), amount
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
+        readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
         readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
+        readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
+
+        class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
+            public int Honor, Contribute; public DateTime BuyEnd; public Dictionary<string, int> Techs = new Dictionary<string, int>(); }   // the head's honor and contribution, shop wait, tech points
+        readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
+        readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
 
         public GameServer(StandIns servers)
         {
@@ -87,8 +95,17 @@ namespace Servers
                 if (op == "ChangeNick")
                     acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"];
                 else
+                {
                     acc.UserInfo["Sex"] = Str(fields, "Sex");
+                    acc.UserInfo["FreshStep"] = new JsonObject();   // a new character has no tutorial progress
+                }
                 acc.NickSet = true;
+            }
+            // The tutorial's save point "<guide>_<step>" is the account's progress in that guide.
+            if (file == "user" && op == "EditFresh")
+            {
+                string[] step = Str(fields, "FreshStep").Split('_');
+                acc.UserInfo["FreshStep"][step[0]] = step[1];
             }
 
             JsonObject friendReply = file == "friend" ? m_servers.Friends.Handle(op, fields, acc) : null;
@@ -112,6 +129,9 @@ namespace Servers
             // A saved deck is the account's: its later deck lists hold the cards and runes it was saved with.
             if (file == "card" && op == "SetCardGroup" && Str(fields, "GroupId") != string.Empty)
                 m_decks[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "Cards"), Str(fields, "Runes") };
+            // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
+            if (file == "legionattack" && op == "baoming")
+                m_legionSignUps[acc.Uid] = Str(fields, "Id");
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -124,8 +144,42 @@ namespace Servers
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
             if (shown != null)
                 PlayerFields(reply["data"], shown, "UserLevel");
+            string signedUp;
+            if (file == "legionattack" && op == "info" && m_legionSignUps.TryGetValue(acc.Uid, out signedUp))
+            {
+                reply["data"]["uinfo"]["IsBaoming"] = true;
+                reply["data"]["uinfo"]["MapId"] = signedUp;
+            }
+            // Card chips are the account's: composing spends the card's chips, decomposing adds the chips it gives.
+            if (file == "cardchip")
+                Chips(op, fields, reply, acc);
+            if (file == "legion")
+                Legion(op, fields, reply, acc);
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
+            // A cross-server bet is paid in the battle's bet currency (BetType "1": gems) and shows in the odds the player sees next.
+            if (file == "bet" && op == "Bet")
+            {
+                m_bets[acc] = new[] { Str(fields, "BetSide"), Str(fields, "Money") };
+                string money = (string)m_servers.ReadData("crossServerBattle", "GetActTeamInfo")["data"]["actTeamInfo"]["actInfo"]["BetType"] == "1" ? "Cash" : "Coins";
+                acc.UserInfo[money] = (int)acc.UserInfo[money] - int.Parse(Str(fields, "Money"));
+            }
+            string[] bet;
+            if (file == "bet" && op == "GetOdds" && m_bets.TryGetValue(acc, out bet))
+            {
+                string[] sides = ((string)reply["data"]["betMoney"]).Split(':');
+                int i = bet[0] == "1" ? 0 : 1;
+                sides[i] = (int.Parse(sides[i]) + int.Parse(bet[1])).ToString();
+                reply["data"]["betMoney"] = string.Join(":", sides);
+                reply["data"]["isBet"] = "1";
+            }
+            // A cross-server buff is paid in gems at the price its shop lists; the reply carries the gems left.
+            if (file == "crossServerBattle" && op == "BuyBuffProperty")
+            {
+                JsonNode prop = ((JsonArray)m_servers.ReadData(file, "GetBuffProperty")["data"]["props"]).First(p => (string)p["PropId"] == Str(fields, "PropId"));
+                acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - int.Parse((string)prop["Price"]);
+                reply["data"]["Cash"] = (int)acc.UserInfo["Cash"];
+            }
             // The cross-server battle's chat is this machine's chat server.
             if (file == "crossServerBattle" && op == "JoinCrossServerBattle")
                 reply["data"]["teamInfo"]["BattleServer"]["Port"] = m_servers.ChatPort.ToString();
@@ -136,15 +190,25 @@ namespace Servers
             if (file == "arenaking" && (op == "Fight" || op == "FightRevenge"))
                 ArenaFighters(reply["data"], acc, "arenaking", op == "Fight" ? "GetOpponent" : "RevengeList", op == "Fight" ? "Opponents" : "",
                     "Opponent", Str(fields, "Opponent"));
-            // A cup deck shows its owner (the Uid asked for).
-            Account owner = file == "melee" && op == "GetCardGroup" ? m_servers.FindByUid(Str(fields, "Uid")) : null;
+            // A cup deck shows its owner (the Uid asked for; none asked: the account's own, of the cup it saved last).
+            Account owner = file == "melee" && op == "GetCardGroup" ? (Str(fields, "Uid") == string.Empty ? acc : m_servers.FindByUid(Str(fields, "Uid"))) : null;
             if (owner != null)
                 PlayerFields(reply["data"], owner, "Level");
+            // A saved cup deck is the account's: its deck view shows the cards and prize card it was saved with.
+            if (file == "melee" && op == "SetCardGroup")
+                m_cupDecks[acc.Uid + "/" + Str(fields, "type")] = m_cupDecks[acc.Uid + "/"] = new[] { Str(fields, "OtherCardId"), Str(fields, "PrizeCardId") };
+            string[] cupDeck;
+            if (owner != null && m_cupDecks.TryGetValue(owner.Uid + "/" + Str(fields, "type"), out cupDeck))
+            {
+                reply["data"]["OtherCardId"] = cupDeck[0];
+                reply["data"]["PrizeCardId"] = cupDeck[1];
+            }
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
-            // A PvE fight (thief, boss, dungeon floor, maze cell): the account attacks.
-            if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle"))
+            // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
+            if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
+                || (file == "pve" && op == "Fight"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
@@ -178,6 +242,27 @@ namespace Servers
             return reply.ToJsonString();
         }
 
+        void Chips(string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            JsonArray chips = m_chips.GetOrAdd(acc, a => (JsonArray)m_servers.ReadData("cardchip", "GetCardChip")["data"]["CardChips"]);
+            lock (chips)
+            {
+                if (op == "CompositeChip")
+                {
+                    JsonNode chip = chips.First(c => (string)c["CardId"] == Str(fields, "ChipId"));
+                    chip["ChipNum"] = Math.Max(0, (int)chip["ChipNum"] - (int)chip["ChipAmount"]);
+                }
+                if (op == "Decompose")
+                    foreach (JsonNode got in (JsonArray)reply["data"])
+                    {
+                        JsonNode chip = chips.FirstOrDefault(c => (string)c["CardId"] == (string)got["ChipId"]);
+                        if (chip != null) chip["ChipNum"] = (int)chip["ChipNum"] + (int)got["ChipNum"];
+                    }
+                else
+                    reply["data"]["CardChips"] = chips.DeepClone();
+            }
+        }
+
         /// <summary>peakwar.php: the master servers are this server; the pairing server is the match stand-in, with signed credentials.</summary>
         void PeakWar(string op, JsonNode data, Account acc)
         {
@@ -190,6 +275,110 @@ namespace Servers
             data["Time"] = time;
             data["Sign"] = StandIns.PeakSign(Str((JsonObject)data, "Host"), time, acc.Uid);
             data["NickName"] = acc.UserInfo["NickName"]?.DeepClone();
+        }
+
+        /// <summary>legion.php: the legion the account created (Create, with the name typed, paid in Cash) is its own and it
+        /// heads it (duty 1); its slogan and emblem are the last ones set; its members are the account and the applicants
+        /// (data/legion.ApplyList.json) it accepted; a handled application leaves the list. The user legion and the list's
+        /// MyLegion/MyInfo show it. Donated coins go to its funds (Resources) or, with gems, to a tech's points, the legion's
+        /// and the head's contribution and the head's honor (by the settings' scales); honor buys shop cards at their Glory;
+        /// a purchase starts the shop's wait (data/legion.Buy.json), which gems clear; UpEmblem raises the emblem level for
+        /// the settings' gems.</summary>
+        void Legion(string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            if (op == "Create")
+            {
+                var created = new OwnLegion { Info = new JsonObject { ["LegionId"] = "900", ["Name"] = Str(fields, "Name"), ["HeadName"] = acc.UserInfo["NickName"]?.DeepClone(),
+                    ["LegionLevel"] = "1", ["MemberCount"] = "1/30", ["Contribute1"] = "0", ["Resources"] = "0", ["Slogan"] = "", ["Emblem"] = "1", ["EmblemLevel"] = "1" } };
+                var head = new JsonObject { ["Uid"] = acc.Uid, ["Contribute"] = "0", ["Duty"] = "1", ["JoinTime"] = today, ["LastLoginDate"] = today, ["Rank"] = "1" };
+                PlayerFields(head, acc, "Level");
+                created.Members.Add(head);
+                m_legions[acc.Uid] = created;
+                acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("legion", "GetSetting")["data"]["create_legion_cash"];
+            }
+            OwnLegion mine;
+            if (!m_legions.TryGetValue(acc.Uid, out mine))
+                return;
+            lock (mine)
+            {
+                if (op == "Slogan")
+                    mine.Info["Slogan"] = Str(fields, "Slogan");
+                if (op == "Emblem")
+                    mine.Info["Emblem"] = Str(fields, "Emblem");
+                JsonNode setting = m_servers.ReadData("legion", "GetSetting")["data"];
+                if (op == "Resources")
+                {
+                    acc.UserInfo["Coins"] = (int)acc.UserInfo["Coins"] - int.Parse(Str(fields, "Coins"));
+                    mine.Info["Resources"] = (int.Parse((string)mine.Info["Resources"]) + int.Parse(Str(fields, "Coins"))).ToString();
+                }
+                if (op == "Donate")   // type 1 and 2 are the client's fixed 100 and 20 gems, type 3 the coins typed
+                {
+                    int coins = int.Parse(Str(fields, "Coins")), cash = Str(fields, "Type") == "1" ? 100 : Str(fields, "Type") == "2" ? 20 : 0;
+                    acc.UserInfo["Coins"] = (int)acc.UserInfo["Coins"] - coins;
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
+                    int points = coins / (int)setting["contribute_scale_coins"] + cash / (int)setting["contribute_scale_cash"];
+                    mine.Honor += coins / (int)setting["honor_scale_coins"] + cash / (int)setting["honor_scale_cash"];
+                    mine.Contribute += points;
+                    mine.Techs[Str(fields, "TechType")] = mine.Techs.GetValueOrDefault(Str(fields, "TechType")) + points;
+                    mine.Info["Contribute1"] = (int.Parse((string)mine.Info["Contribute1"]) + points).ToString();
+                }
+                if (op == "GetTech")
+                    foreach (var tech in (JsonObject)reply["data"]["Techs"])
+                        if (tech.Value["Progress"] != null)
+                            tech.Value["Progress"] = mine.Techs.GetValueOrDefault(tech.Key) + "/" + ((string)tech.Value["Progress"]).Split('/')[1];
+                if (op == "Shop")
+                    reply["data"]["BuyTime"] = Math.Max(0, (int)(mine.BuyEnd - DateTime.Now).TotalSeconds);
+                if (op == "Buy")
+                {
+                    JsonNode card = ((JsonArray)m_servers.ReadData("card", "GetAllCard")["data"]["Cards"]).First(c => (string)c["CardId"] == Str(fields, "CardId"));
+                    if (mine.Honor < int.Parse(card["Glory"].ToString()))
+                    {
+                        reply["status"] = 0;
+                        reply["message"] = "Not enough honor.";
+                        return;
+                    }
+                    mine.Honor -= int.Parse(card["Glory"].ToString());
+                    mine.BuyEnd = DateTime.Now.AddSeconds((int)reply["data"]["BuyTime"]);
+                    reply["data"]["Honor"] = mine.Honor;
+                }
+                if (op == "ClearBuyTime")   // the client's price: the wait's minutes in blocks of shop_clear_user_cd_time, each shop_clear_user_cd_cash
+                {
+                    int minutes = (int)Math.Ceiling(Math.Max(0, (mine.BuyEnd - DateTime.Now).TotalMinutes)), block = (int)setting["shop_clear_user_cd_time"];
+                    int cash = (minutes / block + (minutes % block == 0 ? 0 : 1)) * (int)setting["shop_clear_user_cd_cash"];
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
+                    mine.BuyEnd = DateTime.Now;
+                    reply["data"]["Cash"] = cash;
+                }
+                if (op == "UpEmblem")
+                {
+                    int cash = (int)setting["Emblem"][(string)mine.Info["EmblemLevel"]]["Cash"];
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
+                    mine.Info["EmblemLevel"] = (int.Parse((string)mine.Info["EmblemLevel"]) + 1).ToString();
+                    reply["data"]["Cash"] = cash;
+                }
+                if (op == "Handle")
+                    foreach (JsonNode a in (JsonArray)m_servers.ReadData("legion", "ApplyList")["data"]["Applys"])
+                        if ((string)a["Uid"] == Str(fields, "ApplyUid") && !mine.Handled.Contains((string)a["Uid"]))
+                        {
+                            mine.Handled.Add((string)a["Uid"]);
+                            if (Str(fields, "Type") != "1") continue;
+                            a["Contribute"] = "0"; a["Duty"] = "5"; a["JoinTime"] = today;
+                            mine.Members.Add(a.DeepClone());
+                            mine.Info["MemberCount"] = mine.Members.Count + "/30";
+                        }
+                if (op == "ApplyList")
+                    ((JsonArray)reply["data"]["Applys"]).RemoveAll(a => mine.Handled.Contains((string)a["Uid"]));
+                if (op == "GetMember")
+                    reply["data"]["Members"] = mine.Members.DeepClone();
+                if (op == "GetUserLegion")
+                    reply["data"] = new JsonObject { ["LegionId"] = mine.Info["LegionId"].DeepClone(), ["LegionName"] = mine.Info["Name"].DeepClone(), ["StrengExpAdd"] = 0, ["Duty"] = 1 };
+                if (op == "GetLegions")
+                {
+                    reply["data"]["MyLegion"] = mine.Info.DeepClone();
+                    reply["data"]["MyInfo"] = new JsonObject { ["Duty"] = "1", ["Honor"] = mine.Honor.ToString(), ["Contribute"] = mine.Contribute.ToString() };
+                }
+            }
         }
 
         /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>

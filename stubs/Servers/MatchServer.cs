@@ -96,7 +96,7 @@ namespace Servers
         }
     }
 
-    /// <summary>The framing the client's ProtocolBase reads and writes, shared by the match and battle stand-ins.</summary>
+    /// <summary>The framing the client's ProtocolBase reads and writes, shared by the match, battle and chat stand-ins.</summary>
     static class Frame
     {
         public class Peer
@@ -104,9 +104,10 @@ namespace Servers
             public NetworkStream Stream;
             public string Uid = string.Empty, Nick = string.Empty, Host = string.Empty;
             public object Room;
+            public readonly HashSet<string> Channels = new HashSet<string> { "chat_world" };   // the chat server's: everyone is in the world channel
         }
 
-        public static void Listen(TcpListener listener, Action<Peer, ushort, BinaryReader> handle, Action<Peer> left)
+        public static void Listen(TcpListener listener, Action<Peer, ushort, BinaryReader> handle, Action<Peer> left, Action<Peer> joined = null)
         {
             listener.Start();
             Task.Run(async () =>
@@ -119,6 +120,7 @@ namespace Servers
                     _ = Task.Run(() =>
                     {
                         var p = new Peer { Stream = tcp.GetStream() };
+                        if (joined != null) joined(p);
                         var r = new BinaryReader(p.Stream, Encoding.UTF8);
                         try
                         {

@@ -1,6 +1,8 @@
 // Stand-in for the game's passport server (<url>httpService.do, JSON {serviceName, callPara}):
-// register (activeGame), login, guest login (startGameJson) and the game server list; accounts are
-// kept in memory while it runs.
+// register (activeGame), login, guest login (startGameJson), the game server list, and the account's
+// phone binding (a code sent by text message, here the log, and checked) and ID-card binding; other
+// services are answered from data/passport.<service>.json, and the playground host's <file>.php?do=<Op>
+// from data/playground.<file>.<Op>.json (Playground.cs). Accounts are kept in memory while it runs.
 using System;
 using System.Net;
 using System.Text.Json.Nodes;

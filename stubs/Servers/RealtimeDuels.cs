@@ -4,6 +4,8 @@
 // two players of a duel. Only relays: the battle itself comes from the game server (br.php).
 using System.Collections.Generic;
 using System.IO;
+using static Servers.Frame;
+using Client = Servers.Frame.Peer;
 
 namespace Servers
 {

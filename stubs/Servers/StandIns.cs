@@ -46,7 +46,7 @@ namespace Servers
         internal FriendOps Friends { get; private set; }
 
         /// <summary>Starts the three servers; a port of 0 picks a free one.</summary>
-        public static StandIns Start(string dataDir, int passportPort, int gamePort, int chatPort)
+        public static StandIns Start(string dataDir, int passportPort, int gamePort, int chatPort, int tries = 5)
         {
             var s = new StandIns();
             s.DataDir = dataDir;
@@ -62,11 +62,20 @@ namespace Servers
             s.m_match = new MatchServer(s);
             s.Battle = new BattleServer(s);
             s.Friends = new FriendOps(s);
-            s.m_passport.Start();
-            s.m_game.Start();
-            s.m_chat.Start();
-            s.m_match.Start();
-            s.Battle.Start();
+            try
+            {
+                s.m_passport.Start();
+                s.m_game.Start();
+                s.m_chat.Start();
+                s.m_match.Start();
+                s.Battle.Start();
+            }
+            // A picked free port was taken (another test's servers) before it was bound: start on new ones.
+            catch (Exception e) when ((e is HttpListenerException || e is SocketException) && tries > 1)
+            {
+                s.Stop();
+                return Start(dataDir, passportPort, gamePort, chatPort, tries - 1);
+            }
             return s;
         }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() { return m_InstanceID; }
-
         // A copy of a plain asset (texture, material...) with its own identity.
         internal Object CloneAsset()
         {

@@ -45,7 +45,6 @@ namespace UnityEngine
             p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
             return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }

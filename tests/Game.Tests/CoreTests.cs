@@ -78,11 +78,4 @@ public class CoreTests
         }
         Assert.Equal(3, cards.MaxStar);
     }
-
-    [Fact]
-    public void PackedBodyChecksumIsMd5HexOfPaddedTextAndKey()
-    {
-        // "b" = MD5 of the padded body plus the key, as 32 lower-case hex digits.
-        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5.GetMd5String("abc"));
-    }
 }

@@ -30,6 +30,21 @@ static class JobHarness
         finally { servers.Stop(); }
     }
 
+    /// <summary>A second player, "Rival" (a friend of the tester if asked), who logs in next to the tester and runs the given commands.</summary>
+    public static Action<Servers.StandIns> Rival(string commands, Action<System.Threading.Tasks.Task<string>> started = null, bool friend = false)
+    {
+        return servers =>
+        {
+            Servers.Account a = servers.Create("rival", "secret1", string.Empty);
+            a.NickSet = true;
+            a.UserInfo["NickName"] = "Rival";
+            if (friend) servers.MakeFriends(servers.Accounts["tester"], a);
+            if (commands == null) return;
+            var play = System.Threading.Tasks.Task.Run(() => BootTests.Play(servers, ToMainScreen.Replace("tester", "rival") + commands + "\nquit\n"));
+            if (started != null) started(play);
+        };
+    }
+
     /// <summary>What the last "show" printed.</summary>
     public static string LastShow(string output)
     {

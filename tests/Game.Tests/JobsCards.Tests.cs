@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The Cards jobs (J15-J20) driven from the main screen as a player would.</summary>
@@ -13,9 +15,15 @@ public class JobsCardsTests
     public void DeckBuiltWithAnOwnedCardShowsTheNewTotals()
     {
         const string W = "UIRoot/Camera/CardGroup/", Set = "UIRoot/Camera/CardsRunesSet/";
+        const string Row = "UIRoot/Camera/SelectGroup/m_Draggablepanel/m_ParentGrid/m_objElement(Clone)#2";
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/ButtonCardGroup\nwait 2\nshow\n" +
-            "click " + W + "OnGUIShowGroupSet\nwait 3\nclick " + Set + "m_parentCardLoop/6/OnClick\nwait 1\nshow\n" +
+            "click " + W + "OnGUIShowGroupSet\nwait 3\nclick " + Set + "OnGUIClickSoft\nwait 1\n" +
+            "drag " + Row + " 0 400\nwait 1\nclick " + Row + "/OnClickItem\nwait 1\n" +
+            "click " + Set + "m_parentCardLoop/6/OnClick\nwait 1\nshow\n" +
             "click " + Set + "SaveButton\nwait 3\nshow", Level30);
+        // The third sort, "Attack, high to low": the game walks its attack-sorted list from the front.
+        var atk = Regex.Matches(output, @"m_parentCardLoop/\d+/CardMiddle\(Clone\)/label_atk = ""(\d+)""");
+        Assert.Equal("121 176 230 300 320 320 400", string.Join(" ", atk.Cast<Match>().Take(7).Select(m => m.Groups[1].Value)));
         // Attack of the server's four deck cards at their levels: 121 + 176 + 400 + 320.
         Assert.Contains(W + "m_UICardUserInfo/m_uilabAck = \"1017\"", output);
         // The added card's cost on top of the deck's 23.
@@ -68,9 +76,17 @@ public class JobsCardsTests
     {
         const string W = "UIRoot/Camera/FragCompose/";
         string output = JobHarness.Run(Room + "m_buttonCompose\nwait 2\nshow\n" +
-            "click " + W + "m_objGrid/m_FragMaterialCard(Clone)/OnClickItem\nclick " + W + "OnCompose\nwait 1\nshow", Level30);
+            "click " + W + "m_objGrid/m_FragMaterialCard(Clone)/OnClickItem\nclick " + W + "OnCompose\nwait 1\nshow\n" +
+            // Decomposing a card gives 6 Savage Brute chips: the list shows the account's count again.
+            "click " + W + "OnBackButton\nwait 2\nclick UIRoot/Camera/StrengthenMainInterface/m_buttonDecompose\nwait 2\nclick UIRoot/Camera/FragDecompose/OnClickSelectCard\nwait 2\n" +
+            Pick + "7" + Ok + "click UIRoot/Camera/FragDecompose/OnDecompose\nwait 3\nclick UIRoot/Camera/FragResult/OnBackButton\nwait 2\n" +
+            "click UIRoot/Camera/FragDecompose/OnBackButton\nwait 2\nclick UIRoot/Camera/StrengthenMainInterface/m_buttonCompose\nwait 2\nshow", Level30);
         Assert.Contains("m_FragMaterialCard(Clone)/m_ChipNum = \"12/10\"", output);
-        Assert.Contains(W + "m_objMyCoin = \"4500\"", JobHarness.LastShow(output));
+        // The server's count after the compose spent 10 chips.
+        string composed = output.Substring(0, output.LastIndexOf("> show", System.StringComparison.Ordinal));
+        Assert.Contains(W + "m_objMyCoin = \"4500\"", JobHarness.LastShow(composed));
+        Assert.Contains("m_FragMaterialCard(Clone)/m_ChipNum = \"2/10\"", JobHarness.LastShow(composed));
+        Assert.Contains("m_FragMaterialCard(Clone)/m_ChipNum = \"8/10\"", JobHarness.LastShow(output));
     }
 
     [Fact]

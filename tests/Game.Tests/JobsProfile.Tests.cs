@@ -53,17 +53,30 @@ public class JobsProfileTests
     public void FightRecordsShowTheWinRate()
     {
         const string W = "UIRoot/Camera/Menu_FightRecords/";
-        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickFightRecords\nwait 2\nshow"));
-        Assert.Contains(W + "m_objName = \"Tester\"", shown);
-        Assert.Contains(W + "m_objRate = \"77%\"", shown);   // 7 wins of 9
-        Assert.Contains(W + "m_objGrids/000001/m_labelRate = \"66%\"", shown);
+        string output = JobHarness.Run(Menu + "OnClickFightRecords\nwait 2\nshow\n" +
+            "click " + W + "m_objGrids/000001/OnClickPlay\nwait 15\nshow");
+        Assert.Contains(W + "m_objName = \"Tester\"", output);
+        Assert.Contains(W + "m_objRate = \"77%\"", output);   // 7 wins of 9
+        Assert.Contains(W + "m_objGrids/000001/m_labelRate = \"66%\"", output);
+        // The replay plays the record's three rounds to its end: the hero hit for 400 of his 400 HP.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("BattleGround/RoundIndicator/m_pobjLabelRound = \"3\"", shown);
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelHP = \"0\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
     }
 
     [Fact]
     public void AlbumCountsTheOwnedCards()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Menu + "OnClickAlbum\nwait 2\nshow"));
-        Assert.Contains("AlbumInterface/m_cardsInterface/m_labelCount = \"2/", shown);
+        const string Row = "UIRoot/Camera/SelectGroup/m_Draggablepanel/m_ParentGrid/m_objElement(Clone)#3";   // Savage
+        string output = JobHarness.Run(Menu + "OnClickAlbum\nwait 2\nshow\n" +
+            "click UIRoot/Camera/AlbumInterface/m_cardsInterface/OnClickRaceClass\nwait 1\n" +
+            "drag " + Row + " 0 600\nwait 1\nclick " + Row + "/OnClickItem\nwait 1\nshow");
+        Assert.Contains("AlbumInterface/m_cardsInterface/m_labelCount = \"2/", output);
+        // Of the seven Savage cards the server lists one (card 3) as owned.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("AlbumInterface/m_cardsInterface/m_racelabel = \"Savage\"", shown);
+        Assert.Contains("AlbumInterface/m_cardsInterface/m_labelCount = \"1/7\"", shown);
     }
 
     [Fact]

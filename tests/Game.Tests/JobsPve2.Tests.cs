@@ -23,14 +23,19 @@ public class JobsPve2Tests
     {
         string output = JobHarness.Run(Main + "OnClickStarExpedition\nwait 2\n" +
             "click UIRoot/Camera/StarExpeditionInterface/OnClickAddCnt\nwait 1\nshow\n" +
-            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow",
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click UIRoot/Camera/StarExpeditionInterface/OnFighting\nwait 10\nshow",
             s => s.FindByName("tester").UserInfo["actStatus"]["PveOpen"] = "1");
         Assert.Contains("Spend 20 gems to buy an expedition ticket? (3 purchases left today)", output);
-        string shown = JobHarness.LastShow(output);
-        Assert.Contains("m_labelHP = \"45000/100000\"", shown);
-        Assert.Contains("m_5s_RemainingCard = \"(1/2)\"", shown);
+        Assert.Contains("m_labelHP = \"45000/100000\"", output);
+        Assert.Contains("m_5s_RemainingCard = \"(1/2)\"", output);
         // 100 gems less the ticket price of 20.
-        Assert.Contains("m_pobjGemLabel = \"80\"", shown);
+        Assert.Contains("m_pobjGemLabel = \"80\"", output);
+        // The fight at the current point: the raider falls and the result box shows the star's points won.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Star raider\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_labelBP = \"150\"", shown);
     }
 
     [Fact]
@@ -47,5 +52,33 @@ public class JobsPve2Tests
         // 100 gems less the 20 the server charged; the cooldown is cleared.
         Assert.Contains("BuffStatusInterface/cash = \"80\"", shown);
         Assert.Contains("count/m_labelTimeTxt = \"00:00:00\"", shown);
+    }
+
+    [Fact]
+    public void NewPlayerIsGreetedByTheGuideWhichLeadsToTheWorldMap()
+    {
+        const string Box = "UIRoot/Camera/LoginMainMessagebox/";
+        var servers = BootTests.StartServers();
+        try
+        {
+            // A character made through registration starts with no tutorial progress: guide 1 begins on the main screen.
+            string output = BootTests.Play(servers, "wait 3\nclick UIRoot/Camera/LoginRegister\nclick " + Box + "OnClickRegisterTab\n" +
+                "click " + Box + "m_pobjRegisterPanel/OnSelectServer\nclick UIRoot/Camera/AccountLogin_ServerList/m_objGrids/ServerElement_0\n" +
+                "click UIRoot/Camera/AccountLogin_ServerList/OnClickOk\n" +
+                "type " + Box + "m_pobjRegisterPanel/m_objAccount rookie\ntype " + Box + "m_pobjRegisterPanel/m_objPassword1 secret1\n" +
+                "type " + Box + "m_pobjRegisterPanel/m_objPassword2 secret1\nclick " + Box + "m_pobjRegisterPanel/OnRegister\nwait 2\n" +
+                "type UIRoot/Camera/SetNickUI/m_objName Rookie\nclick UIRoot/Camera/SetNickUI/OnClickStart\nwait 5\nshow\n" +
+                "click UIRoot/Camera/White_Dialog/OnClick\nwait 1\nshow\nclick UIRoot/Camera/White_Dialog/OnClick\nwait 1\n" +
+                "click UIRoot/Camera/MainInterface/OnButtonMap\nwait 3\nshow\nquit\n");
+            Assert.Contains("White_Dialog/m_objContent = \"So this is the frontier town. Monsters roam the roads beyond the gate.\"", output);
+            Assert.Contains("White_Dialog/m_objLeftName = \"Rookie\"", output);
+            Assert.Contains("White_Dialog/m_objContent = \"I should head out and clear the way. Let me open the map.\"", output);
+            // The map step ends when the world map opens; the next step points at its first map.
+            string shown = JobHarness.LastShow(output);
+            Assert.Contains("window UIRoot/Camera/MapSelectorUI (MapSelectorUI)", shown);
+            Assert.Contains("window UIRoot/Camera/Map_SelectorUI_Dialog (StepDialog)", shown);
+            Assert.DoesNotContain("White_Dialog", shown);
+        }
+        finally { servers.Stop(); }
     }
 }

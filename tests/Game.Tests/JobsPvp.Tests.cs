@@ -13,9 +13,15 @@ public class JobsPvpTests
             "click UIRoot/Camera/FreeBattle/m_objGrids/001/OnClickRecord\n" +
             "click UIRoot/Camera/FreeBattle/OnClickFight\nwait 10\nshow\n" +
             "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 3\nshow");
-        // The opponent picked from the list, played down to 0 HP by the server's battle record.
-        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.9 Brena\"", output);
-        Assert.Contains("OpponentFighter/m_pobjLabelHP = \"0\"", output);
+        // The opponent picked from the list, played down to 0 HP by the server's battle record: in round 3
+        // the player's card entered the battle area and its attack took 400 off the defender's 400.
+        const string B = "UIRoot/Camera/BattleGround/";
+        Assert.Contains(B + "OpponentFighter/m_pobjLabelNickName = \"Lv.9 Brena\"", output);
+        Assert.Contains(B + "RoundIndicator/m_pobjLabelRound = \"3\"", output);
+        Assert.Contains(B + "MyselfFighter/m_pobjBattleList/atk_1/locatorCardObject/CardSmall(Clone)/label_name = \"Squire\"", output);
+        Assert.Contains(B + "OpponentFighter/fx_floatnumber_damage/m_pobjLabel = \"-400\"", output);
+        Assert.Contains(B + "OpponentFighter/m_pobjLabelHP = \"0\"", output);
+        Assert.Contains("UIRoot/Camera/Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("FreeBattle/m_objGrids/000/m_labelRate = \"66%\"", shown);
         Assert.Contains("Icon_Brief(Clone)/m_pobjLabelDiscp = \"Magic chips x3\"", shown);
@@ -38,29 +44,62 @@ public class JobsPvpTests
     }
 
     [Fact]
-    public void TournamentSignUpPaysTheFeeAndDealsANewSealedDeck()
+    public void TournamentSignUpPaysTheFeeDealsANewSealedDeckSavesItAndShowsTheRecords()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Arena +
+        const string Set = "UIRoot/Camera/SetCardInterface/";
+        string pick = string.Empty;
+        for (int i = 0; i < 7; i++)
+            pick += "click " + Set + "m_parentCardLoop/" + i + "/OnClick\n";
+        string output = JobHarness.Run(Arena +
             "click UIRoot/Camera/Arena/OnClickMelleBattle\nwait 2\n" +
             "click UIRoot/Camera/TournamentMainInterface/OnClickCheckInCoin\nwait 1\n" +
             "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\n" +
             "click UIRoot/Camera/ChangeCardsInterface/OnClickChangeCards\nwait 1\n" +
-            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow",
-            s => s.FindByName("tester").UserInfo["Level"] = 20));
-        Assert.Contains("TournamentMainInterface/m_labelNameCoin = \"Ivo\"", shown);
-        Assert.Contains("m_StoreCard(Clone)/m_labelName = \"Savage Brute\"", shown);
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ChangeCardsInterface/OnGUIRetrun\nwait 2\n" + pick +
+            "click " + Set + "OnClickSetPrize\nclick " + Set + "m_objSelectCards/m_objCards/2\n" +
+            "click " + Set + "OnClickJoin\nwait 2\nshow\n" +
+            "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick UIRoot/Camera/TournamentCardGroupInterface/OnClickBack\nwait 1\n" +
+            "click UIRoot/Camera/TournamentMainInterface/OnClickCheckInCash\nwait 2\n" +
+            "click UIRoot/Camera/TournamentInfoInterface/OnClickDay2\nwait 1\nshow",
+            s => s.FindByName("tester").UserInfo["Level"] = 20);
+        Assert.Contains("TournamentMainInterface/m_labelNameCoin = \"Ivo\"", output);
+        Assert.Contains("m_StoreCard(Clone)/m_labelName = \"Savage Brute\"", output);
         // 5000 coins less the 500 entry fee and the 100 for dealing a new deck.
-        Assert.Contains("ChangeCardsInterface/m_labelCoins = \"4400\"", shown);
+        Assert.Contains("ChangeCardsInterface/m_labelCoins = \"4400\"", output);
+        // The first 7 cards of the new deck saved with the third (Squire) as prize card: the deck view shows the
+        // server's saved deck, prize card first, and its level-10 attack summed.
+        const string Group = "TournamentCardGroupInterface/m_objCardGroup/m_objCards/";
+        Assert.Contains(Group + "0/CardSmall(Clone)/label_name = \"Squire\"", output);
+        Assert.Contains(Group + "6/CardSmall(Clone)/label_name = \"Vine Stalker\"", output);
+        Assert.Contains("TournamentCardGroupInterface/m_labelCardsATK = \"3500\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Signed up for the cup.\"", output);
+        // The ended gem cup's record: the player played on day 1 but not on day 2.
+        Assert.Contains("DetailGamesInterface/m_strLabelStatus = \"You were knocked out on day 1.\"", JobHarness.LastShow(output));
     }
 
     [Fact]
-    public void LegionBattleMapShowsTheTerritoryAndItsBids()
+    public void LegionBattleShowsTheBidsSignsUpForATerritoryAndListsItsRecords()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Arena +
+        const string Map = "UIRoot/Camera/LegionsBattle/";
+        string output = JobHarness.Run(Arena +
             "click UIRoot/Camera/Arena/OnClickLegionsBattle\nwait 2\n" +
-            "click UIRoot/Camera/LegionsBattle/m_objMapData/0/OnClickArea\nwait 1\nshow"));
-        Assert.Contains("LegionsBattle/legionBattleTimeInfo = \"Plains  20:00\"", shown);
-        Assert.Contains("Alpha_MsgBox/info = \"Battle at 20:00. Attacker Iron Wolves bid 12000 coins; defender Dawn Guard bid 9000 coins.\"", shown);
+            "click " + Map + "m_objMapData/0/OnClickArea\nwait 1\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + Map + "m_objMapData/1/OnClickArea\nwait 2\nshow\n" +
+            "click " + Map + "SignUpBattleInterface(Clone)/OnClickSure\nwait 2\n" +
+            "type " + Map + "SignUp_MoneyInterface(Clone)/m_Input 15000\n" +
+            "click " + Map + "SignUp_MoneyInterface(Clone)/OnClickSure\nwait 3\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + Map + "m_objMapData/1/OnClickArea\nwait 1\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + Map + "OnClickRecords\nwait 1\nclick " + Map + "m_objMapData/0/OnClickRecord\nwait 2\nshow");
+        Assert.Contains("LegionsBattle/legionBattleTimeInfo = \"Plains  20:00\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Battle at 20:00. Attacker Iron Wolves bid 12000 coins; defender Dawn Guard bid 9000 coins.\"", output);
+        // The open territory's sign-up list, then the sign-up and the map info that now shows it.
+        Assert.Contains("SignUpBattleInterface(Clone)/m_objGrid/m_objLabelLegionNamePrefab(Clone)#1 = \"Dawn Guard\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Signed up. The battle starts at 21:30.\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Your legion has signed up for Hills.\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("LegionBattleRecords/m_Cycle/m_objGrids/000/m_labelLLegionName = \"Iron Wolves\"", shown);
+        Assert.Contains("LegionBattleRecords/m_Cycle/m_objGrids/000/m_labelRName = \"Lira\"", shown);
     }
 
     [Fact]
@@ -81,18 +120,27 @@ public class JobsPvpTests
     }
 
     [Fact]
-    public void PeakArenaCollectsTheHourlyRewardAndReplaysARecord()
+    public void PeakArenaCollectsTheHourlyRewardBuysInTheShopAndReplaysARecord()
     {
+        const string Shop = "UIRoot/Camera/PeakArenaExchangeInterface/";
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnClickPeakArena\nwait 2\n" +
             "click UIRoot/Camera/PeakArenaInterface/OnBtnGetAwards\nwait 2\nshow\n" +
             "click UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click UIRoot/Camera/PeakArenaInterface/OnBtnAward\nwait 2\n" +
+            "click " + Shop + "m_Items/0/OnClick\nwait 1\nshow\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click " + Shop + "OnBtnBack\nwait 1\n" +
             "click UIRoot/Camera/PeakArenaInterface/OnBtnChallenge\nwait 1\n" +
             "click UIRoot/Camera/PeakArenaChallengeInterface/OnClickRecords\nwait 2\n" +
             "click UIRoot/Camera/PeakArenaRecords/m_objGrids/000/OnClickPlay\nwait 10\nshow");
         Assert.Contains("PeakArenaInterface/currentRank = \"128\"", output);
         Assert.Contains("PeakArenaInterface/currentAward = \"15 per hour\"", output);
         Assert.Contains("Alpha_MsgBox/info = \"Reward received.\"", output);
+        // The shop's goods named from the card table; buying the first takes its price from the 300 arena coins.
+        Assert.Contains(Shop + "m_Items/1/m_labelName = \"Forest Archer\"", output);
+        Assert.Contains("Agree_Cancel_MsgBox/info = \"Exchange arena coins for [FF0000]Savage Brute?\"", output);
+        Assert.Contains(Shop + "m_objCoin = \"100\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("PeakArenaInterface/totalAward = \"0\"", shown);
         Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.41 Jory\"", shown);

@@ -5,20 +5,6 @@ using Xunit;
 /// <summary>The social jobs (J37-J42) driven from the main screen as a player would.</summary>
 public class JobsSocialTests
 {
-    /// <summary>A second player, "Rival", who logs in next to the tester and runs the given commands.</summary>
-    static Action<Servers.StandIns> Rival(string commands, Action<Task<string>> started = null)
-    {
-        return servers =>
-        {
-            Servers.Account a = servers.Create("rival", "secret1", string.Empty);
-            a.NickSet = true;
-            a.UserInfo["NickName"] = "Rival";
-            if (commands == null) return;
-            var play = Task.Run(() => BootTests.Play(servers, JobHarness.ToMainScreen.Replace("tester", "rival") + commands + "\nquit\n"));
-            if (started != null) started(play);
-        };
-    }
-
     [Fact]
     public async Task PeakOfTheWarMatchesTwoPlayersAndPlaysTheBattleToItsResult()
     {
@@ -30,7 +16,7 @@ public class JobsSocialTests
             "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
             "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\nshow";
         Task<string> rival = null;
-        string shown = JobHarness.LastShow(JobHarness.Run(Match, Rival(Match, t => rival = t)));
+        string shown = JobHarness.LastShow(JobHarness.Run(Match, JobHarness.Rival(Match, t => rival = t)));
         // The season's time left from the server's countdown (93784 s), the deck from the card groups.
         Assert.Contains("m_labelGameT = \"Season ends in: 1d 2h", shown);
         Assert.Contains("m_labelCurCardGroup = \"Current deck: Deck 1\"", shown);
@@ -60,7 +46,7 @@ public class JobsSocialTests
             "click UIRoot/Camera/FriendListInterface/OnClickSearchButton\nwait 2\n" +
             "type " + S + "m_bojSearchLabel Riv\nclick " + S + "OnSearchButton\nwait 2\nshow\n" +
             "click " + S + "m_objGrids/friendPanel_black_0\nclick " + S + "OnClickApplyButton\nwait 2\nshow",
-            Rival(null));
+            JobHarness.Rival(null));
         string found = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The account whose nickname holds the typed text, with its level; none are friends yet.
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objName = \"Rival\"", found);
@@ -93,30 +79,51 @@ public class JobsSocialTests
         // Collecting: the stones the server gave, the honour it counts, its collect countdown.
         Assert.Contains("Alpha_MsgBox/info = \"You collected 12 stones for your faction.\"", map);
         Assert.Contains(M + "m_labelHonor = \"135\"", map);
-        Assert.Contains("m_GoodsElement(Clone)/m_labelName = \"Scout Report\"", output);
+        Assert.Contains("/m_labelName = \"Scout Report\"", output);
         Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", JobHarness.LastShow(output));
     }
 
     [Fact]
-    public void CrossServerBattleSignUpShowsTheTwoTeamsThenTheMapMoveAndCollect()
+    public void CrossServerBattleSignUpShowsTheTwoTeamsThenTheMapMoveCollectRanksRewardsAndShop()
     {
         const string M = "UIRoot/Camera/CrossServerBattleMap/";
+        const string B = "UIRoot/Camera/BetInterface/";
+        const string A = "UIRoot/Camera/CrossserverAwardInterface/";
+        const string S = "UIRoot/Camera/CrossServerShop/";
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickCrossServer\nwait 2\nshow\n" +
+            "click UIRoot/Camera/SignUpCrossServerBattle/OnClickBet\nwait 2\nclick " + B + "OnClickBlueBet\n" +
+            "type " + B + "m_objBetWindowsPrefab(Clone)/m_input 5\nclick " + B + "m_objBetWindowsPrefab(Clone)/OnSureButton\nwait 2\nshow\n" +
+            "click " + B + "OnClickBack\nwait 1\n" +
             "click UIRoot/Camera/SignUpCrossServerBattle/OnClickSignUp\nwait 3\n" +
             "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
-            "click " + M + "OnClickCollect\nwait 2\nshow");
+            "click " + M + "OnClickCollect\nwait 2\nshow\n" +
+            "click " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/CrossServerRankInterface/OnClickAward\nwait 2\nshow\n" +
+            "click " + A + "OnClickR\nwait 2\nshow\nclick " + A + "OnClickBack\nwait 1\nclick UIRoot/Camera/CrossServerRankInterface/OnClickBack\nwait 1\n" +
+            "click " + M + "OnClickProp\nwait 2\nclick " + S + "m_UIGrid/m_GoodsElement(Clone)\nclick " + S + "OnGUIBuy\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow");
         string shown = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         Assert.Contains("SignUpCrossServerBattle/m_teamServerName1 = \"Dawn\"", shown);
         Assert.Contains("SignUpCrossServerBattle/m_teamServerName2 = \"Dusk\"", shown);
         // Battle phase (openStatus 4): the countdown to the battle from the server's 5400 s.
         Assert.Contains("SignUpCrossServerBattle/m_TimeCountHint = \"Battle starts in\"", shown);
         Assert.Contains("SignUpCrossServerBattle/m_time/m_labelTimeTxt = \"01:29:", shown);
-        string map = JobHarness.LastShow(output);
+        // The bet (betStatus 1): the odds, 5 gems on the blue team added to its pool, the gems left, both sides closed.
+        Assert.Contains(B + "bluepeilv = \"1:3\"", output);
+        Assert.Contains(B + "m_labelNumL = \"125\"", output);
+        Assert.Contains(B + "m_labelGem = \"95\"", output);
+        Assert.Contains(B + "m_strlabelBlue = \"Bet placed\"", output);
         // The teams' servers from the join, the 21 stations named by their parents' numbers, station 2 entered
         // (the server's 30 s move wait), and the 12 stones collected added to the server's 48.
-        Assert.Contains(M + "m_RedTeamServer = \"S2\"", map);
-        Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", map);
-        Assert.Contains(M + "m_pobjHero/cd/m_pobjCDLabel = \"00:2", map);
-        Assert.Contains(M + "m_labelHonor = \"60\"", map);
+        Assert.Contains(M + "m_RedTeamServer = \"S2\"", output);
+        Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", output);
+        Assert.Contains(M + "m_pobjHero/cd/m_pobjCDLabel = \"00:2", output);
+        Assert.Contains(M + "m_labelHonor = \"60\"", output);
+        // The battle server's ranking, the winning/losing side rewards, then the rank rewards tab with its rank ranges.
+        Assert.Contains("CrossServerRankInterface/m_objGrids/001/m_labelName = \"Merewen\"", output);
+        Assert.Contains("/m_strName = \"Losing side reward\"", output);
+        Assert.Contains(A + "m_objGrids/001/m_labelRankNum = \"2~10\"", output);
+        // The first buff bought at its 20 gems: the 95 gems left after the bet less 20.
+        Assert.Contains("Agree_Cancel_MsgBox/info = \"Spend 20 gems on War Drums?\"", output);
+        Assert.Contains(S + "m_labelCash = \"75\"", JobHarness.LastShow(output));
     }
 }

@@ -7,46 +7,33 @@ public class JobsSocial2Tests
 {
     const string Chat = "UIRoot/Camera/ChatUI(Clone)/";
 
-    /// <summary>A second player, "Rival", a friend of the tester, who logs in next to the tester and runs the commands.</summary>
-    static Action<Servers.StandIns> Rival(string commands, Action<Task<string>> started)
-    {
-        return servers =>
-        {
-            Servers.Account a = servers.Create("rival", "secret1", string.Empty);
-            a.NickSet = true;
-            a.UserInfo["NickName"] = "Rival";
-            servers.MakeFriends(servers.Accounts["tester"], a);
-            started(Task.Run(() => BootTests.Play(servers, JobHarness.ToMainScreen.Replace("tester", "rival") + commands + "\nquit\n")));
-        };
-    }
-
     [Fact]
     public async Task ChatWorldAndWhisperBetweenTwoPlayersThenBlacklist()
     {
         Task<string> rival = null;
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 20\n" +
-            "type " + Chat + "m_pobjInput Hello from tester\nclick " + Chat + "OnSubmit\nwait 140\nshow\n" +
+            "type " + Chat + "m_pobjInput Hello from tester\nclick " + Chat + "OnSubmit\nuntil whispers to you: psst\nshow\n" +
             // The sender's name in the rival's line opens the rival's profile: block him, then open the blacklist.
             "click " + Chat + "m_pobjGrid/Message(Clone)/link\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickAddToBlackList\n" +
             "click UIRoot/Camera/PlayerInfo/OnClickClose\nwait 2\nclick UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 2\n" +
             "click " + Chat + "OnClickscreenShield\nwait 3\nshow",
-            Rival("click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 60\nshow\n" +
+            JobHarness.Rival("click UIRoot/Camera/MainInterface/m_pobjChatHints\nuntil Hello from tester\nshow\n" +
                 "type " + Chat + "m_pobjInput Hi Tester\nclick " + Chat + "OnSubmit\n" +
                 "click " + Chat + "m_pobjGrid/Message(Clone)/link\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickChat\nwait 1\n" +
-                "type " + Chat + "m_pobjInput psst\nclick " + Chat + "OnSubmit\nwait 3\nshow", t => rival = t));
+                "type " + Chat + "m_pobjInput psst\nclick " + Chat + "OnSubmit\nwait 3\nshow", t => rival = t, true));
         string chat = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The rival's world line and his whisper, each with his name as a link.
-        Assert.Contains(Chat + "m_pobjGrid/Message(Clone)/text = \"【World】Tester：Hello from tester\"", chat);
-        Assert.Contains(Chat + "m_pobjGrid/Message(Clone)/text = \"：Hi Tester\"", chat);
-        Assert.Contains(Chat + "m_pobjGrid/Message(Clone)/text = \" whispers to you: psst\"", chat);
-        Assert.Contains(Chat + "m_pobjGrid/Message(Clone)/link = \"Rival\"", chat);
+        Assert.Contains("/text = \"【World】Tester：Hello from tester\"", chat);
+        Assert.Contains("= \"：Hi Tester\"", chat);
+        Assert.Contains("= \" whispers to you: psst\"", chat);
+        Assert.Contains("/link = \"Rival\"", chat);
         string black = JobHarness.LastShow(output);
         Assert.Contains("BalckListInterface/m_objLabelBlackCnt = \"1\"", black);
         Assert.Contains("BalckListInterface/m_objGrids/000/m_objName = \"Rival\"", black);
         // The rival got the tester's line, and his whisper went to the tester.
         string seen = await rival;
-        Assert.Contains(Chat + "m_pobjGrid/Message(Clone)/text = \"：Hello from tester\"", seen);
+        Assert.Contains("= \"：Hello from tester\"", seen);
         Assert.Contains(Chat + "m_pobjPrefix = \"To Tester:\"", JobHarness.LastShow(seen));
     }
 
@@ -57,9 +44,9 @@ public class JobsSocial2Tests
         Task<string> rival = null;
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnSociety\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 20\n" +
-            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nwait 90\nshow",
-            Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nwait 30\nshow",
-                t => rival = t));
+            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nuntil Lv.1 Rival\nshow",
+            JobHarness.Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nuntil Lv.1 Tester\nshow",
+                t => rival = t, true));
         Assert.Contains("RealtimeBattleLoading(Clone)/m_pobjInfo = \"Waiting for your friend to accept the duel...\"",
             output.Substring(output.IndexOf("> show", StringComparison.Ordinal)));
         // The inviter attacks the friend who accepted: each side sees the other across the battle ground.

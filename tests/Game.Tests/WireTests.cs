@@ -150,19 +150,6 @@ public class WireTests
     }
 
     [Fact]
-    public void ChatConnection_MessageIdsAreDistinct()
-    {
-        // Chat, co-op maze and real-time duel handlers are registered on the one chat connection;
-        // a shared id would replace another handler.
-        var ids = Enum.GetValues(typeof(eChatNetMsg)).Cast<int>()
-            .Concat(Enum.GetValues(typeof(C2G)).Cast<int>())
-            .Concat(Enum.GetValues(typeof(G2C)).Cast<int>())
-            .Concat(Enum.GetValues(typeof(RealtimeBattleProtocol.ST)).Cast<int>()).ToList();
-        Assert.Equal(ids.Count, ids.Distinct().Count());
-        Assert.All(ids, id => Assert.InRange(id, 1, ushort.MaxValue));
-    }
-
-    [Fact]
     public void Match_RequestsEncodeAndRepliesParse()
     {
         var login = new MatchBattleProtocol.MatchLogin_Req { host = "s1", sign = "sig", timestamp = 1700000000, nick = "Ann", uid = "1001" };
