@@ -29,6 +29,7 @@ namespace Servers
 
         class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
             public int Honor, Contribute; public DateTime BuyEnd; public Dictionary<string, int> Techs = new Dictionary<string, int>(); }   // the head's honor and contribution, shop wait, tech points
+        readonly ConcurrentDictionary<Account, string> m_arenaKingGroups = new ConcurrentDictionary<Account, string>();   // the arena-king group switched to
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
 
@@ -194,6 +195,12 @@ namespace Servers
             Account owner = file == "melee" && op == "GetCardGroup" ? (Str(fields, "Uid") == string.Empty ? acc : m_servers.FindByUid(Str(fields, "Uid"))) : null;
             if (owner != null)
                 PlayerFields(reply["data"], owner, "Level");
+            // The arena-king group switched to stays the account's default group.
+            if (file == "arenaking" && op == "SwitchGroup")
+                m_arenaKingGroups[acc] = Str(fields, "GroupId");
+            string kingGroup;
+            if (file == "arenaking" && op == "EnterArenaHall" && m_arenaKingGroups.TryGetValue(acc, out kingGroup))
+                reply["data"]["DefaultGroupId"] = kingGroup;
             // A saved cup deck is the account's: its deck view shows the cards and prize card it was saved with.
             if (file == "melee" && op == "SetCardGroup")
                 m_cupDecks[acc.Uid + "/" + Str(fields, "type")] = m_cupDecks[acc.Uid + "/"] = new[] { Str(fields, "OtherCardId"), Str(fields, "PrizeCardId") };

@@ -145,17 +145,73 @@ public class JobsEconomyTests
     }
 
     [Fact]
-    public void LegionListShowsTheServersLegionsAndAppliesToTheChosenOne()
+    public void LegionListAppliesThenCreatesALegionSetsItsSloganAndAcceptsAnApplicant()
     {
-        const string L = "UIRoot/Camera/LegionTab/m_objLegionListInterface/";
+        const string Tab = "UIRoot/Camera/LegionTab/";
+        const string L = Tab + "m_objLegionListInterface/";
         const string Row = L + "m_objListAnchor/m_objLegionListPrefab(Clone)/List/Grid/LegionPanel1/";
+        const string My = Tab + "m_objLegionMyLegionInterface/";
+        const string Members = Tab + "m_objLegionMemberInterface/list/m_objGrids/";
+        const string T = Tab + "m_objLegionTechInterface/";
+        const string Coin = T + "m_objDonateCoinWindowPrefab(Clone)/";
+        const string Funds = T + "m_objDonateResourceWindowPrefab(Clone)/";
+        const string S = T + "m_objLegionShopPrefab(Clone)/";
+        const string Up = Tab + "m_objUpgradeBadgeInterfacePrefab(Clone)/";
         string shown = JobHarness.Run("click " + Main + "OnSociety\nwait 1\n" +
             "click UIRoot/Camera/SocietyMainInterface/OnClickLegionButton\nwait 2\nshow\n" +
-            "click " + Row + "OnClick\nclick " + L + "OnClickApply\nwait 2\nshow",
-            s => s.FindByName("tester").UserInfo["Level"] = 21);
+            "click " + Row + "OnClick\nclick " + L + "OnClickApply\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + L + "OnClickCreateLegion\nwait 1\n" +
+            "type " + L + "m_objCreatelegionPrefab(Clone)/m_InputLegionName Night Ravens\n" +
+            "click " + L + "m_objCreatelegionPrefab(Clone)/OnClickCreate\nwait 3\n" +
+            "click " + My + "OnClickChangeSlogan\nwait 1\n" +
+            "type " + Tab + "m_objChangeSloganInterfacePrefab(Clone)/input Fly by night.\n" +
+            "click " + Tab + "m_objChangeSloganInterfacePrefab(Clone)/OnClickSure\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + Tab + "OnApply\nwait 2\n" +
+            "click " + Tab + "m_objLegionApplyInterface/m_objGrids/LegionApply0/OnClick\n" +
+            "click " + Tab + "m_objLegionApplyInterface/OnClickAgree\nwait 2\n" +
+            "click " + Tab + "OnMember\nwait 2\nshow\n" +
+            // Tech: 5000 coins to the forging tech, then 2000 to the legion funds.
+            "click " + Tab + "OnTech\nwait 2\nclick " + T + "m_objGrids/000001/OnClick\nclick " + T + "OnClickDonate\nwait 1\n" +
+            "click " + T + "m_objDateTypeWindowPrefabe(Clone)/OnClickType3\nwait 1\n" + string.Concat(System.Linq.Enumerable.Repeat("click " + Coin + "OnClickAdd\n", 5)) +
+            "click " + Coin + "OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Coin + "OnCancelButton\n" +
+            "click " + T + "m_objDateTypeWindowPrefabe(Clone)/OnClickClose\nwait 2\n" +
+            "click " + T + "m_objGrids/000000/OnClick\nclick " + T + "OnClickDonate\nwait 1\nclick " + Funds + "OnClickAdd\nclick " + Funds + "OnClickAdd\n" +
+            "click " + Funds + "OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Funds + "OnCancelButton\n" +
+            // Shop: the Frost Drake for honor, then the wait cleared with gems.
+            "click " + T + "OnClickLegionShop\nwait 2\nclick " + S + "m_objGrids/000002/OnClickExChange\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nclick " + S + "OnClickCountDown\nwait 1\nshow\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            // Emblem: pick badge 7, then upgrade the frame.
+            "click " + Tab + "OnMyLegion\nwait 2\nclick " + My + "OnClickChangeBadge\nwait 1\n" +
+            "click " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/m_objGrids/badge0007\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickSave\nwait 2\n" +
+            "show\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickBack\n" +
+            "click " + My + "OnClickUpgradeBadge\nwait 1\nshow\nclick " + Up + "OnClickUpgrade\nwait 2\nshow",
+            s => { var info = s.FindByName("tester").UserInfo; info["Level"] = 21; info["Coins"] = 10000; info["Cash"] = 1000; });
         Assert.Contains(Row + "m_objLegionName = \"Silver Owls\"", shown);
         Assert.Contains(Row + "m_objCapitalName = \"Brenna\"", shown);
         Assert.Contains(L + "m_objPageLabel = \"1/1\"", shown);
-        Assert.Contains("Alpha_MsgBox/info = \"Request sent.\"", JobHarness.LastShow(shown));
+        Assert.Contains("Alpha_MsgBox/info = \"Request sent.\"", shown);
+        // The legion created with the typed name, headed by the player, with the slogan typed.
+        Assert.Contains(My + "m_objLegionName = \"Night Ravens\"", shown);
+        Assert.Contains(My + "m_objLegionCapitalName = \"Tester\"", shown);
+        Assert.Contains(My + "m_objDuty = \"Leader\"", shown);
+        Assert.Contains(My + "m_objSlogan = \"Fly by night.\"", shown);
+        // The accepted applicant joins the members after the player.
+        string[] shows = shown.Split("> show");
+        Assert.Contains(Members + "00000/m_objName = \"Tester\"", shows[4]);
+        Assert.Contains(Members + "00001/m_objName = \"Corin\"", shows[4]);
+        Assert.Contains(Members + "00001/m_objDuty = \"Member\"", shows[4]);
+        // The coins donated count toward the tech, the legion's contribution and funds, and the player's honor.
+        Assert.Contains(T + "m_objSelectTechPro = \"5/100\"", shows[5]);
+        Assert.Contains(T + "m_objLevelContribute = \"5\"", shows[6]);
+        Assert.Contains(T + "m_objLegionResource = \"2000\"", shows[6]);
+        // The card's 4 honor paid from the 5 earned; its wait costs the settings' gems to clear.
+        Assert.Contains(S + "m_objHonour = \"1\"", shows[7]);
+        Assert.Contains(S + "m_objCountDown = \"59:", shows[7]);
+        Assert.Contains("Agree_Cancel_Buy_MsgBox/m_pobjLabel = \"End the wait for 10 gems?\"", shows[7]);
+        Assert.Contains(S + "m_objCountDown = \"00:00:00\"", shows[8]);
+        Assert.Contains("Alpha_MsgBox/info = \"Emblem changed.\"", shows[9]);
+        Assert.Contains(Up + "m_objLine2 = \"Next level: 100 gems, 2 members, 5 contribution, 0 honor\"", shows[10]);
+        Assert.Contains(Up + "m_objLine1 = \"Emblem level 2\"", shows[11]);
     }
 }

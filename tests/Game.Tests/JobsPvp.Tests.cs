@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 /// <summary>The PvP jobs (J31-J36) driven from the main screen as a player would.</summary>
@@ -103,20 +104,31 @@ public class JobsPvpTests
     }
 
     [Fact]
-    public void CompeteKingFightsThePickedOpponentOfTheWarZone()
+    public void CompeteKingFightsThePickedOpponentOfTheWarZoneShowsTheZoneRewardsAndSwitchesDeck()
     {
+        const string Row = "UIRoot/Camera/SelectGroup/m_Draggablepanel/m_ParentGrid/m_objElement(Clone)#1";   // Deck 2
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnClickCompete\nwait 2\n" +
             "click UIRoot/Camera/ArenakingArenaHall/OnGetOpponent\nwait 1\n" +
             "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\n" +
             "click UIRoot/Camera/GetOpponent/m_gridParent/_2/OnClickRecord\n" +
-            "click UIRoot/Camera/GetOpponent/OnClickFight\nwait 10\nshow");
-        string shown = JobHarness.LastShow(output);
+            "click UIRoot/Camera/GetOpponent/OnClickFight\nwait 10\nshow\n" +
+            "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 3\nclick UIRoot/Camera/GetOpponent/OnClickRank\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingRank/OnRankAwards\nwait 2\nshow\nclick UIRoot/Camera/ArenakingRankAwards/OnReturn\nwait 1\n" +
+            "click UIRoot/Camera/ArenakingRank/OnReturn\nwait 1\nclick UIRoot/Camera/GetOpponent/OnReturn\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingArenaHall/OnGUIShowCardGroupChg\nwait 1\n" +
+            "drag " + Row + " 0 200\nwait 1\nclick " + Row + "/OnClickItem\nwait 2\nshow");
+        string shown = output.Substring(0, output.LastIndexOf("> show", StringComparison.Ordinal));
         // The drafted deck of the server's arena-king group, the war zone, the picked opponent and the points won.
         Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shown);
         Assert.Contains("GetOpponent/m_warzonename1 = \"War zone 1\"", shown);
         Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Norrin\"", shown);
         Assert.Contains("Battle_Result_MsgBox/m_labelPoints = \"25\"", shown);
+        // The rank rewards by rank range, then the war zones' rewards from the highest zone down.
+        Assert.Contains("ArenakingRankAwards/m_Rankparent/001/m_labelRankNum = \"2~10\"", shown);
+        Assert.Contains("ArenakingRankAwards/m_Rankparent/002/m_lblAwardCount = \"x 12000\"", shown);
+        // Deck 2 switched to on the server: the hall shows its cards.
+        Assert.Contains("m_UICardGroupElements/0/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", JobHarness.LastShow(output));
     }
 
     [Fact]
