@@ -30,8 +30,11 @@ namespace Servers
         class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
             public int Honor, Contribute; public DateTime BuyEnd; public Dictionary<string, int> Techs = new Dictionary<string, int>(); }   // the head's honor and contribution, shop wait, tech points
         readonly ConcurrentDictionary<Account, string> m_arenaKingGroups = new ConcurrentDictionary<Account, string>();   // the arena-king group switched to
+        readonly ConcurrentDictionary<string, string> m_arenaKingSkills = new ConcurrentDictionary<string, string>();   // "uid/user card id": the skill chosen
+        readonly ConcurrentDictionary<string, string> m_arenaKingDecks = new ConcurrentDictionary<string, string>();   // "uid/group": the user card ids saved
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
+        readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
 
         public GameServer(StandIns servers)
         {
@@ -151,6 +154,14 @@ namespace Servers
                 reply["data"]["uinfo"]["IsBaoming"] = true;
                 reply["data"]["uinfo"]["MapId"] = signedUp;
             }
+            // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
+            if (file == "dungeon" && op == "Sweep")
+                m_swept[acc] = true;
+            if (file == "dungeon" && op == "GetUserDungeon" && m_swept.ContainsKey(acc))
+            {
+                reply["data"]["UserDungeon"]["CurrentLayer"] = (string)reply["data"]["UserDungeon"]["RaidsLayer"];
+                reply["data"]["UserDungeon"]["RaidsStatus"] = "1";
+            }
             // Card chips are the account's: composing spends the card's chips, decomposing adds the chips it gives.
             if (file == "cardchip")
                 Chips(op, fields, reply, acc);
@@ -198,9 +209,41 @@ namespace Servers
             // The arena-king group switched to stays the account's default group.
             if (file == "arenaking" && op == "SwitchGroup")
                 m_arenaKingGroups[acc] = Str(fields, "GroupId");
+            // The skill chosen for a drafted card and a saved deck stay the account's; a reset clears its arena-king state.
+            if (file == "arenaking" && op == "SelectNewSkill")
+                m_arenaKingSkills[acc.Uid + "/" + Str(fields, "UserCardId")] = Str(fields, "Skill");
+            if (file == "arenaking" && op == "SaveCardGroup")
+                m_arenaKingDecks[acc.Uid + "/" + (Str(fields, "GroupId") == string.Empty ? "1" : Str(fields, "GroupId"))] = Str(fields, "UserCardIds");
+            if (file == "arenaking" && op == "ResetCard")
+            {
+                m_arenaKingGroups.TryRemove(acc, out _);
+                foreach (string key in m_arenaKingSkills.Keys.Concat(m_arenaKingDecks.Keys).Where(k => k.StartsWith(acc.Uid + "/")).ToList())
+                {
+                    m_arenaKingSkills.TryRemove(key, out _);
+                    m_arenaKingDecks.TryRemove(key, out _);
+                }
+            }
+            if (file == "arenaking" && op == "EnterConfigure")
+                foreach (var card in reply["data"]["CardInfos"].AsObject())
+                    if (m_arenaKingSkills.TryGetValue(acc.Uid + "/" + card.Key, out string skill))
+                        card.Value["NewSkill"] = skill;
             string kingGroup;
             if (file == "arenaking" && op == "EnterArenaHall" && m_arenaKingGroups.TryGetValue(acc, out kingGroup))
                 reply["data"]["DefaultGroupId"] = kingGroup;
+            if (file == "arenaking" && op == "EnterArenaHall")
+                foreach (var group in reply["data"]["Groups"].AsObject())
+                {
+                    string deck;
+                    if (m_arenaKingDecks.TryGetValue(acc.Uid + "/" + group.Key, out deck))
+                    {
+                        JsonNode drafted = m_servers.ReadData("arenaking", "EnterConfigure")["data"]["CardInfos"];
+                        group.Value["UserCardInfo"] = new JsonArray(deck.Split('_', StringSplitOptions.RemoveEmptyEntries).Select(id => (JsonNode)new JsonObject {
+                            ["UserCardId"] = id, ["CardId"] = (string)drafted[id]["CardId"], ["Level"] = 15, ["Exp"] = 0, ["Evolution"] = 0, ["SkillNew"] = "" }).ToArray());
+                    }
+                    foreach (JsonNode card in (JsonArray)group.Value["UserCardInfo"])
+                        if (m_arenaKingSkills.TryGetValue(acc.Uid + "/" + (string)card["UserCardId"], out string skill))
+                            card["SkillNew"] = skill;
+                }
             // A saved cup deck is the account's: its deck view shows the cards and prize card it was saved with.
             if (file == "melee" && op == "SetCardGroup")
                 m_cupDecks[acc.Uid + "/" + Str(fields, "type")] = m_cupDecks[acc.Uid + "/"] = new[] { Str(fields, "OtherCardId"), Str(fields, "PrizeCardId") };

@@ -1,6 +1,7 @@
 // Stand-in for the game's passport server (<url>httpService.do, JSON {serviceName, callPara}):
 // register (activeGame), login, guest login (startGameJson), the game server list, and the account's
-// phone binding (a code sent by text message, here the log, and checked) and ID-card binding; other
+// phone binding (a code sent by text message, here the log, and checked) and ID-card binding, password
+// change and recovery, binding a name to a guest account; other
 // services are answered from data/passport.<service>.json, and the playground host's <file>.php?do=<Op>
 // from data/playground.<file>.<Op>.json (Playground.cs). Accounts are kept in memory while it runs.
 using System;
@@ -126,6 +127,40 @@ namespace Servers
                 case "isBindIDCard":
                     acc = m_servers.FindByName(name);
                     return Reply(acc != null && acc.IdCard != null ? IdCardBound : OK, null);
+
+                // Password change (the old one as userPassword) and recovery: a new password goes out by
+                // e-mail (here: the server's log).
+                case "changePwd":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null)
+                        return Reply(NoSuchUser, null);
+                    if (pwd.Length == 0 || acc.Password != pwd)
+                        return Reply(WrongPassword, null);
+                    acc.Password = Str(para, "newPassword");
+                    return Reply(OK, null);
+
+                case "forgetPwd":
+                    acc = m_servers.FindByName(name);
+                    if (acc == null || acc.Password.Length == 0)
+                        return Reply(NoSuchUser, null);
+                    acc.Password = Random.Shared.Next(100000, 1000000).ToString();
+                    Console.WriteLine("[passport] e-mail to " + name + ": new password " + acc.Password);
+                    return Reply(OK, null);
+
+                // Binding a name and password to this device's guest account.
+                case "changeUserNameAndPwd":
+                    acc = m_servers.FindByUdid(Str(para, "udid"));
+                    name = Str(para, "newUserName");
+                    if (acc == null || acc.Password.Length > 0)
+                        return Reply(NoSuchUser, null);
+                    if (m_servers.FindByName(name) != null)
+                        return Reply(NameTaken, null);
+                    m_servers.Accounts.Remove(acc.UserName);
+                    m_servers.Accounts[name] = acc;
+                    acc.UserName = name;
+                    acc.UserInfo["UserName"] = name;
+                    acc.Password = Str(para, "newPassword");
+                    return Reply(OK, null);
 
                 case "checkGameActivatedByUdid":
                     return Reply(m_servers.FindByName(name) != null ? OK : NoSuchUser, null);

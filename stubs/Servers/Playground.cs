@@ -1,6 +1,7 @@
 // Stand-in for the playground host's token accounts: the replies come from data/playground.<file>.<Op>.json,
 // and this keeps each player's token balance (by suid, "s" + the passport U_ID) in step with them while the
-// server runs: tokens bought, bet (the posted antes), won (the reply's prize) and spent on a prize.
+// server runs: tokens bought, bet (the posted antes), won (the reply's prize) and spent on a prize; and each
+// player's rounds (the antes posted and the prize the round gave), which getRecords lists newest first.
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Text.Json.Nodes;
@@ -10,6 +11,7 @@ namespace Servers
     class Playground
     {
         readonly Dictionary<string, int> m_tokens = new Dictionary<string, int>();
+        readonly List<KeyValuePair<string, JsonObject>> m_rounds = new List<KeyValuePair<string, JsonObject>>();   // suid, round (newest first)
         readonly StandIns m_servers;
 
         public Playground(StandIns servers) { m_servers = servers; }
@@ -38,8 +40,23 @@ namespace Servers
                     case "setAnte":
                         foreach (var ante in JsonNode.Parse(form["antes"]).AsArray())
                             m_tokens[suid] -= (int)ante["token"];
+                        m_rounds.Insert(0, new KeyValuePair<string, JsonObject>(suid, new JsonObject { ["id"] = form["id"], ["antes"] = JsonNode.Parse(form["antes"]) }));
                         break;
-                    case "getPrize": m_tokens[suid] += (int?)reply["prize"]["token"] ?? 0; break;
+                    case "getPrize":
+                        m_tokens[suid] += (int?)reply["prize"]["token"] ?? 0;
+                        foreach (var round in m_rounds)
+                            if (round.Key == suid && (string)round.Value["id"] == form["id"] && round.Value["prize"] == null)
+                            {
+                                round.Value["prize"] = reply["prize"].DeepClone();
+                                round.Value["time"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                            }
+                        break;
+                    case "getRecords":   // type "0": the player's own rounds; "1": every round's result
+                        var records = reply["records"].AsArray();
+                        foreach (var round in m_rounds)
+                            if (round.Value["prize"] != null && (form["type"] != "0" || round.Key == suid) && records.Count < int.Parse(form["listnum"]))
+                                records.Add(round.Value.DeepClone());
+                        break;
                     case "buyPrize":
                         foreach (var prize in m_servers.ReadData("playground.login", "getPrizeList")["prizeList"].AsArray())
                             if ((string)prize["id"] == form["id"])

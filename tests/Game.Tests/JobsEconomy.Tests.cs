@@ -120,7 +120,9 @@ public class JobsEconomyTests
             "click " + P + "AddTokenInterface(Clone)/OnSureButton\nwait 2\nshow\n" +
             "click " + P + "m_Grid/000/OnClickItem\nwait 2\nclick " + R + "BetPanel/m_pobjBetButtonRoot/Bet103/OnClick\n" +
             "click " + R + "BetPanel/m_pobjConfirmButton\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 1\nshow\n" +
-            "wait 32\nshow\nclick UIRoot/Camera/RoulettePrize/OnClick\nclick " + R + "OnClickQuit\nwait 2\n" +
+            "wait 32\nshow\nclick UIRoot/Camera/RoulettePrize/OnClick\nclick " + R + "OnMyRecords\nwait 2\nshow\n" +
+            "click UIRoot/Camera/RouletteMyRecords/OnClickQuit\nwait 1\nclick " + R + "OnClickRecords\nwait 2\nshow\n" +
+            "click UIRoot/Camera/RouletteRecords/OnClickBack\nwait 1\nclick " + R + "OnClickQuit\nwait 2\n" +
             "click " + P + "OnClickRank\nwait 2\nshow\nclick UIRoot/Camera/TokenRankInterface/OnClickBack\nwait 1\n" +
             "click " + P + "OnClickExchange\nwait 2\nclick " + E + "m_Grid/001/OnClickItem\nclick " + E + "OnClickBuy\nwait 2\nshow");
         Assert.Contains(P + "m_Grid/000/m_strlabelTitle = \"Roulette\"", shown);
@@ -135,6 +137,10 @@ public class JobsEconomyTests
         Assert.Contains("RoulettePrize/m_pobjContent/m_pobjLabelTitle = \"You won tokens!\"", shown);
         Assert.Contains("RoulettePrize/m_pobjContent/m_pobjNumber = \"90\"", shown);
         Assert.Contains(R + "m_pobjTokens = \"300\"", shown);
+        // The player's round as the server kept it (bet, win), and the round's result in the recent results, named from the wheel.
+        Assert.Contains("RouletteMyRecords/BetPanel/m_pobjBetButtonRoot/Bet103/m_pobjBetCount = \"10\"", shown);
+        Assert.Contains("RouletteMyRecords/m_strLabelRight = \"Won 90 tokens\"", shown);
+        Assert.Contains("RouletteRecords/m_Grid/000/m_strlabelName = \"Moon Huntress\"", shown);
         Assert.Contains("TokenRankInterface/m_Grid/000/m_strlabelName = \"Brenna\"", shown);
         Assert.Contains("TokenRankInterface/m_labelTokens = \"300\"", shown);
         // The prize list names the card prize from the card table; the 100-token coin prize is bought.

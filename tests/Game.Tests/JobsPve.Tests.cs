@@ -71,12 +71,17 @@ public class JobsPveTests
     }
 
     [Fact]
-    public void DungeonShowsTheNextFloorAndAFloorFight()
+    public void DungeonSweepsThenShowsTheNextFloorAndAFloorFight()
     {
         string output = JobHarness.Run(Main + "OnClickArenan\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
+            "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
             "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
             "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");
-        // CurrentLayer 24: the next floor is 25, with the server's condition and the revives left.
+        // The sweep's floors rise for ~6 s, then its result shows the server's award (card 2 by name).
+        const string Sweep = "DungeonMain/ShowSweepResult(Clone)/m_objGrid/";
+        Assert.Contains(Sweep + "1_0/Label = \"[ff0000]Coins * 1200[-]\"", output);
+        Assert.Contains(Sweep + "4_0/Label = \"[0000ff]Forest Archer Card X 1\"", output);
+        // The sweep took CurrentLayer 0 up to RaidsLayer 24: the next floor is 25, with the server's condition and the revives left.
         Assert.Contains("BattleMain/m_labelCurFloor = \"25\"", output);
         Assert.Contains("m_labelCondition = \"Win within 10 rounds\"", output);
         Assert.Contains("BattleMain/m_strlabelCount = \"Revives left: 2\"", output);
