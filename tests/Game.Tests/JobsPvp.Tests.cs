@@ -117,8 +117,16 @@ public class JobsPvpTests
             "click UIRoot/Camera/ArenakingRank/OnRankAwards\nwait 2\nshow\nclick UIRoot/Camera/ArenakingRankAwards/OnReturn\nwait 1\n" +
             "click UIRoot/Camera/ArenakingRank/OnReturn\nwait 1\nclick UIRoot/Camera/GetOpponent/OnReturn\nwait 2\n" +
             "click UIRoot/Camera/ArenakingArenaHall/OnGUIShowCardGroupChg\nwait 1\n" +
-            "drag " + Row + " 0 200\nwait 1\nclick " + Row + "/OnClickItem\nwait 2\nshow");
-        string shown = output.Substring(0, output.LastIndexOf("> show", StringComparison.Ordinal));
+            "drag " + Row + " 0 200\nwait 1\nclick " + Row + "/OnClickItem\nwait 2\nshow\n" +
+            // Deck 2's editor: re-roll the centred card's skills, pick the first, add Squire, save; then reset the draft.
+            "click UIRoot/Camera/ArenakingArenaHall/OnGUIShowGroupSet\nwait 2\nclick UIRoot/Camera/ArenakingConfigureCard/OnGUIClickSetSkill\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingSetSkill/OnUpdateSkill\nwait 1\nshow\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingSetSkill/m_skillEle/0/OnClickSelect\nshow\nclick UIRoot/Camera/ArenakingSetSkill/OnSaveSkill\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingConfigureCard/m_parentCardLoop/1/OnClick\nwait 1\nclick UIRoot/Camera/ArenakingConfigureCard/SaveButton\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ArenakingArenaHall/OnResetGroup\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\nshow");
+        string[] shows = output.Split("> show");
+        string shown = shows[1] + shows[2];
         // The drafted deck of the server's arena-king group, the war zone, the picked opponent and the points won.
         Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shown);
         Assert.Contains("GetOpponent/m_warzonename1 = \"War zone 1\"", shown);
@@ -128,7 +136,15 @@ public class JobsPvpTests
         Assert.Contains("ArenakingRankAwards/m_Rankparent/001/m_labelRankNum = \"2~10\"", shown);
         Assert.Contains("ArenakingRankAwards/m_Rankparent/002/m_lblAwardCount = \"x 12000\"", shown);
         // Deck 2 switched to on the server: the hall shows its cards.
-        Assert.Contains("m_UICardGroupElements/0/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", JobHarness.LastShow(output));
+        Assert.Contains("m_UICardGroupElements/0/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", shows[3]);
+        // The re-roll's price from the server's skill offer and the player's gems; the re-rolled offer; the saved deck with Squire added.
+        Assert.Contains("Agree_Cancel_MsgBox/info = \"Re-roll the offered skills for 10 gems? You have 100 gems.\"", shows[4]);
+        Assert.Contains("ArenakingSetSkill/m_skillEle/0/m_strName = \"Heal\"", shows[5]);
+        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Squire\"", shows[6]);
+        Assert.Contains("ArenakingArenaHall/m_LabelCash = \"90\"", shows[6]);
+        // After the reset the hall shows the server's first deck again: the switch and the saved deck are gone.
+        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shows[7]);
+        Assert.DoesNotContain("Frost Drake", shows[7]);
     }
 
     [Fact]
