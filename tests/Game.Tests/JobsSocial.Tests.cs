@@ -96,10 +96,10 @@ public class JobsSocialTests
             "click " + B + "OnClickBack\nwait 1\n" +
             "click UIRoot/Camera/SignUpCrossServerBattle/OnClickSignUp\nwait 3\n" +
             "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
-            "click " + M + "OnClickCollect\nwait 2\nshow\n" +
+            "click " + M + "OnClickCollect\nwait 2\nshow\nclick UIRoot/Camera/Slider_MsgBox/OnClick\nwait 2\n" +
             "click " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/CrossServerRankInterface/OnClickAward\nwait 2\nshow\n" +
             "click " + A + "OnClickR\nwait 2\nshow\nclick " + A + "OnClickBack\nwait 1\nclick UIRoot/Camera/CrossServerRankInterface/OnClickBack\nwait 1\n" +
-            "click " + M + "OnClickProp\nwait 2\nclick " + S + "m_UIGrid/m_GoodsElement(Clone)\nclick " + S + "OnGUIBuy\nwait 1\n" +
+            "click " + M + "OnClickProp\nwait 2\nclick " + S + "m_UIGrid/m_GoodsElement(Clone)\nclick " + S + "OnGUIBuy\nwait 1\nshow\n" +
             "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow");
         string shown = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         Assert.Contains("SignUpCrossServerBattle/m_teamServerName1 = \"Dawn\"", shown);
