@@ -227,16 +227,16 @@ namespace Servers
                 foreach (var card in reply["data"]["CardInfos"].AsObject())
                     if (m_arenaKingSkills.TryGetValue(acc.Uid + "/" + card.Key, out string skill))
                         card.Value["NewSkill"] = skill;
-            string kingGroup;
-            if (file == "arenaking" && op == "EnterArenaHall" && m_arenaKingGroups.TryGetValue(acc, out kingGroup))
-                reply["data"]["DefaultGroupId"] = kingGroup;
             if (file == "arenaking" && op == "EnterArenaHall")
+            {
+                if (m_arenaKingGroups.TryGetValue(acc, out string kingGroup))
+                    reply["data"]["DefaultGroupId"] = kingGroup;
+                JsonNode drafted = m_servers.ReadData("arenaking", "EnterConfigure")["data"]["CardInfos"];
                 foreach (var group in reply["data"]["Groups"].AsObject())
                 {
                     string deck;
                     if (m_arenaKingDecks.TryGetValue(acc.Uid + "/" + group.Key, out deck))
                     {
-                        JsonNode drafted = m_servers.ReadData("arenaking", "EnterConfigure")["data"]["CardInfos"];
                         group.Value["UserCardInfo"] = new JsonArray(deck.Split('_', StringSplitOptions.RemoveEmptyEntries).Select(id => (JsonNode)new JsonObject {
                             ["UserCardId"] = id, ["CardId"] = (string)drafted[id]["CardId"], ["Level"] = 15, ["Exp"] = 0, ["Evolution"] = 0, ["SkillNew"] = "" }).ToArray());
                     }
@@ -244,6 +244,7 @@ namespace Servers
                         if (m_arenaKingSkills.TryGetValue(acc.Uid + "/" + (string)card["UserCardId"], out string skill))
                             card["SkillNew"] = skill;
                 }
+            }
             // A saved cup deck is the account's: its deck view shows the cards and prize card it was saved with.
             if (file == "melee" && op == "SetCardGroup")
                 m_cupDecks[acc.Uid + "/" + Str(fields, "type")] = m_cupDecks[acc.Uid + "/"] = new[] { Str(fields, "OtherCardId"), Str(fields, "PrizeCardId") };
@@ -264,13 +265,16 @@ namespace Servers
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
             if (file == "card" && op == "GetCardGroup")
+            {
+                JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
                 foreach (JsonNode group in (JsonArray)reply["data"]["Groups"])
                 {
                     string[] deck;
                     if (!m_decks.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out deck)) continue;
-                    group["UserCardInfo"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", deck[0]);
-                    group["UserRuneInfo"] = Pick(m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"], "UserRuneId", deck[1]);
+                    group["UserCardInfo"] = Pick(cards, "UserCardId", deck[0]);
+                    group["UserRuneInfo"] = Pick(runes, "UserRuneId", deck[1]);
                 }
+            }
             if ((file == "card" && op == "GetUserCards") || (file == "rune" && op == "GetUserRunes"))
                 lock (sold)
                     ((JsonArray)reply["data"][file == "card" ? "Cards" : "Runes"]).RemoveAll(e => sold.Contains(file + " " + (string)e[file == "card" ? "UserCardId" : "UserRuneId"]));

@@ -36,17 +36,7 @@ namespace MatchBattleProtocol
         public string nick;
         public string uid;
 
-        public byte[] Data()
-        {
-            ProtocolBase.Message m = new ProtocolBase.Message();
-            m.AddObject(new ProtocolBase.msgHead((ushort)MsgType.MatchLogin_Req));
-            m.AddString(host);
-            m.AddString(sign);
-            m.AddObject(timestamp);
-            m.AddString(nick);
-            m.AddString(uid);
-            return ProtocolBase.ToBytes(m);
-        }
+        public byte[] Data() { return Body.Login(MsgType.MatchLogin_Req, host, sign, timestamp, nick, uid); }
         public int Length() { return Data().Length; }
     }
 
@@ -56,22 +46,13 @@ namespace MatchBattleProtocol
 
         public static MatchLogin_Ack Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            MatchLogin_Ack ack = new MatchLogin_Ack();
-            ack.status = r.ReadInt();
-            return ack;
+            return new MatchLogin_Ack { status = Body.OneInt(buff) };
         }
     }
 
     public struct MatchHeart
     {
-        public byte[] Data()
-        {
-            ProtocolBase.Message m = new ProtocolBase.Message();
-            m.AddObject(new ProtocolBase.msgHead((ushort)MsgType.MatchHeart));
-            return ProtocolBase.ToBytes(m);
-        }
+        public byte[] Data() { return Body.HeadOnly(MsgType.MatchHeart); }
         public int Length() { return Data().Length; }
     }
 
@@ -179,17 +160,7 @@ namespace MatchBattleProtocol
         public string nick;
         public string uid;
 
-        public byte[] Data()
-        {
-            ProtocolBase.Message m = new ProtocolBase.Message();
-            m.AddObject(new ProtocolBase.msgHead((ushort)MsgType.BattleLogin_Req));
-            m.AddString(host);
-            m.AddString(sign);
-            m.AddObject(timestamp);
-            m.AddString(nick);
-            m.AddString(uid);
-            return ProtocolBase.ToBytes(m);
-        }
+        public byte[] Data() { return Body.Login(MsgType.BattleLogin_Req, host, sign, timestamp, nick, uid); }
         public int Length() { return Data().Length; }
     }
 
@@ -199,22 +170,13 @@ namespace MatchBattleProtocol
 
         public static BattleLogin_Ack Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            BattleLogin_Ack ack = new BattleLogin_Ack();
-            ack.status = r.ReadInt();
-            return ack;
+            return new BattleLogin_Ack { status = Body.OneInt(buff) };
         }
     }
 
     public struct BattleHeart
     {
-        public byte[] Data()
-        {
-            ProtocolBase.Message m = new ProtocolBase.Message();
-            m.AddObject(new ProtocolBase.msgHead((ushort)MsgType.BattleHeart));
-            return ProtocolBase.ToBytes(m);
-        }
+        public byte[] Data() { return Body.HeadOnly(MsgType.BattleHeart); }
         public int Length() { return Data().Length; }
     }
 
@@ -264,11 +226,7 @@ namespace MatchBattleProtocol
 
         public static BattleJoin_Ack Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            BattleJoin_Ack ack = new BattleJoin_Ack();
-            ack.status = r.ReadInt();
-            return ack;
+            return new BattleJoin_Ack { status = Body.OneInt(buff) };
         }
     }
 
@@ -278,11 +236,7 @@ namespace MatchBattleProtocol
 
         public static BattleInit_Notify Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            BattleInit_Notify notify = new BattleInit_Notify();
-            notify.battleResult = r.ReadString();
-            return notify;
+            return new BattleInit_Notify { battleResult = Body.OneString(buff) };
         }
     }
 
@@ -292,11 +246,7 @@ namespace MatchBattleProtocol
 
         public static BattleRefresh_Notify Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            BattleRefresh_Notify notify = new BattleRefresh_Notify();
-            notify.battleResult = r.ReadString();
-            return notify;
+            return new BattleRefresh_Notify { battleResult = Body.OneString(buff) };
         }
     }
 
@@ -306,11 +256,7 @@ namespace MatchBattleProtocol
 
         public static BattleResult_Notify Parse(byte[] buff)
         {
-            ProtocolBase.Message r = new ProtocolBase.Message(buff);
-            r.ReadHead();
-            BattleResult_Notify notify = new BattleResult_Notify();
-            notify.result = r.ReadString();
-            return notify;
+            return new BattleResult_Notify { result = Body.OneString(buff) };
         }
     }
 
@@ -419,6 +365,43 @@ namespace MatchBattleProtocol
             notify.nick = r.ReadString();
             notify.text = r.ReadString();
             return notify;
+        }
+    }
+
+    /// <summary>The bodies that several messages share: a login, a head alone, one int, one string.</summary>
+    static class Body
+    {
+        public static byte[] Login(MsgType type, string host, string sign, int timestamp, string nick, string uid)
+        {
+            ProtocolBase.Message m = new ProtocolBase.Message();
+            m.AddObject(new ProtocolBase.msgHead((ushort)type));
+            m.AddString(host);
+            m.AddString(sign);
+            m.AddObject(timestamp);
+            m.AddString(nick);
+            m.AddString(uid);
+            return ProtocolBase.ToBytes(m);
+        }
+
+        public static byte[] HeadOnly(MsgType type)
+        {
+            ProtocolBase.Message m = new ProtocolBase.Message();
+            m.AddObject(new ProtocolBase.msgHead((ushort)type));
+            return ProtocolBase.ToBytes(m);
+        }
+
+        public static int OneInt(byte[] buff)
+        {
+            ProtocolBase.Message r = new ProtocolBase.Message(buff);
+            r.ReadHead();
+            return r.ReadInt();
+        }
+
+        public static string OneString(byte[] buff)
+        {
+            ProtocolBase.Message r = new ProtocolBase.Message(buff);
+            r.ReadHead();
+            return r.ReadString();
         }
     }
 }
