@@ -120,7 +120,7 @@ public static class NGUIMath
     }
 
     /// <summary>The widget's four corners in its own space (NGUI 2.x: size in units of the transform's scale).</summary>
-    static Vector3[] Corners(UIWidget w)
+    internal static Vector3[] Corners(UIWidget w)
     {
         Vector2 size = w.relativeSize;
         Vector2 offset = w.pivotOffset;

@@ -72,6 +72,27 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
+    /// The object whose enabled collider, on a layer an active UICamera takes events from, lies under the screen
+    /// position nearest to its camera (as NGUI's raycast finds it), else null.
+    /// </summary>
+    public static GameObject Raycast(Vector3 inPos)
+    {
+        GameObject hit = null;
+        float nearest = float.MaxValue;
+        foreach (Collider col in FindObjectsOfType<Collider>())
+        {
+            UICamera cam = col.enabled ? FindCameraForLayer(col.gameObject.layer) : null;
+            if (cam == null) continue;
+            Bounds b = col.bounds;
+            Vector3 min = cam.cachedCamera.WorldToScreenPoint(b.min), max = cam.cachedCamera.WorldToScreenPoint(b.max);
+            if (inPos.x < Mathf.Min(min.x, max.x) || inPos.x > Mathf.Max(min.x, max.x) || inPos.y < Mathf.Min(min.y, max.y) || inPos.y > Mathf.Max(min.y, max.y)) continue;
+            float z = Mathf.Min(min.z, max.z);
+            if (z < nearest) { nearest = z; hit = col.gameObject; }
+        }
+        return hit;
+    }
+
+    /// <summary>
     /// A mouse click on the object, as NGUI processes one whose ray hit the object's collider: the
     /// press (OnPress(true), clearing the selection when it moves), the release (OnPress(false),
     /// OnSelect(true) for a newly selected object, OnClick). Returns false, sending nothing, when the

@@ -1,8 +1,11 @@
 // Stand-in for the NGUI 2.x UI kit (Tasharen), compiled into the game's assembly as the original was:
 // the widgets (UIWidget, UILabel, UISprite, UITexture), UIPanel, UIDrawCall, UIFont, UIAtlas, UIRoot,
-// UIAnchor and UIStretch. Widgets hold their state; nothing is drawn. As in NGUI 2.x a widget's size is
-// its transform's localScale (a label's is its printed size in font units times that scale).
+// UIAnchor and UIStretch. Widgets hold their state; the only drawing is into a camera's target texture
+// (Camera.Render): each active widget on the camera's layers a flat rectangle in its material's colour (its
+// own where it has none). As in NGUI 2.x a widget's size is its transform's localScale (a label's is its
+// printed size in font units times that scale).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 [AddComponentMenu("NGUI/UIWidget")]
@@ -14,6 +17,20 @@ public class UIWidget : MonoBehaviour
     [SerializeField] Pivot mPivot = Pivot.Center;
     [SerializeField] int mDepth = 0;
     Transform mTrans;
+
+    static UIWidget() { Camera.onPostRender += Draw; }
+
+    /// <summary>The active widgets on the camera's layers, by depth, as flat rectangles (GL quads).</summary>
+    static void Draw(Camera cam)
+    {
+        foreach (UIWidget w in FindObjectsOfType<UIWidget>().Where(w => w.enabled && (cam.cullingMask & (1 << w.gameObject.layer)) != 0).OrderBy(w => w.depth))
+        {
+            GL.Begin(GL.QUADS);
+            GL.Color(w.material != null ? w.material.color : w.color);
+            foreach (Vector3 corner in NGUIMath.Corners(w)) GL.Vertex(w.cachedTransform.TransformPoint(corner));
+            GL.End();
+        }
+    }
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }

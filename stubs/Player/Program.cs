@@ -81,7 +81,11 @@ namespace Player
             root.AddComponent<UIRoot>();
             GameObject camera = new GameObject("Camera");
             camera.transform.parent = root.transform;
-            camera.AddComponent<Camera>();
+            // Orthographic as NGUI's camera; the UIRoot stand-in keeps its scale at 1 (a unit a pixel), so the
+            // camera's half-height is half the screen's in pixels.
+            Camera view = camera.AddComponent<Camera>();
+            view.orthographic = true;
+            view.orthographicSize = Screen.height / 2f;
             camera.AddComponent<UICamera>();
             GameObject logo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/LogoScene")) as GameObject;
             logo.name = "LogoScene";
@@ -135,6 +139,16 @@ namespace Player
             if (go != null)
             {
                 if (!go.activeInHierarchy) { Out.WriteLine("not active: " + path); return; }
+                // The finger goes down on the object's screen position for a frame; the kit's click reaches the
+                // collider under it (its own, else the one of a parent it lies on) before the release frame.
+                UICamera cam = UICamera.FindCameraForLayer(go.layer);
+                Vector3 at = cam != null ? cam.cachedCamera.WorldToScreenPoint(go.transform.position) : Input.mousePosition;
+                Input.PressMouse(at);
+                Frames(FrameTime);
+                Input.ReleaseMouse();
+                GameObject under = go.GetComponent<Collider>() == null ? UICamera.Raycast(at) : null;
+                if (under != null && go.transform.IsChildOf(under.transform)) go = under;
+                if (!go.activeInHierarchy) return;
                 if (!UICamera.Click(go))
                 {
                     // No collider or no camera for it: the press and click the UI kit sends, as the prefab's

@@ -1,5 +1,6 @@
 // Stand-in for the engine's asset types (Texture, Texture2D, RenderTexture, Shader, Material, AudioClip,
-// TextAsset, AssetBundle, AssetBundleRequest): blank placeholders that hold what is set on them.
+// TextAsset, AssetBundle, AssetBundleRequest): blank placeholders that hold what is set on them; a
+// RenderTexture keeps the pixels a camera rendered into it (see Camera.Render, GL).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,11 +39,13 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
         public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
-        /// <summary>Nothing is rendered, so the pixels read from the screen are clear.</summary>
+        /// <summary>Copies from RenderTexture.active; the screen itself is never drawn, so without one the pixels are clear.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            RenderTexture from = RenderTexture.active;
             for (int y = 0; y < (int)source.height; y++)
-                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.clear);
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, from != null ? from.GetPixel((int)source.x + x, (int)source.y + y) : Color.clear);
         }
         public void Apply() { }
         public void Compress(bool highQuality) { }
@@ -93,7 +96,16 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        readonly Color[] m_Pixels;
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; m_Pixels = new Color[width * height]; }
+        internal Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? m_Pixels[y * width + x] : Color.clear; }
+        internal void Fill(Color c) { FillRect(0, 0, width, height, c); }
+        /// <summary>Pixels [x0, x1) x [y0, y1), clipped to the texture.</summary>
+        internal void FillRect(int x0, int y0, int x1, int y1, Color c)
+        {
+            for (int y = Math.Max(0, y0); y < Math.Min(height, y1); y++)
+                for (int x = Math.Max(0, x0); x < Math.Min(width, x1); x++) m_Pixels[y * width + x] = c;
+        }
         public static RenderTexture active { get; set; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }

@@ -1,6 +1,7 @@
 // Stand-in for the engine's rendering, physics, audio, particle and animation components (Camera,
 // Renderer, Collider, BoxCollider, MeshFilter, AudioSource, AudioListener, ParticleSystem, Animation):
-// they hold what is set on them and draw, collide or play nothing.
+// they hold what is set on them and collide or play nothing. A camera renders only into a target texture,
+// and only what is drawn in its onPostRender through GL (flat quads, see GL).
 using System;
 
 namespace UnityEngine
@@ -9,10 +10,22 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        public delegate void CameraCallback(Camera cam);
+        /// <summary>Called when a camera has cleared its target in Render: what is drawn then (GL) lands in the target.</summary>
+        public static CameraCallback onPostRender;
+        /// <summary>The camera rendering now (inside Render), else null.</summary>
+        public static Camera current { get; private set; }
+
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        /// <summary>The camera's part of its target texture, or of the screen when it has none.</summary>
         public Rect pixelRect
         {
-            get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
+            get
+            {
+                Rect r = rect;
+                float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
+                return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
+            }
         }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
@@ -27,7 +40,25 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
 
-        public void Render() { }
+        /// <summary>Into the target texture only: cleared to the background colour, then onPostRender draws.</summary>
+        public void Render()
+        {
+            RenderTexture target = targetTexture;
+            if (target == null) return;
+            if (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox) target.Fill(backgroundColor);
+            current = this;
+            try { if (onPostRender != null) onPostRender(this); }
+            finally { current = null; }
+        }
+
+        /// <summary>Screen (or target) pixels, z the distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 local = transform.InverseTransformPoint(p);
+            float h = orthographic ? orthographicSize : (float)Math.Tan(60f * Mathf.Deg2Rad / 2f) * local.z;
+            Rect r = pixelRect;
+            return new Vector3(r.x + (local.x / (h * aspect) + 1f) * 0.5f * r.width, r.y + (local.y / h + 1f) * 0.5f * r.height, local.z);
+        }
 
         public Vector3 ScreenToViewportPoint(Vector3 p)
         {
@@ -40,6 +71,38 @@ namespace UnityEngine
             float h = orthographic ? orthographicSize : (float)Math.Tan(60f * Mathf.Deg2Rad / 2f) * p.z;
             Vector3 local = new Vector3((v.x * 2f - 1f) * h * aspect, (v.y * 2f - 1f) * h, p.z);
             return transform.position + transform.rotation * local;
+        }
+    }
+
+    /// <summary>
+    /// Immediate drawing while a camera renders (Camera.onPostRender): each quad, its vertices in world space,
+    /// fills the screen rectangle around them in the current colour, when it lies between the camera's clip planes.
+    /// </summary>
+    public static class GL
+    {
+        public const int QUADS = 7;
+        static readonly System.Collections.Generic.List<Vector3> s_Vertices = new System.Collections.Generic.List<Vector3>();
+        static Color s_Color = UnityEngine.Color.white;
+
+        public static void Begin(int mode) { s_Vertices.Clear(); }
+        public static void Color(Color c) { s_Color = c; }
+        public static void Vertex(Vector3 v) { s_Vertices.Add(v); }
+        public static void End()
+        {
+            Camera cam = Camera.current;
+            for (int q = 0; cam != null && cam.targetTexture != null && q + 3 < s_Vertices.Count; q += 4)
+            {
+                float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+                bool inside = true;
+                for (int i = q; i < q + 4; i++)
+                {
+                    Vector3 p = cam.WorldToScreenPoint(s_Vertices[i]);
+                    inside &= p.z >= cam.nearClipPlane && p.z <= cam.farClipPlane;
+                    x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
+                }
+                if (inside) cam.targetTexture.FillRect((int)Math.Round(x0), (int)Math.Round(y0), (int)Math.Round(x1), (int)Math.Round(y1), s_Color);
+            }
+            s_Vertices.Clear();
         }
     }
 

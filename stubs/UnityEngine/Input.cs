@@ -1,5 +1,5 @@
-// Stand-in for the engine's UnityEngine.Input and KeyCode: keys are fed by the host (Input.PressKey);
-// there is no mouse, touch or joystick.
+// Stand-in for the engine's UnityEngine.Input and KeyCode: keys and the mouse (left button) are fed by the
+// host (Input.PressKey, PressMouse, ReleaseMouse); there is no touch or joystick.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,21 +8,31 @@ namespace UnityEngine
     {
         static readonly List<KeyCode> s_Queued = new List<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static Vector3 s_MousePosition;
+        static bool s_MousePressed, s_MouseReleased, s_MouseDown, s_MouseUp;
 
         /// <summary>Host call: the key is down during the next frame (GetKeyDown and GetKey true then).</summary>
         public static void PressKey(KeyCode key) { lock (s_Queued) s_Queued.Add(key); }
 
+        /// <summary>Host call: the left button goes down at the screen position (pixels) during the next frame.</summary>
+        public static void PressMouse(Vector3 position) { s_MousePosition = position; s_MousePressed = true; }
+        /// <summary>Host call: the left button comes up during the next frame.</summary>
+        public static void ReleaseMouse() { s_MouseReleased = true; }
+
         internal static void BeginFrame()
         {
             lock (s_Queued) { foreach (KeyCode k in s_Queued) s_Down.Add(k); s_Queued.Clear(); }
+            s_MouseDown = s_MousePressed; s_MouseUp = s_MouseReleased && !s_MousePressed;
+            s_MousePressed = false;
+            if (s_MouseUp) s_MouseReleased = false;
         }
-        internal static void EndFrame() { s_Down.Clear(); }
+        internal static void EndFrame() { s_Down.Clear(); s_MouseDown = s_MouseUp = false; }
 
         public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static Vector3 mousePosition { get { return s_MousePosition; } }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
         public static float GetAxisRaw(string axisName) { return 0f; }
     }
 

@@ -218,7 +218,9 @@ namespace UnityEngine
                     FieldInfo f = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     PropertyInfo p = f == null ? type.GetProperty(member) : null;
                     Type mt = f != null ? f.FieldType : p.PropertyType;
-                    object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : mt.IsArray ? ArrayOf(text, mt.GetElementType()) : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
+                    object v = typeof(Object).IsAssignableFrom(mt) ? Load(text, mt) : mt.IsArray ? ArrayOf(text, mt.GetElementType())
+                        : mt == typeof(Vector2) || mt == typeof(Vector3) || mt == typeof(Vector4) || mt == typeof(Color) ? VectorOf(text, mt)
+                        : Convert.ChangeType(text, mt, System.Globalization.CultureInfo.InvariantCulture);
                     if (f != null) f.SetValue(holder, v); else p.SetValue(holder, v);
                 }
                 if (value.Length > 1)
@@ -274,6 +276,18 @@ namespace UnityEngine
             }
             a.SetValue(el, n);
             return true;
+        }
+
+        // "x,y[,z[,w]]" for a vector or "r,g,b[,a]" for a colour (missing parts 0, a colour's alpha 1).
+        static object VectorOf(string text, Type type)
+        {
+            float[] f = { 0f, 0f, 0f, type == typeof(Color) ? 1f : 0f };
+            string[] items = text.Split(',');
+            for (int i = 0; i < items.Length && i < 4; i++) f[i] = float.Parse(items[i], System.Globalization.CultureInfo.InvariantCulture);
+            if (type == typeof(Vector2)) return new Vector2(f[0], f[1]);
+            if (type == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
+            if (type == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], f[3]);
+            return new Color(f[0], f[1], f[2], f[3]);
         }
 
         // "a,b,c" for an array of strings or numbers.
