@@ -35,6 +35,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<string, JsonNode> m_mapStages = new ConcurrentDictionary<string, JsonNode>();   // "uid/file/op": the account's map progress (GetUserMapStages, GetMapHardState)
 
         public GameServer(StandIns servers)
         {
@@ -153,6 +154,12 @@ namespace Servers
             {
                 reply["data"]["uinfo"]["IsBaoming"] = true;
                 reply["data"]["uinfo"]["MapId"] = signedUp;
+            }
+            if (file == "mapstage" || file == "mapstagehard" || (file == "user" && op == "EditEnergy"))
+            {
+                string refused = MapStages(file, op, fields, reply, acc);
+                if (refused != null)
+                    return refused;
             }
             // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
             if (file == "dungeon" && op == "Sweep")
@@ -477,6 +484,74 @@ namespace Servers
                     foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
                         if (c[k] != null)
                             battle["DefendPlayer"][k] = c[k].DeepClone();
+        }
+
+        /// <summary>
+        /// The account's map progress: a stage fight or explore costs the energy its level lists (none left: a type 4
+        /// refusal), a won fight whose reply raises a star gives the stage that star, the coins the replies award are the
+        /// account's; nightmare mode of a map is bought with the coins SetMapHardState names; bought energy is 60.
+        /// </summary>
+        string MapStages(string file, string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            JsonNode Progress(string f, string o) => m_mapStages.GetOrAdd(acc.Uid + "/" + f + "/" + o, k => m_servers.ReadData(f, o)["data"]);
+            JsonNode data = reply["data"], user = acc.UserInfo;
+            lock (acc)
+            {
+                if (op == "EditEnergy")
+                {
+                    user["Cash"] = (int)user["Cash"] - (int)data["Cash"];
+                    user["Energy"] = (int)user["Energy"] + 60;
+                    data["EnergyBuyCount"] = user["EnergyBuyCount"] = (int)user["EnergyBuyCount"] + 1;
+                    return null;
+                }
+                if (op == "GetUserMapStages" || op == "GetMapHardState")
+                    reply["data"] = Progress(file, op).DeepClone();
+                JsonArray stages = (JsonArray)Progress(file, "GetUserMapStages")["Stages"];
+                string id = Str(fields, "MapStageDetailId");
+                JsonNode stage = stages.FirstOrDefault(x => (string)x["MapStageDetailId"] == id);
+                int star = stage == null ? 0 : (int)stage["Star"];
+                JsonNode detail = ((JsonArray)m_servers.ReadData(file, "GetMapStageALL")["data"]).SelectMany(m => (JsonArray)m["MapStageDetails"]).FirstOrDefault(x => (string)x["MapStageDetailId"] == id);
+                if (detail != null && (op == "EditUserMapStages" || op == "Explore"))
+                {
+                    JsonArray levels = (JsonArray)detail["Levels"];
+                    int cost = op == "Explore" ? (int)levels[Math.Max(star - 1, 0)]["EnergyExplore"] : (int)levels[Math.Min(star, levels.Count - 1)]["EnergyExpend"];
+                    if ((int)user["Energy"] < cost)
+                        return new JsonObject { ["status"] = 0, ["type"] = 4, ["message"] = "Not enough energy." }.ToJsonString();
+                    user["Energy"] = (int)user["Energy"] - cost;
+                }
+                if (op == "EditUserMapStages" || op == "Battle")
+                {
+                    ArenaFighters(data, acc, null, null, null, null, null);
+                    if ((int)data["Win"] == 1 && (int)data["ExtData"]["StarUp"] == 1 && detail != null)
+                    {
+                        if (stage == null)
+                            stages.Add(new JsonObject { ["MapStageDetailId"] = id, ["MapStageId"] = (string)detail["MapStageId"], ["Star"] = 1, ["Counter"] = "0" });
+                        else
+                            stage["Star"] = Math.Min(star + 1, ((JsonArray)detail["Levels"]).Count);
+                    }
+                }
+                JsonNode award = op == "Explore" || op == "AwardClear" ? data : (op == "EditUserMapStages" || op == "Battle") && (int)data["Win"] == 1 ? data["ExtData"] : null;
+                if (award != null && star > 0)
+                    ((JsonObject)award).Remove("FirstBonusWin");   // the first win's award only once
+                foreach (string list in new[] { "Bonus", "FirstBonusWin" })
+                    foreach (JsonNode bonus in award?[list] as JsonArray ?? new JsonArray())
+                        if (((string)bonus).StartsWith("Coins_"))
+                            user["Coins"] = (int)user["Coins"] + int.Parse(((string)bonus).Substring(6));
+                if (op == "ClearMonster")
+                {
+                    foreach (JsonNode x in stages) x["Counter"] = "0";
+                    user["Coins"] = (int)user["Coins"] + (int)data["Coins"];
+                }
+                if (op == "SetMapHardState")
+                {
+                    string map = Str(fields, "MapStageId");
+                    foreach (JsonNode x in (JsonArray)Progress(file, "GetMapHardState"))
+                        if ((string)x["MapStageId"] == map) x["Status"] = "1";
+                    ((JsonArray)Progress(file, "GetUserMapStages")["Maps"]).Add(new JsonObject { ["MapStageId"] = map, ["Status"] = "1", ["Finish"] = "0", ["OpenStatus"] = "1" });
+                    user["Coins"] = (int)user["Coins"] - (int)data["Coin"];
+                }
+            }
+            return null;
         }
 
         void Duel(JsonNode battle, string battleId, string uid1, string uid2)
