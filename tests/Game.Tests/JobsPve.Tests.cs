@@ -7,13 +7,27 @@ public class JobsPveTests
     const string Result = "UIRoot/Camera/Battle_Result_MsgBox/";
 
     [Fact]
-    public void WorldMapShowsTheUnlockedMapsByName()
+    public void WorldMapPointOpensItsMapWhoseStageIsFoughtExploredAndTurnedNightmare()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\n"));
+        const string Map = "UIRoot/Camera/MapUI/", Stage = "UIRoot/Camera/StageUI/";
+        string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_szobjButtons/0\nwait 10\nshow\n" +
+            "click " + Result + "OnSureButton\nwait 3\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_pobjButtonExplore\nwait 3\nshow\n" +
+            "click UIRoot/Camera/Slider_MsgBox\nwait 1\nkey Escape\nwait 1\nclick " + Map + "OnUpgradeMap\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\n" +
+            "click UIRoot/Camera/Alpha_MsgBox\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nshow\nerrors\n");
         // Map 1 is active in mapstage.php?do=GetUserMapStages: named from the map table; map 2 is locked (no name).
-        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map1/mapName = \"1.Plains\"", shown);
-        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map2/OnClick", shown);
-        Assert.DoesNotContain("map2/mapName", shown);
+        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map1/mapName = \"1.Plains\"", output);
+        Assert.DoesNotContain("map2/mapName", output);
+        // Map point 1, picked through the rendered mask, opens map 1; its first stage is won with the first win's coins.
+        Assert.Contains("MapUI/m_pobjLabelName = \"Plains\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjLabelCoins = \"300\"", output);
+        Assert.Contains("Map_1/m_pobjContent/2/m_pobjName = \"Old Mill\"", output);
+        Assert.Contains("Coin_Exp_Brief(Clone)/m_pobjLabelCoins = \"X10\"", output);
+        // In nightmare mode the map starts over (no stars) and its stage costs the nightmare energy.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("MapUI/m_pobjStarCount = \"0 / 6\"", shown);
+        Assert.Contains("StageUI/m_pobjPower = \"3\"", shown);
+        Assert.Contains("errors: none", shown);
     }
 
     [Fact]
