@@ -35,6 +35,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<Account, int> m_fightTurns = new ConcurrentDictionary<Account, int>();   // the manual turns played of the account's map stage fight
         readonly ConcurrentDictionary<string, JsonNode> m_mapStages = new ConcurrentDictionary<string, JsonNode>();   // "uid/file/op": the account's map progress (GetUserMapStages, GetMapHardState)
 
         public GameServer(StandIns servers)
@@ -494,6 +495,17 @@ namespace Servers
         string MapStages(string file, string op, JsonObject fields, JsonNode reply, Account acc)
         {
             JsonNode Progress(string f, string o) => m_mapStages.GetOrAdd(acc.Uid + "/" + f + "/" + o, k => m_servers.ReadData(f, o)["data"]);
+            // A fight the player steers (isManual 1) goes by the turns its reply lists under "manual" (the opening, then one
+            // a manual turn); past them, or let run, the reply's own data plays it out.
+            JsonArray turns = reply["manual"] as JsonArray;
+            if (turns != null)
+            {
+                ((JsonObject)reply).Remove("manual");
+                int turn = op == "Battle" ? m_fightTurns.GetOrAdd(acc, 0) : 0;
+                m_fightTurns[acc] = op == "Battle" ? turn + 1 : 0;
+                if (Str(fields, "isManual") == "1" && turn < turns.Count)
+                    reply["data"] = turns[turn].DeepClone();
+            }
             JsonNode data = reply["data"], user = acc.UserInfo;
             lock (acc)
             {
