@@ -496,7 +496,7 @@ namespace Servers
         {
             JsonNode Progress(string f, string o) => m_mapStages.GetOrAdd(acc.Uid + "/" + f + "/" + o, k => m_servers.ReadData(f, o)["data"]);
             // A fight the player steers (isManual 1) goes by the turns its reply lists under "manual" (the opening, then one
-            // a manual turn); past them, or let run, the reply's own data plays it out.
+            // a manual turn); past them, or let run, the reply's own data plays out the rest (the turns not played first).
             JsonArray turns = reply["manual"] as JsonArray;
             if (turns != null)
             {
@@ -505,6 +505,9 @@ namespace Servers
                 m_fightTurns[acc] = op == "Battle" ? turn + 1 : 0;
                 if (Str(fields, "isManual") == "1" && turn < turns.Count)
                     reply["data"] = turns[turn].DeepClone();
+                else if (op == "Battle")
+                    reply["data"]["Battle"] = new JsonArray(turns.Skip(turn).SelectMany(t => (JsonArray)t["Battle"])
+                        .Concat((JsonArray)reply["data"]["Battle"]).Select(r => r.DeepClone()).ToArray());
             }
             JsonNode data = reply["data"], user = acc.UserInfo;
             lock (acc)

@@ -11,7 +11,7 @@ public class JobsPveTests
     {
         const string Map = "UIRoot/Camera/MapUI/", Stage = "UIRoot/Camera/StageUI/";
         string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
-            "click " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_szobjButtons/0\nwait 10\nshow\n" +
+            "click " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_szobjButtons/0\nwait 3\nclick UIRoot/Camera/BattleGround/OnClickAutoBattle\nwait 10\nshow\n" +
             "click " + Result + "OnSureButton\nwait 3\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_pobjButtonExplore\nwait 3\nshow\n" +
             "click UIRoot/Camera/Slider_MsgBox\nwait 1\nkey Escape\nwait 1\nclick " + Map + "OnUpgradeMap\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\n" +
             "click UIRoot/Camera/Alpha_MsgBox\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nshow\nerrors\n");

@@ -55,9 +55,10 @@ public class JobsPve2Tests
     }
 
     [Fact]
-    public void NewPlayerIsGreetedByTheGuideWhichLeadsToTheWorldMap()
+    public void NewPlayerIsGreetedByTheGuideWhichLeadsThroughTheWorldMapToItsFirstFight()
     {
-        const string Box = "UIRoot/Camera/LoginMainMessagebox/";
+        const string Box = "UIRoot/Camera/LoginMainMessagebox/", Tap = "click UIRoot/Camera/White_Dialog/OnClick\nwait 1\n";
+        const string Fight = "UIRoot/Camera/BattleGround/";
         var servers = BootTests.StartServers();
         try
         {
@@ -69,15 +70,25 @@ public class JobsPve2Tests
                 "type " + Box + "m_pobjRegisterPanel/m_objPassword2 secret1\nclick " + Box + "m_pobjRegisterPanel/OnRegister\nwait 2\n" +
                 "type UIRoot/Camera/SetNickUI/m_objName Rookie\nclick UIRoot/Camera/SetNickUI/OnClickStart\nwait 5\nshow\n" +
                 "click UIRoot/Camera/White_Dialog/OnClick\nwait 1\nshow\nclick UIRoot/Camera/White_Dialog/OnClick\nwait 1\n" +
-                "click UIRoot/Camera/MainInterface/OnButtonMap\nwait 3\nshow\nquit\n");
+                "click UIRoot/Camera/MainInterface/OnButtonMap\nwait 3\nshow\n" +
+                // The map step ends when map 1 opens; the story goes on there and points at the first stage, whose fight is steered.
+                "click UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" + Tap + Tap + Tap + Tap + Tap +
+                "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/1\nwait 2\nclick UIRoot/Camera/StageUI/m_szobjButtons/0\nwait 3\n" +
+                "click UIRoot/Camera/Battle_Mid_Dialog\nwait 5\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 2\n" +
+                "click " + Fight + "MyselfFighter/m_pobjWaitingList/atk_1\nwait 3\nclick " + Fight + "OnClickManualBattle\nwait 5\n" +
+                "click UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 5\n" +
+                "show\nclick UIRoot/Camera/Battle_Card5_Dialog\nwait 2\nclick " + Fight + "OnClickManualBattle\nwait 8\nshow\nerrors\nquit\n");
             Assert.Contains("White_Dialog/m_objContent = \"So this is the frontier town. Monsters roam the roads beyond the gate.\"", output);
             Assert.Contains("White_Dialog/m_objLeftName = \"Rookie\"", output);
             Assert.Contains("White_Dialog/m_objContent = \"I should head out and clear the way. Let me open the map.\"", output);
-            // The map step ends when the world map opens; the next step points at its first map.
+            Assert.Contains("window UIRoot/Camera/Map_SelectorUI_Dialog (StepDialog)", output);
+            // The guide's last step, once the card sent in has fought and the next card is ready; then the fight is won.
+            Assert.Contains("Battle_Card5_Dialog/m_objContent = \"fightGuide11\"", output);
             string shown = JobHarness.LastShow(output);
-            Assert.Contains("window UIRoot/Camera/MapSelectorUI (MapSelectorUI)", shown);
-            Assert.Contains("window UIRoot/Camera/Map_SelectorUI_Dialog (StepDialog)", shown);
-            Assert.DoesNotContain("White_Dialog", shown);
+            Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
+            Assert.DoesNotContain("_Dialog", shown);
+            Assert.Contains("errors: none", shown);
+            Assert.Equal("21", (string)servers.Accounts["rookie"].UserInfo["FreshStep"]["1"]);
         }
         finally { servers.Stop(); }
     }
