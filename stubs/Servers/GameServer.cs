@@ -516,7 +516,8 @@ namespace Servers
                 {
                     user["Cash"] = (int)user["Cash"] - (int)data["Cash"];
                     user["Energy"] = (int)user["Energy"] + 60;
-                    data["EnergyBuyCount"] = user["EnergyBuyCount"] = (int)user["EnergyBuyCount"] + 1;
+                    user["EnergyBuyCount"] = (int)user["EnergyBuyCount"] + 1;
+                    data["EnergyBuyCount"] = (int)user["EnergyBuyCount"];
                     return null;
                 }
                 if (op == "GetUserMapStages" || op == "GetMapHardState")
