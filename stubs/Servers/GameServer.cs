@@ -35,6 +35,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<string, string> m_showcases = new ConcurrentDictionary<string, string>();   // uid: the profile's showcase ("box_usercard|...")
 
         public GameServer(StandIns servers)
         {
@@ -148,6 +149,15 @@ namespace Servers
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
             if (shown != null)
                 PlayerFields(reply["data"], shown, "UserLevel");
+            // The showcase chosen is the account's: each open box of its profile holds the card saved there ("0": none).
+            if (file == "peruser" && op == "SelectCard")
+                m_showcases[acc.Uid] = Str(fields, "Id_Str");
+            string showcase;
+            if (shown != null && m_showcases.TryGetValue(shown.Uid, out showcase))
+                foreach (string box in showcase.Split('|'))
+                    foreach (JsonNode b in (JsonArray)reply["data"]["Boxs"])
+                        if ((string)b["Id"] == box.Split('_')[0])
+                            b["Cards"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", box.Split('_')[1]);
             string signedUp;
             if (file == "legionattack" && op == "info" && m_legionSignUps.TryGetValue(acc.Uid, out signedUp))
             {
