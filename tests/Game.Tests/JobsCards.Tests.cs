@@ -37,10 +37,16 @@ public class JobsCardsTests
     public void EnhancePricesTheMaterialAndShowsTheNewLevel()
     {
         const string W = "UIRoot/Camera/CardRuneMsg/";
+        const string Box = "click UIRoot/Camera/SelectBase/";
+        // The targets: all cards, then "only cards in decks"; then "select all" of the materials (the one that may go: card 3).
         string output = JobHarness.Run(Room + "OnClickCardStrengthen\nwait 2\n" +
-            "click " + W + "OnClickSelectCard\nwait 2\n" + Pick + "1" + Ok +
-            "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "3" + Ok + "show\n" +
+            "click " + W + "OnClickSelectCard\nwait 2\nshow\n" + Box + "m_objCheckBox\nwait 1\nshow\n" + Pick + "1" + Ok +
+            "click " + W + "OnClickSelectMaterial\nwait 2\n" + Box + "m_AllSelect\n" + Box + "OnGUIClickOk\nwait 2\nshow\n" +
             "click " + W + "OnButtonStrengthen\nwait 3\nshow");
+        string[] picker = output.Split("> show");
+        Assert.Contains("m_parentGrid/3/", picker[1]);
+        Assert.Contains("m_parentGrid/2/", picker[2]);
+        Assert.DoesNotContain("m_parentGrid/3/", picker[2]);
         Assert.Contains(W + "m_uilabPrice = \"70\"", output);
         // Squire from level 1 to the server's level 2: attack 121 -> 132, 10 of 80 exp into level 2.
         string shown = JobHarness.LastShow(output);
@@ -63,9 +69,14 @@ public class JobsCardsTests
     public void EvolutionShowsTheNewSkill()
     {
         const string W = "UIRoot/Camera/CardEvolutionWash/";
-        string output = JobHarness.Run(Room + "OnClickCardEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
+        const string Super = "UIRoot/Camera/SuperClear/";
+        // Super-wash first: the card the server lists (4) gets the server's new skill.
+        string output = JobHarness.Run(Room + "OnClickSuperClear\nwait 2\nclick " + Super + "SelectCard\nwait 2\n" + Pick + "4" + Ok +
+            "click " + Super + "m_pobjButtonClearon\nwait 6\nshow\nclick UIRoot/Camera/StrengthenResult/OnClickBackButton\nwait 1\nclick " + Super + "OnClose\nwait 1\n" +
+            "click UIRoot/Camera/StrengthenMainInterface/OnClickCardEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
             Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
             "click " + W + "OnButtonEvolution\nwait 3\nshow", Level30);
+        Assert.Contains("m_WashObj(Clone)/m_labelSkilE2 = \"Heal\"", output);
         Assert.Contains(W + "m_coins = \"2000\"", output);
         // The server's new skill id, named from the skill table.
         Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));

@@ -21,10 +21,16 @@ public class JobsProfileTests
     [Fact]
     public void ProfileShowsTheServersStats()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickAvatar\nwait 2\nshow"));
+        const string Set = "UIRoot/Camera/DisplayCardsSet/";
+        // Two cards put into the showcase are saved, and the reopened profile shows them.
+        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickAvatar\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickEditCards\nwait 3\n" +
+            "click " + Set + "m_parentCardLoop/7/OnClick\nclick " + Set + "m_parentCardLoop/3/OnClick\nclick " + Set + "OnGUISelectCards\nwait 2\n" +
+            "click UIRoot/Camera/PlayerInfo/OnClickClose\nwait 1\nclick " + Main + "OnClickAvatar\nwait 2\nshow"));
         Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.1 Tester\"", shown);
         // Normal and hard map stars added up (30 + 12).
         Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
+        Assert.Contains("m_cards/0/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Frost Drake\"", shown);
+        Assert.Contains("m_cards/1/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Savage Brute\"", shown);
     }
 
     [Fact]
@@ -96,12 +102,14 @@ public class JobsProfileTests
         const string W = "UIRoot/Camera/Menu_Mail/";
         string output = JobHarness.Run(Menu + "OnClickEmail\nwait 2\n" +
             "click " + W + "m_objGrids/000/OnClickRecord\nwait 1\nshow\n" +
-            "click " + W + "OnClickComplaintOrDel\nwait 1\nclick " + W + "OnClickBack\nwait 1\n" +
-            "click UIRoot/Camera/GameMenu/OnClickEmail\nwait 2\nshow");
+            "click " + W + "m_objButtonDelete\nwait 1\nclick " + W + "OnClickBack\nwait 1\n" +
+            "click UIRoot/Camera/GameMenu/OnClickEmail\nwait 2\nclick " + W + "m_objButtonComplaint\nwait 1\nshow");
         Assert.Contains(W + "m_awardGrids/0/m_LabelValue = \" X 2000\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("m_objRecordName = \"2026-12-12 Maintenance notice\"", shown);
         Assert.DoesNotContain("Ranked season reward", shown);
+        // With no mail open, the button opens the complaint form.
+        Assert.Contains(W + "m_objComplaintPrefab(Clone)/OnClickSend", shown);
     }
 
     [Fact]
