@@ -1,5 +1,5 @@
 // Stand-in for the game's passport server (<url>httpService.do, JSON {serviceName, callPara}):
-// register (activeGame), login, guest login (startGameJson), the game server list, and the account's
+// register (activeGame), login, guest login (startGameJson), the game server list (two servers, S1 and S2, both the game-server stand-in; a login plays on the one picked), and the account's
 // phone binding (a code sent by text message, here the log, and checked) and ID-card binding, password
 // change and recovery, binding a name to a guest account; other
 // services are answered from data/passport.<service>.json, and the playground host's <file>.php?do=<Op>
@@ -65,7 +65,7 @@ namespace Servers
             switch (service)
             {
                 case "getLoginGameServers":
-                    var list = new JsonArray(m_servers.ServerEntry());
+                    var list = new JsonArray(m_servers.ServerEntries());
                     // GAME_SERVER is a JSON text inside the reply, as the client parses it again.
                     return Reply(OK, new JsonObject { ["NEED_CAPTCHA"] = "N", ["GAME_SERVER"] = list.ToJsonString(), ["RECOMMENT_SERVER_ID"] = "1" });
 
@@ -77,7 +77,7 @@ namespace Servers
                             return Reply(WrongPassword, null);
                         acc = m_servers.Create(name, pwd, Str(para, "udid"));
                         Console.WriteLine("[passport] registered " + name + " uid " + acc.Uid);
-                        return Reply(OK, Passport(acc));
+                        return Reply(OK, Passport(acc, Str(para, "selGsId")));
                     }
                     return Reply(acc.Password == pwd ? NameTaken : WrongPassword, null);
 
@@ -88,12 +88,12 @@ namespace Servers
                         return Reply(NoSuchUser, null);
                     if (pwd.Length == 0 || acc.Password != pwd)
                         return Reply(WrongPassword, null);
-                    return Reply(OK, Passport(acc));
+                    return Reply(OK, Passport(acc, Str(para, "selGsId")));
 
                 case "startGameJson":
                     string udid = Str(para, "udid");
                     acc = m_servers.FindByUdid(udid) ?? m_servers.Create(null, string.Empty, udid);
-                    return Reply(OK, Passport(acc));
+                    return Reply(OK, Passport(acc, Str(para, "selGsId")));
 
                 // Phone binding: the code goes out by text message (here: the server's log) and must come back.
                 case "bindTelephone":
@@ -171,10 +171,11 @@ namespace Servers
             }
         }
 
-        /// <summary>The passport the client stores (PlayerPrefs "PassPort"), with the game server it plays on.</summary>
-        JsonObject Passport(Account acc)
+        /// <summary>The passport the client stores (PlayerPrefs "PassPort"), with the game server it plays on (the one
+        /// picked, selGsId; none picked: the first).</summary>
+        JsonObject Passport(Account acc, string selGsId)
         {
-            var gs = m_servers.ServerEntry();
+            var gs = Array.Find(m_servers.ServerEntries(), e => (string)e["gsId"] == selGsId) ?? m_servers.ServerEntries()[0];
             return new JsonObject
             {
                 ["key"] = acc.Key, ["U_ID"] = acc.Uid, ["userName"] = acc.UserName, ["timestamp"] = acc.Timestamp,

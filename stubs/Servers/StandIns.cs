@@ -192,14 +192,19 @@ namespace Servers
             return JsonNode.Parse(File.ReadAllText(path));
         }
 
-        /// <summary>The one game server the passport lists, pointing at the stand-ins.</summary>
-        public JsonObject ServerEntry()
+        /// <summary>The game servers the passport lists ("1" S1 and "2" S2), both this game server (S2 under the path s2/).</summary>
+        public JsonObject[] ServerEntries()
+        {
+            return new[] { ServerEntry("1", GameUrl), ServerEntry("2", GameUrl + "s2/") };
+        }
+
+        JsonObject ServerEntry(string id, string url)
         {
             return new JsonObject
             {
-                ["gsId"] = "1", ["gsName"] = "S1", ["gsDesc"] = "S1", ["gsIp"] = GameUrl,
+                ["gsId"] = id, ["gsName"] = "S" + id, ["gsDesc"] = "S" + id, ["gsIp"] = url,
                 ["gsChatIp"] = "127.0.0.1", ["gsChatPort"] = ChatPort.ToString(), ["gsPort"] = GamePort.ToString(),
-                ["gsServiceType"] = "1", ["gsState"] = "1", ["gsPlatform"] = "wp8", ["gsServiceUrl"] = GameUrl,
+                ["gsServiceType"] = "1", ["gsState"] = "1", ["gsPlatform"] = "wp8", ["gsServiceUrl"] = url,
                 ["gsCreateDate"] = "2013-07-31", ["userCount"] = "0",
             };
         }

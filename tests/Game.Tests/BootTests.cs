@@ -62,7 +62,7 @@ public class BootTests
             string output = Play(servers, Tap +
                 "click " + Box + "OnClickRegisterTab\n" +
                 "click " + Box + "m_pobjRegisterPanel/OnSelectServer\n" +
-                "click UIRoot/Camera/AccountLogin_ServerList/m_objGrids/ServerElement_0\n" +
+                "click UIRoot/Camera/AccountLogin_ServerList/m_objGrids/ServerElement_1\n" +
                 "click UIRoot/Camera/AccountLogin_ServerList/OnClickOk\n" +
                 "type " + Box + "m_pobjRegisterPanel/m_objAccount tester\n" +
                 "type " + Box + "m_pobjRegisterPanel/m_objPassword1 secret1\n" +
@@ -71,14 +71,16 @@ public class BootTests
                 "wait 2\n" +
                 "type UIRoot/Camera/SetNickUI/m_objName Tester\n" +
                 "click UIRoot/Camera/SetNickUI/OnClickStart\n" +
-                "wait 5\nshow\nquit\n");
+                "wait 5\nshow\nclick UIRoot/Camera/MainInterface/OnClickAvatar\nwait 2\nshow\nquit\n");
 
             Assert.NotNull(servers.FindByName("tester"));
+            // The second of the passport's two servers was picked: the profile shows it.
+            Assert.Contains("PlayerInfo/m_labServerName = \"S2\"", output);
             string main = output.Substring(output.LastIndexOf("> show", StringComparison.Ordinal));
             Assert.Contains("window UIRoot/Camera/MainInterface (MainInterface)", main);
             // The nickname the player chose; level, gems and coins from the server's user info.
             Assert.Contains("m_pobjNameLabel = \"Tester\"", main);
-            Assert.Contains("m_pobjLvLabel = \"LV.1\"", main);
+            Assert.Contains("m_pobjLvLabel = \"LV.30\"", main);
             Assert.Contains("m_pobjGemLabel = \"100\"", main);
             Assert.Contains("m_pobjCoinLabel = \"5000\"", main);
         }

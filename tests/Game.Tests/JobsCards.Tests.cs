@@ -5,11 +5,9 @@ using Xunit;
 /// <summary>The Cards jobs (J15-J20) driven from the main screen as a player would.</summary>
 public class JobsCardsTests
 {
-    const string Room = "click UIRoot/Camera/MainInterface/OnClickStrength\nwait 1\nclick UIRoot/Camera/StrengthenMainInterface/";
+    const string Room = "click UIRoot/Camera/MainInterface/m_buttonStrength\nwait 1\nclick UIRoot/Camera/StrengthenMainInterface/";
     const string Pick = "click UIRoot/Camera/SelectBase/m_SelectList/m_parentGrid/";
     const string Ok = "/OnClick\nclick UIRoot/Camera/SelectBase/OnGUIClickOk\nwait 2\n";
-
-    static void Level30(Servers.StandIns s) { s.FindByName("tester").UserInfo["Level"] = 30; }
 
     [Fact]
     public void DeckBuiltWithAnOwnedCardShowsTheNewTotals()
@@ -20,7 +18,7 @@ public class JobsCardsTests
             "click " + W + "OnGUIShowGroupSet\nwait 3\nclick " + Set + "OnGUIClickSoft\nwait 1\n" +
             "drag " + Row + " 0 400\nwait 1\nclick " + Row + "/OnClickItem\nwait 1\n" +
             "click " + Set + "m_parentCardLoop/6/OnClick\nwait 1\nshow\n" +
-            "click " + Set + "SaveButton\nwait 3\nshow", Level30);
+            "click " + Set + "SaveButton\nwait 3\nshow");
         // The third sort, "Attack, high to low": the game walks its attack-sorted list from the front.
         var atk = Regex.Matches(output, @"m_parentCardLoop/\d+/CardMiddle\(Clone\)/label_atk = ""(\d+)""");
         Assert.Equal("121 176 230 300 320 320 400", string.Join(" ", atk.Cast<Match>().Take(7).Select(m => m.Groups[1].Value)));
@@ -65,7 +63,7 @@ public class JobsCardsTests
         const string W = "UIRoot/Camera/CardEvolutionWash/";
         string output = JobHarness.Run(Room + "OnClickCardEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
             Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
-            "click " + W + "OnButtonEvolution\nwait 3\nshow", Level30);
+            "click " + W + "OnButtonEvolution\nwait 3\nshow");
         Assert.Contains(W + "m_coins = \"2000\"", output);
         // The server's new skill id, named from the skill table.
         Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));
@@ -80,7 +78,7 @@ public class JobsCardsTests
             // Decomposing a card gives 6 Savage Brute chips: the list shows the account's count again.
             "click " + W + "OnBackButton\nwait 2\nclick UIRoot/Camera/StrengthenMainInterface/m_buttonDecompose\nwait 2\nclick UIRoot/Camera/FragDecompose/OnClickSelectCard\nwait 2\n" +
             Pick + "7" + Ok + "click UIRoot/Camera/FragDecompose/OnDecompose\nwait 3\nclick UIRoot/Camera/FragResult/OnBackButton\nwait 2\n" +
-            "click UIRoot/Camera/FragDecompose/OnBackButton\nwait 2\nclick UIRoot/Camera/StrengthenMainInterface/m_buttonCompose\nwait 2\nshow", Level30);
+            "click UIRoot/Camera/FragDecompose/OnBackButton\nwait 2\nclick UIRoot/Camera/StrengthenMainInterface/m_buttonCompose\nwait 2\nshow");
         Assert.Contains("m_FragMaterialCard(Clone)/m_ChipNum = \"12/10\"", output);
         // The server's count after the compose spent 10 chips.
         string composed = output.Substring(0, output.LastIndexOf("> show", System.StringComparison.Ordinal));

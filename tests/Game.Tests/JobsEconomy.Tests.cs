@@ -62,11 +62,11 @@ public class JobsEconomyTests
     [Fact]
     public void MuseVisitGivesTheServersRuneAndSellingShowsTheResult()
     {
-        string shown = JobHarness.Run("click " + Main + "OnClickTemple\nwait 2\n" +
+        string shown = JobHarness.Run("click " + Main + "m_buttonMuse\nwait 2\n" +
             "click UIRoot/Camera/muse_main/OnClickMuse\nwait 2\nshow\n" +
             "click UIRoot/Camera/muse_main/OnClickHandle\nwait 2\nshow\n" +
             "click UIRoot/Camera/ShowHandleResult/OnClick\nclick UIRoot/Camera/muse_main/OnClickExchange\nwait 2\nshow",
-            s => { var a = s.FindByName("tester"); a.UserInfo["Level"] = 21; a.UserInfo["OnCard"] = "0000-00-00 00:00:00"; });
+            s => s.FindByName("tester").UserInfo["OnCard"] = "0000-00-00 00:00:00");
         // The visit's coins and rune from the server; the deal's result box lists what was kept.
         Assert.Contains("muse_main/m_labelCoins = \"4800\"", shown);
         Assert.Contains("muse_main/m_objPieces/0/m_strLabelName = \"Thunder Rune\"", shown);
@@ -192,7 +192,7 @@ public class JobsEconomyTests
             "click " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/m_objGrids/badge0007\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickSave\nwait 2\n" +
             "show\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickBack\n" +
             "click " + My + "OnClickUpgradeBadge\nwait 1\nshow\nclick " + Up + "OnClickUpgrade\nwait 2\nshow",
-            s => { var info = s.FindByName("tester").UserInfo; info["Level"] = 21; info["Coins"] = 10000; info["Cash"] = 1000; });
+            s => { var info = s.FindByName("tester").UserInfo; info["Coins"] = 10000; info["Cash"] = 1000; });
         Assert.Contains(Row + "m_objLegionName = \"Silver Owls\"", shown);
         Assert.Contains(Row + "m_objCapitalName = \"Brenna\"", shown);
         Assert.Contains(L + "m_objPageLabel = \"1/1\"", shown);

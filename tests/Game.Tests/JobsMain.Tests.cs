@@ -17,7 +17,7 @@ public class JobsMainTests
         });
         string shown = JobHarness.LastShow(output);
         Assert.Contains(Main + "m_pobjNameLabel = \"Tester\"", shown);
-        Assert.Contains(Main + "m_pobjLvLabel = \"LV.1\"", shown);
+        Assert.Contains(Main + "m_pobjLvLabel = \"LV.30\"", shown);
         Assert.Contains(Main + "m_pobjGemLabel = \"100\"", shown);
         // The events panel holds the open events' buttons only, the timed one counting down.
         Assert.Contains(Main + "activityPanel/activityBtns/1/OnClick", shown);

@@ -22,7 +22,7 @@ public class JobsProfileTests
     public void ProfileShowsTheServersStats()
     {
         string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickAvatar\nwait 2\nshow"));
-        Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.1 Tester\"", shown);
+        Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.30 Tester\"", shown);
         // Normal and hard map stars added up (30 + 12).
         Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
     }

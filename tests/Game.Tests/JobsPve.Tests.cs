@@ -73,7 +73,7 @@ public class JobsPveTests
     [Fact]
     public void DungeonSweepsThenShowsTheNextFloorAndAFloorFight()
     {
-        string output = JobHarness.Run(Main + "OnClickArenan\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
+        string output = JobHarness.Run(Main + "m_buttonArena\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
             "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
             "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
             "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");

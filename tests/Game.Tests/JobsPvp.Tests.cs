@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The PvP jobs (J31-J36) driven from the main screen as a player would.</summary>
 public class JobsPvpTests
 {
-    const string Arena = "click UIRoot/Camera/MainInterface/OnClickArenan\nwait 1\n";
+    const string Arena = "click UIRoot/Camera/MainInterface/m_buttonArena\nwait 1\n";
 
     [Fact]
     public void FreeBattleFightsThePickedOpponentAndPaysTheChips()
@@ -62,8 +62,7 @@ public class JobsPvpTests
             "click " + Set + "OnClickJoin\nwait 2\nshow\n" +
             "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick UIRoot/Camera/TournamentCardGroupInterface/OnClickBack\nwait 1\n" +
             "click UIRoot/Camera/TournamentMainInterface/OnClickCheckInCash\nwait 2\n" +
-            "click UIRoot/Camera/TournamentInfoInterface/OnClickDay2\nwait 1\nshow",
-            s => s.FindByName("tester").UserInfo["Level"] = 20);
+            "click UIRoot/Camera/TournamentInfoInterface/OnClickDay2\nwait 1\nshow");
         Assert.Contains("TournamentMainInterface/m_labelNameCoin = \"Ivo\"", output);
         Assert.Contains("m_StoreCard(Clone)/m_labelName = \"Savage Brute\"", output);
         // 5000 coins less the 500 entry fee and the 100 for dealing a new deck.

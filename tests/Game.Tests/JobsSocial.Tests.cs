@@ -26,7 +26,7 @@ public class JobsSocialTests
         Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", rivalShown);
         // The battle server's record, turn by turn, played on both screens to its end: the defender's hero
         // falls (1000 - 400 - 600), the attacker keeps 1000 - 300, after round 3; both see the result.
-        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.1 Rival\"", shown);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Rival\"", shown);
         foreach (string screen in new[] { shown, rivalShown })
         {
             Assert.Contains("Fighter/m_pobjLabelHP = \"700\"", screen);
@@ -50,7 +50,7 @@ public class JobsSocialTests
         string found = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The account whose nickname holds the typed text, with its level; none are friends yet.
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objName = \"Rival\"", found);
-        Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objLevel = \"1\"", found);
+        Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objLevel = \"30\"", found);
         Assert.Contains(S + "m_objLabelFriendCnt = \"0/20\"", found);
         Assert.Contains("(Alpha_MsgBox)", JobHarness.LastShow(output));
     }

@@ -44,17 +44,17 @@ public class JobsSocial2Tests
         Task<string> rival = null;
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnSociety\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 20\n" +
-            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nuntil Lv.1 Rival\nshow",
-            JobHarness.Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nuntil Lv.1 Tester\nshow",
+            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nuntil Lv.30 Rival\nshow",
+            JobHarness.Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nuntil Lv.30 Tester\nshow",
                 t => rival = t, true));
         Assert.Contains("RealtimeBattleLoading(Clone)/m_pobjInfo = \"Waiting for your friend to accept the duel...\"",
             output.Substring(output.IndexOf("> show", StringComparison.Ordinal)));
         // The inviter attacks the friend who accepted: each side sees the other across the battle ground.
         string shown = JobHarness.LastShow(output);
         Assert.Contains("window UIRoot/Camera/BattleGround (BattleGround)", shown);
-        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.1 Rival\"", shown);
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.30 Rival\"", shown);
         string seen = await rival;
         Assert.Contains(Invite + "m_pobjName = \"Tester\"", seen);
-        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.1 Tester\"", JobHarness.LastShow(seen));
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.30 Tester\"", JobHarness.LastShow(seen));
     }
 }
