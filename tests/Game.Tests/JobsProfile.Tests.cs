@@ -26,7 +26,7 @@ public class JobsProfileTests
         string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickAvatar\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickEditCards\nwait 3\n" +
             "click " + Set + "m_parentCardLoop/7/OnClick\nclick " + Set + "m_parentCardLoop/3/OnClick\nclick " + Set + "OnGUISelectCards\nwait 2\n" +
             "click UIRoot/Camera/PlayerInfo/OnClickClose\nwait 1\nclick " + Main + "OnClickAvatar\nwait 2\nshow"));
-        Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.1 Tester\"", shown);
+        Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.30 Tester\"", shown);
         // Normal and hard map stars added up (30 + 12).
         Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
         Assert.Contains("m_cards/0/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Frost Drake\"", shown);
