@@ -35,6 +35,8 @@ namespace Servers
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
+        readonly ConcurrentDictionary<string, int> m_mazeResets = new ConcurrentDictionary<string, int>();   // "uid/map": the account's maze resets
 
         public GameServer(StandIns servers)
         {
@@ -165,6 +167,8 @@ namespace Servers
             // Card chips are the account's: composing spends the card's chips, decomposing adds the chips it gives.
             if (file == "cardchip")
                 Chips(op, fields, reply, acc);
+            if (file == "maze" && Str(fields, "MapStageId") != string.Empty)
+                Maze(op, fields, reply["data"], acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
             if (file == "peakwar")
@@ -315,6 +319,39 @@ namespace Servers
                 else
                     reply["data"]["CardChips"] = chips.DeepClone();
             }
+        }
+
+        /// <summary>maze.php of a map's maze: a won cell stays empty on the account's floor (a treasure or a monster fewer
+        /// remaining) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
+        void Maze(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            string map = acc.Uid + "/" + Str(fields, "MapStageId");
+            List<int> won = m_mazeWon.GetOrAdd(map + "/" + Str(fields, "Layer"), k => new List<int>());
+            lock (won)
+            {
+                if (op == "Battle" && (int)data["Win"] == 1)
+                    won.Add(int.Parse(Str(fields, "ItemIndex")));
+                if (op == "Info")
+                    foreach (int i in won)
+                    {
+                        int type = (int)data["Map"]["Items"][i];
+                        string remain = type == 2 ? "RemainBoxNum" : type == 3 ? "RemainMonsterNum" : null;
+                        if (remain != null) data[remain] = (int)data[remain] - 1;
+                        data["Map"]["Items"][i] = 0;
+                    }
+            }
+            int resets = m_mazeResets.GetValueOrDefault(map);
+            JsonNode show = op == "Show" ? data : m_servers.ReadData("maze", "Show")["data"];
+            if (op == "Reset")
+            {
+                foreach (string key in m_mazeWon.Keys.Where(k => k.StartsWith(map + "/")).ToList())
+                    m_mazeWon.TryRemove(key, out _);
+                if ((int)show["FreeReset"] - resets <= 0)
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)show["ResetCash"];
+                m_mazeResets[map] = resets + 1;
+            }
+            if (op == "Show")
+                data["FreeReset"] = Math.Max(0, (int)data["FreeReset"] - resets);
         }
 
         /// <summary>peakwar.php: the master servers are this server; the pairing server is the match stand-in, with signed credentials.</summary>
