@@ -138,7 +138,7 @@ public class CoopMazeMap : MonoBehaviour {
 		
 		// Monster data must be stored before the Create loop below, because Item.Init reads the
 		// cell's mosterData when it builds the monster.
-		foreach(DictionaryEntry house in data["Monster"]) {
+		foreach(DictionaryEntry house in (IDictionary)data["Monster"]) {
 			int index = int.Parse((string)house.Key);
 			int x = index % grids.GetLength(0);
 			int y = index / grids.GetLength(0);
@@ -330,7 +330,7 @@ public class CoopMazeMap : MonoBehaviour {
 				hero.ClearBuff();
 				
 				if(result["ExtData"].Contains("Grids") && result["ExtData"]["Grids"].IsObject) {
-					foreach(DictionaryEntry data in result["ExtData"]["Grids"]) {
+					foreach(DictionaryEntry data in (IDictionary)result["ExtData"]["Grids"]) {
 						int index = int.Parse((string)data.Key);
 						int x = index % grids.GetLength(0);
 						int y = index / grids.GetLength(0);

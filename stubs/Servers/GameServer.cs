@@ -36,6 +36,9 @@ namespace Servers
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
         readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
+        readonly ConcurrentDictionary<int, Team> m_teams = new ConcurrentDictionary<int, Team>();   // tid: a co-op maze team in its tower
+        int m_n32LastTeam;
+        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); }
         readonly ConcurrentDictionary<string, int> m_mazeResets = new ConcurrentDictionary<string, int>();   // "uid/map": the account's maze resets
 
         public GameServer(StandIns servers)
@@ -167,6 +170,8 @@ namespace Servers
             // Card chips are the account's: composing spends the card's chips, decomposing adds the chips it gives.
             if (file == "cardchip")
                 Chips(op, fields, reply, acc);
+            if (file == "towerdup")
+                Tower(op, fields, reply["data"], acc);
             if (file == "maze" && Str(fields, "MapStageId") != string.Empty)
                 Maze(op, fields, reply["data"], acc);
             if (file == "legion")
@@ -263,7 +268,7 @@ namespace Servers
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
             // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
-                || (file == "pve" && op == "Fight"))
+                || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
@@ -352,6 +357,59 @@ namespace Servers
             }
             if (op == "Show")
                 data["FreeReset"] = Math.Max(0, (int)data["FreeReset"] - resets);
+        }
+
+        /// <summary>towerdup.php, the co-op maze: GetTeamId starts a team; the master's InTower brings the team's players
+        /// (uids) in at the tower's entrance (cell 9); a move takes the player to the cell asked for (nseat), a won fight
+        /// onto the monster's cell (siteid), which stays slain. InTower and Move show where each player stands.</summary>
+        void Tower(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            if (op == "GetTeamId")
+            {
+                data["tid"] = System.Threading.Interlocked.Increment(ref m_n32LastTeam);
+                return;
+            }
+            Team team = m_teams.GetOrAdd(int.TryParse(Str(fields, "tid"), out int tid) ? tid : 0, k => new Team());
+            lock (team)
+            {
+                foreach (string uid in Str(fields, "uids").Split('_', StringSplitOptions.RemoveEmptyEntries))
+                    team.Seats[uid] = 9;
+                if (op == "Move")
+                    team.Seats[acc.Uid] = int.Parse(Str(fields, "nseat"));
+                if (op == "Battle")
+                {
+                    int site = int.Parse(Str(fields, "siteid"));
+                    data["ExtData"]["Uid"] = acc.Uid;
+                    data["ExtData"]["NpcSite"] = site;
+                    if ((int)data["Win"] == 1)
+                    {
+                        team.Slain.Add(site);
+                        team.Seats[acc.Uid] = site;
+                        data["ExtData"]["Grids"] = new JsonObject { [site.ToString()] = 9 };
+                    }
+                }
+                if (op == "InTower")
+                {
+                    foreach (int site in team.Slain)
+                        data["Grids"][site] = 9;
+                    foreach (string uid in team.Seats.Keys)
+                    {
+                        var player = new JsonObject { ["Uid"] = uid, ["AvatarLv"] = 0, ["IsDie"] = false };
+                        PlayerFields(player, m_servers.FindByUid(uid), "Level");
+                        ((JsonArray)data["UserData"]).Add(player);
+                    }
+                }
+                if (op == "InTower" || op == "Move")
+                {
+                    var stance = new JsonArray();
+                    for (int i = 0; i < 50; i++)
+                    {
+                        string here = string.Join("_", team.Seats.Where(p => p.Value == i).Select(p => p.Key));
+                        stance.Add(here == string.Empty ? (JsonNode)0 : here);
+                    }
+                    data["Stance"] = stance;
+                }
+            }
         }
 
         /// <summary>peakwar.php: the master servers are this server; the pairing server is the match stand-in, with signed credentials.</summary>

@@ -117,7 +117,8 @@ namespace UnityEngine
                             for (string line = r.ReadLine(); line != null; line = r.ReadLine())
                             {
                                 int eq = line.IndexOf('=');
-                                if (eq > 0 && !line.StartsWith("#")) s_PrefabScripts[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+                                if (eq > 0 && !line.StartsWith("#"))
+                                    foreach (string key in Numbered(line.Substring(0, eq).Trim())) s_PrefabScripts[key] = line.Substring(eq + 1).Trim();
                             }
             }
             string className;
@@ -130,6 +131,15 @@ namespace UnityEngine
                 }
             if (className == null) className = path.Substring(path.LastIndexOf('/') + 1);
             return ScriptType(className);
+        }
+
+        // "{A..B}" in a path: one line for each number A to B (same-named siblings the engine numbered "Cell (N)").
+        static IEnumerable<string> Numbered(string key)
+        {
+            int open = key.IndexOf('{'), dots = key.IndexOf("..", open + 1), close = key.IndexOf('}', open + 1);
+            if (open < 0 || dots < 0 || close < dots) { yield return key; yield break; }
+            for (int i = int.Parse(key.Substring(open + 1, dots - open - 1)); i <= int.Parse(key.Substring(dots + 2, close - dots - 2)); i++)
+                yield return key.Substring(0, open) + i + key.Substring(close + 1);
         }
 
         static Type ScriptType(string className)
