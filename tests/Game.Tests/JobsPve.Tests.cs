@@ -29,6 +29,21 @@ public class JobsPveTests
     }
 
     [Fact]
+    public void MapMazeEnteredFromItsStageFightsTwoCellsAndResets()
+    {
+        const string Cell = "click UIRoot/Camera/MazeShow/m_pobjMaze/", Enter = "click UIRoot/Camera/MazeUI/m_pobjMazeButton\nwait 2\n";
+        string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/3\nwait 3\n" + Enter + Cell + "1\nwait 8\nclick " + Result + "OnSureButton\nwait 3\n" +
+            Cell + "3\nwait 8\nclick " + Result + "OnSureButton\nwait 3\nshow\nclick UIRoot/Camera/MazeShow/ButtonBack\nwait 2\n" +
+            "click UIRoot/Camera/MazeUI/OnResetMaze\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\n" + Enter + "show\nerrors");
+        // Cells 1 and 3 of floor 1 hold monsters: two won fights slay 2 of its 3; the reset brings the floor back whole.
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"2/3\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"0/3\"", shown);
+        Assert.Contains("errors: none", shown);
+    }
+
+    [Fact]
     public void MysticMazeListsItsSubMazesBuysTimeAndShowsTheRankRewards()
     {
         string output = JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\nshow\n" +

@@ -1,7 +1,8 @@
 using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using Xunit;
 
-/// <summary>The event PvE jobs (J27 journey, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
+/// <summary>The event PvE jobs (J27 journey, J28 co-op maze, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
 public class JobsPve2Tests
 {
     const string Main = "click UIRoot/Camera/MainInterface/";
@@ -16,6 +17,29 @@ public class JobsPve2Tests
         Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]8000[-]/20000\"", shown);
         Assert.Contains("m_labelCurPoint = \"1250\"", shown);
         Assert.Contains("JourneykillPoint(Clone)/m_labelTotal = \"450\"", shown);
+    }
+
+    [Fact]
+    public async Task CoopMazeRoomWithARivalMovesAndFightsAMonster()
+    {
+        const string Hall = "UIRoot/Camera/CoopMazeHall/", Left = "click UIRoot/Camera/CoopMazeMain/Map/MoveIndicator/Left\nwait ";
+        const string Portal = Main + "OnButtonMap\nwait 3\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/4\nwait 3\nclick UIRoot/Camera/CoopMazePortalInterface/Content/Grid/Portal 1\nwait 3\n";
+        Task<string> rival = null;
+        string output = JobHarness.Run(Portal + "click " + Hall + "OnClickCreateParty\nwait 1\nclick UIRoot/Camera/CoopMazeCreateRoomMessageBox/OnClickMiddle\n" +
+            "until Member 1/Name = \"Rival\"\nwait 4\nclick " + Hall + "Room/RightButton/ButtonFight\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\n" +
+            "wait 3\n" + Left + "3\n" + Left + "8\nshow\nerrors",
+            JobHarness.Rival(Portal + "until Party 0\nclick " + Hall + "Hall/Panel/Grid/Party 0\nclick " + Hall + "Hall/RightButton/ButtonJoin\nwait 2\n" +
+                "click " + Hall + "Room/Panel/Grid/Member 1/RightAnchor/ButtonPrepare\nuntil labelMob = \"1/2\"\nshow\nerrors", t => rival = t));
+        // Both enter the tower; the master steps left and then fights the imp on the next cell, which both see slain.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("CoopMazeMain/labelMembers = \"2\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
+        Assert.Contains("CoopMazeMain/labelMob = \"1/2\"", shown);
+        string seen = JobHarness.LastShow(await rival);
+        Assert.Contains("Map/MapRoot/Item(Clone)/Title/Name = \"Tester\"", seen);
+        Assert.Contains("errors: none", shown);
+        Assert.Contains("errors: none", seen);
     }
 
     [Fact]
