@@ -26,6 +26,8 @@ public class JobsPveTests
         // Floor 3 of TotalLayer 5; 4 monsters, none slain before: the won fight on the first cell makes it 1/4.
         Assert.Contains("MazeShow/m_pobjLabelFloor = \"3/5\"", shown);
         Assert.Contains("MazeShow/m_pobjLabelMob = \"1/4\"", shown);
+        // The mystic maze's name comes from the language table, not its raw key.
+        Assert.Contains("MazeShow/m_pobjName = \"Mystic Tower\"", shown);
     }
 
     [Fact]
