@@ -34,6 +34,8 @@ namespace Servers
         readonly ConcurrentDictionary<string, string> m_arenaKingDecks = new ConcurrentDictionary<string, string>();   // "uid/group": the user card ids saved
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
+        readonly ConcurrentDictionary<Account, List<string>> m_claimed = new ConcurrentDictionary<Account, List<string>>();   // "welfare <type>/<id>", "login <range>": rewards claimed
+        readonly Dictionary<string, int> m_worships = new Dictionary<string, int>();   // worship type: times honoured here
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
 
         public GameServer(StandIns servers)
@@ -136,6 +138,9 @@ namespace Servers
             // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
             if (file == "legionattack" && op == "baoming")
                 m_legionSignUps[acc.Uid] = Str(fields, "Id");
+            // A gift code is one the server gave out (data/activityCode.Codes.json); another is refused with errorcode 10.
+            if (file == "activityCode" && op == "GetActiveCodeReward" && !m_servers.ReadData(file, "Codes").AsArray().Any(c => (string)c == Str(fields, "Gscode")))
+                return "{\"status\":1,\"data\":{\"errorcode\":10}}";
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -167,6 +172,15 @@ namespace Servers
                 Chips(op, fields, reply, acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
+                Rewards(file + "." + op, fields, reply["data"], acc);
+            if (file == "worship")
+                lock (m_worships)
+                    if (op == "Worship")
+                        m_worships[Str(fields, "Type")] = m_worships.GetValueOrDefault(Str(fields, "Type")) + 1;
+                    else
+                        foreach (JsonNode u in (JsonArray)reply["data"]["WorshipUsers"])
+                            u["Count"] = (int.Parse((string)u["Count"]) + m_worships.GetValueOrDefault((string)u["Type"])).ToString();
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
             // A cross-server bet is paid in the battle's bet currency (BetType "1": gems) and shows in the odds the player sees next.
@@ -433,6 +447,51 @@ namespace Servers
                     reply["data"]["MyInfo"] = new JsonObject { ["Duty"] = "1", ["Honor"] = mine.Honor.ToString(), ["Contribute"] = mine.Contribute.ToString() };
                 }
             }
+        }
+
+        /// <summary>Welfare (shop.php) and consecutive-login rewards: a claimed one shows as received (welfare "Get", login tier
+        /// status 2) and its award, the row's or tier's, is the reply; its coins and gems go to the account.</summary>
+        void Rewards(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            List<string> claimed = m_claimed.GetOrAdd(acc, a => new List<string>());
+            lock (claimed)
+            {
+                string type = Str(fields, "type");
+                if (op == "shop.RecieveAward")
+                {
+                    JsonNode row = ((JsonArray)m_servers.ReadData("shop", "GetWelfare")["data"][type == "1" ? "PayWelfare" : "LevelWelfare"]).First(r => (string)r["Id"] == Str(fields, "id"));
+                    data["Award"] = row["Award"].DeepClone();
+                    foreach (JsonNode award in (JsonArray)row["Award"])
+                        Earn(acc, (string)award["AwardType"] == "4" ? "Coins" : (string)award["AwardType"] == "5" ? "Cash" : null, (string)award["AwardValue"]);
+                    claimed.Add("welfare " + type + "/" + Str(fields, "id"));
+                }
+                if (op == "shop.GetWelfare")
+                    foreach (string list in new[] { "PayWelfare", "LevelWelfare" })
+                        foreach (JsonNode row in (JsonArray)data[list] ?? new JsonArray())
+                            if (claimed.Contains("welfare " + (list == "PayWelfare" ? "1/" : "2/") + (string)row["Id"]))
+                                row["Get"] = list == "PayWelfare" ? "2" : "1";
+                if (op == "lastingLogin.GetActReward")
+                {
+                    JsonNode tier = ((JsonArray)m_servers.ReadData("lastingLogin", "GetActInfo")["data"]["actInfo"]).First(t => (string)t["range"] == Str(fields, "Days"));
+                    string got = new[] { null, "Coins", "Cash", "Ticket" }.ElementAtOrDefault(int.Parse((string)tier["type"]));
+                    if (got != null)
+                        data["lastingLoginReward"][got] = (string)tier["value"];
+                    else if ((string)tier["type"] == "4")
+                        data["lastingLoginReward"]["Card"] = new JsonArray(new JsonObject { ["CardId"] = (string)tier["id"] });
+                    Earn(acc, got == "Ticket" ? null : got, (string)tier["value"]);
+                    claimed.Add("login " + Str(fields, "Days"));
+                }
+                if (op == "lastingLogin.GetActInfo")
+                    foreach (JsonNode tier in (JsonArray)data["actInfo"])
+                        if (claimed.Contains("login " + (string)tier["range"]))
+                            tier["status"] = "2";
+            }
+        }
+
+        static void Earn(Account acc, string money, string amount)
+        {
+            if (money != null)
+                acc.UserInfo[money] = (int)acc.UserInfo[money] + int.Parse(amount);
         }
 
         /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>

@@ -223,10 +223,26 @@ namespace UnityEngine
                 }
                 if (value.Length > 1)
                 {
-                    (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, prefab);
+                    (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, Receiver(t, prefab, value[1]));
                     (type.GetField("functionName") ?? type.GetField("callWhenFinished")).SetValue(c, value[1]);
                 }
             }
+        }
+
+        // A wired button's receiver: the prefab's root, or where no script there answers the function, the nearest object
+        // above the button whose script does (a row nested in the prefab, with its own handler).
+        static GameObject Receiver(Transform t, GameObject root, string function)
+        {
+            for (Transform up = t; up != null && !Answers(root, function); up = up.parent)
+                if (Answers(up.gameObject, function)) return up.gameObject;
+            return root;
+        }
+
+        static bool Answers(GameObject go, string function)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                if (c != null && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
+            return false;
         }
 
         // "field": the object (or its component of the field's type) is that field of the nearest script above holding it,
