@@ -19,14 +19,19 @@ public class JobsEconomyTests
     }
 
     [Fact]
-    public void GiftCodeRedeemsTheServersReward()
+    public void GiftCodeRefusesAnUnknownCodeAndRedeemsTheServersOne()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnShop\nwait 2\n" +
-            "click " + Store + "m_ObjInter\nwait 1\n" +
-            "type UIRoot/Camera/Agree_Cancel_Input_MsgBox/m_input GIFT2024\n" +
-            "click UIRoot/Camera/Agree_Cancel_Input_MsgBox/OnSureButton\nwait 3\nshow",
-            s => s.FindByName("tester").UserInfo["gscode"] = "true"));
-        Assert.Contains("Icon_Brief(Clone)/m_pobjLabelDiscp = \"Forest Archer\"", shown);
+        const string Box = "UIRoot/Camera/Agree_Cancel_Input_MsgBox/";
+        string output = JobHarness.Run("click " + Main + "OnShop\nwait 2\n" +
+            "click " + Store + "m_ObjInter\nwait 1\ntype " + Box + "m_input WRONG1\nclick " + Box + "OnSureButton\nwait 3\nshow\n" +
+            "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Store + "m_ObjInter\nwait 1\n" +
+            "type " + Box + "m_input GIFT2024\nclick " + Box + "OnSureButton\nwait 3\nshow\nerrors");
+        // The unknown code gets the game's error box and no reward; the server's code its card.
+        string refused = output.Substring(0, output.LastIndexOf("> show", System.StringComparison.Ordinal));
+        Assert.Contains("window UIRoot/Camera/Alpha_MsgBox (Alpha_MsgBox)", refused);
+        Assert.DoesNotContain("Icon_Brief", refused);
+        Assert.Contains("Icon_Brief(Clone)/m_pobjLabelDiscp = \"Forest Archer\"", JobHarness.LastShow(output));
+        Assert.Contains("errors: none", output);
     }
 
     [Fact]
@@ -60,6 +65,27 @@ public class JobsEconomyTests
     }
 
     [Fact]
+    public void WelfareSignInAndConsecutiveLoginShowTheirRewardsAndClaimOne()
+    {
+        const string Tabs = "UIRoot/Camera/NoticeTabInterface/", Level = Tabs + "m_welfare/m_scriptLevelWelfare/";
+        string output = JobHarness.Run("click " + Main + "OnClickActivity\nwait 2\nclick " + Tabs + "OnClickWelfare\nwait 2\n" +
+            "click " + Level + "m_objBtn\nwait 2\nshow\nclick UIRoot/Camera/Slider_MsgBox\nwait 1\nclick UIRoot/Camera/Slider_MsgBox\nwait 1\nclick " + Tabs + "OnClickSignAward\nwait 2\nshow\n" +
+            "click UIRoot/Camera/UserSignAwardInterface/OnClick\nclick " + Tabs + "OnClickClose\nwait 1\nclick " + Main + "m_objLastingLogin\nwait 2\n" +
+            "click UIRoot/Camera/LastingLogin/m_DynamisObj/m_objGrid/m_objPrefab(Clone)#1/m_objlinqu\nwait 2\nshow\nerrors");
+        // The level-10 gift claimed (its coins in the box), the level-20 one next; the pay row waits for a recharge.
+        Assert.Contains("Coin_Brief(Clone)/m_pobjLabelDiscp = \"2000\"", output);
+        Assert.Contains(Level + "m_LabelTitle = \"Level 20 gift\"", output);
+        Assert.Contains(Tabs + "m_welfare/m_Grid/000/m_LabelTitle = \"First recharge\"", output);
+        // The calendar's fifth day is the server's card.
+        Assert.Contains(Tabs + "m_signAward/m_objGrid/005/m_tranCardRuneParent/CardHead(Clone)/label_name = \"Forest Archer\"", output);
+        // The second login's 20 gems claimed: the account's 100 plus the level gift's 20 and these 20.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("LastingLogin/m_DynamisObj/m_objGrid/m_objPrefab(Clone)#1/m_labelRes = \"20 x [FFD26E]Gems[-]\"", shown);
+        Assert.Contains(Main + "m_pobjGemLabel = \"140\"", shown);
+        Assert.Contains("errors: none", output);
+    }
+
+    [Fact]
     public void MuseVisitGivesTheServersRuneAndSellingShowsTheResult()
     {
         string shown = JobHarness.Run("click " + Main + "m_buttonMuse\nwait 2\n" +
@@ -78,14 +104,19 @@ public class JobsEconomyTests
     }
 
     [Fact]
-    public void WorshipHonoursATopPlayerForTheServersPrize()
+    public void WorshipHonoursATopPlayerTwiceClosingEachPrizeBox()
     {
         const string W = "UIRoot/Camera/WorshipInterface/m_szobjWorships/";
-        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickWorship\nwait 2\n" +
-            "click " + W + "1/OnClickWorship\nwait 2\nshow"));
-        Assert.Contains(W + "0/m_pobjScore = \"85%\"", shown);
-        Assert.Contains(W + "1/m_pobjCount = \"Honoured 5 times today\"", shown);
-        Assert.Contains("WorshipPrize/m_pobjContent/m_pobjLabelDiscp = \"X 2\"", shown);
+        const string Worship = "click " + W + "1/m_pobjWorshipButton\nwait 2\nshow\nclick UIRoot/Camera/WorshipPrize\nwait 2\nshow\n";
+        string output = JobHarness.Run("click " + Main + "OnClickWorship\nwait 2\n" + Worship + Worship + "errors");
+        Assert.Contains(W + "0/m_pobjScore = \"85%\"", output);
+        Assert.Contains("WorshipPrize/m_pobjContent/m_pobjLabelDiscp = \"X 2\"", output);
+        // Each prize box slides out and the reloaded list counts the honour.
+        Assert.Contains(W + "1/m_pobjCount = \"Honoured 6 times today\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains(W + "1/m_pobjCount = \"Honoured 7 times today\"", shown);
+        Assert.DoesNotContain("WorshipPrize", shown);
+        Assert.Contains("errors: none", output);
     }
 
     [Fact]
