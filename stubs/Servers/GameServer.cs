@@ -37,6 +37,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_claimed = new ConcurrentDictionary<Account, List<string>>();   // "welfare <type>/<id>", "login <range>": rewards claimed
         readonly Dictionary<string, int> m_worships = new Dictionary<string, int>();   // worship type: times honoured here
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<string, string> m_showcases = new ConcurrentDictionary<string, string>();   // uid: the profile's showcase ("box_usercard|...")
 
         public GameServer(StandIns servers)
         {
@@ -153,6 +154,15 @@ namespace Servers
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
             if (shown != null)
                 PlayerFields(reply["data"], shown, "UserLevel");
+            // The showcase chosen is the account's: each open box of its profile holds the card saved there ("0": none).
+            if (file == "peruser" && op == "SelectCard")
+                m_showcases[acc.Uid] = Str(fields, "Id_Str");
+            string showcase;
+            if (shown != null && m_showcases.TryGetValue(shown.Uid, out showcase))
+                foreach (string box in showcase.Split('|'))
+                    foreach (JsonNode b in (JsonArray)reply["data"]["Boxs"])
+                        if ((string)b["Id"] == box.Split('_')[0])
+                            b["Cards"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", box.Split('_')[1]);
             string signedUp;
             if (file == "legionattack" && op == "info" && m_legionSignUps.TryGetValue(acc.Uid, out signedUp))
             {
