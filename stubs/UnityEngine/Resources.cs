@@ -233,8 +233,9 @@ namespace UnityEngine
         // above the button whose script does (a row nested in the prefab, with its own handler).
         static GameObject Receiver(Transform t, GameObject root, string function)
         {
-            for (Transform up = t; up != null && !Answers(root, function); up = up.parent)
-                if (Answers(up.gameObject, function)) return up.gameObject;
+            if (!Answers(root, function))
+                for (Transform up = t; up != null; up = up.parent)
+                    if (Answers(up.gameObject, function)) return up.gameObject;
             return root;
         }
 
