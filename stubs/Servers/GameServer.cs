@@ -34,8 +34,16 @@ namespace Servers
         readonly ConcurrentDictionary<string, string> m_arenaKingDecks = new ConcurrentDictionary<string, string>();   // "uid/group": the user card ids saved
         readonly ConcurrentDictionary<string, string[]> m_cupDecks = new ConcurrentDictionary<string, string[]>();   // uid/type: the cup deck saved (OtherCardId, PrizeCardId)
         readonly ConcurrentDictionary<string, string> m_legionSignUps = new ConcurrentDictionary<string, string>();   // uid: the territory signed up for
+        readonly ConcurrentDictionary<Account, List<string>> m_claimed = new ConcurrentDictionary<Account, List<string>>();   // "welfare <type>/<id>", "login <range>": rewards claimed
+        readonly Dictionary<string, int> m_worships = new Dictionary<string, int>();   // worship type: times honoured here
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
         readonly ConcurrentDictionary<Account, int> m_fightTurns = new ConcurrentDictionary<Account, int>();   // the manual turns played of the account's map stage fight
+        readonly ConcurrentDictionary<string, string> m_showcases = new ConcurrentDictionary<string, string>();   // uid: the profile's showcase ("box_usercard|...")
+        readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
+        readonly ConcurrentDictionary<int, Team> m_teams = new ConcurrentDictionary<int, Team>();   // tid: a co-op maze team in its tower
+        int m_n32LastTeam;
+        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); }
+        readonly ConcurrentDictionary<string, int> m_mazeResets = new ConcurrentDictionary<string, int>();   // "uid/map": the account's maze resets
         readonly ConcurrentDictionary<string, JsonNode> m_mapStages = new ConcurrentDictionary<string, JsonNode>();   // "uid/file/op": the account's map progress (GetUserMapStages, GetMapHardState)
 
         public GameServer(StandIns servers)
@@ -138,6 +146,9 @@ namespace Servers
             // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
             if (file == "legionattack" && op == "baoming")
                 m_legionSignUps[acc.Uid] = Str(fields, "Id");
+            // A gift code is one the server gave out (data/activityCode.Codes.json); another is refused with errorcode 10.
+            if (file == "activityCode" && op == "GetActiveCodeReward" && !m_servers.ReadData(file, "Codes").AsArray().Any(c => (string)c == Str(fields, "Gscode")))
+                return "{\"status\":1,\"data\":{\"errorcode\":10}}";
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -150,6 +161,15 @@ namespace Servers
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
             if (shown != null)
                 PlayerFields(reply["data"], shown, "UserLevel");
+            // The showcase chosen is the account's: each open box of its profile holds the card saved there ("0": none).
+            if (file == "peruser" && op == "SelectCard")
+                m_showcases[acc.Uid] = Str(fields, "Id_Str");
+            string showcase;
+            if (shown != null && m_showcases.TryGetValue(shown.Uid, out showcase))
+                foreach (string box in showcase.Split('|'))
+                    foreach (JsonNode b in (JsonArray)reply["data"]["Boxs"])
+                        if ((string)b["Id"] == box.Split('_')[0])
+                            b["Cards"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", box.Split('_')[1]);
             string signedUp;
             if (file == "legionattack" && op == "info" && m_legionSignUps.TryGetValue(acc.Uid, out signedUp))
             {
@@ -173,8 +193,21 @@ namespace Servers
             // Card chips are the account's: composing spends the card's chips, decomposing adds the chips it gives.
             if (file == "cardchip")
                 Chips(op, fields, reply, acc);
+            if (file == "towerdup")
+                Tower(op, fields, reply["data"], acc);
+            if (file == "maze" && Str(fields, "MapStageId") != string.Empty)
+                Maze(op, fields, reply["data"], acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
+                Rewards(file + "." + op, fields, reply["data"], acc);
+            if (file == "worship")
+                lock (m_worships)
+                    if (op == "Worship")
+                        m_worships[Str(fields, "Type")] = m_worships.GetValueOrDefault(Str(fields, "Type")) + 1;
+                    else
+                        foreach (JsonNode u in (JsonArray)reply["data"]["WorshipUsers"])
+                            u["Count"] = (int.Parse((string)u["Count"]) + m_worships.GetValueOrDefault((string)u["Type"])).ToString();
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
             // A cross-server bet is paid in the battle's bet currency (BetType "1": gems) and shows in the odds the player sees next.
@@ -267,7 +300,7 @@ namespace Servers
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
             // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
-                || (file == "pve" && op == "Fight"))
+                || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
@@ -322,6 +355,92 @@ namespace Servers
                     }
                 else
                     reply["data"]["CardChips"] = chips.DeepClone();
+            }
+        }
+
+        /// <summary>maze.php of a map's maze: a won cell stays empty on the account's floor (a treasure or a monster fewer
+        /// remaining) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
+        void Maze(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            string map = acc.Uid + "/" + Str(fields, "MapStageId");
+            List<int> won = m_mazeWon.GetOrAdd(map + "/" + Str(fields, "Layer"), k => new List<int>());
+            lock (won)
+            {
+                if (op == "Battle" && (int)data["Win"] == 1)
+                    won.Add(int.Parse(Str(fields, "ItemIndex")));
+                if (op == "Info")
+                    foreach (int i in won)
+                    {
+                        int type = (int)data["Map"]["Items"][i];
+                        string remain = type == 2 ? "RemainBoxNum" : type == 3 ? "RemainMonsterNum" : null;
+                        if (remain != null) data[remain] = (int)data[remain] - 1;
+                        data["Map"]["Items"][i] = 0;
+                    }
+            }
+            int resets = m_mazeResets.GetValueOrDefault(map);
+            JsonNode show = op == "Show" ? data : m_servers.ReadData("maze", "Show")["data"];
+            if (op == "Reset")
+            {
+                foreach (string key in m_mazeWon.Keys.Where(k => k.StartsWith(map + "/")).ToList())
+                    m_mazeWon.TryRemove(key, out _);
+                if ((int)show["FreeReset"] - resets <= 0)
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)show["ResetCash"];
+                m_mazeResets[map] = resets + 1;
+            }
+            if (op == "Show")
+                data["FreeReset"] = Math.Max(0, (int)data["FreeReset"] - resets);
+        }
+
+        /// <summary>towerdup.php, the co-op maze: GetTeamId starts a team; the master's InTower brings the team's players
+        /// (uids) in at the tower's entrance (cell 9); a move takes the player to the cell asked for (nseat), a won fight
+        /// onto the monster's cell (siteid), which stays slain. InTower and Move show where each player stands.</summary>
+        void Tower(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            if (op == "GetTeamId")
+            {
+                data["tid"] = System.Threading.Interlocked.Increment(ref m_n32LastTeam);
+                return;
+            }
+            Team team = m_teams.GetOrAdd(int.TryParse(Str(fields, "tid"), out int tid) ? tid : 0, k => new Team());
+            lock (team)
+            {
+                foreach (string uid in Str(fields, "uids").Split('_', StringSplitOptions.RemoveEmptyEntries))
+                    team.Seats[uid] = 9;
+                if (op == "Move")
+                    team.Seats[acc.Uid] = int.Parse(Str(fields, "nseat"));
+                if (op == "Battle")
+                {
+                    int site = int.Parse(Str(fields, "siteid"));
+                    data["ExtData"]["Uid"] = acc.Uid;
+                    data["ExtData"]["NpcSite"] = site;
+                    if ((int)data["Win"] == 1)
+                    {
+                        team.Slain.Add(site);
+                        team.Seats[acc.Uid] = site;
+                        data["ExtData"]["Grids"] = new JsonObject { [site.ToString()] = 9 };
+                    }
+                }
+                if (op == "InTower")
+                {
+                    foreach (int site in team.Slain)
+                        data["Grids"][site] = 9;
+                    foreach (string uid in team.Seats.Keys)
+                    {
+                        var player = new JsonObject { ["Uid"] = uid, ["AvatarLv"] = 0, ["IsDie"] = false };
+                        PlayerFields(player, m_servers.FindByUid(uid), "Level");
+                        ((JsonArray)data["UserData"]).Add(player);
+                    }
+                }
+                if (op == "InTower" || op == "Move")
+                {
+                    var stance = new JsonArray();
+                    for (int i = 0; i < 50; i++)
+                    {
+                        string here = string.Join("_", team.Seats.Where(p => p.Value == i).Select(p => p.Key));
+                        stance.Add(here == string.Empty ? (JsonNode)0 : here);
+                    }
+                    data["Stance"] = stance;
+                }
             }
         }
 
@@ -441,6 +560,51 @@ namespace Servers
                     reply["data"]["MyInfo"] = new JsonObject { ["Duty"] = "1", ["Honor"] = mine.Honor.ToString(), ["Contribute"] = mine.Contribute.ToString() };
                 }
             }
+        }
+
+        /// <summary>Welfare (shop.php) and consecutive-login rewards: a claimed one shows as received (welfare "Get", login tier
+        /// status 2) and its award, the row's or tier's, is the reply; its coins and gems go to the account.</summary>
+        void Rewards(string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            List<string> claimed = m_claimed.GetOrAdd(acc, a => new List<string>());
+            lock (claimed)
+            {
+                string type = Str(fields, "type");
+                if (op == "shop.RecieveAward")
+                {
+                    JsonNode row = ((JsonArray)m_servers.ReadData("shop", "GetWelfare")["data"][type == "1" ? "PayWelfare" : "LevelWelfare"]).First(r => (string)r["Id"] == Str(fields, "id"));
+                    data["Award"] = row["Award"].DeepClone();
+                    foreach (JsonNode award in (JsonArray)row["Award"])
+                        Earn(acc, (string)award["AwardType"] == "4" ? "Coins" : (string)award["AwardType"] == "5" ? "Cash" : null, (string)award["AwardValue"]);
+                    claimed.Add("welfare " + type + "/" + Str(fields, "id"));
+                }
+                if (op == "shop.GetWelfare")
+                    foreach (string list in new[] { "PayWelfare", "LevelWelfare" })
+                        foreach (JsonNode row in (JsonArray)data[list] ?? new JsonArray())
+                            if (claimed.Contains("welfare " + (list == "PayWelfare" ? "1/" : "2/") + (string)row["Id"]))
+                                row["Get"] = list == "PayWelfare" ? "2" : "1";
+                if (op == "lastingLogin.GetActReward")
+                {
+                    JsonNode tier = ((JsonArray)m_servers.ReadData("lastingLogin", "GetActInfo")["data"]["actInfo"]).First(t => (string)t["range"] == Str(fields, "Days"));
+                    string got = new[] { null, "Coins", "Cash", "Ticket" }.ElementAtOrDefault(int.Parse((string)tier["type"]));
+                    if (got != null)
+                        data["lastingLoginReward"][got] = (string)tier["value"];
+                    else if ((string)tier["type"] == "4")
+                        data["lastingLoginReward"]["Card"] = new JsonArray(new JsonObject { ["CardId"] = (string)tier["id"] });
+                    Earn(acc, got == "Ticket" ? null : got, (string)tier["value"]);
+                    claimed.Add("login " + Str(fields, "Days"));
+                }
+                if (op == "lastingLogin.GetActInfo")
+                    foreach (JsonNode tier in (JsonArray)data["actInfo"])
+                        if (claimed.Contains("login " + (string)tier["range"]))
+                            tier["status"] = "2";
+            }
+        }
+
+        static void Earn(Account acc, string money, string amount)
+        {
+            if (money != null)
+                acc.UserInfo[money] = (int)acc.UserInfo[money] + int.Parse(amount);
         }
 
         /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>

@@ -117,7 +117,8 @@ namespace UnityEngine
                             for (string line = r.ReadLine(); line != null; line = r.ReadLine())
                             {
                                 int eq = line.IndexOf('=');
-                                if (eq > 0 && !line.StartsWith("#")) s_PrefabScripts[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+                                if (eq > 0 && !line.StartsWith("#"))
+                                    foreach (string key in Numbered(line.Substring(0, eq).Trim())) s_PrefabScripts[key] = line.Substring(eq + 1).Trim();
                             }
             }
             string className;
@@ -130,6 +131,15 @@ namespace UnityEngine
                 }
             if (className == null) className = path.Substring(path.LastIndexOf('/') + 1);
             return ScriptType(className);
+        }
+
+        // "{A..B}" in a path: one line for each number A to B (same-named siblings the engine numbered "Cell (N)").
+        static IEnumerable<string> Numbered(string key)
+        {
+            int open = key.IndexOf('{'), dots = key.IndexOf("..", open + 1), close = key.IndexOf('}', open + 1);
+            if (open < 0 || dots < 0 || close < dots) { yield return key; yield break; }
+            for (int i = int.Parse(key.Substring(open + 1, dots - open - 1)); i <= int.Parse(key.Substring(dots + 2, close - dots - 2)); i++)
+                yield return key.Substring(0, open) + i + key.Substring(close + 1);
         }
 
         static Type ScriptType(string className)
@@ -225,10 +235,27 @@ namespace UnityEngine
                 }
                 if (value.Length > 1)
                 {
-                    (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, prefab);
+                    (type.GetField("target") ?? type.GetField("eventReceiver")).SetValue(c, Receiver(t, prefab, value[1]));
                     (type.GetField("functionName") ?? type.GetField("callWhenFinished")).SetValue(c, value[1]);
                 }
             }
+        }
+
+        // A wired button's receiver: the prefab's root, or where no script there answers the function, the nearest object
+        // above the button whose script does (a row nested in the prefab, with its own handler).
+        static GameObject Receiver(Transform t, GameObject root, string function)
+        {
+            if (!Answers(root, function))
+                for (Transform up = t; up != null; up = up.parent)
+                    if (Answers(up.gameObject, function)) return up.gameObject;
+            return root;
+        }
+
+        static bool Answers(GameObject go, string function)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                if (c != null && c.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
+            return false;
         }
 
         // "field": the object (or its component of the field's type) is that field of the nearest script above holding it,

@@ -40,6 +40,23 @@ public class JobsPveTests
         // Floor 3 of TotalLayer 5; 4 monsters, none slain before: the won fight on the first cell makes it 1/4.
         Assert.Contains("MazeShow/m_pobjLabelFloor = \"3/5\"", shown);
         Assert.Contains("MazeShow/m_pobjLabelMob = \"1/4\"", shown);
+        // The mystic maze's name comes from the language table, not its raw key.
+        Assert.Contains("MazeShow/m_pobjName = \"Mystic Tower\"", shown);
+    }
+
+    [Fact]
+    public void MapMazeEnteredFromItsStageFightsTwoCellsAndResets()
+    {
+        const string Cell = "click UIRoot/Camera/MazeShow/m_pobjMaze/", Enter = "click UIRoot/Camera/MazeUI/m_pobjMazeButton\nwait 2\n";
+        string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/3\nwait 3\n" + Enter + Cell + "1\nwait 8\nclick " + Result + "OnSureButton\nwait 3\n" +
+            Cell + "3\nwait 8\nclick " + Result + "OnSureButton\nwait 3\nshow\nclick UIRoot/Camera/MazeShow/ButtonBack\nwait 2\n" +
+            "click UIRoot/Camera/MazeUI/OnResetMaze\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\n" + Enter + "show\nerrors");
+        // Cells 1 and 3 of floor 1 hold monsters: two won fights slay 2 of its 3; the reset brings the floor back whole.
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"2/3\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"0/3\"", shown);
+        Assert.Contains("errors: none", shown);
     }
 
     [Fact]
@@ -87,7 +104,7 @@ public class JobsPveTests
     [Fact]
     public void DungeonSweepsThenShowsTheNextFloorAndAFloorFight()
     {
-        string output = JobHarness.Run(Main + "OnClickArenan\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
+        string output = JobHarness.Run(Main + "m_buttonArena\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
             "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
             "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
             "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");

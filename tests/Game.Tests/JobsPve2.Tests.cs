@@ -1,7 +1,8 @@
 using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using Xunit;
 
-/// <summary>The event PvE jobs (J27 journey, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
+/// <summary>The event PvE jobs (J27 journey, J28 co-op maze, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
 public class JobsPve2Tests
 {
     const string Main = "click UIRoot/Camera/MainInterface/";
@@ -16,6 +17,29 @@ public class JobsPve2Tests
         Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]8000[-]/20000\"", shown);
         Assert.Contains("m_labelCurPoint = \"1250\"", shown);
         Assert.Contains("JourneykillPoint(Clone)/m_labelTotal = \"450\"", shown);
+    }
+
+    [Fact]
+    public async Task CoopMazeRoomWithARivalMovesAndFightsAMonster()
+    {
+        const string Hall = "UIRoot/Camera/CoopMazeHall/", Left = "click UIRoot/Camera/CoopMazeMain/Map/MoveIndicator/Left\nwait ";
+        const string Portal = Main + "OnButtonMap\nwait 3\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/4\nwait 3\nclick UIRoot/Camera/CoopMazePortalInterface/Content/Grid/Portal 1\nwait 3\n";
+        Task<string> rival = null;
+        string output = JobHarness.Run(Portal + "click " + Hall + "OnClickCreateParty\nwait 1\nclick UIRoot/Camera/CoopMazeCreateRoomMessageBox/OnClickMiddle\n" +
+            "until Member 1/Name = \"Rival\"\nwait 4\nclick " + Hall + "Room/RightButton/ButtonFight\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\n" +
+            "wait 3\n" + Left + "3\n" + Left + "8\nshow\nerrors",
+            JobHarness.Rival(Portal + "until Party 0\nclick " + Hall + "Hall/Panel/Grid/Party 0\nclick " + Hall + "Hall/RightButton/ButtonJoin\nwait 2\n" +
+                "click " + Hall + "Room/Panel/Grid/Member 1/RightAnchor/ButtonPrepare\nuntil labelMob = \"1/2\"\nshow\nerrors", t => rival = t));
+        // Both enter the tower; the master steps left and then fights the imp on the next cell, which both see slain.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("CoopMazeMain/labelMembers = \"2\"", shown);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
+        Assert.Contains("CoopMazeMain/labelMob = \"1/2\"", shown);
+        string seen = JobHarness.LastShow(await rival);
+        Assert.Contains("Map/MapRoot/Item(Clone)/Title/Name = \"Tester\"", seen);
+        Assert.Contains("errors: none", shown);
+        Assert.Contains("errors: none", seen);
     }
 
     [Fact]
@@ -77,16 +101,17 @@ public class JobsPve2Tests
                 "click UIRoot/Camera/Battle_Mid_Dialog\nwait 5\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 2\n" +
                 "click " + Fight + "MyselfFighter/m_pobjWaitingList/atk_1\nwait 3\nclick " + Fight + "OnClickManualBattle\nwait 5\n" +
                 "click UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 5\n" +
-                "show\nclick UIRoot/Camera/Battle_Card5_Dialog\nwait 2\nclick " + Fight + "OnClickManualBattle\nwait 8\nshow\nerrors\nquit\n");
+                "show\nclick UIRoot/Camera/Battle_Card5_Dialog\nwait 2\nshow\nerrors\nquit\n");
             Assert.Contains("White_Dialog/m_objContent = \"So this is the frontier town. Monsters roam the roads beyond the gate.\"", output);
             Assert.Contains("White_Dialog/m_objLeftName = \"Rookie\"", output);
             Assert.Contains("White_Dialog/m_objContent = \"I should head out and clear the way. Let me open the map.\"", output);
             Assert.Contains("window UIRoot/Camera/Map_SelectorUI_Dialog (StepDialog)", output);
-            // The guide's last step, once the card sent in has fought and the next card is ready; then the fight is won.
-            Assert.Contains("Battle_Card5_Dialog/m_objContent = \"fightGuide11\"", output);
+            // The guide's last step, once the card sent in has fought and the next card is ready. The guide is saved as done;
+            // at the starting level the next guide is already due and takes the player back to the main screen.
+            Assert.Contains("Battle_Card5_Dialog/m_objContent = \"Bring the enemy hero's HP to zero to win.\"", output);
             string shown = JobHarness.LastShow(output);
-            Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
-            Assert.DoesNotContain("_Dialog", shown);
+            Assert.DoesNotContain("Battle_Card", shown);
+            Assert.Contains("window UIRoot/Camera/White_Dialog (White_Dialog)", shown);
             Assert.Contains("errors: none", shown);
             Assert.Equal("21", (string)servers.Accounts["rookie"].UserInfo["FreshStep"]["1"]);
         }
