@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Legion battle room for one battle id, entered to join ("1") or to watch ("2").
+/// Legion battle room for one battle id (the territory's map id), entered to join ("1") or to watch ("2").
 /// </summary>
 public class BattleRoomInterface : UILayer
 {
+    public UILabel m_labelMapName;
     public GameObject m_objJoin;
     public GameObject m_objWatch;
 
@@ -15,6 +16,7 @@ public class BattleRoomInterface : UILayer
 
     public void Init(string battleId, string mode)
     {
+        m_labelMapName.text = Singleton<MapDataBase>.Instance.GetMapData(battleId).Name;
         m_objJoin.SetActive(mode == "1");
         m_objWatch.SetActive(mode == "2");
     }

@@ -257,6 +257,14 @@ namespace Servers
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // The account's own challenges in its compete-king battle log name it as the challenger.
+            if (file == "arenaking" && op == "BattleLog")
+                foreach (JsonNode row in (JsonArray)reply["data"])
+                    if ((string)row["Challenger"] == string.Empty)
+                        row["Challenger"] = acc.UserInfo["NickName"]?.DeepClone();
+            // A compete-king battle log's replay: the account against the player of the log row it was asked from.
+            if (file == "arenaking" && op == "BattleDetail")
+                ArenaFighters(reply["data"], acc, "arenaking", "BattleLog", "", "Url", file + ".php?do=" + op + "&id=" + args["id"]);
             // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
                 || (file == "pve" && op == "Fight"))
