@@ -25,7 +25,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
         readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
         readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
-        readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids
+        readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
         class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
@@ -273,11 +273,16 @@ namespace Servers
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
-            // A saved peak arena defence group is the account's: its later arena info holds the cards and runes it was saved with.
+            // A saved peak arena defence group is the account's: its later arena info holds the cards and runes it was saved with
+            // (and no hourly reward once it was received).
             if (file == "peakarena" && op == "SaveUserCardGroup")
                 m_peakGroups[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "CardIds"), Str(fields, "RuneIds") };
+            if (file == "peakarena" && op == "ReceiveReward")
+                m_peakGroups[acc.Uid + "/received"] = new string[0];
             if (file == "peakarena" && op == "Default")
             {
+                if (m_peakGroups.ContainsKey(acc.Uid + "/received"))
+                    reply["data"]["OnlineReward"] = "0";
                 JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
                 foreach (JsonNode group in (JsonArray)reply["data"]["DefCardGroup"])
                     if (m_peakGroups.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out string[] saved))

@@ -62,7 +62,8 @@ public class JobsPvpTests
             "click " + Set + "OnClickJoin\nwait 2\nshow\n" +
             "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick UIRoot/Camera/TournamentCardGroupInterface/OnClickBack\nwait 1\n" +
             "click UIRoot/Camera/TournamentMainInterface/OnClickCheckInCash\nwait 2\n" +
-            "click UIRoot/Camera/TournamentInfoInterface/OnClickDay2\nwait 1\nshow");
+            "click UIRoot/Camera/TournamentInfoInterface/OnClickDay2\nwait 1\n" +
+            "click UIRoot/Camera/DetailGamesInterface/m_uiSpriteButtonDetail\nwait 1\nshow");
         Assert.Contains("TournamentMainInterface/m_labelNameCoin = \"Ivo\"", output);
         Assert.Contains("m_StoreCard(Clone)/m_labelName = \"Savage Brute\"", output);
         // 5000 coins less the 500 entry fee and the 100 for dealing a new deck.
@@ -76,6 +77,8 @@ public class JobsPvpTests
         Assert.Contains("Alpha_MsgBox/info = \"Signed up for the cup.\"", output);
         // The ended gem cup's record: the player played on day 1 but not on day 2.
         Assert.Contains("DetailGamesInterface/m_strLabelStatus = \"You were knocked out on day 1.\"", JobHarness.LastShow(output));
+        // Its day-2 games of friends: Ivo, 4 wins and no loss.
+        Assert.Contains("FriendGamesInterface/m_objGrid/m_objPrefab(Clone)/m_labelRate = \"100%\"", JobHarness.LastShow(output));
     }
 
     [Fact]
@@ -90,22 +93,31 @@ public class JobsPvpTests
             "type " + Map + "SignUp_MoneyInterface(Clone)/m_Input 15000\n" +
             "click " + Map + "SignUp_MoneyInterface(Clone)/OnClickSure\nwait 3\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "click " + Map + "m_objMapData/1/OnClickArea\nwait 1\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
-            "click " + Map + "OnClickRecords\nwait 1\nclick " + Map + "m_objMapData/0/OnClickRecord\nwait 2\nshow");
+            "click " + Map + "m_objMapData/2/OnClickArea\nwait 1\nclick " + Map + "JoinOrWatchInterface(Clone)/m_ButtonJoin\nwait 1\nshow\n" +
+            "click UIRoot/Camera/BattleRoomInterface/OnClickBack\nwait 1\n" +
+            "click " + Map + "OnClickRecords\nwait 1\nclick " + Map + "m_objMapData/0/OnClickRecord\nwait 2\nshow\n" +
+            "click UIRoot/Camera/LegionBattleRecords/m_Cycle/m_objGrids/000/OnClickPlay\nwait 10\nshow");
         Assert.Contains("LegionsBattle/legionBattleTimeInfo = \"Plains  20:00\"", output);
         Assert.Contains("Alpha_MsgBox/info = \"Battle at 20:00. Attacker Iron Wolves bid 12000 coins; defender Dawn Guard bid 9000 coins.\"", output);
         // The open territory's sign-up list, then the sign-up and the map info that now shows it.
         Assert.Contains("SignUpBattleInterface(Clone)/m_objGrid/m_objLabelLegionNamePrefab(Clone)#1 = \"Dawn Guard\"", output);
         Assert.Contains("Alpha_MsgBox/info = \"Signed up. The battle starts at 21:30.\"", output);
         Assert.Contains("Alpha_MsgBox/info = \"Your legion has signed up for Hills.\"", output);
+        // The territory at war, joined by a member of the defending legion.
+        Assert.Contains("BattleRoomInterface/m_labelMapName = \"Forest\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("LegionBattleRecords/m_Cycle/m_objGrids/000/m_labelLLegionName = \"Iron Wolves\"", shown);
         Assert.Contains("LegionBattleRecords/m_Cycle/m_objGrids/000/m_labelRName = \"Lira\"", shown);
+        // The record's replay: Kael's attack takes Lira down to 0.
+        Assert.Contains("MyselfFighter/m_pobjLabelNickName = \"Lv.35 Kael\"", shown);
+        Assert.Contains("OpponentFighter/m_pobjLabelHP = \"0\"", shown);
     }
 
     [Fact]
     public void CompeteKingFightsThePickedOpponentOfTheWarZoneShowsTheZoneRewardsAndSwitchesDeck()
     {
         const string Row = "UIRoot/Camera/SelectGroup/m_Draggablepanel/m_ParentGrid/m_objElement(Clone)#1";   // Deck 2
+        const string Zones = "UIRoot/Camera/ArenakingAllWarZone/zones/m_centerObj/";
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnClickCompete\nwait 2\n" +
             "click UIRoot/Camera/ArenakingArenaHall/OnGetOpponent\nwait 1\n" +
@@ -114,6 +126,10 @@ public class JobsPvpTests
             "click UIRoot/Camera/GetOpponent/OnClickFight\nwait 10\nshow\n" +
             "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 3\nclick UIRoot/Camera/GetOpponent/OnClickRank\nwait 2\n" +
             "click UIRoot/Camera/ArenakingRank/OnRankAwards\nwait 2\nshow\nclick UIRoot/Camera/ArenakingRankAwards/OnReturn\nwait 1\n" +
+            // The war zones (zone 3 still locked, zone 2 open: its ranking), then the battle log's first replay.
+            "click UIRoot/Camera/ArenakingRank/OnAllWarZone\nwait 2\nclick " + Zones + "zone3\nclick " + Zones + "zone2\nwait 2\n" +
+            "click UIRoot/Camera/ArenakingRank/OnWarLog\nwait 2\nclick UIRoot/Camera/ArenakingFightRecord/m_DynamisObj/m_objGrid/m_objPrefab(Clone)/OnClickRecord\nwait 10\nshow\n" +
+            "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 2\nclick UIRoot/Camera/ArenakingFightRecord/OnClickBack\nwait 1\n" +
             "click UIRoot/Camera/ArenakingRank/OnReturn\nwait 1\nclick UIRoot/Camera/GetOpponent/OnReturn\nwait 2\n" +
             "click UIRoot/Camera/ArenakingArenaHall/OnGUIShowCardGroupChg\nwait 1\n" +
             "drag " + Row + " 0 200\nwait 1\nclick " + Row + "/OnClickItem\nwait 2\nshow\n" +
@@ -123,7 +139,8 @@ public class JobsPvpTests
             "click UIRoot/Camera/ArenakingSetSkill/m_skillEle/0/OnClickSelect\nshow\nclick UIRoot/Camera/ArenakingSetSkill/OnSaveSkill\nwait 2\n" +
             "click UIRoot/Camera/ArenakingConfigureCard/m_parentCardLoop/1/OnClick\nwait 1\nclick UIRoot/Camera/ArenakingConfigureCard/SaveButton\nwait 2\nshow\n" +
             "click UIRoot/Camera/ArenakingArenaHall/OnResetGroup\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 1\n" +
-            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\nshow");
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\nshow\n" +
+            "click UIRoot/Camera/ArenakingArenaHall/OnGetCard\nwait 2\nclick UIRoot/Camera/ArenakingGetCard/OnGetNewCard\nwait 2\nshow");
         string[] shows = output.Split("> show");
         string shown = shows[1] + shows[2];
         // The drafted deck of the server's arena-king group, the war zone, the picked opponent and the points won.
@@ -134,22 +151,28 @@ public class JobsPvpTests
         // The rank rewards by rank range, then the war zones' rewards from the highest zone down.
         Assert.Contains("ArenakingRankAwards/m_Rankparent/001/m_labelRankNum = \"2~10\"", shown);
         Assert.Contains("ArenakingRankAwards/m_Rankparent/002/m_lblAwardCount = \"x 12000\"", shown);
+        // Zone 2's ranking; the log's replay: the player against Mirel.
+        Assert.Contains("ArenakingRank/m_warZone = \"War zone 2\"", shows[3]);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.28 Mirel\"", shows[3]);
         // Deck 2 switched to on the server: the hall shows its cards.
-        Assert.Contains("m_UICardGroupElements/0/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", shows[3]);
+        Assert.Contains("m_UICardGroupElements/0/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", shows[4]);
         // The re-roll's price from the server's skill offer and the player's gems; the re-rolled offer; the saved deck with Squire added.
-        Assert.Contains("Agree_Cancel_MsgBox/info = \"Re-roll the offered skills for 10 gems? You have 100 gems.\"", shows[4]);
-        Assert.Contains("ArenakingSetSkill/m_skillEle/0/m_strName = \"Heal\"", shows[5]);
-        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Squire\"", shows[6]);
-        Assert.Contains("ArenakingArenaHall/m_LabelCash = \"90\"", shows[6]);
+        Assert.Contains("Agree_Cancel_MsgBox/info = \"Re-roll the offered skills for 10 gems? You have 100 gems.\"", shows[5]);
+        Assert.Contains("ArenakingSetSkill/m_skillEle/0/m_strName = \"Heal\"", shows[6]);
+        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Squire\"", shows[7]);
+        Assert.Contains("ArenakingArenaHall/m_LabelCash = \"90\"", shows[7]);
         // After the reset the hall shows the server's first deck again: the switch and the saved deck are gone.
-        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shows[7]);
-        Assert.DoesNotContain("Frost Drake", shows[7]);
+        Assert.Contains("m_UICardGroupElements/2/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", shows[8]);
+        Assert.DoesNotContain("Frost Drake", shows[8]);
+        // The extra draw offers the server's three cards.
+        Assert.Contains("ArenakingGetCard/m_animationCards/0/CardMiddle(Clone)/label_name = \"War Chieftain\"", shows[9]);
     }
 
     [Fact]
     public void PeakArenaCollectsTheHourlyRewardBuysInTheShopAndReplaysARecord()
     {
         const string Shop = "UIRoot/Camera/PeakArenaExchangeInterface/";
+        const string Conf = "UIRoot/Camera/PeakArenaConfigure/";
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnClickPeakArena\nwait 2\n" +
             "click UIRoot/Camera/PeakArenaInterface/OnBtnGetAwards\nwait 2\nshow\n" +
@@ -158,6 +181,11 @@ public class JobsPvpTests
             "click " + Shop + "m_Items/0/OnClick\nwait 1\nshow\n" +
             "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
             "click " + Shop + "OnBtnBack\nwait 1\n" +
+            // Defence group 2 edited (two cards added) and saved; the arena info asked again holds it.
+            "click UIRoot/Camera/PeakArenaInterface/OnBtnChange\nwait 2\nclick " + Conf + "OnBtnTeam2\nclick " + Conf + "OnBtnEditCard\nwait 2\n" +
+            "click UIRoot/Camera/SetCardRune/m_parentCardLoop/4/OnClick\nclick UIRoot/Camera/SetCardRune/m_parentCardLoop/7/OnClick\n" +
+            "click UIRoot/Camera/SetCardRune/SaveButton\nwait 2\nclick " + Conf + "OnBtnBack\nwait 2\n" +
+            "click UIRoot/Camera/PeakArenaInterface/OnBtnChange\nwait 2\nclick " + Conf + "OnBtnTeam2\nshow\nclick " + Conf + "OnBtnBack\nwait 1\n" +
             "click UIRoot/Camera/PeakArenaInterface/OnBtnChallenge\nwait 1\n" +
             "click UIRoot/Camera/PeakArenaChallengeInterface/OnClickRecords\nwait 2\n" +
             "click UIRoot/Camera/PeakArenaRecords/m_objGrids/000/OnClickPlay\nwait 10\nshow");
@@ -168,6 +196,7 @@ public class JobsPvpTests
         Assert.Contains(Shop + "m_Items/1/m_labelName = \"Forest Archer\"", output);
         Assert.Contains("Agree_Cancel_MsgBox/info = \"Exchange arena coins for [FF0000]Savage Brute?\"", output);
         Assert.Contains(Shop + "m_objCoin = \"100\"", output);
+        Assert.Contains(Conf + "cards/2/m_transCardParent/CardSmall(Clone)/label_name = \"Frost Drake\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("PeakArenaInterface/totalAward = \"0\"", shown);
         Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.41 Jory\"", shown);
