@@ -177,11 +177,10 @@ public class PeakArenaConfigure : UILayer {
         }
         if(newUserId != null)
         {
-            // Insert shifts the nulled entry one place right rather than replacing it, so the list
-            // grows by one. For example, [a,b] becoming b to c gives [a,c,null].
+            // The new card takes the old one's slot. For example, [a,b] becoming b to c gives [a,c].
             if(pos > -1)
             {
-                peakCards[group].Insert(pos, newUserId);
+                peakCards[group][pos] = newUserId;
             }
             else
             {
@@ -228,7 +227,7 @@ public class PeakArenaConfigure : UILayer {
         {
             if(pos > -1)
             {
-                peakRunes[group].Insert(pos, newUserId);
+                peakRunes[group][pos] = newUserId;
             }
             else
             {
