@@ -14,7 +14,7 @@ using System.Text.Json.Nodes;
 
 namespace Servers
 {
-    class GameServer
+    partial class GameServer
     {
         public string EncryptedKey = "1234567890";   // the client's m_strEncryptedKey
 
@@ -167,6 +167,7 @@ namespace Servers
                 Chips(op, fields, reply, acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            PveEvents(file, op, fields, reply, acc);
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
             // A cross-server bet is paid in the battle's bet currency (BetType "1": gems) and shows in the odds the player sees next.

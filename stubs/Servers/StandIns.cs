@@ -20,6 +20,7 @@ namespace Servers
         public bool NickSet;
         public string Telephone = string.Empty, PhoneCode, IdCard, RealName;   // account security (passport)
         public JsonArray Tickets;   // the account's mail (ticket.php)
+        public HashSet<string> SubMazesCleared = new HashSet<string>();   // the mystic maze's sub-mazes ("2".."8") the account cleared
     }
 
     public class StandIns

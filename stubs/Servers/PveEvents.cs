@@ -1,0 +1,106 @@
+// Stand-in for the game server's PvE event operations that depend on the account (mystic maze, thieves, boss war,
+// journey, devil trials): what the account bought and the fights it made, kept while the server runs. Prices are the
+// ones the data files list (or the client's cooldown price it sends); the account pays them.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    partial class GameServer
+    {
+        readonly ConcurrentDictionary<Account, bool> m_thiefTimeBought = new ConcurrentDictionary<Account, bool>();   // the thieves' fight cooldown was bought off
+        readonly ConcurrentDictionary<Account, DateTime> m_bossWaits = new ConcurrentDictionary<Account, DateTime>();   // the boss war fight cooldown's end
+        readonly ConcurrentDictionary<Account, int> m_bossLevels = new ConcurrentDictionary<Account, int>();   // the boss war breach level (index in boss.BreakLevel's Levels)
+        readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
+        readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop
+
+        void PveEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            JsonNode data = reply["data"];
+            // The mystic maze's sub-mazes the account cleared.
+            if (file == "maze" && op == "ShowMysticMaze")
+                foreach (string id in acc.SubMazesCleared)
+                    data["subMazeInfo"][id] = 1;
+            // A cooldown bought with gems: the account pays the price the client worked out from the time left.
+            if ((file == "arena" && op == "BuyThievesTime") || (file == "boss" && op == "BuyTime"))
+                data["Cash"] = Pay(acc, "Cash", int.Parse(Str(fields, "Cash")));
+            if (file == "arena" && op == "BuyThievesTime")
+                m_thiefTimeBought[acc] = true;
+            if (file == "arena" && op == "GetThieves" && m_thiefTimeBought.ContainsKey(acc))
+                data["Countdown"] = 0;
+            // The boss war's fight cooldown (the Fight reply's) runs until it ends or is bought off.
+            if (file == "boss" && op == "Fight")
+                m_bossWaits[acc] = DateTime.Now.AddSeconds((int)data["CanFightTime"]);
+            if (file == "boss" && op == "BuyTime")
+                m_bossWaits[acc] = DateTime.Now;
+            if (file == "boss" && op == "GetBoss" && m_bossWaits.ContainsKey(acc))
+                data["CanFightTime"] = Math.Max(0, (int)(m_bossWaits[acc] - DateTime.Now).TotalSeconds);
+            // The boss war breach: the account's level in the levels table; an upgrade pays the table's coins and gems.
+            if (file == "boss" && (op == "GetBoss" || op == "BreakLevel" || op == "Upgrade"))
+            {
+                JsonNode breach = m_servers.ReadData("boss", "BreakLevel")["data"];
+                JsonArray levels = (JsonArray)breach["Levels"];
+                int level = m_bossLevels.GetOrAdd(acc, a => levels.ToList().FindIndex(l => (int)l["Level"] == (int)m_servers.ReadData("boss", "GetBoss")["data"]["LevelInfo"]["Level"]));
+                if (op == "Upgrade" && level + 1 < levels.Count)
+                {
+                    Pay(acc, "Coins", (int)breach["Coins"]);
+                    Pay(acc, "Cash", (int)breach["Cash"]);
+                    m_bossLevels[acc] = ++level;
+                }
+                if (op == "GetBoss")
+                    data["LevelInfo"] = levels[level].DeepClone();
+                if (op == "BreakLevel")
+                {
+                    data["Before"] = levels[level].DeepClone();
+                    data["After"] = levels[Math.Min(level + 1, levels.Count - 1)].DeepClone();
+                    ((JsonObject)data).Remove("Levels");
+                }
+            }
+            // A devil trials gain: bought at the price GetGain lists, it is the account's current gain.
+            if (file == "bosstower" && op == "ExchangeGian")
+            {
+                JsonNode gain = ((JsonArray)m_servers.ReadData("bosstower", "GetGain")["data"]["UserGain"]).First(g => (string)g["GainId"] == Str(fields, "GianId"));
+                m_devilGains[acc] = Str(fields, "GianId");
+                data["Cash"] = Pay(acc, "Cash", (int)gain["Price"]);
+                data["CurrentGain"] = new JsonObject { ["GainId"] = Str(fields, "GianId") };
+            }
+            string bought;
+            if (file == "bosstower" && (op == "GetGain" || op == "Default") && m_devilGains.TryGetValue(acc, out bought))
+            {
+                data["CurrentGain"] = new JsonObject { ["GainId"] = bought };
+                if (op == "GetGain")
+                    foreach (JsonNode g in (JsonArray)data["UserGain"])
+                        if ((string)g["GainId"] == bought) g["IsBuy"] = "1";
+            }
+            if (file == "bosstower" && op == "GetGain")
+                data["Cash"] = acc.UserInfo["Cash"]?.DeepClone();
+            // Devil trials shop goods (card or prop) are paid in trial coins at the store's price.
+            if (file == "bosstower" && op == "BuyGoods")
+            {
+                JsonNode store = m_servers.ReadData("bosstower", "Store")["data"];
+                JsonNode goods = ((JsonArray)store[Str(fields, "GoodsType") == "1" ? "StoreProps" : "StoreCards"])
+                    .First(g => (string)g[Str(fields, "GoodsType") == "1" ? "PropId" : "CardId"] == Str(fields, "GoodsId"));
+                m_trialCoinsSpent.AddOrUpdate(acc, (int)goods["Price"], (a, spent) => spent + (int)goods["Price"]);
+                data["TrialCoins"] = (int)goods["Price"];
+            }
+            if (file == "bosstower" && (op == "Store" || op == "Default"))
+                data["TrialCoins"] = (int)data["TrialCoins"] - m_trialCoinsSpent.GetValueOrDefault(acc);
+            // A journey boss or devil trials fight: the account attacks.
+            if ((file == "Journey" && op == "JourneyFight"))
+                ArenaFighters(data, acc, null, null, null, null, null);
+            if (file == "bosstower" && op == "Fight")
+                foreach (JsonNode battle in (JsonArray)data)
+                    ArenaFighters(battle, acc, null, null, null, null, null);
+        }
+
+        /// <summary>The account pays the amount in the given currency of its user info; returns the amount.</summary>
+        static int Pay(Account acc, string currency, int amount)
+        {
+            acc.UserInfo[currency] = (int)acc.UserInfo[currency] - amount;
+            return amount;
+        }
+    }
+}
