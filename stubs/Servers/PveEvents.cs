@@ -88,6 +88,9 @@ namespace Servers
             }
             if (file == "bosstower" && (op == "Store" || op == "Default"))
                 data["TrialCoins"] = (int)data["TrialCoins"] - m_trialCoinsSpent.GetValueOrDefault(acc);
+            // A star expedition secret store item is paid in gems at the price the store lists.
+            if (file == "pve" && op == "BuyOccult")
+                Pay(acc, "Cash", int.Parse((string)((JsonArray)m_servers.ReadData("pve", "GetOccult")["data"]).First(o => (string)o["OccultId"] == Str(fields, "OccultId"))["price"]));
             // A journey boss or devil trials fight: the account attacks.
             if ((file == "Journey" && op == "JourneyFight"))
                 ArenaFighters(data, acc, null, null, null, null, null);
