@@ -15,7 +15,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, DateTime> m_bossWaits = new ConcurrentDictionary<Account, DateTime>();   // the boss war fight cooldown's end
         readonly ConcurrentDictionary<Account, int> m_bossLevels = new ConcurrentDictionary<Account, int>();   // the boss war breach level (index in boss.BreakLevel's Levels)
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
-        readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop
+        readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
 
         void PveEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
         {
@@ -95,8 +95,12 @@ namespace Servers
             if ((file == "Journey" && op == "JourneyFight"))
                 ArenaFighters(data, acc, null, null, null, null, null);
             if (file == "bosstower" && op == "Fight")
-                foreach (JsonNode battle in (JsonArray)data)
-                    ArenaFighters(battle, acc, null, null, null, null, null);
+                foreach (JsonNode battle in (JsonArray)data)   // each battle a reply of its own; the trial coins won are the account's
+                {
+                    ArenaFighters(battle["data"], acc, null, null, null, null, null);
+                    int won = (int)battle["data"]["ExtData"]["Award"]["TrialCoins"];
+                    m_trialCoinsSpent.AddOrUpdate(acc, -won, (a, spent) => spent - won);
+                }
         }
 
         /// <summary>The account pays the amount in the given currency of its user info; returns the amount.</summary>
