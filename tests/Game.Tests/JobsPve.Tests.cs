@@ -22,7 +22,7 @@ public class JobsPveTests
         string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\n" +
             "click UIRoot/Camera/MysticMazeUI/m_MyMaze/myMazeItem(Clone)/OnClickMaze\nwait 2\n" +
             "click UIRoot/Camera/MazeShow/m_pobjMaze/OnSelectItem\nwait 8\n" +
-            "click " + Result + "OnSureButton\nwait 3\nshow\n"));
+            "click " + Result + "OnSureButton\nwait 3\nshow\n", ClearedSubMazes));
         // Floor 3 of TotalLayer 5; 4 monsters, none slain before: the won fight on the first cell makes it 1/4.
         Assert.Contains("MazeShow/m_pobjLabelFloor = \"3/5\"", shown);
         Assert.Contains("MazeShow/m_pobjLabelMob = \"1/4\"", shown);
@@ -34,7 +34,7 @@ public class JobsPveTests
         string output = JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\nshow\n" +
             "click UIRoot/Camera/MysticMazeUI/OnClickAdd\nwait 1\n" +
             "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
-            "click UIRoot/Camera/MysticMazeUI/OnBackButton\nwait 1\n" + Main + "OnClickChopShopBtn\nwait 2\nshow\n");
+            "click UIRoot/Camera/MysticMazeUI/OnBackButton\nwait 1\n" + Main + "OnClickChopShopBtn\nwait 2\nshow\n", ClearedSubMazes);
         // Sub-maze 2 is the maze stage of map 2; the event's 5400 s left plus the bought 1800 s count down from 02:00:00.
         Assert.Contains("m_Mazes/0/mazeItem(Clone)/m_strlabelName = \"Forest Maze\"", output);
         Assert.Contains("MysticMazeUI/m_labelT = \"01:59:5", output);
@@ -43,11 +43,28 @@ public class JobsPveTests
         Assert.Contains("ChopShop/m_objGrids/001/m_lblAwardCount = \"x 300\"", shown);
     }
 
+    // The mystic maze opens once every sub-maze is cleared: the data leaves sub-maze 8 (Volcano Maze) open.
+    static void ClearedSubMazes(Servers.StandIns s) { s.FindByName("tester").SubMazesCleared.Add("8"); }
+
+    [Fact]
+    public void MysticMazeOpenSubMazeEntersItsMazeFloor()
+    {
+        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickMysticMaze\nwait 2\n" +
+            "click UIRoot/Camera/MysticMazeUI/m_Mazes/6/mazeItem(Clone)/OnClickMaze\nwait 2\n" +
+            "click UIRoot/Camera/MazeUI/OnStartMaze\nwait 2\nshow\n"));
+        Assert.Contains("MazeShow/m_pobjName = \"Volcano Maze\"", shown);
+        Assert.Contains("MazeShow/m_pobjLabelFloor = \"1/3\"", shown);
+    }
+
     [Fact]
     public void ThiefFoundIsListedAndFoughtForItsCoins()
     {
         string output = JobHarness.Run(Main + "OnClickThieveWar\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ThieveList/OnBuyTime\nwait 1\nshow\nclick UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
             "click UIRoot/Camera/ThieveList/OnFight\nwait 8\nshow\n");
+        // The 600 s fight cooldown costs 5 gems a started 10 minutes; bought, it is over.
+        Assert.Contains("Spend 5 gems to clear the waiting time?", output);
+        Assert.Contains("ThieveList/m_labelCDTime/m_labelTimeTxt = \"00:00:00\"", output);
         // HPCurrent 2000 of HPCount 5000 is under half: the list colours it yellow.
         Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]2000[-]/5000\"", output);
         Assert.Contains("Thieve_0/m_labelDiscoverer = \"Rook\"", output);
@@ -60,14 +77,22 @@ public class JobsPveTests
     public void BossWarShowsTheBossAndAFightEarnsHonor()
     {
         string output = JobHarness.Run(Main + "OnClickBossWar\nwait 2\nshow\n" +
-            "click UIRoot/Camera/BossWar/OnFight\nwait 16\nshow\n");
+            "click UIRoot/Camera/BossWar/OnFight\nwait 16\nshow\nclick " + Result + "OnSureButton\nwait 2\n" +
+            "click UIRoot/Camera/BossWar/OnBuyTime\nwait 1\nshow\nclick UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\n" +
+            "click UIRoot/Camera/BossWar/OnBreach\nwait 1\nclick UIRoot/Camera/BossWar/breach/m_pobjBreath/OnUograde\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n");
         // The boss card id 2 is named from the card table; its health from boss.php?do=GetBoss.
         Assert.Contains("BossWar/m_labelBossName = \"Forest Archer\"", output);
         Assert.Contains("BossWar/m_labelHP = \"64000/100000\"", output);
         // After the fight the server's status poll opens the battle; its award is shown.
+        Assert.Contains(Result + "m_pobjLabelHint = \"Honor: +15\"", output);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"150\"", output);
+        // The fight's 60 s cooldown is bought off with gems; the breach upgrade takes the boss from level 2 to 3.
+        Assert.Contains("Spend 10 gems to clear the waiting time?", output);
         string shown = JobHarness.LastShow(output);
-        Assert.Contains(Result + "m_pobjLabelHint = \"Honor: +15\"", shown);
-        Assert.Contains(Result + "m_pobjLabelCoins = \"150\"", shown);
+        Assert.Contains("BossWar/m_TimeCount/m_labelTimeTxt = \"00:00:00\"", shown);
+        Assert.Contains("BossWar/m_labelbreachLevel = \"3\"", shown);
+        Assert.Contains("m_pobjBreath/m_labelLevelto = \"4\"", shown);
     }
 
     [Fact]

@@ -9,13 +9,23 @@ public class JobsPve2Tests
     [Fact]
     public void JourneyListsTheRoamingBossesAndTheKillPointsOfOne()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickJourney\nwait 2\n" +
-            "click UIRoot/Camera/JourneyInterface/m_Thieveparent/Thieve_1/OnClickGet\nwait 2\nshow",
-            s => s.FindByName("tester").UserInfo["JourneyActStatus"] = new JsonObject { ["isOpen"] = true, ["countDown"] = 3600 }));
+        string output = JobHarness.Run(Main + "OnClickJourney\nwait 2\n" +
+            "click UIRoot/Camera/JourneyInterface/m_Thieveparent/Thieve_1/OnClickGet\nwait 2\nshow\n" +
+            "click UIRoot/Camera/JourneyInterface/OnClickDetail\nwait 2\nclick UIRoot/Camera/JourneyShow/OnFight\nwait 8\nshow\n" +
+            "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 2\nclick UIRoot/Camera/JourneyInterface/OnClickRank\nwait 2\nshow\n" +
+            "click UIRoot/Camera/JourneyRankInterface/OnClickBack\nwait 1\nclick UIRoot/Camera/JourneyInterface/OnClickFriendContribution\nwait 2\nshow",
+            s => s.FindByName("tester").UserInfo["JourneyActStatus"] = new JsonObject { ["isOpen"] = true, ["countDown"] = 3600 });
         // HP coloured by the share left (8000 of 20000 is yellow), the player's points and the next award.
-        Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]8000[-]/20000\"", shown);
-        Assert.Contains("m_labelCurPoint = \"1250\"", shown);
-        Assert.Contains("JourneykillPoint(Clone)/m_labelTotal = \"450\"", shown);
+        Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]8000[-]/20000\"", output);
+        Assert.Contains("m_labelCurPoint = \"1250\"", output);
+        Assert.Contains("JourneykillPoint(Clone)/m_labelTotal = \"450\"", output);
+        // A fight on the selected boss earns its attack points; the rank list and the friends' contributions follow.
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.12 Ember Wyrm\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_labelPoints = \"180\"", output);
+        Assert.Contains("JourneyRankInterface/m_objGrids/001/m_labelName = \"Wren\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("FriendContribution/m_objGrids/00000/m_labelContributePoitn = \"82\"", shown);
+        Assert.Contains("FriendContribution/m_objLabelFriendCnt = \"2\"", shown);
     }
 
     [Fact]
@@ -24,7 +34,11 @@ public class JobsPve2Tests
         string output = JobHarness.Run(Main + "OnClickStarExpedition\nwait 2\n" +
             "click UIRoot/Camera/StarExpeditionInterface/OnClickAddCnt\nwait 1\nshow\n" +
             "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
-            "click UIRoot/Camera/StarExpeditionInterface/OnFighting\nwait 10\nshow",
+            "click UIRoot/Camera/StarExpeditionInterface/OnFighting\nwait 10\nshow\n" +
+            "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 2\nclick UIRoot/Camera/StarExpeditionInterface/OnRanking\nwait 2\nshow\n" +
+            "click UIRoot/Camera/StarExpeditionRanking/OnClickBack\nwait 1\nclick UIRoot/Camera/StarExpeditionInterface/OnShop\nwait 2\n" +
+            "click UIRoot/Camera/StarExpeditionSecretStore/m_shopList/m_shopitemPrefab(Clone)/m_btnBuy\nwait 2\nshow\n" +
+            "click UIRoot/Camera/StarExpeditionSecretStore/btn_close\nwait 1\nclick UIRoot/Camera/StarExpeditionInterface/OnCardGroup\nwait 2\nshow",
             s => s.FindByName("tester").UserInfo["actStatus"]["PveOpen"] = "1");
         Assert.Contains("Spend 20 gems to buy an expedition ticket? (3 purchases left today)", output);
         Assert.Contains("m_labelHP = \"45000/100000\"", output);
@@ -32,26 +46,49 @@ public class JobsPve2Tests
         // 100 gems less the ticket price of 20.
         Assert.Contains("m_pobjGemLabel = \"80\"", output);
         // The fight at the current point: the raider falls and the result box shows the star's points won.
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Star raider\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_labelBP = \"150\"", output);
+        // The points ranking; the secret store's star shard bought for 30 of the 80 gems; the team's cards in the card group.
+        Assert.Contains("StarExpeditionRanking/m_objGrids/000/m_labelRate = \"2400\"", output);
+        Assert.Contains("StarExpeditionSecretStore/m_diamonds = \"50\"", output);
         string shown = JobHarness.LastShow(output);
-        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.30 Star raider\"", shown);
-        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
-        Assert.Contains("Battle_Result_MsgBox/m_labelBP = \"150\"", shown);
+        Assert.Contains("m_UICardPlaceElements/1/m_transCardParent/CardHead(Clone)/label_name = \"Squire\"", shown);
+        Assert.Contains("StarExpeditionCardsRunesSet/reliveConst = \"20\"", shown);
     }
 
     [Fact]
     public void DevilTrialsShowsTheBossAndPaysToClearTheBuffCooldown()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnClickDevilTrials\nwait 2\n" +
+        string output = JobHarness.Run(Main + "OnClickDevilTrials\nwait 2\n" +
             "click UIRoot/Camera/DevilTrialsInterface/OnBuffButton\nwait 2\n" +
             "click UIRoot/Camera/BuffStatusInterface/OnClearCDButton\nwait 1\n" +
-            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\nshow",
-            s => s.FindByName("tester").UserInfo["actStatus"]["BossTowerOpen"] = "1"));
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\nshow\n" +
+            "click UIRoot/Camera/BuffStatusInterface/buffs/0/OnExchangeItem\nwait 1\nclick UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/BuffStatusInterface/OnReturnButton\nwait 1\n" +
+            "click UIRoot/Camera/DevilTrialsInterface/OnExchangeButton\nwait 2\nclick UIRoot/Camera/DevilTrialsShopInterface/cardGrid/0\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\nclick UIRoot/Camera/DevilTrialsShopInterface/OnReturnButton\nwait 1\n" +
+            "click UIRoot/Camera/DevilTrialsInterface/OnRankButton\nwait 2\nshow\nclick UIRoot/Camera/DevilTrialsRanks/OnReturn\nwait 1\n" +
+            "click UIRoot/Camera/DevilTrialsInterface/OnUpdateGroupButton\nwait 2\nclick UIRoot/Camera/DevilTrialsConfigure/team2\nwait 1\nshow\n" +
+            "click UIRoot/Camera/DevilTrialsConfigure/OnBtnBack\nwait 1\nclick UIRoot/Camera/DevilTrialsInterface/OnFightButton\nwait 10\nshow\n" +
+            "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 3\nshow",
+            s => s.FindByName("tester").UserInfo["actStatus"]["BossTowerOpen"] = "1");
+        string shown = JobHarness.LastShow(output);
         Assert.Contains("txt_devilName = \"Savage Brute\"", shown);
         Assert.Contains("txt_powerValue = \"12500/50000\"", shown);
-        Assert.Contains("buffs/1/des = \"Guard: HP +30%\"", shown);
-        // 100 gems less the 20 the server charged; the cooldown is cleared.
-        Assert.Contains("BuffStatusInterface/cash = \"80\"", shown);
-        Assert.Contains("count/m_labelTimeTxt = \"00:00:00\"", shown);
+        Assert.Contains("buffs/1/des = \"Guard: HP +30%\"", output);
+        // 100 gems less the 20 the server charged; the cooldown is cleared; the Fury gain then costs 30 more.
+        Assert.Contains("BuffStatusInterface/cash = \"80\"", output);
+        Assert.Contains("count/m_labelTimeTxt = \"00:00:00\"", output);
+        Assert.Contains("BuffStatusInterface/cash = \"50\"", output);
+        // The shop's Forest Archer for 120 of the 340 trial coins; the ranks; team 2's card; the tower fight won.
+        Assert.Contains("DevilTrialsShopInterface/slzzCoin = \"220\"", output);
+        Assert.Contains("DevilTrialsRanks/m_objGrids/001/m_labelName = \"Wren\"", output);
+        Assert.Contains("DevilTrialsConfigure/cards/0/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjSlzz = \"45\"", output);
+        // 340 trial coins less the 120 spent, plus the 45 won.
+        Assert.Contains("DevilTrialsInterface/txt_slzzNum = \"265\"", shown);
     }
 
     [Fact]
