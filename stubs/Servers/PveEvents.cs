@@ -67,6 +67,8 @@ namespace Servers
                 data["Cash"] = Pay(acc, "Cash", (int)gain["Price"]);
                 data["CurrentGain"] = new JsonObject { ["GainId"] = Str(fields, "GianId") };
             }
+            if (file == "bosstower" && op == "BuyTime")   // the gain cooldown cleared for the gems the reply names
+                Pay(acc, "Cash", (int)data["Cash"]);
             string bought;
             if (file == "bosstower" && (op == "GetGain" || op == "Default") && m_devilGains.TryGetValue(acc, out bought))
             {
