@@ -14,7 +14,7 @@ using System.Text.Json.Nodes;
 
 namespace Servers
 {
-    class GameServer
+    partial class GameServer
     {
         public string EncryptedKey = "1234567890";   // the client's m_strEncryptedKey
 
@@ -199,6 +199,7 @@ namespace Servers
                 Maze(op, fields, reply["data"], acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            PveEvents(file, op, fields, reply, acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
