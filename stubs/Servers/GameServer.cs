@@ -14,7 +14,7 @@ using System.Text.Json.Nodes;
 
 namespace Servers
 {
-    class GameServer
+    partial class GameServer
     {
         public string EncryptedKey = "1234567890";   // the client's m_strEncryptedKey
 
@@ -25,6 +25,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
         readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
         readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
+        readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
         class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
@@ -199,6 +200,7 @@ namespace Servers
                 Maze(op, fields, reply["data"], acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            PveEvents(file, op, fields, reply, acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
@@ -298,6 +300,14 @@ namespace Servers
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // The account's own challenges in its compete-king battle log name it as the challenger.
+            if (file == "arenaking" && op == "BattleLog")
+                foreach (JsonNode row in (JsonArray)reply["data"])
+                    if ((string)row["Challenger"] == string.Empty)
+                        row["Challenger"] = acc.UserInfo["NickName"]?.DeepClone();
+            // A compete-king battle log's replay: the account against the player of the log row it was asked from.
+            if (file == "arenaking" && op == "BattleDetail")
+                ArenaFighters(reply["data"], acc, "arenaking", "BattleLog", "", "Url", file + ".php?do=" + op + "&id=" + args["id"]);
             // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
                 || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
@@ -305,6 +315,24 @@ namespace Servers
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
+            // A saved peak arena defence group is the account's: its later arena info holds the cards and runes it was saved with
+            // (and no hourly reward once it was received).
+            if (file == "peakarena" && op == "SaveUserCardGroup")
+                m_peakGroups[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "CardIds"), Str(fields, "RuneIds") };
+            if (file == "peakarena" && op == "ReceiveReward")
+                m_peakGroups[acc.Uid + "/received"] = new string[0];
+            if (file == "peakarena" && op == "Default")
+            {
+                if (m_peakGroups.ContainsKey(acc.Uid + "/received"))
+                    reply["data"]["OnlineReward"] = "0";
+                JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
+                foreach (JsonNode group in (JsonArray)reply["data"]["DefCardGroup"])
+                    if (m_peakGroups.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out string[] saved))
+                    {
+                        group["Cards"] = Pick(cards, "UserCardId", saved[0]);
+                        group["Runes"] = Pick(runes, "UserRuneId", saved[1]);
+                    }
+            }
             if (file == "card" && op == "GetCardGroup")
             {
                 JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
