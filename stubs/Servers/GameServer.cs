@@ -24,7 +24,8 @@ namespace Servers
         readonly ConcurrentDictionary<Account, string[]> m_bets = new ConcurrentDictionary<Account, string[]>();   // cross-server bet: side ("1" blue, "2" red), amount
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
         readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
-        readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
+        readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids, name, type
+        readonly ConcurrentDictionary<string, string> m_locks = new ConcurrentDictionary<string, string>();   // "uid/user card id": the card's Lock ("1" locked)
         readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
@@ -142,8 +143,20 @@ namespace Servers
             if (file == "cardchip" && op == "Decompose")
                 lock (sold) sold.Add("card " + Str(fields, "UserCardId"));
             // A saved deck is the account's: its later deck lists hold the cards and runes it was saved with.
-            if (file == "card" && op == "SetCardGroup" && Str(fields, "GroupId") != string.Empty)
-                m_decks[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "Cards"), Str(fields, "Runes") };
+            // A new deck (no GroupId) gets the next id; the deck saved or picked is the account's default.
+            string deckId = Str(fields, "GroupId");
+            if (file == "card" && op == "SetCardGroup")
+            {
+                if (deckId == string.Empty)
+                    deckId = (m_servers.ReadData("card", "GetCardGroup")["data"]["Groups"].AsArray().Select(g => int.Parse((string)g["GroupId"]))
+                        .Concat(m_decks.Keys.Where(k => k.StartsWith(acc.Uid + "/")).Select(k => int.Parse(k.Substring(acc.Uid.Length + 1)))).Max() + 1).ToString();
+                m_decks[acc.Uid + "/" + deckId] = new[] { Str(fields, "Cards"), Str(fields, "Runes"), Str(fields, "Name"), Str(fields, "Type") };
+            }
+            if (file == "card" && (op == "SetCardGroup" || op == "SetDefalutGroup"))
+                acc.UserInfo["DefaultGroupId"] = deckId;
+            // A card locked or unlocked stays so in the account's card lists.
+            if (file == "card" && op == "LockCard")
+                m_locks[acc.Uid + "/" + Str(fields, "UserCardId")] = Str(fields, "Lock");
             // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
             if (file == "legionattack" && op == "baoming")
                 m_legionSignUps[acc.Uid] = Str(fields, "Id");
@@ -333,17 +346,28 @@ namespace Servers
                         group["Runes"] = Pick(runes, "UserRuneId", saved[1]);
                     }
             }
+            if (file == "card" && op == "SetCardGroup")
+                reply["data"]["GroupId"] = deckId;
             if (file == "card" && op == "GetCardGroup")
             {
                 JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
-                foreach (JsonNode group in (JsonArray)reply["data"]["Groups"])
+                JsonArray groups = (JsonArray)reply["data"]["Groups"];
+                foreach (string key in m_decks.Keys.Where(k => k.StartsWith(acc.Uid + "/")).OrderBy(k => int.Parse(k.Substring(acc.Uid.Length + 1))))
+                    if (!groups.Any(g => acc.Uid + "/" + (string)g["GroupId"] == key))
+                        groups.Add(new JsonObject { ["GroupId"] = key.Substring(acc.Uid.Length + 1), ["Type"] = m_decks[key][3] });
+                foreach (JsonNode group in groups)
                 {
                     string[] deck;
                     if (!m_decks.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out deck)) continue;
                     group["UserCardInfo"] = Pick(cards, "UserCardId", deck[0]);
                     group["UserRuneInfo"] = Pick(runes, "UserRuneId", deck[1]);
+                    group["Name"] = deck[2];
                 }
             }
+            if (file == "card" && (op == "GetUserCards" || op == "GetCardGroup"))
+                foreach (JsonNode card in ((JsonArray)reply["data"][op == "GetUserCards" ? "Cards" : "Groups"]).SelectMany(n => op == "GetUserCards" ? new[] { n } : ((JsonArray)n["UserCardInfo"]).ToArray()))
+                    if (m_locks.TryGetValue(acc.Uid + "/" + (string)card["UserCardId"], out string locked))
+                        card["Lock"] = locked;
             if ((file == "card" && op == "GetUserCards") || (file == "rune" && op == "GetUserRunes"))
                 lock (sold)
                     ((JsonArray)reply["data"][file == "card" ? "Cards" : "Runes"]).RemoveAll(e => sold.Contains(file + " " + (string)e[file == "card" ? "UserCardId" : "UserRuneId"]));
