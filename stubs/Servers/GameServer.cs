@@ -214,6 +214,7 @@ namespace Servers
             if (file == "legion")
                 Legion(op, fields, reply, acc);
             PveEvents(file, op, fields, reply, acc);
+            Charges(file, op, fields, reply["data"], acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")

@@ -1,0 +1,85 @@
+// Stand-in for what the game server's card, rune, store and muse operations cost or earn: the account pays (or gets) the
+// coins and gems the data files list for them, so its balance stays right after the next user info; the replies that
+// show a balance show the account's.
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    partial class GameServer
+    {
+        readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
+
+        void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
+        {
+            // Enhance, evolve and wash: the coins their reply names.
+            if ((file == "streng" && (op == "Card" || op == "Rune")) || (file == "evolution" && (op == "Default" || op == "Wash")))
+                Pay(acc, "Coins", (int)data["Coins"]);
+            if (file == "evolution" && op == "RefreshSkills")
+                Pay(acc, "Cash", (int)m_servers.ReadData("evolution", "GetSetSkillSetting")["data"]["RefreshCash"]);
+            // A sale earns the card and rune table's price of each one sold.
+            if (file == "card" && op == "SaleCardRunes")
+            {
+                JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
+                JsonNode allCards = m_servers.ReadData("card", "GetAllCard")["data"]["Cards"], allRunes = m_servers.ReadData("rune", "GetAllRune")["data"]["Runes"];
+                foreach (JsonNode c in Pick(cards, "UserCardId", Str(fields, "Cards")))
+                    Pay(acc, "Coins", -(int)allCards.AsArray().First(a => (string)a["CardId"] == (string)c["CardId"])["Price"]);
+                foreach (JsonNode r in Pick(runes, "UserRuneId", Str(fields, "Runes")))
+                    Pay(acc, "Coins", -(int)allRunes.AsArray().First(a => (string)a["RuneId"] == (string)r["RuneId"])["Price"]);
+            }
+            if (file == "cardchip" && op == "CompositeChip")
+                Pay(acc, "Coins", (int)m_servers.ReadData("cardchip", "GetCardChip")["data"]["CardChips"].AsArray().First(c => (string)c["CardId"] == Str(fields, "ChipId"))["Coins"]);
+            // A power promotion raises what was picked (type 0 attack, 1 HP) to the next force level and costs that level's price.
+            if (file == "force" && (op == "GetUserCardForce" || op == "UpgradeCardForce"))
+            {
+                JsonNode force = m_servers.ReadData("force", "GetUserCardForce")["data"], atk = force["AtkInfo"], hp = force["HpInfo"];
+                bool isHp = Str(fields, "type") == "1";
+                if (op == "UpgradeCardForce")
+                {
+                    data["Level"] = (isHp ? hp : atk)["NextLv"].DeepClone();
+                    data["Atk"] = (isHp ? atk["CurAtk"] : atk["NextAtk"]).DeepClone();
+                    data["HP"] = (isHp ? hp["NextHp"] : hp["CurHp"]).DeepClone();
+                    Pay(acc, "Coins", (int)(isHp ? hp : atk)["Coins"]);
+                    Pay(acc, "Cash", (int)(isHp ? hp : atk)["Cash"]);
+                }
+                else
+                    Balance(data, acc);
+            }
+            // Super-wash: the account's balance, and the wash costs what WashCost names.
+            if (file == "superwash" && op == "Wash")
+            {
+                JsonNode cost = m_servers.ReadData("superwash", "WashCost")["data"];
+                Pay(acc, "Coins", (int)cost["Coins"]);
+                Pay(acc, "Cash", (int)cost["Cash"]);
+            }
+            if (file == "superwash" && (op == "Default" || op == "Wash"))
+                Balance(data, acc);
+            // The store: the goods' price (ten at once: the batch cost, in the goods' currency).
+            if (file == "shop" && op == "Buy")
+            {
+                JsonNode goods = m_servers.ReadData("shop", "GetGoods")["data"].AsArray().First(g => (string)g["GoodsId"] == Str(fields, "GoodsId"));
+                foreach (string money in new[] { "Coins", "Cash", "Ticket" })
+                    if (int.Parse((string)goods[money]) > 0)
+                        Pay(acc, money, Str(fields, "TenTimesBatch") == "1" ? int.Parse((string)goods["TenTimesBatchCost"]) : int.Parse((string)goods[money]));
+                m_bought[acc.Uid + "/" + Str(fields, "GoodsId")] = m_bought.GetValueOrDefault(acc.Uid + "/" + Str(fields, "GoodsId")) + (Str(fields, "TenTimesBatch") == "1" ? 10 : 1);
+            }
+            // The goods bought today count in the store's list.
+            if (file == "shop" && op == "GetGoods")
+                foreach (JsonNode g in data.AsArray())
+                    g["Count"] = m_bought.GetValueOrDefault(acc.Uid + "/" + (string)g["GoodsId"]).ToString();
+            // Muse: a visit costs what the data's balance falls by; the replies show the account's coins.
+            if (file == "meditation" && op == "Npc")
+                Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
+            if (file == "meditation" && (op == "Info" || op == "Npc" || op == "Deal"))
+                data["Coins"] = acc.UserInfo["Coins"].DeepClone();
+        }
+
+        static void Balance(JsonNode data, Account acc)
+        {
+            data["Coins"] = acc.UserInfo["Coins"].DeepClone();
+            data["Cash"] = acc.UserInfo["Cash"].DeepClone();
+        }
+    }
+}
