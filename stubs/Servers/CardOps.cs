@@ -10,10 +10,33 @@ namespace Servers
 {
     partial class GameServer
     {
+        readonly ConcurrentDictionary<string, JsonObject> m_cardEdits = new ConcurrentDictionary<string, JsonObject>();   // "uid/card 4", "uid/rune 1": its fields changed since the data file
         readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
 
         void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
         {
+            // What a card or rune became stays the account's (its lock, level, skill, force); the materials spent leave it.
+            if (file == "card" && op == "LockCard")
+                Edit(acc, "card " + Str(fields, "UserCardId"), "Lock", Str(fields, "Lock"));
+            if (file == "streng" && op == "Card")
+                Edit(acc, "card " + Str(fields, "UserCardId1"), "Level", data["CardLevel"], "Exp", data["Exp"]);
+            if (file == "streng" && op == "Rune")
+                Edit(acc, "rune " + Str(fields, "UserRuneId1"), "Level", data["RuneLevel"], "Exp", data["Exp"]);
+            if ((file == "evolution" && (op == "Default" || op == "Wash" || op == "SetSkill")) || (file == "streng" && (op == "Card" || op == "Rune")))
+                lock (m_sold.GetOrAdd(acc, a => new List<string>()))
+                    foreach (string id in Str(fields, file == "streng" && op == "Rune" ? "UserRuneId2" : "UserCardId2").Split('_', System.StringSplitOptions.RemoveEmptyEntries))
+                        m_sold[acc].Add((op == "Rune" ? "rune " : "card ") + id);
+            if (file == "evolution" && (op == "Default" || op == "Wash"))
+            {
+                JsonObject card = m_cardEdits.GetOrAdd(acc.Uid + "/card " + Str(fields, "UserCardId1"), k => new JsonObject());
+                int washes = int.Parse(card["WashTime"]?.ToString() ?? (string)m_servers.ReadData("card", "GetUserCards")["data"]["Cards"].AsArray()
+                    .First(c => (string)c["UserCardId"] == Str(fields, "UserCardId1"))["WashTime"]);
+                Edit(acc, "card " + Str(fields, "UserCardId1"), "Evolution", 1, "SkillNew", data["SkillNew"], "WashTime", (op == "Wash" ? washes + 1 : washes).ToString());
+            }
+            if (file == "evolution" && op == "SetSkill")
+                Edit(acc, "card " + Str(fields, "UserCardId1"), "SkillNew", Str(fields, "SkillId"));
+            if (file == "force" && op == "UpgradeCardForce")
+                Edit(acc, "card " + Str(fields, "userCardId"), Str(fields, "type") == "1" ? "AddHp" : "AddAtk", Str(fields, "type") == "1" ? data["HP"] : data["Atk"]);
             // Enhance, evolve and wash: the coins their reply names.
             if ((file == "streng" && (op == "Card" || op == "Rune")) || (file == "evolution" && (op == "Default" || op == "Wash")))
                 Pay(acc, "Coins", (int)data["Coins"]);
@@ -47,6 +70,8 @@ namespace Servers
                 else
                     Balance(data, acc);
             }
+            if (file == "evolution" && op == "SetSkill")
+                Pay(acc, "Coins", (int)m_servers.ReadData("evolution", "Preview")["data"]["Coins"]);
             // Super-wash: the account's balance, and the wash costs what WashCost names.
             if (file == "superwash" && op == "Wash")
             {
@@ -74,6 +99,27 @@ namespace Servers
                 Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
             if (file == "meditation" && (op == "Info" || op == "Npc" || op == "Deal"))
                 data["Coins"] = acc.UserInfo["Coins"].DeepClone();
+        }
+
+        void Edit(Account acc, string item, params object[] pairs)
+        {
+            JsonObject edits = m_cardEdits.GetOrAdd(acc.Uid + "/" + item, k => new JsonObject());
+            lock (edits)
+                for (int i = 0; i < pairs.Length; i += 2)
+                    edits[(string)pairs[i]] = pairs[i + 1] is JsonNode n ? n.DeepClone() : pairs[i + 1] is int v ? JsonValue.Create(v) : JsonValue.Create((string)pairs[i + 1]);
+        }
+
+        /// <summary>The account's card and rune lists (GetUserCards, GetUserRunes, each deck of GetCardGroup) with its edits.</summary>
+        void CardEdits(string op, JsonNode data, Account acc)
+        {
+            var lists = op == "GetCardGroup" ? data["Groups"].AsArray().SelectMany(g => new[] { ("card", g["UserCardInfo"]), ("rune", g["UserRuneInfo"]) })
+                : new[] { op == "GetUserCards" ? ("card", data["Cards"]) : ("rune", data["Runes"]) };
+            foreach (var (kind, list) in lists)
+                foreach (JsonNode item in (JsonArray)list ?? new JsonArray())
+                    if (m_cardEdits.TryGetValue(acc.Uid + "/" + kind + " " + (string)item[kind == "card" ? "UserCardId" : "UserRuneId"], out JsonObject edits))
+                        lock (edits)
+                            foreach (var e in edits)
+                                item[e.Key] = e.Value.DeepClone();
         }
 
         static void Balance(JsonNode data, Account acc)

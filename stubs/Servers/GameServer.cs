@@ -25,7 +25,6 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
         readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
         readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids, name, type
-        readonly ConcurrentDictionary<string, string> m_locks = new ConcurrentDictionary<string, string>();   // "uid/user card id": the card's Lock ("1" locked)
         readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
@@ -154,9 +153,6 @@ namespace Servers
             }
             if (file == "card" && (op == "SetCardGroup" || op == "SetDefalutGroup"))
                 acc.UserInfo["DefaultGroupId"] = deckId;
-            // A card locked or unlocked stays so in the account's card lists.
-            if (file == "card" && op == "LockCard")
-                m_locks[acc.Uid + "/" + Str(fields, "UserCardId")] = Str(fields, "Lock");
             // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
             if (file == "legionattack" && op == "baoming")
                 m_legionSignUps[acc.Uid] = Str(fields, "Id");
@@ -365,10 +361,8 @@ namespace Servers
                     group["Name"] = deck[2];
                 }
             }
-            if (file == "card" && (op == "GetUserCards" || op == "GetCardGroup"))
-                foreach (JsonNode card in ((JsonArray)reply["data"][op == "GetUserCards" ? "Cards" : "Groups"]).SelectMany(n => op == "GetUserCards" ? new[] { n } : ((JsonArray)n["UserCardInfo"]).ToArray()))
-                    if (m_locks.TryGetValue(acc.Uid + "/" + (string)card["UserCardId"], out string locked))
-                        card["Lock"] = locked;
+            if ((file == "card" && (op == "GetUserCards" || op == "GetCardGroup")) || (file == "rune" && op == "GetUserRunes"))
+                CardEdits(op, reply["data"], acc);
             if ((file == "card" && op == "GetUserCards") || (file == "rune" && op == "GetUserRunes"))
                 lock (sold)
                     ((JsonArray)reply["data"][file == "card" ? "Cards" : "Runes"]).RemoveAll(e => sold.Contains(file + " " + (string)e[file == "card" ? "UserCardId" : "UserRuneId"]));
