@@ -11,6 +11,8 @@ namespace Servers
     partial class GameServer
     {
         readonly ConcurrentDictionary<string, JsonObject> m_cardEdits = new ConcurrentDictionary<string, JsonObject>();   // "uid/card 4", "uid/rune 1": its fields changed since the data file
+        readonly ConcurrentDictionary<Account, JsonArray> m_gained = new ConcurrentDictionary<Account, JsonArray>();   // the cards the account got since the data file
+        readonly ConcurrentDictionary<string, bool> m_codesUsed = new ConcurrentDictionary<string, bool>();   // "uid/code": a gift code the account redeemed
         readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
 
         void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
@@ -94,11 +96,37 @@ namespace Servers
             if (file == "shop" && op == "GetGoods")
                 foreach (JsonNode g in data.AsArray())
                     g["Count"] = m_bought.GetValueOrDefault(acc.Uid + "/" + (string)g["GoodsId"]).ToString();
+            // The cards drawn, redeemed or exchanged join the account's cards; a gift code's coins and gems are its, once.
+            if (file == "shop" && op == "Buy")
+                foreach (string id in ((string)data).Split('_', System.StringSplitOptions.RemoveEmptyEntries))
+                    Gain(acc, id);
+            if (file == "activityCode" && op == "GetActiveCodeReward")
+            {
+                m_codesUsed[acc.Uid + "/" + Str(fields, "Gscode")] = true;
+                foreach (JsonNode c in (JsonArray)data["Cards"])
+                    for (int i = 0; i < (int)c["Amount"]; i++)
+                        Gain(acc, (string)c["CardId"]);
+                foreach (string money in new[] { "Coins", "Cash", "Ticket", "Energy" })
+                    Pay(acc, money, -int.Parse((string)data[money]));
+            }
+            if (file == "collectCard" && op == "Exchange")
+                Gain(acc, (string)data["CardId"]);
+            if (file == "card" && op == "GetUserCards")
+                foreach (JsonNode c in m_gained.GetOrAdd(acc, a => new JsonArray()))
+                    data["Cards"].AsArray().Add(c.DeepClone());
             // Muse: a visit costs what the data's balance falls by; the replies show the account's coins.
             if (file == "meditation" && op == "Npc")
                 Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
             if (file == "meditation" && (op == "Info" || op == "Npc" || op == "Deal"))
                 data["Coins"] = acc.UserInfo["Coins"].DeepClone();
+        }
+
+        void Gain(Account acc, string cardId)
+        {
+            JsonArray gained = m_gained.GetOrAdd(acc, a => new JsonArray());
+            lock (gained)
+                gained.Add(new JsonObject { ["UserCardId"] = (1000 + gained.Count).ToString(), ["CardId"] = cardId, ["Level"] = 0, ["Exp"] = 0, ["Evolution"] = 0,
+                    ["SkillNew"] = "", ["WashTime"] = "0", ["SuperWashTime"] = "0", ["AddAtk"] = 0, ["AddHp"] = 0 });
         }
 
         void Edit(Account acc, string item, params object[] pairs)

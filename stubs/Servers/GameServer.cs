@@ -156,9 +156,11 @@ namespace Servers
             // A legion battle sign-up is the account's: its later map info shows the territory it signed up for.
             if (file == "legionattack" && op == "baoming")
                 m_legionSignUps[acc.Uid] = Str(fields, "Id");
-            // A gift code is one the server gave out (data/activityCode.Codes.json); another is refused with errorcode 10.
+            // A gift code is one the server gave out (data/activityCode.Codes.json); another is refused with errorcode 10, one the account redeemed with 30.
             if (file == "activityCode" && op == "GetActiveCodeReward" && !m_servers.ReadData(file, "Codes").AsArray().Any(c => (string)c == Str(fields, "Gscode")))
                 return "{\"status\":1,\"data\":{\"errorcode\":10}}";
+            if (file == "activityCode" && op == "GetActiveCodeReward" && m_codesUsed.ContainsKey(acc.Uid + "/" + Str(fields, "Gscode")))
+                return "{\"status\":1,\"data\":{\"errorcode\":30}}";   // a code redeemed before: "already used"
             var reply = m_servers.ReadData(file, op);
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
@@ -347,7 +349,10 @@ namespace Servers
                 reply["data"]["GroupId"] = deckId;
             if (file == "card" && op == "GetCardGroup")
             {
-                JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
+                JsonArray cards = (JsonArray)m_servers.ReadData("card", "GetUserCards")["data"]["Cards"];
+                JsonNode runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
+                foreach (JsonNode c in m_gained.GetOrAdd(acc, a => new JsonArray()))
+                    cards.Add(c.DeepClone());
                 JsonArray groups = (JsonArray)reply["data"]["Groups"];
                 foreach (string key in m_decks.Keys.Where(k => k.StartsWith(acc.Uid + "/")).OrderBy(k => int.Parse(k.Substring(acc.Uid.Length + 1))))
                     if (!groups.Any(g => acc.Uid + "/" + (string)g["GroupId"] == key))
