@@ -86,10 +86,8 @@ namespace Servers
             // The store: the goods' price (ten at once: the batch cost, in the goods' currency).
             if (file == "shop" && op == "Buy")
             {
-                JsonNode goods = m_servers.ReadData("shop", "GetGoods")["data"].AsArray().First(g => (string)g["GoodsId"] == Str(fields, "GoodsId"));
-                foreach (string money in new[] { "Coins", "Cash", "Ticket" })
-                    if (int.Parse((string)goods[money]) > 0)
-                        Pay(acc, money, Str(fields, "TenTimesBatch") == "1" ? int.Parse((string)goods["TenTimesBatchCost"]) : int.Parse((string)goods[money]));
+                foreach (var (money, price) in GoodsPrice(fields))
+                    Pay(acc, money, price);
                 m_bought[acc.Uid + "/" + Str(fields, "GoodsId")] = m_bought.GetValueOrDefault(acc.Uid + "/" + Str(fields, "GoodsId")) + (Str(fields, "TenTimesBatch") == "1" ? 10 : 1);
             }
             // The goods bought today count in the store's list.
@@ -119,6 +117,26 @@ namespace Servers
                 Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
             if (file == "meditation" && (op == "Info" || op == "Npc" || op == "Deal"))
                 data["Coins"] = acc.UserInfo["Coins"].DeepClone();
+        }
+
+        /// <summary>What the goods asked for cost (ten at once: the batch cost), in each currency the goods are priced in.</summary>
+        System.Collections.Generic.IEnumerable<(string, int)> GoodsPrice(JsonObject fields)
+        {
+            JsonNode goods = m_servers.ReadData("shop", "GetGoods")["data"].AsArray().First(g => (string)g["GoodsId"] == Str(fields, "GoodsId"));
+            foreach (string money in new[] { "Coins", "Cash", "Ticket" })
+                if (int.Parse((string)goods[money]) > 0)
+                    yield return (money, Str(fields, "TenTimesBatch") == "1" ? int.Parse((string)goods["TenTimesBatchCost"]) : int.Parse((string)goods[money]));
+        }
+
+        /// <summary>The store refuses goods the account can't pay for; ten at once draw ten times the data's cards.</summary>
+        string Store(string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            foreach (var (money, price) in GoodsPrice(fields))
+                if ((int)acc.UserInfo[money] < price)
+                    return Fail(money == "Cash" ? "Not enough gems." : money == "Coins" ? "Not enough coins." : "Not enough tickets.");
+            if (Str(fields, "TenTimesBatch") == "1")
+                reply["data"] = string.Join("_", Enumerable.Repeat((string)reply["data"], 10));
+            return null;
         }
 
         void Gain(Account acc, string cardId)

@@ -165,6 +165,9 @@ namespace Servers
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
             reply["servertime"] = DateTime.Now.ToString("yyyy-M-d-H-m-s");   // the server's clock, as its replies carry it
+            string unpaid = file == "shop" && op == "Buy" ? Store(op, fields, reply, acc) : null;
+            if (unpaid != null)
+                return unpaid;
             if (file == "login" && op == "cdnurl")
                 reply["data"]["cdnurl"] = m_servers.GameUrl;
             // The player's own summary row of the fight records, and the profile asked for (tuid).
