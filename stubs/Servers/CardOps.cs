@@ -1,4 +1,4 @@
-// Stand-in for what the game server's card, rune, store and muse operations cost or earn: the account pays (or gets) the
+// Stand-in for what the game server's card, rune, store, salary and muse operations cost or earn: the account pays (or gets) the
 // coins and gems the data files list for them, so its balance stays right after the next user info; the replies that
 // show a balance show the account's.
 using System.Collections.Concurrent;
@@ -13,6 +13,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, JsonObject> m_cardEdits = new ConcurrentDictionary<string, JsonObject>();   // "uid/card 4", "uid/rune 1": its fields changed since the data file
         readonly ConcurrentDictionary<Account, JsonArray> m_gained = new ConcurrentDictionary<Account, JsonArray>();   // the cards the account got since the data file
         readonly ConcurrentDictionary<string, bool> m_codesUsed = new ConcurrentDictionary<string, bool>();   // "uid/code": a gift code the account redeemed
+        readonly ConcurrentDictionary<Account, bool> m_salaried = new ConcurrentDictionary<Account, bool>();   // the account claimed its salaries
         readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
 
         void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
@@ -112,6 +113,12 @@ namespace Servers
             if (file == "card" && op == "GetUserCards")
                 foreach (JsonNode c in m_gained.GetOrAdd(acc, a => new JsonArray()))
                     data["Cards"].AsArray().Add(c.DeepClone());
+            // The salaries listed are claimed all at once into the account's coins, gems and tickets; then none are listed.
+            if (file == "user" && op == "AwardSalary" && m_salaried.TryAdd(acc, true))
+                foreach (JsonNode pay in (JsonArray)m_servers.ReadData("user", "GetUserSalary")["data"]["SalaryInfos"])
+                    Pay(acc, new[] { "", "Coins", "Cash", "Ticket" }[int.Parse((string)pay["AwardType"])], -int.Parse((string)pay["AwardValue"]));
+            if (file == "user" && op == "GetUserSalary" && m_salaried.ContainsKey(acc))
+                data["SalaryInfos"] = new JsonArray();
             // Muse: a visit costs what the data's balance falls by; the replies show the account's coins.
             if (file == "meditation" && op == "Npc")
                 Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
