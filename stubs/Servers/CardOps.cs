@@ -14,6 +14,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, JsonArray> m_gained = new ConcurrentDictionary<Account, JsonArray>();   // the cards the account got since the data file
         readonly ConcurrentDictionary<string, bool> m_codesUsed = new ConcurrentDictionary<string, bool>();   // "uid/code": a gift code the account redeemed
         readonly ConcurrentDictionary<Account, bool> m_salaried = new ConcurrentDictionary<Account, bool>();   // the account claimed its salaries
+        readonly ConcurrentDictionary<Account, JsonArray> m_museHeld = new ConcurrentDictionary<Account, JsonArray>();   // the muse visits' results not yet dealt with
         readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
 
         void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
@@ -122,6 +123,18 @@ namespace Servers
             // Muse: a visit costs what the data's balance falls by; the replies show the account's coins.
             if (file == "meditation" && op == "Npc")
                 Pay(acc, "Coins", (int)m_servers.ReadData("meditation", "Info")["data"]["Coins"] - (int)data["Coins"]);
+            // The visits' results are the account's until dealt with (the game holds ten): Info lists them, Deal keeps them.
+            JsonArray held = file == "meditation" ? m_museHeld.GetOrAdd(acc, a => new JsonArray()) : null;
+            if (file == "meditation" && op == "Npc")
+                held.Add(data["AwardItem"].DeepClone());
+            if (file == "meditation" && op == "Info")
+                data["AwardList"] = held.DeepClone();
+            if (file == "meditation" && op == "Deal")
+            {
+                data["Rewards"] = new JsonArray(held.GroupBy(h => (string)h["Type"] + "/" + (string)h["Value"]).Select(g => (JsonNode)new JsonObject {
+                    ["Type"] = (string)g.First()["Type"], ["Value"] = (string)g.First()["Value"], ["Num"] = g.Count().ToString() }).ToArray());
+                held.Clear();
+            }
             if (file == "meditation" && (op == "Info" || op == "Npc" || op == "Deal"))
                 data["Coins"] = acc.UserInfo["Coins"].DeepClone();
         }
@@ -133,6 +146,12 @@ namespace Servers
             foreach (string money in new[] { "Coins", "Cash", "Ticket" })
                 if (int.Parse((string)goods[money]) > 0)
                     yield return (money, Str(fields, "TenTimesBatch") == "1" ? int.Parse((string)goods["TenTimesBatchCost"]) : int.Parse((string)goods[money]));
+        }
+
+        /// <summary>A muse visit is refused while ten results wait to be dealt with.</summary>
+        string MuseFull(Account acc)
+        {
+            return m_museHeld.GetOrAdd(acc, a => new JsonArray()).Count >= 10 ? Fail("Deal with your results first.") : null;
         }
 
         /// <summary>The store refuses goods the account can't pay for; ten at once draw ten times the data's cards.</summary>
