@@ -15,6 +15,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, bool> m_codesUsed = new ConcurrentDictionary<string, bool>();   // "uid/code": a gift code the account redeemed
         readonly ConcurrentDictionary<Account, bool> m_salaried = new ConcurrentDictionary<Account, bool>();   // the account claimed its salaries
         readonly ConcurrentDictionary<Account, JsonArray> m_museHeld = new ConcurrentDictionary<Account, JsonArray>();   // the muse visits' results not yet dealt with
+        readonly ConcurrentDictionary<Account, int> m_collected = new ConcurrentDictionary<Account, int>();   // the collect-card exchanges the account made
         readonly ConcurrentDictionary<string, int> m_bought = new ConcurrentDictionary<string, int>();   // "uid/goods id": the goods the account bought
 
         void Charges(string file, string op, JsonObject fields, JsonNode data, Account acc)
@@ -110,7 +111,24 @@ namespace Servers
                     Pay(acc, money, -int.Parse((string)data[money]));
             }
             if (file == "collectCard" && op == "Exchange")
+            {
                 Gain(acc, (string)data["CardId"]);
+                m_collected[acc] = m_collected.GetValueOrDefault(acc) + 1;
+            }
+            // An exchange spends each material's count and one of the event's exchanges.
+            int exchanged = file == "collectCard" ? m_collected.GetValueOrDefault(acc) : 0;
+            if (exchanged > 0 && (op == "CollectDetail" || op == "CollectInfo"))
+            {
+                JsonArray materials = (JsonArray)(op == "CollectDetail" ? data : m_servers.ReadData("collectCard", "CollectDetail")["data"]);
+                foreach (JsonNode m in materials)
+                    m["HavedCount"] = System.Math.Max(0, int.Parse((string)m["HavedCount"]) - exchanged * int.Parse((string)m["TotalCount"])).ToString();
+                if (op == "CollectInfo")
+                    foreach (JsonNode info in (JsonArray)data)
+                    {
+                        info["HavedCount"] = materials.Count(m => int.Parse((string)m["HavedCount"]) >= int.Parse((string)m["TotalCount"])).ToString();
+                        info["RemainCount"] = System.Math.Max(0, int.Parse((string)info["RemainCount"]) - exchanged).ToString();
+                    }
+            }
             if (file == "card" && op == "GetUserCards")
                 foreach (JsonNode c in m_gained.GetOrAdd(acc, a => new JsonArray()))
                     data["Cards"].AsArray().Add(c.DeepClone());
