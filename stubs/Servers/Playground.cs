@@ -1,6 +1,7 @@
 // Stand-in for the playground host's token accounts: the replies come from data/playground.<file>.<Op>.json,
 // and this keeps each player's token balance (by suid, "s" + the passport U_ID) in step with them while the
-// server runs: tokens bought, bet (the posted antes), won (the reply's prize) and spent on a prize; and each
+// server runs: tokens bought (with the game account's gems), bet (the posted antes), won (the reply's prize) and spent on a prize
+// (a coin prize's coins go to the game account); and each
 // player's rounds (the antes posted and the prize the round gave), which getRecords lists newest first.
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -35,7 +36,10 @@ namespace Servers
                     return;
                 switch (op)
                 {
-                    case "exchangeTokens": m_tokens[suid] += (int)reply["num"]; return;
+                    case "exchangeTokens":   // the tokens are paid in the game account's gems
+                        m_tokens[suid] += (int)reply["num"];
+                        Earn(suid, "Cash", -(int)reply["crystalCount"]);
+                        return;
                     case "openRoulette": reply["token"] = m_tokens[suid]; return;
                     case "setAnte":
                         foreach (var ante in JsonNode.Parse(form["antes"]).AsArray())
@@ -60,11 +64,22 @@ namespace Servers
                     case "buyPrize":
                         foreach (var prize in m_servers.ReadData("playground.login", "getPrizeList")["prizeList"].AsArray())
                             if ((string)prize["id"] == form["id"])
+                            {
                                 m_tokens[suid] -= (int)prize["token"];
+                                if ((string)prize["type"] == "3")   // a coin prize goes to the game account
+                                    Earn(suid, "Coins", int.Parse((string)prize["num"]));
+                            }
                         break;
                 }
                 reply["leftToken"] = m_tokens[suid];
             }
+        }
+
+        void Earn(string suid, string money, int amount)
+        {
+            Account acc = m_servers.FindByUid(suid.Substring(1));
+            if (acc != null)
+                acc.UserInfo[money] = (int)acc.UserInfo[money] + amount;
         }
     }
 }
