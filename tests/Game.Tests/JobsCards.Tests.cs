@@ -103,10 +103,12 @@ public class JobsCardsTests
     {
         const string W = "UIRoot/Camera/SellInterface/";
         string output = JobHarness.Run(Room + "OnClickSell\nwait 2\nclick " + W + "OnSelectCard\nwait 2\n" +
-            Pick + "3" + Ok + "show\nclick " + W + "OnSell\nwait 2\nclick " + W + "OnSelectCard\nwait 2\nshow");
+            Pick + "3" + Ok + "show\nclick " + W + "OnSell\nwait 305\nclick " + W + "OnSelectCard\nwait 2\nshow");
         Assert.Contains(W + "m_uilabPrice = \"300\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains(W + "m_uilabCoin = \"5300\"", shown);
+        // Still the account's after the game's five-minute user info refresh.
+        Assert.Contains("MainInterface/m_pobjCoinLabel = \"5300\"", shown);
         // The sold card has left the account's cards.
         Assert.DoesNotContain("m_parentGrid/3/", shown);
     }
