@@ -350,11 +350,12 @@ namespace Servers
             return reply.ToJsonString();
         }
 
-        /// <summary>login.php?do=PassportLogin: the passport key must be the account's; starts a session.</summary>
+        /// <summary>login.php?do=PassportLogin: the passport key must be the account's; starts a session. The key and uid name
+        /// the account: a guest's passport stays good after a name is bound to the account (the client keeps the one it has).</summary>
         string Login(JsonObject fields, HttpListenerResponse res)
         {
             Account acc = m_servers.FindByKey(Str(fields, "key"));
-            if (acc == null || acc.UserName != Str(fields, "UserName") || acc.Uid != Str(fields, "Password"))
+            if (acc == null || acc.Uid != Str(fields, "Password"))
                 return Fail("Passport check failed, please log in again.");
             string sid = Guid.NewGuid().ToString("N");
             m_sessions[sid] = acc;
