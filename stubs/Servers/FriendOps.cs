@@ -92,6 +92,11 @@ namespace Servers
             lock (this) return List(m_applys, acc.Uid).Count;
         }
 
+        public int FriendCount(Account acc)
+        {
+            lock (this) return List(m_friends, acc.Uid).Count;
+        }
+
         JsonArray Rows(List<string> uids)
         {
             var rows = new JsonArray();

@@ -156,12 +156,17 @@ namespace Servers
             reply["servertime"] = DateTime.Now.ToString("yyyy-M-d-H-m-s");   // the server's clock, as its replies carry it
             if (file == "login" && op == "cdnurl")
                 reply["data"]["cdnurl"] = m_servers.GameUrl;
-            // The player's own summary row of the fight records, and the profile asked for (tuid).
+            // The player's own summary row of the fight records, and the profile asked for (tuid): its friends and last login are the account's.
             if (file == "record" && op == "GetFightRecord")
                 PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
             if (shown != null)
+            {
                 PlayerFields(reply["data"], shown, "UserLevel");
+                reply["data"]["FriendNum"] = m_servers.Friends.FriendCount(shown);
+                if (shown.LastLogin != default)
+                    reply["data"]["LastLoginDate"] = shown.LastLogin.ToString("yyyy-MM-dd HH:mm:ss");
+            }
             // The showcase chosen is the account's: each open box of its profile holds the card saved there ("0": none).
             if (file == "peruser" && op == "SelectCard")
                 m_showcases[acc.Uid] = Str(fields, "Id_Str");
@@ -359,6 +364,7 @@ namespace Servers
                 return Fail("Passport check failed, please log in again.");
             string sid = Guid.NewGuid().ToString("N");
             m_sessions[sid] = acc;
+            acc.LastLogin = DateTime.Now;
             res.Headers.Add("Set-Cookie", "PHPSESSID=" + sid + "; path=/");
             var reply = m_servers.ReadData("login", "PassportLogin");
             reply["data"]["isSetNick"] = acc.NickSet ? 0 : 1;

@@ -16,6 +16,7 @@ namespace Servers
     {
         public string UserName, Password, Uid, Key, Udid;
         public string Timestamp;
+        public DateTime LastLogin;   // the game server's last login of the account (none yet: default)
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;
         public string Telephone = string.Empty, PhoneCode, IdCard, RealName;   // account security (passport)

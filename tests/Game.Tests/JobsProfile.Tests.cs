@@ -29,6 +29,8 @@ public class JobsProfileTests
         Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.30 Tester\"", shown);
         // Normal and hard map stars added up (30 + 12).
         Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
+        Assert.Contains("PlayerInfo/m_labLastLoginDate = \"Online just now\"", shown);   // the account's own login, with its friends count
+        Assert.Contains("PlayerInfo/m_strlabFriendsNum = \"Friends: 0\"", shown);
         Assert.Contains("m_cards/0/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Frost Drake\"", shown);
         Assert.Contains("m_cards/1/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Savage Brute\"", shown);
     }
