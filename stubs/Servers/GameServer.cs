@@ -106,9 +106,12 @@ namespace Servers
                 Account other = m_servers.FindByNick(nick);
                 if (other != null && other != acc)
                     return Fail("This nickname is already taken.");
+                int cost = op == "ChangeNick" ? (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"] : 0;
+                if ((int)acc.UserInfo["Cash"] < cost)
+                    return Fail("Not enough gems.");
                 acc.UserInfo["NickName"] = nick;
                 if (op == "ChangeNick")
-                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"];
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cost;
                 else
                 {
                     acc.UserInfo["Sex"] = Str(fields, "Sex");
