@@ -209,7 +209,7 @@ namespace Servers
             if (file == "legion")
                 Legion(op, fields, reply, acc);
             PveEvents(file, op, fields, reply, acc);
-            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
+            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin" || file == "achievement")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
                 lock (m_worships)
@@ -636,6 +636,23 @@ namespace Servers
                     foreach (JsonNode tier in (JsonArray)data["actInfo"])
                         if (claimed.Contains("login " + (string)tier["range"]))
                             tier["status"] = "2";
+                // An achievement's reward is received once (the one asked for, or all reached and not yet received: IsReward "0").
+                if (op == "achievement.GetAchievementReward" || op == "achievement.GetAllReward")
+                {
+                    JsonNode[] due = ((JsonArray)m_servers.ReadData("achievement", "GetUserAchievement")["data"]["Achievement"]).Where(r => (string)r["IsReward"] == "0"
+                        && !claimed.Contains("achievement " + (string)r["AchievementId"]) && (op == "achievement.GetAllReward" || (string)r["AchievementId"] == Str(fields, "AchievementId"))).ToArray();
+                    if (due.Length == 0)
+                        data["reward"] = new JsonObject();
+                    foreach (JsonNode r in due)
+                        claimed.Add("achievement " + (string)r["AchievementId"]);
+                    foreach (string money in new[] { "Coins", "Cash" })
+                        if (data["reward"][money] != null)
+                            Earn(acc, money, data["reward"][money].ToString());
+                }
+                if (op == "achievement.GetUserAchievement")
+                    foreach (JsonNode r in (JsonArray)data["Achievement"])
+                        if (claimed.Contains("achievement " + (string)r["AchievementId"]))
+                            r["IsReward"] = "1";
             }
         }
 
