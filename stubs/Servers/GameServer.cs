@@ -308,6 +308,9 @@ namespace Servers
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // A replay from the fight records: the account against the player of the record row it was asked from.
+            if (file == "record" && op == "GetFightRecordDes")
+                ArenaFighters(reply["data"], acc, "record", "GetFightRecord", "FightRecords", "Url", file + ".php?do=" + op + "&Id=" + args["Id"]);
             // The account's own challenges in its compete-king battle log name it as the challenger.
             if (file == "arenaking" && op == "BattleLog")
                 foreach (JsonNode row in (JsonArray)reply["data"])

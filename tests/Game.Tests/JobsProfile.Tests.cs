@@ -73,6 +73,7 @@ public class JobsProfileTests
         string shown = JobHarness.LastShow(output);
         Assert.Contains("BattleGround/RoundIndicator/m_pobjLabelRound = \"3\"", shown);
         Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelHP = \"0\"", shown);
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.9 Brena\"", shown);   // the player of the record's row
         Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
     }
 
