@@ -665,7 +665,7 @@ namespace Servers
                 acc.UserInfo[money] = (int)acc.UserInfo[money] + int.Parse(amount);
         }
 
-        /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>
+        /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read (its award received), deleted; SetTicket posts to customer service.</summary>
         string Tickets(string op, JsonObject fields, Account acc)
         {
             lock (acc)
@@ -683,6 +683,10 @@ namespace Servers
                     if ((string)t["TicketPostId"] == Str(fields, "TicketPostId")) mail = t;
                 if (mail == null || (op != "ReadTicket" && op != "DelTicket"))
                     return Fail(mail == null ? "This mail no longer exists." : "Unknown operation ticket.php?do=" + op);
+                // A mail's award (type 1 coins, 2 gems) is the account's once the mail is read.
+                if (op == "ReadTicket" && (string)mail["Status"] == "0")
+                    foreach (JsonNode award in JsonNode.Parse((string)mail["Award"]).AsArray())
+                        Earn(acc, (string)award["AwardType"] == "1" ? "Coins" : (string)award["AwardType"] == "2" ? "Cash" : null, (string)award["AwardValue"]);
                 if (op == "ReadTicket")
                     mail["Status"] = "1";
                 else
