@@ -163,6 +163,12 @@ namespace Servers
             if (file == "record" && op == "GetFightRecord")
                 PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
+            // Another player the stand-in lists (the arena's competitors, whom the records and challenges name) shows as listed there.
+            if (file == "peruser" && op == "GetUserInfo" && shown == null)
+                foreach (JsonNode c in (JsonArray)m_servers.ReadData("arena", "GetCompetitors")["data"]["Competitors"])
+                    if ((string)c["Uid"] == Str(fields, "tuid"))
+                        foreach (string k in new[] { "NickName", "Avatar", "Sex", "Level" })
+                            reply["data"][k == "Level" ? "UserLevel" : k] = c[k].DeepClone();
             if (shown != null)
             {
                 PlayerFields(reply["data"], shown, "UserLevel");
