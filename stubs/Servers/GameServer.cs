@@ -96,6 +96,8 @@ namespace Servers
             if (file == "user" && op == "GetUserinfo")
             {
                 acc.UserInfo["FriendApplyNum"] = m_servers.Friends.ApplyCount(acc);
+                lock (acc)   // the menu's mail badge: the account's unread mail
+                    acc.UserInfo["NewEmail"] = (acc.Tickets ??= (JsonArray)m_servers.ReadData("ticket", "GetTicket")["data"]).Count(t => (string)t["Status"] == "0");
                 return new JsonObject { ["status"] = 1, ["data"] = acc.UserInfo.DeepClone() }.ToJsonString();
             }
             if (file == "user" && (op == "EditNickName" || op == "ChangeNick"))   // the first nickname, or a paid change
