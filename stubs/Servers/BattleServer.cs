@@ -4,7 +4,8 @@
 // players' uuids, nicknames and levels filled in). Round ends, status changes and chat lines are relayed
 // to the room; a surrender ends the battle with the other player as winner. Each player's turn (ManualBattle_Req)
 // gets the room the next turn of the battle's record (data/matchbattle.Turns.json), the last with the winner. No
-// battle rules are run.
+// battle rules are run. A contest's end carries the bonus of the record (ExtData: BonusWin / BonusLose). The rooms still
+// being played are the watch list (peakwarmaster.php?do=GetList).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,7 +25,7 @@ namespace Servers
         public class Room
         {
             public string Id, Sign, UidA, NickA, UidB, NickB, HostA, HostB;
-            public int Time, Turn;
+            public int Time, Turn, Mode;   // mode 1 exercise, 2 contest
             public bool Over;
             public readonly List<Frame.Peer> Peers = new List<Frame.Peer>();
             public readonly HashSet<string> Joined = new HashSet<string>();
@@ -47,10 +48,11 @@ namespace Servers
         public void Stop() { m_listener.Stop(); }
 
         /// <summary>A room for two matched players (a as attacker, b as defender).</summary>
-        public Room Open(Frame.Peer a, Frame.Peer b)
+        public Room Open(Frame.Peer a, Frame.Peer b, int mode)
         {
             var room = new Room
             {
+                Mode = mode,
                 Id = Guid.NewGuid().ToString("N"), UidA = a.Uid, NickA = a.Nick, HostA = a.Host, UidB = b.Uid, NickB = b.Nick, HostB = b.Host,
                 Time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
             };
@@ -119,6 +121,7 @@ namespace Servers
                         if (turn >= turns.Count) break;
                         room.Over = turn == turns.Count - 1;
                         var result = new JsonObject { ["data"] = new JsonObject { ["BattleId"] = room.Id, ["Win"] = room.Over ? record["Win"].DeepClone() : 0, ["Battle"] = turns[turn].DeepClone() } };
+                        if (room.Over && room.Mode == 2) result["data"]["ExtData"] = record["ExtData"].DeepClone();
                         ToRoom(room, ResultNotify, w => Frame.WriteString(w, result.ToJsonString()));
                         break;
                     }
@@ -131,6 +134,7 @@ namespace Servers
                         room.Over = true;
                         // The battle ends; the other player wins (Win: 1 attacker, 2 defender).
                         var result = new JsonObject { ["data"] = new JsonObject { ["BattleId"] = room.Id, ["Win"] = p.Uid == room.UidA ? 2 : 1 } };
+                        if (room.Mode == 2) result["data"]["ExtData"] = m_servers.ReadData("matchbattle", "Turns")["data"]["ExtData"].DeepClone();
                         ToRoom(room, ResultNotify, w => Frame.WriteString(w, result.ToJsonString()));
                         break;
                     }
@@ -143,6 +147,18 @@ namespace Servers
                         break;
                     }
             }
+        }
+
+        /// <summary>The rooms of the mode whose battle goes on, as the watch list shows them.</summary>
+        public JsonArray Live(int mode)
+        {
+            var list = new JsonArray();
+            lock (m_rooms)
+                foreach (var r in m_rooms.Values)
+                    if (r.Mode == mode && !r.Over && r.Joined.Count == 2)
+                        list.Add(new JsonObject { ["battlehost"] = "127.0.0.1", ["battleport"] = m_servers.BattlePort, ["battleid"] = r.Id, ["bsign"] = r.Sign,
+                            ["uid1"] = r.UidA, ["nick1"] = r.NickA, ["uid2"] = r.UidB, ["nick2"] = r.NickB, ["time"] = r.Time });
+            return list;
         }
 
         /// <summary>The battle's start: the data file's sides, each with its player's uuid, nickname and level.</summary>

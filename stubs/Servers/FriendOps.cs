@@ -2,7 +2,8 @@
 // friend applications each account has, kept while the server runs. Search finds accounts by nickname,
 // Apply files an application with the other account, DisposeFriendApply (agree / reject) answers one,
 // DelFriend ends a friendship, GetFriends / GetFriendApplys / GetAddFriends list them, Shield gives the
-// details of the players on a blacklist (their uids joined by '_').
+// details of the players on a blacklist (their uids joined by '_'). fenergy.php: SendFEnergy sends a friend energy
+// once, GetFEnergy collects (once) the energy a friend sent, one point, into the account's Energy.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -13,6 +14,7 @@ namespace Servers
         readonly StandIns m_servers;
         readonly Dictionary<string, List<string>> m_friends = new Dictionary<string, List<string>>();
         readonly Dictionary<string, List<string>> m_applys = new Dictionary<string, List<string>>();   // uid -> applicants
+        readonly HashSet<string> m_sent = new HashSet<string>(), m_collected = new HashSet<string>();   // "from>to": energy sent, collected
 
         public FriendOps(StandIns servers) { m_servers = servers; }
 
@@ -22,6 +24,7 @@ namespace Servers
             lock (this)
             {
                 var friends = List(m_friends, acc.Uid);
+                m_viewer = acc.Uid;
                 switch (op)
                 {
                     case "GetFriends":
@@ -67,9 +70,19 @@ namespace Servers
                         }
                     case "DelFriend":
                         {
-                            string other = Str(fields, "Fid");
+                            string other = Str(fields, "FUid");
                             friends.Remove(other);
                             List(m_friends, other).Remove(acc.Uid);
+                            return new JsonObject();
+                        }
+                    case "SendFEnergy":
+                        if (friends.Contains(Str(fields, "Fid"))) m_sent.Add(acc.Uid + ">" + Str(fields, "Fid"));
+                        return new JsonObject();
+                    case "GetFEnergy":
+                        {
+                            string key = Str(fields, "Fid") + ">" + acc.Uid;
+                            if (m_sent.Contains(key) && m_collected.Add(key))
+                                acc.UserInfo["Energy"] = (int)acc.UserInfo["Energy"] + 1;
                             return new JsonObject();
                         }
                 }
@@ -92,6 +105,8 @@ namespace Servers
             lock (this) return List(m_applys, acc.Uid).Count;
         }
 
+        string m_viewer;   // the account asking: its energy sent to each row's player, and left to collect from it
+
         JsonArray Rows(List<string> uids)
         {
             var rows = new JsonArray();
@@ -104,7 +119,8 @@ namespace Servers
                 {
                     ["Uid"] = a.Uid, ["NickName"] = u["NickName"]?.DeepClone(), ["Level"] = u["Level"]?.DeepClone(),
                     ["Avatar"] = u["Avatar"]?.DeepClone() ?? "0", ["Sex"] = u["Sex"]?.DeepClone() ?? "0", ["Coins"] = u["Coins"]?.DeepClone() ?? 0,
-                    ["Rank"] = 0, ["Win"] = 0, ["Lose"] = 0, ["LegionName"] = "", ["LastLogin"] = 0, ["FEnergySend"] = 1, ["FEnergySurplus"] = 0,
+                    ["Rank"] = 0, ["Win"] = 0, ["Lose"] = 0, ["LegionName"] = "", ["LastLogin"] = 0, ["FEnergySend"] = m_sent.Contains(m_viewer + ">" + a.Uid) ? 0 : 1,
+                    ["FEnergySurplus"] = m_sent.Contains(a.Uid + ">" + m_viewer) && !m_collected.Contains(a.Uid + ">" + m_viewer) ? 1 : 0,
                 });
             }
             return rows;

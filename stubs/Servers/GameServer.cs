@@ -112,7 +112,7 @@ namespace Servers
                 acc.UserInfo["FreshStep"][step[0]] = step[1];
             }
 
-            JsonObject friendReply = file == "friend" ? m_servers.Friends.Handle(op, fields, acc) : null;
+            JsonObject friendReply = file == "friend" || file == "fenergy" ? m_servers.Friends.Handle(op, fields, acc) : null;
             if (friendReply != null)
                 return new JsonObject { ["status"] = 1, ["data"] = friendReply }.ToJsonString();
 
@@ -169,6 +169,13 @@ namespace Servers
                 Legion(op, fields, reply, acc);
             if (file == "peakwar")
                 PeakWar(op, reply["data"], acc);
+            // The watch list: the matches of the type asked for that the battle server is playing, with signed spectator credentials.
+            if (file == "peakwarmaster" && op == "GetList")
+            {
+                string time = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
+                reply["data"] = new JsonObject { ["List"] = m_servers.Battle.Live(Str(fields, "Type") == "2" ? 2 : 1), ["Host"] = Str(fields, "host"), ["Time"] = time,
+                    ["Sign"] = StandIns.PeakSign(Str(fields, "host"), time, acc.Uid) };
+            }
             // A cross-server bet is paid in the battle's bet currency (BetType "1": gems) and shows in the odds the player sees next.
             if (file == "bet" && op == "Bet")
             {
@@ -185,8 +192,8 @@ namespace Servers
                 reply["data"]["betMoney"] = string.Join(":", sides);
                 reply["data"]["isBet"] = "1";
             }
-            // A cross-server buff is paid in gems at the price its shop lists; the reply carries the gems left.
-            if (file == "crossServerBattle" && op == "BuyBuffProperty")
+            // A force or cross-server buff is paid in gems at the price its shop lists; the reply carries the gems left.
+            if ((file == "crossServerBattle" || file == "forceBattle") && op == "BuyBuffProperty")
             {
                 JsonNode prop = ((JsonArray)m_servers.ReadData(file, "GetBuffProperty")["data"]["props"]).First(p => (string)p["PropId"] == Str(fields, "PropId"));
                 acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - int.Parse((string)prop["Price"]);
@@ -351,6 +358,11 @@ namespace Servers
                 m_legions[acc.Uid] = created;
                 acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("legion", "GetSetting")["data"]["create_legion_cash"];
             }
+            if (op == "Search")   // the listed legions and those the accounts created whose names hold the keyword
+                foreach (var l in ((JsonArray)m_servers.ReadData("legion", "GetLegions")["data"]["LegionInfos"])
+                    .Concat(m_legions.Select(o => { JsonNode i = o.Value.Info.DeepClone(); i["HeadLevel"] = m_servers.FindByUid(o.Key).UserInfo["Level"].DeepClone(); return i; })))
+                    if (((string)l["Name"]).Contains(Str(fields, "KeyWord")))
+                        reply["data"]["LegionInfos"].AsArray().Add(l.DeepClone());
             OwnLegion mine;
             if (!m_legions.TryGetValue(acc.Uid, out mine))
                 return;

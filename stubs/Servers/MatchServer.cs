@@ -67,7 +67,7 @@ namespace Servers
                             }
                             m_queues.Remove(mode);
                         }
-                        var room = m_servers.Battle.Open(other, p);
+                        var room = m_servers.Battle.Open(other, p, mode);
                         Console.WriteLine("[match] room " + room.Id + ": " + other.Nick + " vs " + p.Nick);
                         foreach (var to in new[] { other, p })
                             Frame.Send(to, Success, w =>
