@@ -486,6 +486,9 @@ public class TcpClient
                 recvBuff.wptr += clientSocket.EndReceive(ar2);
 
                 Process(recvBuff);
+                // A message's handler may have stopped the connection (a match found closes the matchmaking link).
+                if (null == clientSocket)
+                    return;
 
                 if (0 != recvBuff.rptr && 0 != recvBuff.Length)
                 {
