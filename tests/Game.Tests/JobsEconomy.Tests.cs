@@ -165,7 +165,8 @@ public class JobsEconomyTests
         const string Up = Tab + "m_objUpgradeBadgeInterfacePrefab(Clone)/";
         string shown = JobHarness.Run("click " + Main + "OnSociety\nwait 1\n" +
             "click UIRoot/Camera/SocietyMainInterface/OnClickLegionButton\nwait 2\nshow\n" +
-            "click " + Row + "OnClick\nclick " + L + "OnClickApply\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + L + "OnClickShowSearchUI\ntype " + L + "m_objSearchUI/m_objInputLabel Owl\nclick " + L + "OnClickShowSearchUI\nwait 2\nshow\n" +
+            "click " + L + "OnClickBack\nwait 2\nclick " + Row + "OnClick\nclick " + L + "OnClickApply\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "click " + L + "OnClickCreateLegion\nwait 1\n" +
             "type " + L + "m_objCreatelegionPrefab(Clone)/m_InputLegionName Night Ravens\n" +
             "click " + L + "m_objCreatelegionPrefab(Clone)/OnClickCreate\nwait 3\n" +
@@ -195,6 +196,8 @@ public class JobsEconomyTests
             s => { var info = s.FindByName("tester").UserInfo; info["Level"] = 21; info["Coins"] = 10000; info["Cash"] = 1000; });
         Assert.Contains(Row + "m_objLegionName = \"Silver Owls\"", shown);
         Assert.Contains(Row + "m_objCapitalName = \"Brenna\"", shown);
+        // Searched by a part of its name: the one legion found.
+        Assert.Contains(Row.Replace("Panel1", "Panel0") + "m_objLegionName = \"Silver Owls\"", shown);
         Assert.Contains(L + "m_objPageLabel = \"1/1\"", shown);
         Assert.Contains("Alpha_MsgBox/info = \"Request sent.\"", shown);
         // The legion created with the typed name, headed by the player, with the slogan typed.
@@ -204,20 +207,20 @@ public class JobsEconomyTests
         Assert.Contains(My + "m_objSlogan = \"Fly by night.\"", shown);
         // The accepted applicant joins the members after the player.
         string[] shows = shown.Split("> show");
-        Assert.Contains(Members + "00000/m_objName = \"Tester\"", shows[4]);
-        Assert.Contains(Members + "00001/m_objName = \"Corin\"", shows[4]);
-        Assert.Contains(Members + "00001/m_objDuty = \"Member\"", shows[4]);
+        Assert.Contains(Members + "00000/m_objName = \"Tester\"", shows[5]);
+        Assert.Contains(Members + "00001/m_objName = \"Corin\"", shows[5]);
+        Assert.Contains(Members + "00001/m_objDuty = \"Member\"", shows[5]);
         // The coins donated count toward the tech, the legion's contribution and funds, and the player's honor.
-        Assert.Contains(T + "m_objSelectTechPro = \"5/100\"", shows[5]);
-        Assert.Contains(T + "m_objLevelContribute = \"5\"", shows[6]);
-        Assert.Contains(T + "m_objLegionResource = \"2000\"", shows[6]);
+        Assert.Contains(T + "m_objSelectTechPro = \"5/100\"", shows[6]);
+        Assert.Contains(T + "m_objLevelContribute = \"5\"", shows[7]);
+        Assert.Contains(T + "m_objLegionResource = \"2000\"", shows[7]);
         // The card's 4 honor paid from the 5 earned; its wait costs the settings' gems to clear.
-        Assert.Contains(S + "m_objHonour = \"1\"", shows[7]);
-        Assert.Contains(S + "m_objCountDown = \"59:", shows[7]);
-        Assert.Contains("Agree_Cancel_Buy_MsgBox/m_pobjLabel = \"End the wait for 10 gems?\"", shows[7]);
-        Assert.Contains(S + "m_objCountDown = \"00:00:00\"", shows[8]);
-        Assert.Contains("Alpha_MsgBox/info = \"Emblem changed.\"", shows[9]);
-        Assert.Contains(Up + "m_objLine2 = \"Next level: 100 gems, 2 members, 5 contribution, 0 honor\"", shows[10]);
-        Assert.Contains(Up + "m_objLine1 = \"Emblem level 2\"", shows[11]);
+        Assert.Contains(S + "m_objHonour = \"1\"", shows[8]);
+        Assert.Contains(S + "m_objCountDown = \"59:", shows[8]);
+        Assert.Contains("Agree_Cancel_Buy_MsgBox/m_pobjLabel = \"End the wait for 10 gems?\"", shows[8]);
+        Assert.Contains(S + "m_objCountDown = \"00:00:00\"", shows[9]);
+        Assert.Contains("Alpha_MsgBox/info = \"Emblem changed.\"", shows[10]);
+        Assert.Contains(Up + "m_objLine2 = \"Next level: 100 gems, 2 members, 5 contribution, 0 honor\"", shows[11]);
+        Assert.Contains(Up + "m_objLine1 = \"Emblem level 2\"", shows[12]);
     }
 }

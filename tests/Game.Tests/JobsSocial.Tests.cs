@@ -8,51 +8,101 @@ public class JobsSocialTests
     [Fact]
     public async Task PeakOfTheWarMatchesTwoPlayersAndPlaysTheBattleToItsResult()
     {
+        // Each turn: the player whose round it is ends it (the other's click is ignored); three turns.
+        const string Turns = "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\nshow\nclick UIRoot/Camera/MatchResult/ButtonOK\nwait 3\n";
+        // An exercise match, then a contest match.
         const string Match = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\n" +
             "click UIRoot/Camera/EntranceInterface/OnClickExercise\nwait 2\n" +
-            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nwait 60\n" +
-            // Each turn: the player whose round it is ends it (the other's click is ignored); three turns.
-            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
-            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
-            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\nshow";
-        Task<string> rival = null;
-        string shown = JobHarness.LastShow(JobHarness.Run(Match, JobHarness.Rival(Match, t => rival = t)));
+            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nwait 60\n" + Turns +
+            "click UIRoot/Camera/ExerciseModeInterface/OnBackButton\nwait 1\nclick UIRoot/Camera/EntranceInterface/OnClickMatch\nwait 2\n" +
+            "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nwait 60\n" + Turns;
+        // A third player opens the watch list while the exercise match is played.
+        const string Watch = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\nclick UIRoot/Camera/EntranceInterface/OnClickWatch\n" +
+            "wait 40\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nwait 20\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nerrors";
+        Task<string> rival = null, watcher = null;
+        string output = JobHarness.Run(Match + "click UIRoot/Camera/ContestModeInterface/OnClickRank\nwait 2\nshow\nerrors", s =>
+        {
+            JobHarness.Rival(Match + "errors", t => rival = t)(s);
+            Servers.Account a = s.Create("watcher", "secret1", string.Empty);
+            a.NickSet = true;
+            a.UserInfo["NickName"] = "Watcher";
+            watcher = Task.Run(() => BootTests.Play(s, JobHarness.ToMainScreen.Replace("tester", "watcher") + Watch + "\nquit\n"));
+        });
+        string shown = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The season's time left from the server's countdown (93784 s), the deck from the card groups.
         Assert.Contains("m_labelGameT = \"Season ends in: 1d 2h", shown);
         Assert.Contains("m_labelCurCardGroup = \"Current deck: Deck 1\"", shown);
         // The match server paired the two queued players: both are sent to the battle.
         Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", shown);
-        string rivalShown = JobHarness.LastShow(await rival);
+        string rivalShown = await rival;
         Assert.Contains("window UIRoot/Camera/BattleGround_Match (BattleGround_Match)", rivalShown);
         // The battle server's record, turn by turn, played on both screens to its end: the defender's hero
         // falls (1000 - 400 - 600), the attacker keeps 1000 - 300, after round 3; both see the result.
         Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.1 Rival\"", shown);
-        foreach (string screen in new[] { shown, rivalShown })
+        foreach (string screen in new[] { output, rivalShown })
         {
             Assert.Contains("Fighter/m_pobjLabelHP = \"700\"", screen);
             Assert.Contains("Fighter/m_pobjLabelHP = \"0\"", screen);
             Assert.Contains("RoundIndicator/m_pobjLabelRound = \"3\"", screen);
             Assert.Contains("(BattleGround_MatchResult)", screen);
+            Assert.Contains("errors: none", screen);
         }
+        // The contest: the pair server's star level, the battle's bonus in the result box (the winner's +1, the loser's -1).
+        Assert.Contains("ContestModeInterface/m_labelPeakGrade = \"1\"", output);
+        Assert.Contains("MatchResult/Count = \"1\"", output);
+        Assert.Contains("MatchResult/Symbol = \"+\"", output + rivalShown);
+        Assert.Contains("MatchResult/Symbol = \"-\"", output + rivalShown);
+        // The king ranks from the master server.
+        Assert.Contains("KingRankInterface/m_Cycle/m_objGrids/001/m_labelRate = \"66%\"", JobHarness.LastShow(output));
+        // The watch list: the match being played, with its two players.
+        string watched = await watcher;
+        Assert.Contains("m_objGrids/000/m_labelNameL = \"", watched);
+        Assert.Contains("m_objGrids/000/m_labelNameR = \"", watched);
+        Assert.Contains("errors: none", watched);
     }
 
     [Fact]
-    public void FriendsSearchFindsThePlayerByNicknameAndApplies()
+    public async Task FriendsSearchFindsThePlayerByNicknameAndAppliesThenEnergyAndDelete()
     {
         const string S = "UIRoot/Camera/SearchFriendInterface/";
-        string output = JobHarness.Run(
-            "click UIRoot/Camera/MainInterface/OnSociety\nwait 1\n" +
-            "click UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\n" +
-            "click UIRoot/Camera/FriendListInterface/OnClickSearchButton\nwait 2\n" +
+        const string F = "UIRoot/Camera/FriendListInterface/";
+        const string Chat = "UIRoot/Camera/ChatUI(Clone)/";
+        const string Friends = "click UIRoot/Camera/MainInterface/OnSociety\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\n";
+        const string Say = "click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 2\ntype " + Chat + "m_pobjInput ";
+        Task<string> rival = null;
+        string output = JobHarness.Run("click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 20\n" + Friends +
+            "click " + F + "OnClickSearchButton\nwait 2\n" +
             "type " + S + "m_bojSearchLabel Riv\nclick " + S + "OnSearchButton\nwait 2\nshow\n" +
-            "click " + S + "m_objGrids/friendPanel_black_0\nclick " + S + "OnClickApplyButton\nwait 2\nshow",
-            JobHarness.Rival(null));
+            "click " + S + "m_objGrids/friendPanel_black_0\nclick " + S + "OnClickApplyButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            Say + "Applied\nclick " + Chat + "OnSubmit\nuntil Energy sent\n" +
+            // The rival agreed and sent energy: the reopened list has him, his energy is collected, then he is deleted.
+            "click " + S + "OnClickBackButton\nclick " + F + "OnClickBack\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\n" +
+            "click " + F + "m_btnEnergy\nclick " + F + "m_objGrids/000/m_objEnergy/m_btnEnergySurplus\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
+            "click " + F + "m_objGrids/000/OnClickFriend\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickDelFriend\nwait 1\n" +
+            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickClose\n" +
+            "click " + F + "OnClickBack\nclick " + F + "OnClickBack\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\nshow\nerrors",
+            JobHarness.Rival("click UIRoot/Camera/MainInterface/m_pobjChatHints\nuntil Applied\n" + Friends +
+                "click " + F + "OnClickNoticeButton\nwait 2\nclick UIRoot/Camera/FriendApplyInterface/m_objGrids/friendPanel_black_0\n" +
+                "click UIRoot/Camera/FriendApplyInterface/OnAgree\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 2\nshow\n" +
+                "click " + F + "OnClickBatch\nwait 1\nclick UIRoot/Camera/Batch_Operate_MsgBox/OnClickLeft\nwait 3\n" +
+                Say + "Energy sent\nclick " + Chat + "OnSubmit\nwait 3\nerrors", t => rival = t));
         string found = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The account whose nickname holds the typed text, with its level; none are friends yet.
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objName = \"Rival\"", found);
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objLevel = \"1\"", found);
         Assert.Contains(S + "m_objLabelFriendCnt = \"0/20\"", found);
-        Assert.Contains("(Alpha_MsgBox)", JobHarness.LastShow(output));
+        Assert.Contains("(Alpha_MsgBox)", output.Substring(output.IndexOf("OnClickApplyButton", StringComparison.Ordinal)));
+        // The rival agreed (the tester is on his list) and sent energy to all his friends; the tester collected it.
+        string rivalShown = await rival;
+        Assert.Contains(F + "m_objGrids/000/m_objName = \"Tester\"", rivalShown);
+        Assert.Contains("errors: none", rivalShown);
+        Assert.Contains("Alpha_MsgBox/info = \"Energy received.\"", output);
+        // Deleted: the reopened list is empty.
+        Assert.Contains(F + "m_objLabelFriendCnt = \"0/20\"", JobHarness.LastShow(output));
+        Assert.DoesNotContain(F + "m_objGrids/000", JobHarness.LastShow(output));
+        Assert.Contains("errors: none", output);
     }
 
     [Fact]
@@ -63,8 +113,9 @@ public class JobsSocialTests
             "click UIRoot/Camera/SignUpInterface/OnClickSignUp\nwait 3\n" +
             "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
             "click " + M + "OnClickCollect\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
-            "click " + M + "OnClickProp\nwait 2\nshow\nclick UIRoot/Camera/PowerBattleShop/OnGUIRetrun\n" +
-            "click " + M + "OnClickRank\nwait 2\nshow");
+            "click " + M + "OnClickProp\nwait 2\nshow\nclick UIRoot/Camera/PowerBattleShop/m_UIGrid/m_GoodsElement(Clone)\n" +
+            "click UIRoot/Camera/PowerBattleShop/OnGUIBuy\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click UIRoot/Camera/PowerBattleShop/OnGUIRetrun\nclick " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/ForceRankInterface/OnClickRecords\nwait 2\nshow\nerrors");
         string signUp = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // Battle phase (openStatus 2) and the server's 3725 s shown as hours:minutes:seconds.
         Assert.Contains("SignUpInterface/m_strlabelStatus = \"Faction battle ends in\"", signUp);
@@ -80,7 +131,11 @@ public class JobsSocialTests
         Assert.Contains("Alpha_MsgBox/info = \"You collected 12 stones for your faction.\"", map);
         Assert.Contains(M + "m_labelHonor = \"135\"", map);
         Assert.Contains("/m_labelName = \"Scout Report\"", output);
+        // The first buff bought at its 20 gems (100 less 20), then the ranks and the player's fight records.
+        Assert.Contains("PowerBattleShop/m_labelCash = \"80\"", output);
         Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", JobHarness.LastShow(output));
+        Assert.Contains("ForceBattleRecordsInterface/m_objGrids/001/m_labelName = \"Garrick\"", JobHarness.LastShow(output));
+        Assert.Contains("errors: none", output);
     }
 
     [Fact]
