@@ -7,13 +7,27 @@ public class JobsPveTests
     const string Result = "UIRoot/Camera/Battle_Result_MsgBox/";
 
     [Fact]
-    public void WorldMapShowsTheUnlockedMapsByName()
+    public void WorldMapPointOpensItsMapWhoseStageIsFoughtExploredAndTurnedNightmare()
     {
-        string shown = JobHarness.LastShow(JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\n"));
+        const string Map = "UIRoot/Camera/MapUI/", Stage = "UIRoot/Camera/StageUI/";
+        string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nshow\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_szobjButtons/0\nwait 10\nshow\n" +
+            "click " + Result + "OnSureButton\nwait 3\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nclick " + Stage + "m_pobjButtonExplore\nwait 3\nshow\n" +
+            "click UIRoot/Camera/Slider_MsgBox\nwait 1\nkey Escape\nwait 1\nclick " + Map + "OnUpgradeMap\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 3\n" +
+            "click UIRoot/Camera/Alpha_MsgBox\nclick " + Map + "Map_1/m_pobjContent/1\nwait 2\nshow\nerrors\n");
         // Map 1 is active in mapstage.php?do=GetUserMapStages: named from the map table; map 2 is locked (no name).
-        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map1/mapName = \"1.Plains\"", shown);
-        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map2/OnClick", shown);
-        Assert.DoesNotContain("map2/mapName", shown);
+        Assert.Contains("MapSelectorUI/world_map_1(Clone)/map1/mapName = \"1.Plains\"", output);
+        Assert.DoesNotContain("map2/mapName", output);
+        // Map point 1, picked through the rendered mask, opens map 1; its first stage is won with the first win's coins.
+        Assert.Contains("MapUI/m_pobjLabelName = \"Plains\"", output);
+        Assert.Contains("Battle_Result_MsgBox/m_pobjLabelCoins = \"300\"", output);
+        Assert.Contains("Map_1/m_pobjContent/2/m_pobjName = \"Old Mill\"", output);
+        Assert.Contains("Coin_Exp_Brief(Clone)/m_pobjLabelCoins = \"X10\"", output);
+        // In nightmare mode the map starts over (no stars) and its stage costs the nightmare energy.
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("MapUI/m_pobjStarCount = \"0 / 6\"", shown);
+        Assert.Contains("StageUI/m_pobjPower = \"3\"", shown);
+        Assert.Contains("errors: none", shown);
     }
 
     [Fact]
@@ -26,6 +40,23 @@ public class JobsPveTests
         // Floor 3 of TotalLayer 5; 4 monsters, none slain before: the won fight on the first cell makes it 1/4.
         Assert.Contains("MazeShow/m_pobjLabelFloor = \"3/5\"", shown);
         Assert.Contains("MazeShow/m_pobjLabelMob = \"1/4\"", shown);
+        // The mystic maze's name comes from the language table, not its raw key.
+        Assert.Contains("MazeShow/m_pobjName = \"Mystic Tower\"", shown);
+    }
+
+    [Fact]
+    public void MapMazeEnteredFromItsStageFightsTwoCellsAndResets()
+    {
+        const string Cell = "click UIRoot/Camera/MazeShow/m_pobjMaze/", Enter = "click UIRoot/Camera/MazeUI/m_pobjMazeButton\nwait 2\n";
+        string output = JobHarness.Run(Main + "OnButtonMap\nwait 3\nclick UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" +
+            "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/3\nwait 3\n" + Enter + Cell + "1\nwait 8\nclick " + Result + "OnSureButton\nwait 3\n" +
+            Cell + "3\nwait 8\nclick " + Result + "OnSureButton\nwait 3\nshow\nclick UIRoot/Camera/MazeShow/ButtonBack\nwait 2\n" +
+            "click UIRoot/Camera/MazeUI/OnResetMaze\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\n" + Enter + "show\nerrors");
+        // Cells 1 and 3 of floor 1 hold monsters: two won fights slay 2 of its 3; the reset brings the floor back whole.
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"2/3\"", output);
+        string shown = JobHarness.LastShow(output);
+        Assert.Contains("MazeShow/m_pobjLabelMob = \"0/3\"", shown);
+        Assert.Contains("errors: none", shown);
     }
 
     [Fact]
@@ -73,7 +104,7 @@ public class JobsPveTests
     [Fact]
     public void DungeonSweepsThenShowsTheNextFloorAndAFloorFight()
     {
-        string output = JobHarness.Run(Main + "OnClickArenan\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
+        string output = JobHarness.Run(Main + "m_buttonArena\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
             "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
             "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
             "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");
