@@ -24,23 +24,32 @@ static class JobHarness
             Servers.Account a = servers.Create("tester", "secret1", string.Empty);
             a.NickSet = true;
             a.UserInfo["NickName"] = "Tester";
+            s_others = new System.Collections.Generic.List<System.Threading.Tasks.Task>();
             if (setUp != null) setUp(servers);
             return BootTests.Play(servers, ToMainScreen + commands + "\nquit\n");
         }
-        finally { servers.Stop(); }
+        finally
+        {
+            // The other players end their own commands before the servers stop.
+            System.Threading.Tasks.Task.WhenAll(s_others).ContinueWith(t => { }).Wait(120000);
+            servers.Stop();
+        }
     }
 
-    /// <summary>A second player, "Rival" (a friend of the tester if asked), who logs in next to the tester and runs the given commands.</summary>
-    public static Action<Servers.StandIns> Rival(string commands, Action<System.Threading.Tasks.Task<string>> started = null, bool friend = false)
+    [ThreadStatic] static System.Collections.Generic.List<System.Threading.Tasks.Task> s_others;
+
+    /// <summary>A second player, "Rival" (or another name; a friend of the tester if asked), who logs in next to the tester and runs the given commands.</summary>
+    public static Action<Servers.StandIns> Rival(string commands, Action<System.Threading.Tasks.Task<string>> started = null, bool friend = false, string name = "Rival")
     {
         return servers =>
         {
-            Servers.Account a = servers.Create("rival", "secret1", string.Empty);
+            Servers.Account a = servers.Create(name.ToLowerInvariant(), "secret1", string.Empty);
             a.NickSet = true;
-            a.UserInfo["NickName"] = "Rival";
+            a.UserInfo["NickName"] = name;
             if (friend) servers.MakeFriends(servers.Accounts["tester"], a);
             if (commands == null) return;
-            var play = System.Threading.Tasks.Task.Run(() => BootTests.Play(servers, ToMainScreen.Replace("tester", "rival") + commands + "\nquit\n"));
+            var play = System.Threading.Tasks.Task.Run(() => BootTests.Play(servers, ToMainScreen.Replace("tester", name.ToLowerInvariant()) + commands + "\nquit\n"));
+            s_others?.Add(play);
             if (started != null) started(play);
         };
     }

@@ -25,10 +25,7 @@ public class JobsSocialTests
         string output = JobHarness.Run(Match + "click UIRoot/Camera/ContestModeInterface/OnClickRank\nwait 2\nshow\nerrors", s =>
         {
             JobHarness.Rival(Match + "errors", t => rival = t)(s);
-            Servers.Account a = s.Create("watcher", "secret1", string.Empty);
-            a.NickSet = true;
-            a.UserInfo["NickName"] = "Watcher";
-            watcher = Task.Run(() => BootTests.Play(s, JobHarness.ToMainScreen.Replace("tester", "watcher") + Watch + "\nquit\n"));
+            JobHarness.Rival(Watch, t => watcher = t, name: "Watcher")(s);
         });
         string shown = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
         // The season's time left from the server's countdown (93784 s), the deck from the card groups.
