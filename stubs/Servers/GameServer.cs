@@ -14,7 +14,7 @@ using System.Text.Json.Nodes;
 
 namespace Servers
 {
-    class GameServer
+    partial class GameServer
     {
         public string EncryptedKey = "1234567890";   // the client's m_strEncryptedKey
 
@@ -25,6 +25,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_sold = new ConcurrentDictionary<Account, List<string>>();   // "card 3", "rune 2"
         readonly ConcurrentDictionary<Account, JsonArray> m_chips = new ConcurrentDictionary<Account, JsonArray>();   // the account's card chips (GetCardChip's CardChips)
         readonly ConcurrentDictionary<string, string[]> m_decks = new ConcurrentDictionary<string, string[]>();   // "uid/group": card ids, rune ids
+        readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
         class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
@@ -37,6 +38,7 @@ namespace Servers
         readonly ConcurrentDictionary<Account, List<string>> m_claimed = new ConcurrentDictionary<Account, List<string>>();   // "welfare <type>/<id>", "login <range>": rewards claimed
         readonly Dictionary<string, int> m_worships = new Dictionary<string, int>();   // worship type: times honoured here
         readonly ConcurrentDictionary<Account, bool> m_swept = new ConcurrentDictionary<Account, bool>();   // the dungeon sweep was used
+        readonly ConcurrentDictionary<Account, int> m_fightTurns = new ConcurrentDictionary<Account, int>();   // the manual turns played of the account's map stage fight
         readonly ConcurrentDictionary<string, string> m_showcases = new ConcurrentDictionary<string, string>();   // uid: the profile's showcase ("box_usercard|...")
         readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
         readonly ConcurrentDictionary<int, Team> m_teams = new ConcurrentDictionary<int, Team>();   // tid: a co-op maze team in its tower
@@ -198,6 +200,7 @@ namespace Servers
                 Maze(op, fields, reply["data"], acc);
             if (file == "legion")
                 Legion(op, fields, reply, acc);
+            PveEvents(file, op, fields, reply, acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
@@ -304,6 +307,14 @@ namespace Servers
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // The account's own challenges in its compete-king battle log name it as the challenger.
+            if (file == "arenaking" && op == "BattleLog")
+                foreach (JsonNode row in (JsonArray)reply["data"])
+                    if ((string)row["Challenger"] == string.Empty)
+                        row["Challenger"] = acc.UserInfo["NickName"]?.DeepClone();
+            // A compete-king battle log's replay: the account against the player of the log row it was asked from.
+            if (file == "arenaking" && op == "BattleDetail")
+                ArenaFighters(reply["data"], acc, "arenaking", "BattleLog", "", "Url", file + ".php?do=" + op + "&id=" + args["id"]);
             // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
                 || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
@@ -311,6 +322,24 @@ namespace Servers
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
+            // A saved peak arena defence group is the account's: its later arena info holds the cards and runes it was saved with
+            // (and no hourly reward once it was received).
+            if (file == "peakarena" && op == "SaveUserCardGroup")
+                m_peakGroups[acc.Uid + "/" + Str(fields, "GroupId")] = new[] { Str(fields, "CardIds"), Str(fields, "RuneIds") };
+            if (file == "peakarena" && op == "ReceiveReward")
+                m_peakGroups[acc.Uid + "/received"] = new string[0];
+            if (file == "peakarena" && op == "Default")
+            {
+                if (m_peakGroups.ContainsKey(acc.Uid + "/received"))
+                    reply["data"]["OnlineReward"] = "0";
+                JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
+                foreach (JsonNode group in (JsonArray)reply["data"]["DefCardGroup"])
+                    if (m_peakGroups.TryGetValue(acc.Uid + "/" + (string)group["GroupId"], out string[] saved))
+                    {
+                        group["Cards"] = Pick(cards, "UserCardId", saved[0]);
+                        group["Runes"] = Pick(runes, "UserRuneId", saved[1]);
+                    }
+            }
             if (file == "card" && op == "GetCardGroup")
             {
                 JsonNode cards = m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], runes = m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"];
@@ -670,6 +699,20 @@ namespace Servers
         string MapStages(string file, string op, JsonObject fields, JsonNode reply, Account acc)
         {
             JsonNode Progress(string f, string o) => m_mapStages.GetOrAdd(acc.Uid + "/" + f + "/" + o, k => m_servers.ReadData(f, o)["data"]);
+            // A fight the player steers (isManual 1) goes by the turns its reply lists under "manual" (the opening, then one
+            // a manual turn); past them, or let run, the reply's own data plays out the rest (the turns not played first).
+            JsonArray turns = reply["manual"] as JsonArray;
+            if (turns != null)
+            {
+                ((JsonObject)reply).Remove("manual");
+                int turn = op == "Battle" ? m_fightTurns.GetOrAdd(acc, 0) : 0;
+                m_fightTurns[acc] = op == "Battle" ? turn + 1 : 0;
+                if (Str(fields, "isManual") == "1" && turn < turns.Count)
+                    reply["data"] = turns[turn].DeepClone();
+                else if (op == "Battle")
+                    reply["data"]["Battle"] = new JsonArray(turns.Skip(turn).SelectMany(t => (JsonArray)t["Battle"])
+                        .Concat((JsonArray)reply["data"]["Battle"]).Select(r => r.DeepClone()).ToArray());
+            }
             JsonNode data = reply["data"], user = acc.UserInfo;
             lock (acc)
             {
@@ -677,7 +720,8 @@ namespace Servers
                 {
                     user["Cash"] = (int)user["Cash"] - (int)data["Cash"];
                     user["Energy"] = (int)user["Energy"] + 60;
-                    data["EnergyBuyCount"] = user["EnergyBuyCount"] = (int)user["EnergyBuyCount"] + 1;
+                    user["EnergyBuyCount"] = (int)user["EnergyBuyCount"] + 1;
+                    data["EnergyBuyCount"] = (int)user["EnergyBuyCount"];
                     return null;
                 }
                 if (op == "GetUserMapStages" || op == "GetMapHardState")
