@@ -29,6 +29,8 @@ public class JobsProfileTests
         Assert.Contains("PlayerInfo/m_labPlayerName = \"Lv.30 Tester\"", shown);
         // Normal and hard map stars added up (30 + 12).
         Assert.Contains("PlayerInfo/m_labMapStars = \"42\"", shown);
+        Assert.Contains("PlayerInfo/m_labLastLoginDate = \"Online just now\"", shown);   // the account's own login, with its friends count
+        Assert.Contains("PlayerInfo/m_strlabFriendsNum = \"Friends: 0\"", shown);
         Assert.Contains("m_cards/0/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Frost Drake\"", shown);
         Assert.Contains("m_cards/1/m_tsfCardParent/CardShowMiddle(Clone)/m_labCardName = \"Savage Brute\"", shown);
     }
@@ -48,11 +50,14 @@ public class JobsProfileTests
     {
         const string W = "UIRoot/Camera/Menu_Achievement/";
         string output = JobHarness.Run(Menu + "OnClickAchievement\nwait 2\nshow\n" +
-            "click " + W + "m_objListGrids/00001/OnClickPoint\nwait 2\nshow");
+            "click " + W + "m_objListGrids/00001/OnClickPoint\nwait 2\nshow\n" +
+            "click " + W + "OnClickBack\nwait 1\nclick UIRoot/Camera/GameMenu/OnClickAchievement\nwait 2\nclick " + W + "OnClickReceive\nwait 2\nshow");
         // Two of three reached; progress against the target.
         Assert.Contains(W + "m_labelCnt = \"2/3\"", output);
         Assert.Contains("m_objListGrids/3/m_objAmount = \"7/50\"", output);
         Assert.Contains("Coin_Brief(Clone)/m_pobjLabelDiscp = \"500\"", JobHarness.LastShow(output));
+        // Received once: claiming all again adds nothing to the 100 gems and the 10 received.
+        Assert.Contains("MainInterface/m_pobjGemLabel = \"110\"", JobHarness.LastShow(output));
     }
 
     [Fact]
@@ -68,6 +73,7 @@ public class JobsProfileTests
         string shown = JobHarness.LastShow(output);
         Assert.Contains("BattleGround/RoundIndicator/m_pobjLabelRound = \"3\"", shown);
         Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelHP = \"0\"", shown);
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.9 Brena\"", shown);   // the player of the record's row
         Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", shown);
     }
 
