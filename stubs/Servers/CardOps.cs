@@ -40,8 +40,6 @@ namespace Servers
             }
             if (file == "evolution" && op == "SetSkill")
                 Edit(acc, "card " + Str(fields, "UserCardId1"), "SkillNew", Str(fields, "SkillId"));
-            if (file == "force" && op == "UpgradeCardForce")
-                Edit(acc, "card " + Str(fields, "userCardId"), Str(fields, "type") == "1" ? "AddHp" : "AddAtk", Str(fields, "type") == "1" ? data["HP"] : data["Atk"]);
             // Enhance, evolve and wash: the coins their reply names.
             if ((file == "streng" && (op == "Card" || op == "Rune")) || (file == "evolution" && (op == "Default" || op == "Wash")))
                 Pay(acc, "Coins", (int)data["Coins"]);
@@ -59,21 +57,38 @@ namespace Servers
             }
             if (file == "cardchip" && op == "CompositeChip")
                 Pay(acc, "Coins", (int)m_servers.ReadData("cardchip", "GetCardChip")["data"]["CardChips"].AsArray().First(c => (string)c["CardId"] == Str(fields, "ChipId"))["Coins"]);
-            // A power promotion raises what was picked (type 0 attack, 1 HP) to the next force level and costs that level's price.
+            // A power promotion raises what was picked (type 0 attack, 1 HP) a force level, each level worth the data's step
+            // (next less current) and costing its price; the card keeps its levels and force (AddAtk, AddHp).
             if (file == "force" && (op == "GetUserCardForce" || op == "UpgradeCardForce"))
             {
-                JsonNode force = m_servers.ReadData("force", "GetUserCardForce")["data"], atk = force["AtkInfo"], hp = force["HpInfo"];
-                bool isHp = Str(fields, "type") == "1";
+                JsonNode force = m_servers.ReadData("force", "GetUserCardForce")["data"];
+                JsonObject card = m_cardEdits.GetOrAdd(acc.Uid + "/card " + Str(fields, "userCardId"), k => new JsonObject());
+                var levels = new[] { ("AtkInfo", "Atk", "AddAtk"), ("HpInfo", "Hp", "AddHp") }.Select(f => (f, lv: (int?)card[f.Item2 + "Lv"] ?? (int)force[f.Item1]["CurLv"])).ToArray();
+                JsonNode Value(string info, string key, int lv) => (int)force[info]["Cur" + key] + (lv - (int)force[info]["CurLv"]) * ((int)force[info]["Next" + key] - (int)force[info]["Cur" + key]);
                 if (op == "UpgradeCardForce")
                 {
-                    data["Level"] = (isHp ? hp : atk)["NextLv"].DeepClone();
-                    data["Atk"] = (isHp ? atk["CurAtk"] : atk["NextAtk"]).DeepClone();
-                    data["HP"] = (isHp ? hp["NextHp"] : hp["CurHp"]).DeepClone();
-                    Pay(acc, "Coins", (int)(isHp ? hp : atk)["Coins"]);
-                    Pay(acc, "Cash", (int)(isHp ? hp : atk)["Cash"]);
+                    int i = Str(fields, "type") == "1" ? 1 : 0;
+                    JsonNode info = force[levels[i].f.Item1];
+                    Pay(acc, "Coins", (int)info["Coins"]);
+                    Pay(acc, "Cash", (int)info["Cash"]);
+                    levels[i].lv++;
+                    data["Level"] = levels[i].lv;
+                    data["Atk"] = Value("AtkInfo", "Atk", levels[0].lv);
+                    data["HP"] = Value("HpInfo", "Hp", levels[1].lv);
+                    foreach (var (f, lv) in levels)
+                        Edit(acc, "card " + Str(fields, "userCardId"), f.Item2 + "Lv", lv, f.Item3, Value(f.Item1, f.Item2, lv));
                 }
                 else
+                {
+                    foreach (var (f, lv) in levels)
+                    {
+                        data[f.Item1]["CurLv"] = lv;
+                        data[f.Item1]["NextLv"] = lv + 1;
+                        data[f.Item1]["Cur" + f.Item2] = Value(f.Item1, f.Item2, lv);
+                        data[f.Item1]["Next" + f.Item2] = Value(f.Item1, f.Item2, lv + 1);
+                    }
                     Balance(data, acc);
+                }
             }
             if (file == "evolution" && op == "SetSkill")
                 Pay(acc, "Coins", (int)m_servers.ReadData("evolution", "Preview")["data"]["Coins"]);
