@@ -38,6 +38,8 @@ namespace Servers
                     .First(c => (string)c["UserCardId"] == Str(fields, "UserCardId1"))["WashTime"]);
                 Edit(acc, "card " + Str(fields, "UserCardId1"), "Evolution", 1, "SkillNew", data["SkillNew"], "WashTime", (op == "Wash" ? washes + 1 : washes).ToString());
             }
+            if (file == "superwash" && op == "Wash")
+                Edit(acc, "card " + Str(fields, "UserCardId"), "SkillNew", data["SkillNew"]);
             if (file == "evolution" && op == "SetSkill")
                 Edit(acc, "card " + Str(fields, "UserCardId1"), "SkillNew", Str(fields, "SkillId"));
             // Enhance, evolve and wash: the coins their reply names.
