@@ -114,7 +114,7 @@ namespace Servers
             if (file == "shop" && op == "GetGoods")
                 foreach (JsonNode g in data.AsArray())
                     g["Count"] = m_bought.GetValueOrDefault(acc.Uid + "/" + (string)g["GoodsId"]).ToString();
-            // The cards drawn, redeemed or exchanged join the account's cards; a gift code's coins and gems are its, once.
+            // The cards drawn, redeemed, composed or exchanged join the account's cards; a gift code's coins and gems are its, once.
             if (file == "shop" && op == "Buy")
                 foreach (string id in ((string)data).Split('_', System.StringSplitOptions.RemoveEmptyEntries))
                     Gain(acc, id);
@@ -127,6 +127,8 @@ namespace Servers
                 foreach (string money in new[] { "Coins", "Cash", "Ticket", "Energy" })
                     Pay(acc, money, -int.Parse((string)data[money]));
             }
+            if (file == "cardchip" && op == "CompositeChip")
+                Gain(acc, Str(fields, "ChipId"));
             if (file == "collectCard" && op == "Exchange")
             {
                 Gain(acc, (string)data["CardId"]);
