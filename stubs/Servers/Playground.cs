@@ -46,7 +46,14 @@ namespace Servers
                             m_tokens[suid] -= (int)ante["token"];
                         m_rounds.Insert(0, new KeyValuePair<string, JsonObject>(suid, new JsonObject { ["id"] = form["id"], ["antes"] = JsonNode.Parse(form["antes"]) }));
                         break;
-                    case "getPrize":
+                    case "getPrize":   // the round's prize is the player's only where it bet on the slot the wheel stops on
+                        bool bet = false;
+                        foreach (var round in m_rounds)
+                            if (round.Key == suid && (string)round.Value["id"] == form["id"])
+                                foreach (var ante in round.Value["antes"].AsArray())
+                                    bet |= (int)ante["id"] == (int)reply["prize"]["id"];
+                        if (!bet)
+                            reply["prize"]["token"] = 0;
                         m_tokens[suid] += (int?)reply["prize"]["token"] ?? 0;
                         foreach (var round in m_rounds)
                             if (round.Key == suid && (string)round.Value["id"] == form["id"] && round.Value["prize"] == null)
