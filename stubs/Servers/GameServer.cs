@@ -201,6 +201,7 @@ namespace Servers
             if (file == "legion")
                 Legion(op, fields, reply, acc);
             PveEvents(file, op, fields, reply, acc);
+            PvpEvents(file, op, fields, reply, acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
@@ -684,11 +685,22 @@ namespace Servers
             JsonNode rows = m_servers.ReadData(file, op)["data"];
             if (list.Length > 0)
                 rows = rows[list];
+            bool listed = false;
             foreach (JsonNode c in rows is JsonArray a ? a : ((JsonObject)rows).Select(p => p.Value))
                 if (c[key]?.ToString() == value)
+                {
+                    listed = true;
                     foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
                         if (c[k] != null)
                             battle["DefendPlayer"][k] = c[k].DeepClone();
+                }
+            // A player challenged from a profile (not on the list): the account of that uid defends.
+            Account other = listed || key != "Uid" ? null : m_servers.FindByUid(value);
+            if (other != null)
+            {
+                battle["DefendPlayer"]["Uid"] = value;
+                PlayerFields(battle["DefendPlayer"], other, "Level");
+            }
         }
 
         /// <summary>

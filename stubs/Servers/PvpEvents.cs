@@ -1,0 +1,103 @@
+// Stand-in for the game server's PvP operations that depend on the account (free and ranked arena, cup, legion battle
+// records, peak arena shop, force and cross-server ranks): its waits, attempts, sign-ups and purchases, kept while the
+// server runs. Prices are the ones the data files list (or the client's own price of a wait); the account pays them.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    partial class GameServer
+    {
+        readonly ConcurrentDictionary<string, DateTime> m_arenaWaits = new ConcurrentDictionary<string, DateTime>();   // "uid/FreeFight", "uid/RankFight": the arena fight wait's end
+        readonly ConcurrentDictionary<string, bool> m_cupSignUps = new ConcurrentDictionary<string, bool>();   // "uid/type": signed up for that cup
+        readonly ConcurrentDictionary<Account, List<string>> m_peakBought = new ConcurrentDictionary<Account, List<string>>();   // the peak shop's goods bought, "refresh" a refresh
+
+        void PvpEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
+        {
+            JsonNode data = reply["data"];
+            // An arena fight starts the wait its reply names; the lists show what is left of it. Buying it off costs the
+            // client's price: 5 gems (free battle) or 1 gem (ranked) a started minute. A ranked fight uses an attempt.
+            string wait = file != "arena" ? null : op == "FreeFight" || op == "GetCompetitors" || op == "BuyFreeTime" ? "/FreeFight"
+                : op == "RankFight" || op == "GetRankCompetitors" || op == "BuyTime" ? "/RankFight" : null;
+            if (wait != null && data["Countdown"] != null && op.EndsWith("Fight"))
+                m_arenaWaits[acc.Uid + wait] = DateTime.Now.AddSeconds((int)data["Countdown"]);
+            int left = wait == null ? 0 : (int)Math.Ceiling(Math.Max(0, (m_arenaWaits.GetValueOrDefault(acc.Uid + wait) - DateTime.Now).TotalSeconds));
+            if (op == "GetCompetitors" || op == "GetRankCompetitors")
+                data["Countdown"] = left;
+            if (op == "BuyFreeTime" || op == "BuyTime")
+            {
+                data["Cash"] = Pay(acc, "Cash", (left / 60 + (left % 60 > 0 ? 1 : 0)) * (op == "BuyFreeTime" ? 5 : 1));
+                m_arenaWaits[acc.Uid + wait] = DateTime.Now;
+            }
+            if (file == "arena" && op == "RankFight")
+                acc.UserInfo["RankTimes"] = Math.Max(0, (int)acc.UserInfo["RankTimes"] - 1);
+            if (file == "arena" && op == "BuyRankTime")
+            {
+                acc.UserInfo["RankTimes"] = (int)acc.UserInfo["RankTimes"] + 1;
+                Pay(acc, "Cash", (int)data["Cash"]);
+            }
+            // A cup sign-up is the account's (isApply 2: signed up), paid with the entry fee, coins (type 1) or gems (type 2);
+            // dealing a new deck costs the price the sign-up named.
+            string type = Str(fields, "type"), money = type == "2" ? "Cash" : "Coins";
+            if (file == "melee" && op == "Apply")
+            {
+                m_cupSignUps[acc.Uid + "/" + type] = true;
+                Pay(acc, money, int.Parse((string)m_servers.ReadData("melee", "GetInfo")["data"][type == "2" ? "cash" : "coins"]["EntryFee"]));
+            }
+            if (file == "melee" && op == "ResetCardGroupAll")
+                Pay(acc, money, (int)m_servers.ReadData("melee", "Apply")["data"]["ResetPrice"]);
+            if (file == "melee" && op == "GetInfo")
+                foreach (var (cup, t) in new[] { ("coins", "1"), ("cash", "2") })
+                    if (m_cupSignUps.ContainsKey(acc.Uid + "/" + t))
+                        data[cup]["isApply"] = "2";
+            // A legion battle record search: the records the nickname fought in.
+            if (file == "legionattack" && op == "GetFightRecords" && Str(fields, "NickName") != string.Empty)
+                ((JsonArray)data["legionFightInfo"]).RemoveAll(r => (string)r["attackNickName"] != Str(fields, "NickName") && (string)r["defendNickName"] != Str(fields, "NickName"));
+            // The peak arena shop: a good is bought at its price in arena coins, a refresh costs the gems the shop lists.
+            List<string> bought = m_peakBought.GetOrAdd(acc, a => new List<string>());
+            JsonNode shop = m_servers.ReadData("peakarena", "GetExchangeGoods")["data"];
+            lock (bought)
+            {
+                if (file == "peakarena" && op == "SaveExchangeGoods")
+                {
+                    data["PeakCurrency"] = int.Parse((string)((JsonArray)shop["Goods"]).First(g => (string)g["GoodsId"] == Str(fields, "GoodsId"))["Price"]);
+                    bought.Add(Str(fields, "GoodsId"));
+                }
+                if (file == "peakarena" && op == "GetExchangeGoods")
+                {
+                    if (Str(fields, "Type") == "Refresh")
+                    {
+                        Pay(acc, "Cash", (int)data["RefreshCash"]);
+                        bought.Add("refresh");
+                    }
+                    data["RefreshTimes"] = (int)data["RefreshTimes"] + bought.Count(b => b == "refresh");
+                    foreach (JsonNode g in (JsonArray)data["Goods"])
+                        if (bought.Contains((string)g["GoodsId"]))
+                        {
+                            g["IsBuy"] = "1";
+                            data["ArenaReward"] = (int.Parse((string)data["ArenaReward"]) - int.Parse((string)g["Price"])).ToString();
+                        }
+                }
+            }
+            // The rank list around the player: the account's own row is the one without a uid.
+            if (op == "GetMyRankList")
+                foreach (JsonNode row in (JsonArray)data["rankList"])
+                    if ((string)row["uid"] == string.Empty)
+                    {
+                        row["uid"] = acc.Uid;
+                        row["nickName"] = acc.UserInfo["NickName"]?.DeepClone();
+                        row["level"] = acc.UserInfo["Level"]?.ToString();
+                        row["avatar"] = acc.UserInfo["Avatar"]?.ToString();
+                        row["sex"] = acc.UserInfo["Sex"]?.ToString();
+                    }
+            // The cross-server matches: the one the account bet on shows as bet (BetStatus 2).
+            if (file == "crossServerBattle" && op == "GetMatchInfo" && m_bets.ContainsKey(acc))
+                foreach (JsonNode match in (JsonArray)data["matchRule"][0]["BattleServer"])
+                    if ((string)match["BattleId"] == (string)m_servers.ReadData("bet", "GetOdds")["data"]["BattleId"])
+                        match["BetStatus"] = "2";
+        }
+    }
+}
