@@ -18,11 +18,12 @@ namespace Servers
         void PvpEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
         {
             JsonNode data = reply["data"];
-            // An arena fight starts the wait its reply names; the lists show what is left of it. Buying it off costs the
-            // client's price: 5 gems (free battle) or 1 gem (ranked) a started minute. A ranked fight uses an attempt.
+            // An arena fight from the lists (not a challenge from a profile, NoChip) starts the wait its reply names; the lists
+            // show what is left of it. Buying it off costs the client's price: 5 gems (free battle) or 1 gem (ranked) a
+            // started minute. A ranked fight uses an attempt.
             string wait = file != "arena" ? null : op == "FreeFight" || op == "GetCompetitors" || op == "BuyFreeTime" ? "/FreeFight"
                 : op == "RankFight" || op == "GetRankCompetitors" || op == "BuyTime" ? "/RankFight" : null;
-            if (wait != null && data["Countdown"] != null && op.EndsWith("Fight"))
+            if (wait != null && data["Countdown"] != null && op.EndsWith("Fight") && Str(fields, "NoChip") != "1")
                 m_arenaWaits[acc.Uid + wait] = DateTime.Now.AddSeconds((int)data["Countdown"]);
             int left = wait == null ? 0 : (int)Math.Ceiling(Math.Max(0, (m_arenaWaits.GetValueOrDefault(acc.Uid + wait) - DateTime.Now).TotalSeconds));
             if (op == "GetCompetitors" || op == "GetRankCompetitors")

@@ -29,6 +29,15 @@ public class JobsPvpTests
     }
 
     [Fact]
+    public void FreeBattleChallengeFromAFriendsProfileFightsThatPlayer()
+    {
+        string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnSociety\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 2\n" +
+            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickFriend\nwait 2\nclick UIRoot/Camera/PlayerInfo/OnClickFight\nwait 10\nshow",
+            JobHarness.Rival(null, friend: true));
+        Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.30 Rival\"", JobHarness.LastShow(output));
+    }
+
+    [Fact]
     public void RankBattleFightsTheLadderAndCountsTheAttempt()
     {
         string output = JobHarness.Run(Arena +
