@@ -11,7 +11,7 @@ namespace Servers
 {
     partial class GameServer
     {
-        readonly ConcurrentDictionary<string, DateTime> m_arenaWaits = new ConcurrentDictionary<string, DateTime>();   // "uid/FreeFight", "uid/RankFight": the arena fight wait's end
+        readonly ConcurrentDictionary<string, DateTime> m_arenaWaits = new ConcurrentDictionary<string, DateTime>();   // "uid/FreeFight", "uid/RankFight": the arena fight wait's end; "uid/forceBattle", "uid/crossServerBattle": the move wait's end
         readonly ConcurrentDictionary<string, bool> m_cupSignUps = new ConcurrentDictionary<string, bool>();   // "uid/type": signed up for that cup
         readonly ConcurrentDictionary<Account, List<string>> m_peakBought = new ConcurrentDictionary<Account, List<string>>();   // the peak shop's goods bought, "refresh" a refresh
 
@@ -40,6 +40,19 @@ namespace Servers
                 acc.UserInfo["RankTimes"] = (int)acc.UserInfo["RankTimes"] + 1;
                 Pay(acc, "Cash", (int)data["Cash"]);
             }
+            // A force or cross-server move waits the seconds the fight reply names; buying the wait off costs a gem a second
+            // left (the client's price) and the reply carries the gems left.
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "ForceFight" && data["moveCD"] != null)
+                m_arenaWaits[acc.Uid + "/" + file] = DateTime.Now.AddSeconds((int)data["moveCD"]);
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "BuyCD")
+            {
+                Pay(acc, "Cash", (int)Math.Max(0, (m_arenaWaits.GetValueOrDefault(acc.Uid + "/" + file) - DateTime.Now).TotalSeconds));
+                m_arenaWaits[acc.Uid + "/" + file] = DateTime.Now;
+                data["Cash"] = (int)acc.UserInfo["Cash"];
+            }
+            // A force or cross-server fight record's replay: the account against the player of the record row.
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightRecordDes")
+                ArenaFighters(data, acc, file, "GetFightRecords", "userFightRecords", "Id", Str(fields, "Id"));
             // A cup sign-up is the account's (isApply 2: signed up), paid with the entry fee, coins (type 1) or gems (type 2);
             // dealing a new deck costs the price the sign-up named.
             string type = Str(fields, "type"), money = type == "2" ? "Cash" : "Coins";
