@@ -50,6 +50,17 @@ namespace Servers
                 m_arenaWaits[acc.Uid + "/" + file] = DateTime.Now;
                 data["Cash"] = (int)acc.UserInfo["Cash"];
             }
+            // A force or cross-server move into a station the other camp holds (its status neither neutral, 0, nor the camp the
+            // account joined) is a fight first (code 2); the fight is GetFightResult's battle, the account attacking.
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "ForceFight")
+            {
+                string camp = (string)m_servers.ReadData(file, file == "forceBattle" ? "JoinForceBattle" : "JoinCrossServerBattle")["data"]["campId"];
+                JsonNode point = ((JsonArray)m_servers.ReadData(file, "GetMapInfo")["data"]["mapInfo"]["mapPoints"]).FirstOrDefault(p => (string)p["point"] == Str(fields, "point"));
+                if (point != null && (string)point["status"] != "0" && (string)point["status"] != camp)
+                    data["code"] = "2";
+            }
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightResult")
+                ArenaFighters(data, acc, null, null, null, null, null);
             // A force or cross-server fight record's replay: the account against the player of the record row.
             if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightRecordDes")
                 ArenaFighters(data, acc, file, "GetFightRecords", "userFightRecords", "Id", Str(fields, "Id"));
