@@ -96,6 +96,8 @@ namespace Servers
             if (file == "user" && op == "GetUserinfo")
             {
                 acc.UserInfo["FriendApplyNum"] = m_servers.Friends.ApplyCount(acc);
+                lock (acc)   // the menu's mail badge: the account's unread mail
+                    acc.UserInfo["NewEmail"] = (acc.Tickets ??= (JsonArray)m_servers.ReadData("ticket", "GetTicket")["data"]).Count(t => (string)t["Status"] == "0");
                 return new JsonObject { ["status"] = 1, ["data"] = acc.UserInfo.DeepClone() }.ToJsonString();
             }
             if (file == "user" && (op == "EditNickName" || op == "ChangeNick"))   // the first nickname, or a paid change
@@ -106,9 +108,12 @@ namespace Servers
                 Account other = m_servers.FindByNick(nick);
                 if (other != null && other != acc)
                     return Fail("This nickname is already taken.");
+                int cost = op == "ChangeNick" ? (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"] : 0;
+                if ((int)acc.UserInfo["Cash"] < cost)
+                    return Fail("Not enough gems.");
                 acc.UserInfo["NickName"] = nick;
                 if (op == "ChangeNick")
-                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - (int)m_servers.ReadData("user", "GetChangeNickCash")["data"]["Cash"];
+                    acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cost;
                 else
                 {
                     acc.UserInfo["Sex"] = Str(fields, "Sex");
@@ -156,12 +161,23 @@ namespace Servers
             reply["servertime"] = DateTime.Now.ToString("yyyy-M-d-H-m-s");   // the server's clock, as its replies carry it
             if (file == "login" && op == "cdnurl")
                 reply["data"]["cdnurl"] = m_servers.GameUrl;
-            // The player's own summary row of the fight records, and the profile asked for (tuid).
+            // The player's own summary row of the fight records, and the profile asked for (tuid): its friends and last login are the account's.
             if (file == "record" && op == "GetFightRecord")
                 PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
+            // Another player the stand-in lists (the arena's competitors, whom the records and challenges name) shows as listed there.
+            if (file == "peruser" && op == "GetUserInfo" && shown == null)
+                foreach (JsonNode c in (JsonArray)m_servers.ReadData("arena", "GetCompetitors")["data"]["Competitors"])
+                    if ((string)c["Uid"] == Str(fields, "tuid"))
+                        foreach (string k in new[] { "NickName", "Avatar", "Sex", "Level" })
+                            reply["data"][k == "Level" ? "UserLevel" : k] = c[k].DeepClone();
             if (shown != null)
+            {
                 PlayerFields(reply["data"], shown, "UserLevel");
+                reply["data"]["FriendNum"] = m_servers.Friends.FriendCount(shown);
+                if (shown.LastLogin != default)
+                    reply["data"]["LastLoginDate"] = shown.LastLogin.ToString("yyyy-MM-dd HH:mm:ss");
+            }
             // The showcase chosen is the account's: each open box of its profile holds the card saved there ("0": none).
             if (file == "peruser" && op == "SelectCard")
                 m_showcases[acc.Uid] = Str(fields, "Id_Str");
@@ -202,7 +218,7 @@ namespace Servers
                 Legion(op, fields, reply, acc);
             PveEvents(file, op, fields, reply, acc);
             PvpEvents(file, op, fields, reply, acc);
-            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin")
+            if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin" || file == "achievement")
                 Rewards(file + "." + op, fields, reply["data"], acc);
             if (file == "worship")
                 lock (m_worships)
@@ -308,6 +324,9 @@ namespace Servers
             // A replay of one of the account's own arena fights.
             if ((file == "record" && op == "GetRankRecordDetail") || (file == "peakarena" && op == "GetRecordDetail"))
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+            // A replay from the fight records: the account against the player of the record row it was asked from.
+            if (file == "record" && op == "GetFightRecordDes")
+                ArenaFighters(reply["data"], acc, "record", "GetFightRecord", "FightRecords", "Url", file + ".php?do=" + op + "&Id=" + args["Id"]);
             // The account's own challenges in its compete-king battle log name it as the challenger.
             if (file == "arenaking" && op == "BattleLog")
                 foreach (JsonNode row in (JsonArray)reply["data"])
@@ -358,14 +377,16 @@ namespace Servers
             return reply.ToJsonString();
         }
 
-        /// <summary>login.php?do=PassportLogin: the passport key must be the account's; starts a session.</summary>
+        /// <summary>login.php?do=PassportLogin: the passport key must be the account's; starts a session. The key and uid name
+        /// the account: a guest's passport stays good after a name is bound to the account (the client keeps the one it has).</summary>
         string Login(JsonObject fields, HttpListenerResponse res)
         {
             Account acc = m_servers.FindByKey(Str(fields, "key"));
-            if (acc == null || acc.UserName != Str(fields, "UserName") || acc.Uid != Str(fields, "Password"))
+            if (acc == null || acc.Uid != Str(fields, "Password"))
                 return Fail("Passport check failed, please log in again.");
             string sid = Guid.NewGuid().ToString("N");
             m_sessions[sid] = acc;
+            acc.LastLogin = DateTime.Now;
             res.Headers.Add("Set-Cookie", "PHPSESSID=" + sid + "; path=/");
             var reply = m_servers.ReadData("login", "PassportLogin");
             reply["data"]["isSetNick"] = acc.NickSet ? 0 : 1;
@@ -639,6 +660,23 @@ namespace Servers
                     foreach (JsonNode tier in (JsonArray)data["actInfo"])
                         if (claimed.Contains("login " + (string)tier["range"]))
                             tier["status"] = "2";
+                // An achievement's reward is received once (the one asked for, or all reached and not yet received: IsReward "0").
+                if (op == "achievement.GetAchievementReward" || op == "achievement.GetAllReward")
+                {
+                    JsonNode[] due = ((JsonArray)m_servers.ReadData("achievement", "GetUserAchievement")["data"]["Achievement"]).Where(r => (string)r["IsReward"] == "0"
+                        && !claimed.Contains("achievement " + (string)r["AchievementId"]) && (op == "achievement.GetAllReward" || (string)r["AchievementId"] == Str(fields, "AchievementId"))).ToArray();
+                    if (due.Length == 0)
+                        data["reward"] = new JsonObject();
+                    foreach (JsonNode r in due)
+                        claimed.Add("achievement " + (string)r["AchievementId"]);
+                    foreach (string money in new[] { "Coins", "Cash" })
+                        if (data["reward"][money] != null)
+                            Earn(acc, money, data["reward"][money].ToString());
+                }
+                if (op == "achievement.GetUserAchievement")
+                    foreach (JsonNode r in (JsonArray)data["Achievement"])
+                        if (claimed.Contains("achievement " + (string)r["AchievementId"]))
+                            r["IsReward"] = "1";
             }
         }
 
@@ -648,7 +686,7 @@ namespace Servers
                 acc.UserInfo[money] = (int)acc.UserInfo[money] + int.Parse(amount);
         }
 
-        /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read, deleted; SetTicket posts to customer service.</summary>
+        /// <summary>ticket.php: the account's mail (first filled from data/ticket.GetTicket.json), read (its award received), deleted; SetTicket posts to customer service.</summary>
         string Tickets(string op, JsonObject fields, Account acc)
         {
             lock (acc)
@@ -666,6 +704,10 @@ namespace Servers
                     if ((string)t["TicketPostId"] == Str(fields, "TicketPostId")) mail = t;
                 if (mail == null || (op != "ReadTicket" && op != "DelTicket"))
                     return Fail(mail == null ? "This mail no longer exists." : "Unknown operation ticket.php?do=" + op);
+                // A mail's award (type 1 coins, 2 gems) is the account's once the mail is read.
+                if (op == "ReadTicket" && (string)mail["Status"] == "0")
+                    foreach (JsonNode award in JsonNode.Parse((string)mail["Award"]).AsArray())
+                        Earn(acc, (string)award["AwardType"] == "1" ? "Coins" : (string)award["AwardType"] == "2" ? "Cash" : null, (string)award["AwardValue"]);
                 if (op == "ReadTicket")
                     mail["Status"] = "1";
                 else
