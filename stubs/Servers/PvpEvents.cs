@@ -13,6 +13,7 @@ namespace Servers
     {
         readonly ConcurrentDictionary<string, DateTime> m_arenaWaits = new ConcurrentDictionary<string, DateTime>();   // "uid/FreeFight", "uid/RankFight": the arena fight wait's end; "uid/forceBattle", "uid/crossServerBattle": the move wait's end
         readonly ConcurrentDictionary<string, bool> m_cupSignUps = new ConcurrentDictionary<string, bool>();   // "uid/type": signed up for that cup
+        readonly ConcurrentDictionary<string, int> m_cupResets = new ConcurrentDictionary<string, int>();   // "uid/type": the cup decks dealt anew
         readonly ConcurrentDictionary<Account, List<string>> m_peakBought = new ConcurrentDictionary<Account, List<string>>();   // the peak shop's goods bought, "refresh" a refresh
 
         void PvpEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
@@ -65,15 +66,21 @@ namespace Servers
             if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightRecordDes")
                 ArenaFighters(data, acc, file, "GetFightRecords", "userFightRecords", "Id", Str(fields, "Id"));
             // A cup sign-up is the account's (isApply 2: signed up), paid with the entry fee, coins (type 1) or gems (type 2);
-            // dealing a new deck costs the price the sign-up named.
             string type = Str(fields, "type"), money = type == "2" ? "Cash" : "Coins";
             if (file == "melee" && op == "Apply")
             {
                 m_cupSignUps[acc.Uid + "/" + type] = true;
                 Pay(acc, money, int.Parse((string)m_servers.ReadData("melee", "GetInfo")["data"][type == "2" ? "cash" : "coins"]["EntryFee"]));
             }
+            // dealing a new deck costs the price the sign-up named and uses one of the resets it gave.
+            JsonNode signUp = m_servers.ReadData("melee", "Apply")["data"];
             if (file == "melee" && op == "ResetCardGroupAll")
-                Pay(acc, money, (int)m_servers.ReadData("melee", "Apply")["data"]["ResetPrice"]);
+            {
+                Pay(acc, money, (int)signUp["ResetPrice"]);
+                m_cupResets[acc.Uid + "/" + type] = m_cupResets.GetValueOrDefault(acc.Uid + "/" + type) + 1;
+            }
+            if (file == "melee" && (op == "ResetCardGroupAll" || op == "GetCardGroup") && m_cupResets.ContainsKey(acc.Uid + "/" + type))
+                data["ResetTime"] = Math.Max(0, (int)signUp["ResetTime"] - m_cupResets[acc.Uid + "/" + type]);
             if (file == "melee" && op == "GetInfo")
                 foreach (var (cup, t) in new[] { ("coins", "1"), ("cash", "2") })
                     if (m_cupSignUps.ContainsKey(acc.Uid + "/" + t))
