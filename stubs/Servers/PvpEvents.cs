@@ -13,6 +13,7 @@ namespace Servers
     {
         readonly ConcurrentDictionary<string, DateTime> m_arenaWaits = new ConcurrentDictionary<string, DateTime>();   // "uid/FreeFight", "uid/RankFight": the arena fight wait's end; "uid/forceBattle", "uid/crossServerBattle": the move wait's end
         readonly ConcurrentDictionary<string, bool> m_cupSignUps = new ConcurrentDictionary<string, bool>();   // "uid/type": signed up for that cup
+        readonly ConcurrentDictionary<Account, int[]> m_kingBattles = new ConcurrentDictionary<Account, int[]>();   // compete king battles bought, fought
         readonly ConcurrentDictionary<string, int> m_cupResets = new ConcurrentDictionary<string, int>();   // "uid/type": the cup decks dealt anew
         readonly ConcurrentDictionary<Account, List<string>> m_peakBought = new ConcurrentDictionary<Account, List<string>>();   // the peak shop's goods bought, "refresh" a refresh
 
@@ -85,6 +86,22 @@ namespace Servers
                 foreach (var (cup, t) in new[] { ("coins", "1"), ("cash", "2") })
                     if (m_cupSignUps.ContainsKey(acc.Uid + "/" + t))
                         data[cup]["isApply"] = "2";
+            // Compete king battles: a fight uses one, one bought costs the price the lists name (the first BuyBattlesCash, then NextCash).
+            int[] king = m_kingBattles.GetOrAdd(acc, a => new int[2]);   // bought, fought
+            JsonNode nextCash = m_servers.ReadData("arenaking", "BuyBattles")["data"]["NextCash"];
+            lock (king)
+            {
+                if (file == "arenaking" && op == "BuyBattles")
+                    Pay(acc, "Cash", king[0]++ == 0 ? (int)m_servers.ReadData("arenaking", "GetOpponent")["data"]["UserFightInfo"]["BuyBattlesCash"] : (int)nextCash);
+                if (file == "arenaking" && (op == "Fight" || op == "FightRevenge"))
+                    king[1]++;
+                if (file == "arenaking" && (op == "GetOpponent" || op == "EnterArenaHall") && data["UserFightInfo"] != null)
+                {
+                    data["UserFightInfo"]["FightCount"] = Math.Max(0, (int)data["UserFightInfo"]["FightCount"] + king[0] - king[1]);
+                    if (king[0] > 0)
+                        data["UserFightInfo"]["BuyBattlesCash"] = (int)nextCash;
+                }
+            }
             // A legion battle record search: the records the nickname fought in.
             if (file == "legionattack" && op == "GetFightRecords" && Str(fields, "NickName") != string.Empty)
                 ((JsonArray)data["legionFightInfo"]).RemoveAll(r => (string)r["attackNickName"] != Str(fields, "NickName") && (string)r["defendNickName"] != Str(fields, "NickName"));
