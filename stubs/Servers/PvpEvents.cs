@@ -142,6 +142,14 @@ namespace Servers
                         row["avatar"] = acc.UserInfo["Avatar"]?.ToString();
                         row["sex"] = acc.UserInfo["Sex"]?.ToString();
                     }
+            // The account's bet on the cross-server battle heads its bets, the battle (at the end of the countdown) not fought yet.
+            if (file == "bet" && op == "GetBetInfo" && m_bets.TryGetValue(acc, out string[] mine))
+            {
+                JsonNode act = m_servers.ReadData("crossServerBattle", "GetActTeamInfo")["data"], blue = act["actTeamInfo"]["actStatus"]["teamInfo"]["BlueTeam"], red = act["actTeamInfo"]["actStatus"]["teamInfo"]["RedTeam"];
+                ((JsonArray)data).Insert(0, new JsonObject { ["battleTime"] = DateTime.Now.AddSeconds((int)act["countDown"]).ToString("MM-dd HH:mm"),
+                    ["battleInfo"] = blue["Server"] + " " + blue["ServerName"] + " vs " + red["Server"] + " " + red["ServerName"],
+                    ["betSide"] = (string)(mine[0] == "1" ? blue : red)["ServerName"], ["betMoney"] = mine[1], ["result"] = "0" });
+            }
             // The cross-server matches: the one the account bet on shows as bet (BetStatus 2).
             if (file == "crossServerBattle" && op == "GetMatchInfo" && m_bets.ContainsKey(acc))
                 foreach (JsonNode match in (JsonArray)data["matchRule"][0]["BattleServer"])
