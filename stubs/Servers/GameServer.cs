@@ -165,9 +165,9 @@ namespace Servers
             if (file == "record" && op == "GetFightRecord")
                 PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
-            // Another player the stand-in lists (the arena's competitors, whom the records and challenges name) shows as listed there.
+            // Another player the stand-in lists (the arena's competitors and ladder, whom the records and challenges name) shows as listed there.
             if (file == "peruser" && op == "GetUserInfo" && shown == null)
-                foreach (JsonNode c in (JsonArray)m_servers.ReadData("arena", "GetCompetitors")["data"]["Competitors"])
+                foreach (JsonNode c in new[] { "GetCompetitors", "GetRankCompetitors", "GetRank" }.SelectMany(o => (JsonArray)m_servers.ReadData("arena", o)["data"]["Competitors"]))
                     if ((string)c["Uid"] == Str(fields, "tuid"))
                         foreach (string k in new[] { "NickName", "Avatar", "Sex", "Level" })
                             reply["data"][k == "Level" ? "UserLevel" : k] = c[k].DeepClone();
@@ -727,6 +727,8 @@ namespace Servers
             JsonNode rows = m_servers.ReadData(file, op)["data"];
             if (list.Length > 0)
                 rows = rows[list];
+            if (op == "GetCompetitors")   // a free fight from a profile may name a player of the ladder lists
+                rows = new JsonArray(new[] { op, "GetRankCompetitors", "GetRank" }.SelectMany(o => (JsonArray)m_servers.ReadData(file, o)["data"][list]).Select(c => c.DeepClone()).ToArray());
             bool listed = false;
             foreach (JsonNode c in rows is JsonArray a ? a : ((JsonObject)rows).Select(p => p.Value))
                 if (c[key]?.ToString() == value)
