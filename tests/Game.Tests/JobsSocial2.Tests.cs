@@ -44,9 +44,9 @@ public class JobsSocial2Tests
         Task<string> rival = null;
         string output = JobHarness.Run(
             "click UIRoot/Camera/MainInterface/OnSociety\nwait 1\nclick UIRoot/Camera/SocietyMainInterface/OnClickFriendButton\nwait 20\n" +
-            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nuntil Lv.30 Rival\nshow\n" +
-            "click UIRoot/Camera/BattleGround/OnClickChat\nwait 1\ntype UIRoot/Camera/BattleGround/m_pobjChatInput/Input Good luck\nclick UIRoot/Camera/BattleGround/OnChatSubmit\nwait 3",
-            JobHarness.Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nuntil Lv.30 Tester\nshow\nuntil Good luck\nshow",
+            "click UIRoot/Camera/FriendListInterface/m_objGrids/000/OnClickInviteBattle\nwait 2\nshow\nuntil Lv.30 Rival\nshow\nuntil Good luck\nshow",
+            JobHarness.Rival("wait 50\nclick UIRoot/Camera/MainInterface/OnClickInviteList\nwait 1\nshow\nclick " + Invite + "OnClickAgree\nuntil Lv.30 Tester\nshow\n" +
+                "click UIRoot/Camera/BattleGround/OnClickChat\nwait 1\ntype UIRoot/Camera/BattleGround/m_pobjChatInput/Input Good luck\nclick UIRoot/Camera/BattleGround/OnChatSubmit\nwait 3",
                 t => rival = t, true));
         Assert.Contains("RealtimeBattleLoading(Clone)/m_pobjInfo = \"Waiting for your friend to accept the duel...\"",
             output.Substring(output.IndexOf("> show", StringComparison.Ordinal)));
@@ -54,10 +54,10 @@ public class JobsSocial2Tests
         string shown = JobHarness.LastShow(output);
         Assert.Contains("window UIRoot/Camera/BattleGround (BattleGround)", shown);
         Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.30 Rival\"", shown);
+        // The friend's chat line in the bubble over him.
+        Assert.Contains("BattleGround/OpponentFighter/ChatBox/m_pobjText = \"Good luck\"", shown);
         string seen = await rival;
         Assert.Contains(Invite + "m_pobjName = \"Tester\"", seen);
         Assert.Contains("BattleGround/OpponentFighter/m_pobjLabelNickName = \"Lv.30 Tester\"", JobHarness.LastShow(seen));
-        // The inviter's chat line in the bubble over him on the friend's screen.
-        Assert.Contains("BattleGround/OpponentFighter/ChatBox/m_pobjText = \"Good luck\"", JobHarness.LastShow(seen));
     }
 }
