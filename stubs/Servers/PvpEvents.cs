@@ -1,6 +1,6 @@
-// Stand-in for the game server's PvP operations that depend on the account (free and ranked arena, cup, legion battle
-// records, peak arena shop, force and cross-server ranks): its waits, attempts, sign-ups and purchases, kept while the
-// server runs. Prices are the ones the data files list (or the client's own price of a wait); the account pays them.
+// Stand-in for the game server's PvP operations that depend on the account (free and ranked arena, cup, compete king,
+// legion battle records, peak arena shop, force and cross-server battles and bets): its waits, attempts, sign-ups, fights
+// and purchases, kept while the server runs. Prices are the ones the data files list (or the client's own price of a wait); the account pays them.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -28,9 +28,9 @@ namespace Servers
             if (wait != null && data["Countdown"] != null && op.EndsWith("Fight") && Str(fields, "NoChip") != "1")
                 m_arenaWaits[acc.Uid + wait] = DateTime.Now.AddSeconds((int)data["Countdown"]);
             int left = wait == null ? 0 : (int)Math.Ceiling(Math.Max(0, (m_arenaWaits.GetValueOrDefault(acc.Uid + wait) - DateTime.Now).TotalSeconds));
-            if (op == "GetCompetitors" || op == "GetRankCompetitors")
+            if (wait != null && (op == "GetCompetitors" || op == "GetRankCompetitors"))
                 data["Countdown"] = left;
-            if (op == "BuyFreeTime" || op == "BuyTime")
+            if (wait != null && (op == "BuyFreeTime" || op == "BuyTime"))
             {
                 data["Cash"] = Pay(acc, "Cash", (left / 60 + (left % 60 > 0 ? 1 : 0)) * (op == "BuyFreeTime" ? 5 : 1));
                 m_arenaWaits[acc.Uid + wait] = DateTime.Now;
@@ -67,14 +67,14 @@ namespace Servers
             if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightRecordDes")
                 ArenaFighters(data, acc, file, "GetFightRecords", "userFightRecords", "Id", Str(fields, "Id"));
             // A cup sign-up is the account's (isApply 2: signed up), paid with the entry fee, coins (type 1) or gems (type 2);
+            // dealing a new deck costs the price the sign-up named and uses one of the resets it gave.
             string type = Str(fields, "type"), money = type == "2" ? "Cash" : "Coins";
             if (file == "melee" && op == "Apply")
             {
                 m_cupSignUps[acc.Uid + "/" + type] = true;
                 Pay(acc, money, int.Parse((string)m_servers.ReadData("melee", "GetInfo")["data"][type == "2" ? "cash" : "coins"]["EntryFee"]));
             }
-            // dealing a new deck costs the price the sign-up named and uses one of the resets it gave.
-            JsonNode signUp = m_servers.ReadData("melee", "Apply")["data"];
+            JsonNode signUp = file == "melee" ? m_servers.ReadData("melee", "Apply")["data"] : null;
             if (file == "melee" && op == "ResetCardGroupAll")
             {
                 Pay(acc, money, (int)signUp["ResetPrice"]);
@@ -88,7 +88,7 @@ namespace Servers
                         data[cup]["isApply"] = "2";
             // Compete king battles: a fight uses one, one bought costs the price the lists name (the first BuyBattlesCash, then NextCash).
             int[] king = m_kingBattles.GetOrAdd(acc, a => new int[2]);   // bought, fought
-            JsonNode nextCash = m_servers.ReadData("arenaking", "BuyBattles")["data"]["NextCash"];
+            JsonNode nextCash = file == "arenaking" ? m_servers.ReadData("arenaking", "BuyBattles")["data"]["NextCash"] : null;
             lock (king)
             {
                 if (file == "arenaking" && op == "BuyBattles")
@@ -107,7 +107,7 @@ namespace Servers
                 ((JsonArray)data["legionFightInfo"]).RemoveAll(r => (string)r["attackNickName"] != Str(fields, "NickName") && (string)r["defendNickName"] != Str(fields, "NickName"));
             // The peak arena shop: a good is bought at its price in arena coins, a refresh costs the gems the shop lists.
             List<string> bought = m_peakBought.GetOrAdd(acc, a => new List<string>());
-            JsonNode shop = m_servers.ReadData("peakarena", "GetExchangeGoods")["data"];
+            JsonNode shop = file == "peakarena" ? m_servers.ReadData("peakarena", "GetExchangeGoods")["data"] : null;
             lock (bought)
             {
                 if (file == "peakarena" && op == "SaveExchangeGoods")
@@ -132,7 +132,7 @@ namespace Servers
                 }
             }
             // The rank list around the player: the account's own row is the one without a uid.
-            if (op == "GetMyRankList")
+            if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetMyRankList")
                 foreach (JsonNode row in (JsonArray)data["rankList"])
                     if ((string)row["uid"] == string.Empty)
                     {
