@@ -48,7 +48,8 @@ namespace Servers
                         short status = both.Count == 0 ? Offline : agree ? Successed : Refused;
                         if (status == Successed)
                             lock (m_duels) { m_duels[source] = c.Uid; m_duels[c.Uid] = source; }
-                        both.Add(c);
+                        if (status != Refused)   // a refusal is told to the inviter only (the client has nothing to show the one who declined)
+                            both.Add(c);
                         foreach (var p in both)
                             Send(p, DuelConfirmNotify, w => { WriteString(w, source); WriteString(w, c.Uid); w.Write(status); });
                         break;
