@@ -179,9 +179,9 @@ namespace Servers
             if (file == "record" && op == "GetFightRecord")
                 PlayerFields(reply["data"]["FightRecords"][0], acc, "Level");
             Account shown = file == "peruser" && op == "GetUserInfo" ? m_servers.FindByUid(Str(fields, "tuid")) : null;
-            // Another player the stand-in lists (the arena's competitors, whom the records and challenges name) shows as listed there.
+            // Another player the stand-in lists (the arena's competitors and ladder, whom the records and challenges name) shows as listed there.
             if (file == "peruser" && op == "GetUserInfo" && shown == null)
-                foreach (JsonNode c in (JsonArray)m_servers.ReadData("arena", "GetCompetitors")["data"]["Competitors"])
+                foreach (JsonNode c in new[] { "GetCompetitors", "GetRankCompetitors", "GetRank" }.SelectMany(o => (JsonArray)m_servers.ReadData("arena", o)["data"]["Competitors"]))
                     if ((string)c["Uid"] == Str(fields, "tuid"))
                         foreach (string k in new[] { "NickName", "Avatar", "Sex", "Level" })
                             reply["data"][k == "Level" ? "UserLevel" : k] = c[k].DeepClone();
@@ -231,6 +231,7 @@ namespace Servers
             if (file == "legion")
                 Legion(op, fields, reply, acc);
             PveEvents(file, op, fields, reply, acc);
+            PvpEvents(file, op, fields, reply, acc);
             Charges(file, op, fields, reply["data"], acc);
             if ((file == "shop" && (op == "GetWelfare" || op == "RecieveAward")) || file == "lastingLogin" || file == "achievement")
                 Rewards(file + "." + op, fields, reply["data"], acc);
@@ -753,11 +754,24 @@ namespace Servers
             JsonNode rows = m_servers.ReadData(file, op)["data"];
             if (list.Length > 0)
                 rows = rows[list];
+            if (op == "GetCompetitors")   // a free fight from a profile may name a player of the ladder lists
+                rows = new JsonArray(new[] { op, "GetRankCompetitors", "GetRank" }.SelectMany(o => (JsonArray)m_servers.ReadData(file, o)["data"][list]).Select(c => c.DeepClone()).ToArray());
+            bool listed = false;
             foreach (JsonNode c in rows is JsonArray a ? a : ((JsonObject)rows).Select(p => p.Value))
                 if (c[key]?.ToString() == value)
+                {
+                    listed = true;
                     foreach (string k in new[] { "Uid", "NickName", "Level", "Avatar", "Sex" })
                         if (c[k] != null)
                             battle["DefendPlayer"][k] = c[k].DeepClone();
+                }
+            // A player challenged from a profile (not on the list): the account of that uid defends.
+            Account other = listed || key != "Uid" ? null : m_servers.FindByUid(value);
+            if (other != null)
+            {
+                battle["DefendPlayer"]["Uid"] = value;
+                PlayerFields(battle["DefendPlayer"], other, "Level");
+            }
         }
 
         /// <summary>
