@@ -414,8 +414,10 @@ public abstract class BattleGroundBase : UILayer
 
 	protected override void OnUnload()
 	{
-		// Restores normal time scale on unload, in case playback changed it.
+		// Restores normal time scale on unload, in case playback changed it; a battle screen taken
+		// down without OnClose (a guide going back to the main screen) leaves the battle too.
 		Time.timeScale = 1f;
+		UserData.Instance.InBattle = false;
 	}
 
 	public override void OnEscape()
