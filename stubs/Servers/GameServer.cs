@@ -28,7 +28,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, string[]> m_peakGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the peak arena defence group's card ids, rune ids; "uid/received": the hourly reward was taken
         readonly ConcurrentDictionary<string, OwnLegion> m_legions = new ConcurrentDictionary<string, OwnLegion>();   // uid: the legion the account created
 
-        class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>();
+        class OwnLegion { public JsonObject Info; public JsonArray Members = new JsonArray(); public List<string> Handled = new List<string>(), Applicants = new List<string>();
             public int Honor, Contribute; public DateTime BuyEnd; public Dictionary<string, int> Techs = new Dictionary<string, int>(); }   // the head's honor and contribution, shop wait, tech points
         readonly ConcurrentDictionary<Account, string> m_arenaKingGroups = new ConcurrentDictionary<Account, string>();   // the arena-king group switched to
         readonly ConcurrentDictionary<string, string> m_arenaKingSkills = new ConcurrentDictionary<string, string>();   // "uid/user card id": the skill chosen
@@ -503,9 +503,19 @@ namespace Servers
         void Legion(string op, JsonObject fields, JsonNode reply, Account acc)
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd");
+            // What the account can't pay for is refused.
+            bool Short(int coins, int cash)
+            {
+                if ((int)acc.UserInfo["Coins"] >= coins && (int)acc.UserInfo["Cash"] >= cash) return false;
+                reply["status"] = 0;
+                reply["message"] = (int)acc.UserInfo["Cash"] < cash ? "Not enough gems." : "Not enough coins.";
+                return true;
+            }
+            if (op == "Create" && Short(0, (int)m_servers.ReadData("legion", "GetSetting")["data"]["create_legion_cash"]))
+                return;
             if (op == "Create")
             {
-                var created = new OwnLegion { Info = new JsonObject { ["LegionId"] = "900", ["Name"] = Str(fields, "Name"), ["HeadName"] = acc.UserInfo["NickName"]?.DeepClone(),
+                var created = new OwnLegion { Info = new JsonObject { ["LegionId"] = (900 + m_legions.Count).ToString(), ["Name"] = Str(fields, "Name"), ["HeadName"] = acc.UserInfo["NickName"]?.DeepClone(),
                     ["LegionLevel"] = "1", ["MemberCount"] = "1/30", ["Contribute1"] = "0", ["Resources"] = "0", ["Slogan"] = "", ["Emblem"] = "1", ["EmblemLevel"] = "1" } };
                 var head = new JsonObject { ["Uid"] = acc.Uid, ["Contribute"] = "0", ["Duty"] = "1", ["JoinTime"] = today, ["LastLoginDate"] = today, ["Rank"] = "1" };
                 PlayerFields(head, acc, "Level");
@@ -518,11 +528,48 @@ namespace Servers
                     .Concat(m_legions.Select(o => { JsonNode i = o.Value.Info.DeepClone(); i["HeadLevel"] = m_servers.FindByUid(o.Key).UserInfo["Level"].DeepClone(); return i; })))
                     if (((string)l["Name"]).Contains(Str(fields, "KeyWord")))
                         reply["data"]["LegionInfos"].AsArray().Add(l.DeepClone());
-            OwnLegion mine;
-            if (!m_legions.TryGetValue(acc.Uid, out mine))
+            // An application to a legion an account created waits in its list (the players who applied).
+            if (op == "Apply")
+                foreach (OwnLegion l in m_legions.Values)
+                    lock (l)
+                        if ((string)l.Info["LegionId"] == Str(fields, "LegionId") && !l.Applicants.Contains(acc.Uid))
+                            l.Applicants.Add(acc.Uid);
+            // The account's legion is the one it is a member of; its row holds its duty.
+            OwnLegion mine = m_legions.Values.FirstOrDefault(l => { lock (l) return l.Members.Any(m => (string)m["Uid"] == acc.Uid); });
+            if (mine == null)
                 return;
             lock (mine)
             {
+                JsonNode me = mine.Members.First(m => (string)m["Uid"] == acc.Uid);
+                JsonNode Member(string uid) => mine.Members.FirstOrDefault(m => (string)m["Uid"] == uid);
+                JsonArray applys = (JsonArray)m_servers.ReadData("legion", "ApplyList")["data"]["Applys"];
+                foreach (string uid in mine.Applicants)
+                {
+                    var row = new JsonObject { ["Uid"] = uid, ["LastLoginDate"] = today, ["Rank"] = "0" };
+                    PlayerFields(row, m_servers.FindByUid(uid), "Level");
+                    applys.Add(row);
+                }
+                // Transfer hands the lead to a member, Out expels one, Exit leaves (the last one out ends the
+                // legion), Resign goes down to duty 5 and ApplyDuty up one.
+                if (op == "Transfer" && Member(Str(fields, "TransferUid")) != null)
+                {
+                    Member(Str(fields, "TransferUid"))["Duty"] = "1";
+                    mine.Info["HeadName"] = Member(Str(fields, "TransferUid"))["NickName"]?.DeepClone();
+                    me["Duty"] = "5";
+                }
+                if (op == "Out")
+                    mine.Members.Remove(Member(Str(fields, "OutUid")));
+                if (op == "Exit")
+                {
+                    mine.Members.Remove(me);
+                    if (mine.Members.Count == 0)
+                        m_legions.TryRemove(m_legions.First(l => l.Value == mine).Key, out _);
+                }
+                if (op == "Resign")
+                    me["Duty"] = "5";
+                if (op == "ApplyDuty")
+                    me["Duty"] = Math.Max(1, int.Parse((string)me["Duty"]) - 1).ToString();
+                mine.Info["MemberCount"] = mine.Members.Count + "/30";
                 if (op == "Slogan")
                     mine.Info["Slogan"] = Str(fields, "Slogan");
                 if (op == "Emblem")
@@ -530,12 +577,14 @@ namespace Servers
                 JsonNode setting = m_servers.ReadData("legion", "GetSetting")["data"];
                 if (op == "Resources")
                 {
+                    if (Short(int.Parse(Str(fields, "Coins")), 0)) return;
                     acc.UserInfo["Coins"] = (int)acc.UserInfo["Coins"] - int.Parse(Str(fields, "Coins"));
                     mine.Info["Resources"] = (int.Parse((string)mine.Info["Resources"]) + int.Parse(Str(fields, "Coins"))).ToString();
                 }
                 if (op == "Donate")   // type 1 and 2 are the client's fixed 100 and 20 gems, type 3 the coins typed
                 {
                     int coins = int.Parse(Str(fields, "Coins")), cash = Str(fields, "Type") == "1" ? 100 : Str(fields, "Type") == "2" ? 20 : 0;
+                    if (Short(coins, cash)) return;
                     acc.UserInfo["Coins"] = (int)acc.UserInfo["Coins"] - coins;
                     acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
                     int points = coins / (int)setting["contribute_scale_coins"] + cash / (int)setting["contribute_scale_cash"];
@@ -567,6 +616,7 @@ namespace Servers
                 {
                     int minutes = (int)Math.Ceiling(Math.Max(0, (mine.BuyEnd - DateTime.Now).TotalMinutes)), block = (int)setting["shop_clear_user_cd_time"];
                     int cash = (minutes / block + (minutes % block == 0 ? 0 : 1)) * (int)setting["shop_clear_user_cd_cash"];
+                    if (Short(0, cash)) return;
                     acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
                     mine.BuyEnd = DateTime.Now;
                     reply["data"]["Cash"] = cash;
@@ -574,30 +624,34 @@ namespace Servers
                 if (op == "UpEmblem")
                 {
                     int cash = (int)setting["Emblem"][(string)mine.Info["EmblemLevel"]]["Cash"];
+                    if (Short(0, cash)) return;
                     acc.UserInfo["Cash"] = (int)acc.UserInfo["Cash"] - cash;
                     mine.Info["EmblemLevel"] = (int.Parse((string)mine.Info["EmblemLevel"]) + 1).ToString();
                     reply["data"]["Cash"] = cash;
                 }
                 if (op == "Handle")
-                    foreach (JsonNode a in (JsonArray)m_servers.ReadData("legion", "ApplyList")["data"]["Applys"])
+                    foreach (JsonNode a in applys)
                         if ((string)a["Uid"] == Str(fields, "ApplyUid") && !mine.Handled.Contains((string)a["Uid"]))
                         {
-                            mine.Handled.Add((string)a["Uid"]);
+                            if (!mine.Applicants.Remove((string)a["Uid"])) mine.Handled.Add((string)a["Uid"]);
                             if (Str(fields, "Type") != "1") continue;
                             a["Contribute"] = "0"; a["Duty"] = "5"; a["JoinTime"] = today;
                             mine.Members.Add(a.DeepClone());
                             mine.Info["MemberCount"] = mine.Members.Count + "/30";
                         }
                 if (op == "ApplyList")
-                    ((JsonArray)reply["data"]["Applys"]).RemoveAll(a => mine.Handled.Contains((string)a["Uid"]));
+                {
+                    applys.RemoveAll(a => mine.Handled.Contains((string)a["Uid"]));
+                    reply["data"]["Applys"] = applys.DeepClone();
+                }
                 if (op == "GetMember")
                     reply["data"]["Members"] = mine.Members.DeepClone();
                 if (op == "GetUserLegion")
-                    reply["data"] = new JsonObject { ["LegionId"] = mine.Info["LegionId"].DeepClone(), ["LegionName"] = mine.Info["Name"].DeepClone(), ["StrengExpAdd"] = 0, ["Duty"] = 1 };
+                    reply["data"] = new JsonObject { ["LegionId"] = mine.Info["LegionId"].DeepClone(), ["LegionName"] = mine.Info["Name"].DeepClone(), ["StrengExpAdd"] = 0, ["Duty"] = int.Parse((string)me["Duty"]) };
                 if (op == "GetLegions")
                 {
                     reply["data"]["MyLegion"] = mine.Info.DeepClone();
-                    reply["data"]["MyInfo"] = new JsonObject { ["Duty"] = "1", ["Honor"] = mine.Honor.ToString(), ["Contribute"] = mine.Contribute.ToString() };
+                    reply["data"]["MyInfo"] = new JsonObject { ["Duty"] = me["Duty"]?.DeepClone(), ["Honor"] = mine.Honor.ToString(), ["Contribute"] = mine.Contribute.ToString() };
                 }
             }
         }
