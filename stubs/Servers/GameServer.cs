@@ -206,7 +206,11 @@ namespace Servers
             if (file == "worship")
                 lock (m_worships)
                     if (op == "Worship")
+                    {
                         m_worships[Str(fields, "Type")] = m_worships.GetValueOrDefault(Str(fields, "Type")) + 1;
+                        foreach (string k in new[] { "Coins", "Exp" })   // the prize is the account's
+                            acc.UserInfo[k] = (int)acc.UserInfo[k] + int.Parse((string)reply["data"][k]);
+                    }
                     else
                         foreach (JsonNode u in (JsonArray)reply["data"]["WorshipUsers"])
                             u["Count"] = (int.Parse((string)u["Count"]) + m_worships.GetValueOrDefault((string)u["Type"])).ToString();
