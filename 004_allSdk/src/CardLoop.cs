@@ -151,10 +151,13 @@ public class CardLoop : MonoBehaviour
             OnSelectCardChange(obj);
     }
 
-    /// <summary>Sent up by an element when clicked: it becomes the centre one.</summary>
+    /// <summary>Sent up by an element when clicked: it becomes the centre one; a guide that holds the row
+    /// hears of the card or rune clicked.</summary>
     void OnClickCard(Transform element)
     {
         Select(element.gameObject);
+        if (m_bActivateGuide)
+            Singleton<GuideSystem>.Instance.OnEvent(element.GetComponent<UIRuneElement>() != null ? GuideEvent.ClickRune : GuideEvent.ClickCard, m_CardLoopIWrapper);
         if (onFinished != null)
             onFinished();
     }
