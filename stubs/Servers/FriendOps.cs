@@ -105,6 +105,11 @@ namespace Servers
             lock (this) return List(m_applys, acc.Uid).Count;
         }
 
+        public int FriendCount(Account acc)
+        {
+            lock (this) return List(m_friends, acc.Uid).Count;
+        }
+
         string m_viewer;   // the account asking: its energy sent to each row's player, and left to collect from it
 
         JsonArray Rows(List<string> uids)
