@@ -521,7 +521,7 @@ namespace Servers
 
         /// <summary>legion.php: the legion the account created (Create, with the name typed, paid in Cash) is its own and it
         /// heads it (duty 1); its slogan and emblem are the last ones set; its members are the account and the applicants
-        /// (data/legion.ApplyList.json) it accepted; a handled application leaves the list. The user legion and the list's
+        /// (data/legion.ApplyList.json, and the players who applied to it) it accepted; a handled application leaves the list. The user legion and the list's
         /// MyLegion/MyInfo show it. Donated coins go to its funds (Resources) or, with gems, to a tech's points, the legion's
         /// and the head's contribution and the head's honor (by the settings' scales); honor buys shop cards at their Glory;
         /// a purchase starts the shop's wait (data/legion.Buy.json), which gems clear; UpEmblem raises the emblem level for
