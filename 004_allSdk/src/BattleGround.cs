@@ -331,7 +331,7 @@ public class BattleGround : BattleGroundBase
                 battle_Result_MsgBox.SetExp(expBonus);
 
                 MapDataBase.StageData stage = Singleton<MapDataBase>.Instance.GetStageData(CurrentStageID);
-                UserStage userStage = UserData.Instance.Stages.GetStage(CurrentStageID);
+                UserStage userStage = UserData.UserMapStageManager.GetStage(CurrentStageID);
                 // The star shown is the next one to earn: 1 for a stage never cleared, otherwise
                 // the stored star count plus one. Level data is indexed from zero, so it is read
                 // with star - 1.

@@ -183,6 +183,14 @@ namespace Servers
                 if (refused != null)
                     return refused;
             }
+            // The data's own row (uid 10001) of a boss war or dungeon rank list is the account's.
+            if ((file == "boss" && op == "GetRanks") || (file == "dungeon" && op == "GetRankUsers"))
+                foreach (JsonNode row in (JsonArray)reply["data"][file == "boss" ? "RankUsers" : "Ranks"])
+                    if ((string)row["Uid"] == "10001")
+                    {
+                        row["Uid"] = acc.Uid;
+                        PlayerFields(row, acc, "Level");
+                    }
             // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
             if (file == "dungeon" && op == "Sweep")
                 m_swept[acc] = true;
@@ -308,10 +316,13 @@ namespace Servers
             // A compete-king battle log's replay: the account against the player of the log row it was asked from.
             if (file == "arenaking" && op == "BattleDetail")
                 ArenaFighters(reply["data"], acc, "arenaking", "BattleLog", "", "Url", file + ".php?do=" + op + "&id=" + args["id"]);
-            // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
+            // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks; the coins it awards are the account's.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
                 || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
+            {
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+                FightCoins(reply["data"], acc);
+            }
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
@@ -387,7 +398,7 @@ namespace Servers
         }
 
         /// <summary>maze.php of a map's maze: a won cell stays empty on the account's floor (a treasure or a monster fewer
-        /// remaining) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
+        /// remaining; the keeper on the up stairs: the floor finished) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
         void Maze(string op, JsonObject fields, JsonNode data, Account acc)
         {
             string map = acc.Uid + "/" + Str(fields, "MapStageId");
@@ -395,11 +406,26 @@ namespace Servers
             lock (won)
             {
                 if (op == "Battle" && (int)data["Win"] == 1)
-                    won.Add(int.Parse(Str(fields, "ItemIndex")));
+                {
+                    int index = int.Parse(Str(fields, "ItemIndex"));
+                    won.Add(index);
+                    // The keeper of the top floor beaten clears the maze (a mystic maze's sub-maze, by its map, counts as cleared).
+                    JsonNode info = m_servers.ReadData("maze", "Info")["data"];
+                    if ((int)info["Map"]["Items"][index] == 5 && Str(fields, "Layer") == info["TotalLayer"].ToString())
+                    {
+                        data["ExtData"]["Clear"]["IsClear"] = 1;
+                        lock (acc) acc.SubMazesCleared.Add(Str(fields, "MapStageId"));
+                    }
+                }
                 if (op == "Info")
                     foreach (int i in won)
                     {
                         int type = (int)data["Map"]["Items"][i];
+                        if (type == 5)   // the floor's keeper beaten: the floor is finished, its up stairs stay
+                        {
+                            data["Map"]["IsFinish"] = true;
+                            continue;
+                        }
                         string remain = type == 2 ? "RemainBoxNum" : type == 3 ? "RemainMonsterNum" : null;
                         if (remain != null) data[remain] = (int)data[remain] - 1;
                         data["Map"]["Items"][i] = 0;
@@ -627,6 +653,14 @@ namespace Servers
                         if (claimed.Contains("login " + (string)tier["range"]))
                             tier["status"] = "2";
             }
+        }
+
+        /// <summary>The coins a PvE fight's reply awards (ExtData.Award.Coins) go to the account.</summary>
+        static void FightCoins(JsonNode battle, Account acc)
+        {
+            JsonNode coins = battle["ExtData"]?["Award"]?["Coins"];
+            if (coins != null)
+                lock (acc) Earn(acc, "Coins", coins.ToString());
         }
 
         static void Earn(Account acc, string money, string amount)

@@ -12,7 +12,9 @@ namespace Servers
     partial class GameServer
     {
         readonly ConcurrentDictionary<Account, bool> m_thiefTimeBought = new ConcurrentDictionary<Account, bool>();   // the thieves' fight cooldown was bought off
+        readonly ConcurrentDictionary<Account, JsonArray> m_thieves = new ConcurrentDictionary<Account, JsonArray>();   // the account's thieves (GetThieves' Thieves) as its fights left them
         readonly ConcurrentDictionary<Account, DateTime> m_bossWaits = new ConcurrentDictionary<Account, DateTime>();   // the boss war fight cooldown's end
+        readonly ConcurrentDictionary<Account, int> m_bossHonor = new ConcurrentDictionary<Account, int>();   // the boss war honor the account's fights earned
         readonly ConcurrentDictionary<Account, int> m_bossLevels = new ConcurrentDictionary<Account, int>();   // the boss war breach level (index in boss.BreakLevel's Levels)
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
@@ -31,11 +33,35 @@ namespace Servers
                 m_thiefTimeBought[acc] = true;
             if (file == "arena" && op == "GetThieves" && m_thiefTimeBought.ContainsKey(acc))
                 data["Countdown"] = 0;
+            // A thief fought has one attack more, the account as its last attacker; a won fight catches it (status 2, no health left).
+            JsonArray thieves = file == "arena" && (op == "ThievesFight" || op == "GetThieves")
+                ? m_thieves.GetOrAdd(acc, a => (JsonArray)m_servers.ReadData("arena", "GetThieves")["data"]["Thieves"]) : null;
+            if (thieves != null)
+                lock (thieves)
+                    if (op == "GetThieves")
+                        data["Thieves"] = thieves.DeepClone();
+                    else
+                        foreach (JsonNode t in thieves.Where(t => (string)t["UserThievesId"] == Str(fields, "UserThievesId")))
+                        {
+                            t["Round"] = (int)t["Round"] + 1;
+                            t["LastAttackerUid"] = acc.Uid;
+                            t["LastAttackerName"] = acc.UserInfo["NickName"]?.DeepClone();
+                            if ((int)data["Win"] == 1)
+                            {
+                                t["HPCurrent"] = 0;
+                                t["Status"] = 2;
+                            }
+                        }
             // The boss war's fight cooldown (the Fight reply's) runs until it ends or is bought off.
             if (file == "boss" && op == "Fight")
                 m_bossWaits[acc] = DateTime.Now.AddSeconds((int)data["CanFightTime"]);
             if (file == "boss" && op == "BuyTime")
                 m_bossWaits[acc] = DateTime.Now;
+            // A boss fight's honor is the account's: its boss war shows it added to the honor it had.
+            if (file == "boss" && op == "GetFightData")
+                m_bossHonor.AddOrUpdate(acc, (int)data["ExtData"]["Award"]["Honor"], (a, h) => h + (int)data["ExtData"]["Award"]["Honor"]);
+            if (file == "boss" && op == "GetBoss")
+                data["MyHonor"] = (int.Parse((string)data["MyHonor"]) + m_bossHonor.GetValueOrDefault(acc)).ToString();
             if (file == "boss" && op == "GetBoss" && m_bossWaits.ContainsKey(acc))
                 data["CanFightTime"] = Math.Max(0, (int)(m_bossWaits[acc] - DateTime.Now).TotalSeconds);
             // The boss war breach: the account's level in the levels table; an upgrade pays the table's coins and gems.
@@ -95,11 +121,15 @@ namespace Servers
                 Pay(acc, "Cash", int.Parse((string)((JsonArray)m_servers.ReadData("pve", "GetOccult")["data"]).First(o => (string)o["OccultId"] == Str(fields, "OccultId"))["price"]));
             // A journey boss or devil trials fight: the account attacks.
             if ((file == "Journey" && op == "JourneyFight"))
+            {
                 ArenaFighters(data, acc, null, null, null, null, null);
+                FightCoins(data, acc);
+            }
             if (file == "bosstower" && op == "Fight")
                 foreach (JsonNode battle in (JsonArray)data)   // each battle a reply of its own; the trial coins won are the account's
                 {
                     ArenaFighters(battle["data"], acc, null, null, null, null, null);
+                    FightCoins(battle["data"], acc);
                     int won = (int)battle["data"]["ExtData"]["Award"]["TrialCoins"];
                     m_trialCoinsSpent.AddOrUpdate(acc, -won, (a, spent) => spent - won);
                 }
