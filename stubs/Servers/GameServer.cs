@@ -190,6 +190,8 @@ namespace Servers
                     {
                         row["Uid"] = acc.Uid;
                         PlayerFields(row, acc, "Level");
+                        if (file == "boss")
+                            row["Honor"] = (int)row["Honor"] + m_bossHonor.GetValueOrDefault(acc);
                     }
             // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
             if (file == "dungeon" && op == "Sweep")

@@ -16,6 +16,11 @@ namespace Servers
         readonly ConcurrentDictionary<Account, DateTime> m_bossWaits = new ConcurrentDictionary<Account, DateTime>();   // the boss war fight cooldown's end
         readonly ConcurrentDictionary<Account, int> m_bossHonor = new ConcurrentDictionary<Account, int>();   // the boss war honor the account's fights earned
         readonly ConcurrentDictionary<Account, int> m_bossLevels = new ConcurrentDictionary<Account, int>();   // the boss war breach level (index in boss.BreakLevel's Levels)
+        readonly ConcurrentDictionary<Account, int> m_dungeonAnger = new ConcurrentDictionary<Account, int>();   // the dungeon rage the account won and bought, less what its buffs cost
+        readonly ConcurrentDictionary<Account, JsonNode> m_dungeonBuffs = new ConcurrentDictionary<Account, JsonNode>();   // the dungeon buff the account bought (none after a refresh)
+        readonly ConcurrentDictionary<Account, int> m_dungeonWins = new ConcurrentDictionary<Account, int>();   // the dungeon floor fights the account won
+        readonly ConcurrentDictionary<Account, int> m_dungeonRevives = new ConcurrentDictionary<Account, int>();   // the dungeon revives the account bought
+        readonly ConcurrentDictionary<Account, bool> m_dungeonRefreshed = new ConcurrentDictionary<Account, bool>();   // the buffer list was refreshed (RefreshBuffer's)
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
 
@@ -83,6 +88,57 @@ namespace Servers
                     data["Before"] = levels[level].DeepClone();
                     data["After"] = levels[Math.Min(level + 1, levels.Count - 1)].DeepClone();
                     ((JsonObject)data).Remove("Levels");
+                }
+            }
+            // Dungeon rage: a floor fight wins its Anger, bought rage (BuyAnger's Anger, for its Cash) adds to it, a buff bought at the
+            // rage the buffer list names spends it and is the account's buff (the list then disabled as BuyBuffer names) until a refresh.
+            // A won floor fight takes the account a floor up.
+            if (file == "dungeon" && op == "Fight" && (int)data["Win"] == 1)
+                m_dungeonWins.AddOrUpdate(acc, 1, (a, n) => n + 1);
+            if (file == "dungeon" && op == "GetUserDungeon")
+                data["UserDungeon"]["CurrentLayer"] = (int.Parse((string)data["UserDungeon"]["CurrentLayer"]) + m_dungeonWins.GetValueOrDefault(acc)).ToString();
+            if (file == "dungeon" && op == "Fight")
+                m_dungeonAnger.AddOrUpdate(acc, (int)data["ExtData"]["Award"]["Anger"], (a, n) => n + (int)data["ExtData"]["Award"]["Anger"]);
+            if (file == "dungeon" && op == "BuyAnger")
+            {
+                Pay(acc, "Cash", (int)data["Cash"]);
+                m_dungeonAnger.AddOrUpdate(acc, (int)data["Anger"], (a, n) => n + (int)data["Anger"]);
+            }
+            if (file == "dungeon" && (op == "BuyAnger" || op == "GetUserDungeon"))
+            {
+                JsonNode user = op == "BuyAnger" ? data : data["UserDungeon"];
+                user["Anger"] = (int.Parse(m_servers.ReadData("dungeon", "GetUserDungeon")["data"]["UserDungeon"]["Anger"].ToString()) + m_dungeonAnger.GetValueOrDefault(acc)).ToString();
+            }
+            string buffers = m_dungeonRefreshed.ContainsKey(acc) ? "RefreshBuffer" : "Buffer";
+            if (file == "dungeon" && op == "BuyBuffer")
+            {
+                JsonNode buff = ((JsonArray)m_servers.ReadData("dungeon", buffers)["data"]["Buffers"]).First(b => (string)b["BuffId"] == Str(fields, "BuffId"));
+                m_dungeonAnger.AddOrUpdate(acc, -(int)buff["Anger"], (a, n) => n - (int)buff["Anger"]);
+                m_dungeonBuffs[acc] = buff;
+            }
+            if (file == "dungeon" && op == "RefreshBuffer")
+            {
+                m_dungeonRefreshed[acc] = true;
+                m_dungeonBuffs.TryRemove(acc, out _);
+            }
+            if (file == "dungeon" && (op == "ClearBufferCd" || op == "BuyResurrection"))
+                Pay(acc, "Cash", (int)data["Cash"]);
+            // A bought revive is one more the account has left.
+            if (file == "dungeon" && op == "BuyResurrection")
+                m_dungeonRevives.AddOrUpdate(acc, 1, (a, n) => n + 1);
+            if (file == "dungeon" && op == "GetUserDungeon")
+                data["UserDungeon"]["Resurrection"] = (int.Parse((string)data["UserDungeon"]["Resurrection"]) + m_dungeonRevives.GetValueOrDefault(acc)).ToString();
+            if (file == "dungeon" && op == "Buffer" && buffers != "Buffer")
+                data["Buffers"] = m_servers.ReadData("dungeon", buffers)["data"]["Buffers"].DeepClone();
+            JsonNode dungeonBuff;
+            if (file == "dungeon" && m_dungeonBuffs.TryGetValue(acc, out dungeonBuff))
+            {
+                if (op == "Buffer")
+                    data["DisableBuff"] = m_servers.ReadData("dungeon", "BuyBuffer")["data"]["DisableBuff"].DeepClone();
+                if (op == "GetUserDungeon")
+                {
+                    data["BuffId"] = dungeonBuff["BuffId"].DeepClone();
+                    data["Content"] = dungeonBuff["Content"].DeepClone();
                 }
             }
             // A devil trials gain: bought at the price GetGain lists, it is the account's current gain.
