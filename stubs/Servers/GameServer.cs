@@ -183,7 +183,7 @@ namespace Servers
                 if (refused != null)
                     return refused;
             }
-            // The data's own row (uid 10001) of a boss war or dungeon rank list is the account's.
+            // The data's own row (uid 10001) of a boss war, dungeon or journey rank list is the account's.
             if ((file == "boss" && op == "GetRanks") || (file == "dungeon" && op == "GetRankUsers"))
                 foreach (JsonNode row in (JsonArray)reply["data"][file == "boss" ? "RankUsers" : "Ranks"])
                     if ((string)row["Uid"] == "10001")
@@ -193,6 +193,11 @@ namespace Servers
                         if (file == "boss")
                             row["Honor"] = (int)row["Honor"] + m_bossHonor.GetValueOrDefault(acc);
                     }
+            if (file == "Journey" && op == "GetMyRandList")
+                foreach (JsonNode row in (JsonArray)reply["data"]["rankList"])
+                    if ((string)row["uid"] == "10001")
+                        foreach (string k in new[] { "uid", "nickName", "level", "avatar", "sex" })
+                            row[k] = acc.UserInfo[k == "uid" ? "Uid" : char.ToUpper(k[0]) + k.Substring(1)]?.DeepClone();
             // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
             if (file == "dungeon" && op == "Sweep")
                 m_swept[acc] = true;

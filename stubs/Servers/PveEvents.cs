@@ -21,6 +21,8 @@ namespace Servers
         readonly ConcurrentDictionary<Account, int> m_dungeonWins = new ConcurrentDictionary<Account, int>();   // the dungeon floor fights the account won
         readonly ConcurrentDictionary<Account, int> m_dungeonRevives = new ConcurrentDictionary<Account, int>();   // the dungeon revives the account bought
         readonly ConcurrentDictionary<Account, bool> m_dungeonRefreshed = new ConcurrentDictionary<Account, bool>();   // the buffer list was refreshed (RefreshBuffer's)
+        readonly ConcurrentDictionary<Account, int> m_journeyPoints = new ConcurrentDictionary<Account, int>();   // the journey attack points the account's fights won
+        readonly ConcurrentDictionary<Account, bool> m_journeyCdBought = new ConcurrentDictionary<Account, bool>();   // the journey fight cooldown was bought off (until the next fight)
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
 
@@ -175,6 +177,20 @@ namespace Servers
             // A star expedition secret store item is paid in gems at the price the store lists.
             if (file == "pve" && op == "BuyOccult")
                 Pay(acc, "Cash", int.Parse((string)((JsonArray)m_servers.ReadData("pve", "GetOccult")["data"]).First(o => (string)o["OccultId"] == Str(fields, "OccultId"))["price"]));
+            // A journey fight's attack points are the account's; its fight cooldown bought off (ClearCDTime's Cash) is over.
+            if (file == "Journey" && op == "JourneyFight")
+                m_journeyPoints.AddOrUpdate(acc, (int)data["ExtData"]["Award"]["attackPoint"], (a, n) => n + (int)data["ExtData"]["Award"]["attackPoint"]);
+            if (file == "Journey" && op == "GetUserJourneysStatus")
+                data["journeyList"]["userPoints"] = (int)data["journeyList"]["userPoints"] + m_journeyPoints.GetValueOrDefault(acc);
+            if (file == "Journey" && op == "ClearCDTime")
+            {
+                Pay(acc, "Cash", (int)data["Cash"]);
+                m_journeyCdBought[acc] = true;
+            }
+            if (file == "Journey" && op == "JourneyFight")
+                m_journeyCdBought.TryRemove(acc, out _);
+            if (file == "Journey" && op == "GetUserJourneyInfo" && m_journeyCdBought.ContainsKey(acc))
+                data["userJourneyInfo"]["CDTime"] = 0;
             // A journey boss or devil trials fight: the account attacks.
             if ((file == "Journey" && op == "JourneyFight"))
             {
