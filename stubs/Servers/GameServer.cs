@@ -43,7 +43,8 @@ namespace Servers
         readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
         readonly ConcurrentDictionary<int, Team> m_teams = new ConcurrentDictionary<int, Team>();   // tid: a co-op maze team in its tower
         int m_n32LastTeam;
-        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); }
+        readonly ConcurrentDictionary<string, int> m_towerAwards = new ConcurrentDictionary<string, int>();   // "uid/tower": the co-op maze awards the account took
+        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); public DateTime Start = DateTime.Now; }
         readonly ConcurrentDictionary<string, int> m_mazeResets = new ConcurrentDictionary<string, int>();   // "uid/map": the account's maze resets
         readonly ConcurrentDictionary<string, JsonNode> m_mapStages = new ConcurrentDictionary<string, JsonNode>();   // "uid/file/op": the account's map progress (GetUserMapStages, GetMapHardState)
 
@@ -454,9 +455,13 @@ namespace Servers
 
         /// <summary>towerdup.php, the co-op maze: GetTeamId starts a team; the master's InTower brings the team's players
         /// (uids) in at the tower's entrance (cell 9); a move takes the player to the cell asked for (nseat), a won fight
-        /// onto the monster's cell (siteid), which stays slain. InTower and Move show where each player stands.</summary>
+        /// onto the monster's cell (siteid), which stays slain; all slain, the tower is won. InTower and Move show where each
+        /// player stands.</summary>
         void Tower(string op, JsonObject fields, JsonNode data, Account acc)
         {
+            if (op == "Show")   // each award taken uses one of the account's chances at that tower
+                foreach (JsonNode tower in (JsonArray)data["towers"])
+                    tower["remnum"] = Math.Max(0, (int)tower["remnum"] - m_towerAwards.GetValueOrDefault(acc.Uid + "/" + tower["id"]));
             if (op == "GetTeamId")
             {
                 data["tid"] = System.Threading.Interlocked.Increment(ref m_n32LastTeam);
@@ -480,6 +485,17 @@ namespace Servers
                         team.Seats[acc.Uid] = site;
                         data["ExtData"]["Grids"] = new JsonObject { [site.ToString()] = 9 };
                     }
+                }
+                // Every monster of the tower slain: the team has won it (1); the award names the time the team took.
+                bool won = m_servers.ReadData("towerdup", "InTower")["data"]["Monster"].AsObject().All(m => team.Slain.Contains(int.Parse(m.Key)));
+                if (won && op == "Battle")
+                    data["ExtData"]["IsFinish"] = 1;
+                if (won && op == "InTower")
+                    data["IsFinish"] = 1;
+                if (op == "Award")
+                {
+                    data["UseTime"] = (int)(DateTime.Now - team.Start).TotalSeconds;
+                    m_towerAwards.AddOrUpdate(acc.Uid + "/" + Str(fields, "did"), 1, (k, n) => n + 1);
                 }
                 if (op == "InTower")
                 {
