@@ -23,6 +23,10 @@ namespace Servers
         readonly ConcurrentDictionary<Account, bool> m_dungeonRefreshed = new ConcurrentDictionary<Account, bool>();   // the buffer list was refreshed (RefreshBuffer's)
         readonly ConcurrentDictionary<Account, int> m_journeyPoints = new ConcurrentDictionary<Account, int>();   // the journey attack points the account's fights won
         readonly ConcurrentDictionary<Account, bool> m_journeyCdBought = new ConcurrentDictionary<Account, bool>();   // the journey fight cooldown was bought off (until the next fight)
+        readonly ConcurrentDictionary<Account, int> m_starTicketsBought = new ConcurrentDictionary<Account, int>();   // the star expedition tickets the account bought
+        readonly ConcurrentDictionary<Account, int> m_starTicketsUsed = new ConcurrentDictionary<Account, int>();   // ... and used to start one
+        readonly ConcurrentDictionary<Account, bool> m_starStopped = new ConcurrentDictionary<Account, bool>();   // the account's running expedition was reset
+        readonly ConcurrentDictionary<Account, int> m_starPoints = new ConcurrentDictionary<Account, int>();   // the star expedition points the account won, less those it exchanged
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
 
@@ -174,6 +178,40 @@ namespace Servers
             }
             if (file == "bosstower" && (op == "Store" || op == "Default"))
                 data["TrialCoins"] = (int)data["TrialCoins"] - m_trialCoinsSpent.GetValueOrDefault(acc);
+            // Star expedition tickets: one bought costs the gems Default names (ticketExpand) and is one purchase fewer left today;
+            // starting an expedition uses one. A reset ends the running expedition until the next start.
+            JsonNode expedition = file == "pve" && op == "BuyTicket" ? m_servers.ReadData("pve", "Default") : null;
+            if (file == "pve" && op == "BuyTicket")
+            {
+                Pay(acc, "Cash", (int)expedition["ticketExpand"]);
+                m_starTicketsBought.AddOrUpdate(acc, 1, (a, n) => n + 1);
+            }
+            if (file == "pve" && op == "StartPve")
+            {
+                m_starTicketsUsed.AddOrUpdate(acc, 1, (a, n) => n + 1);
+                m_starStopped.TryRemove(acc, out _);
+            }
+            if (file == "pve" && op == "ResetPve")
+                m_starStopped[acc] = true;
+            if (file == "pve" && op == "Default")
+            {
+                reply["ticketNum"] = (int)reply["ticketNum"] + m_starTicketsBought.GetValueOrDefault(acc) - m_starTicketsUsed.GetValueOrDefault(acc);
+                reply["surplus"] = (int)reply["surplus"] - m_starTicketsBought.GetValueOrDefault(acc);
+                if (m_starStopped.ContainsKey(acc))
+                    reply["openstatus"] = 0;
+            }
+            // Star expedition points: a fight wins its Bonus point, an award exchanged costs the points its list names (its coins or gems are the account's).
+            if (file == "pve" && op == "Fight")
+                m_starPoints.AddOrUpdate(acc, (int)data["ExtData"]["Bonus"]["point"], (a, n) => n + (int)data["ExtData"]["Bonus"]["point"]);
+            if (file == "pve" && op == "Exchange")
+            {
+                JsonNode goods = ((JsonArray)m_servers.ReadData("pve", "GetAwardInfo")["data"]).First(g => (string)g["goodsId"] == Str(fields, "GoodsId"));
+                m_starPoints.AddOrUpdate(acc, -(int)goods["point"], (a, n) => n - (int)goods["point"]);
+                lock (acc)
+                    Earn(acc, (int)goods["AwardType"] == 1 ? "Coins" : (int)goods["AwardType"] == 2 ? "Cash" : null, (string)goods["AwardValue"]);
+            }
+            if (file == "pve" && (op == "Default" || op == "GetAwardInfo"))
+                reply[op == "Default" ? "CurrentPoint" : "Point"] = (int)reply[op == "Default" ? "CurrentPoint" : "Point"] + m_starPoints.GetValueOrDefault(acc);
             // A star expedition secret store item is paid in gems at the price the store lists.
             if (file == "pve" && op == "BuyOccult")
                 Pay(acc, "Cash", int.Parse((string)((JsonArray)m_servers.ReadData("pve", "GetOccult")["data"]).First(o => (string)o["OccultId"] == Str(fields, "OccultId"))["price"]));
