@@ -26,6 +26,8 @@ namespace Servers
         readonly ConcurrentDictionary<Account, int> m_starTicketsBought = new ConcurrentDictionary<Account, int>();   // the star expedition tickets the account bought
         readonly ConcurrentDictionary<Account, int> m_starTicketsUsed = new ConcurrentDictionary<Account, int>();   // ... and used to start one
         readonly ConcurrentDictionary<Account, bool> m_starStopped = new ConcurrentDictionary<Account, bool>();   // the account's running expedition was reset
+        readonly ConcurrentDictionary<string, string> m_starTeams = new ConcurrentDictionary<string, string>();   // "uid/cards", "uid/runes": the star expedition team saved; "uid/revived": its cards revived
+        readonly ConcurrentDictionary<Account, JsonNode> m_starLastFight = new ConcurrentDictionary<Account, JsonNode>();   // the account's last star expedition fight
         readonly ConcurrentDictionary<Account, int> m_starPoints = new ConcurrentDictionary<Account, int>();   // the star expedition points the account won, less those it exchanged
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
@@ -199,6 +201,36 @@ namespace Servers
                 reply["surplus"] = (int)reply["surplus"] - m_starTicketsBought.GetValueOrDefault(acc);
                 if (m_starStopped.ContainsKey(acc))
                     reply["openstatus"] = 0;
+            }
+            // The star expedition team: a dead card revived for the gems GetUserCardGroup names (reviviExpand) is alive again;
+            // the cards and runes set to fight are the ones saved.
+            if (file == "pve" && op == "ReliveCard")
+            {
+                Pay(acc, "Cash", (int)m_servers.ReadData("pve", "GetUserCardGroup")["reviviExpand"]);
+                m_starTeams.AddOrUpdate(acc.Uid + "/revived", Str(fields, "UserCardId"), (k, ids) => ids + "_" + Str(fields, "UserCardId"));
+            }
+            if (file == "pve" && op == "SetUserCardGroup")
+            {
+                m_starTeams[acc.Uid + "/cards"] = Str(fields, "CardIds");
+                m_starTeams[acc.Uid + "/runes"] = Str(fields, "RuneIds");
+            }
+            if (file == "pve" && op == "GetUserCardGroup")
+                foreach (var (list, key, kind) in new[] { ("data", "UserCardId", "cards"), ("runeData", "UserRuneId", "runes") })
+                    foreach (JsonNode row in (JsonArray)reply[list])
+                    {
+                        if (m_starTeams.TryGetValue(acc.Uid + "/" + kind, out string chosen))
+                            row["fight"] = chosen.Split('_').Contains((string)row[key]) ? "1" : "0";
+                        if (kind == "cards" && m_starTeams.TryGetValue(acc.Uid + "/revived", out string revived) && revived.Split('_').Contains((string)row[key]))
+                            row["alive"] = "1";
+                    }
+            // The replay of the account's last star expedition fight.
+            if (file == "pve" && op == "Fight")
+                m_starLastFight[acc] = data.DeepClone();
+            if (file == "pve" && op == "GetRecord" && m_starLastFight.TryGetValue(acc, out JsonNode lastFight))
+            {
+                reply["status"] = 1;
+                reply["data"] = lastFight.DeepClone();
+                ArenaFighters(reply["data"], acc, null, null, null, null, null);
             }
             // Star expedition points: a fight wins its Bonus point, an award exchanged costs the points its list names (its coins or gems are the account's).
             if (file == "pve" && op == "Fight")
