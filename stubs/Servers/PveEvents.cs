@@ -29,6 +29,7 @@ namespace Servers
         readonly ConcurrentDictionary<string, string> m_starTeams = new ConcurrentDictionary<string, string>();   // "uid/cards", "uid/runes": the star expedition team saved; "uid/revived": its cards revived
         readonly ConcurrentDictionary<Account, JsonNode> m_starLastFight = new ConcurrentDictionary<Account, JsonNode>();   // the account's last star expedition fight
         readonly ConcurrentDictionary<Account, int> m_starPoints = new ConcurrentDictionary<Account, int>();   // the star expedition points the account won, less those it exchanged
+        readonly ConcurrentDictionary<string, string[]> m_devilGroups = new ConcurrentDictionary<string, string[]>();   // "uid/group": the devil trials team's card ids, rune ids
         readonly ConcurrentDictionary<Account, string> m_devilGains = new ConcurrentDictionary<Account, string>();   // the devil trials gain bought
         readonly ConcurrentDictionary<Account, int> m_trialCoinsSpent = new ConcurrentDictionary<Account, int>();   // devil trials coins spent in its shop, less those its fights won
 
@@ -169,6 +170,15 @@ namespace Servers
             }
             if (file == "bosstower" && op == "GetGain")
                 data["Cash"] = acc.UserInfo["Cash"]?.DeepClone();
+            // A devil trials team saved (GroupType) is the account's: its later tower info holds the cards and runes it was saved with.
+            if (file == "bosstower" && op == "SetUserCardGroup")
+                m_devilGroups[acc.Uid + "/" + Str(fields, "GroupType")] = new[] { Str(fields, "CardIds"), Str(fields, "RuneIds") };
+            if (file == "bosstower" && op == "Default")
+                foreach (var group in data["CardGroup"].AsObject().ToList())
+                    if (m_devilGroups.TryGetValue(acc.Uid + "/" + group.Key, out string[] saved))
+                        data["CardGroup"][group.Key] = new JsonObject {
+                            ["Cards"] = Pick(m_servers.ReadData("card", "GetUserCards")["data"]["Cards"], "UserCardId", saved[0]),
+                            ["Runes"] = Pick(m_servers.ReadData("rune", "GetUserRunes")["data"]["Runes"], "UserRuneId", saved[1]) };
             // Devil trials shop goods (card or prop) are paid in trial coins at the store's price.
             if (file == "bosstower" && op == "BuyGoods")
             {
