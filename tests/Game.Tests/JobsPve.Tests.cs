@@ -96,16 +96,17 @@ public class JobsPveTests
     {
         string output = JobHarness.Run(Main + "OnClickThieveWar\nwait 2\nshow\n" +
             "click UIRoot/Camera/ThieveList/OnBuyTime\nwait 1\nshow\nclick UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
-            "click UIRoot/Camera/ThieveList/OnFight\nwait 8\nshow\n");
+            "click UIRoot/Camera/ThieveList/OnFight\nwait 8\nshow\nclick " + Result + "OnSureButton\nwait 3\nshow\n");
         // The 600 s fight cooldown costs 5 gems a started 10 minutes; bought, it is over.
         Assert.Contains("Spend 5 gems to clear the waiting time?", output);
         Assert.Contains("ThieveList/m_labelCDTime/m_labelTimeTxt = \"00:00:00\"", output);
         // HPCurrent 2000 of HPCount 5000 is under half: the list colours it yellow.
         Assert.Contains("Thieve_0/m_labelAttack = \"[ffff00]2000[-]/5000\"", output);
         Assert.Contains("Thieve_0/m_labelDiscoverer = \"Rook\"", output);
-        string shown = JobHarness.LastShow(output);
-        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.3 Mystic thief\"", shown);
-        Assert.Contains(Result + "m_pobjLabelCoins = \"300\"", shown);
+        Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.3 Mystic thief\"", output);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"300\"", output);
+        // The won fight caught it: the list shows it with no health left.
+        Assert.Contains("Thieve_0/m_labelAttack = \"[ff0000]0[-]/5000\"", JobHarness.LastShow(output));
     }
 
     [Fact]
@@ -136,7 +137,7 @@ public class JobsPveTests
         string output = JobHarness.Run(Main + "m_buttonArena\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
             "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
             "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
-            "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\n");
+            "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\nclick " + Result + "OnSureButton\nwait 3\nshow\n");
         // The sweep's floors rise for ~6 s, then its result shows the server's award (card 2 by name).
         const string Sweep = "DungeonMain/ShowSweepResult(Clone)/m_objGrid/";
         Assert.Contains(Sweep + "1_0/Label = \"[ff0000]Coins * 1200[-]\"", output);
@@ -145,8 +146,9 @@ public class JobsPveTests
         Assert.Contains("BattleMain/m_labelCurFloor = \"25\"", output);
         Assert.Contains("m_labelCondition = \"Win within 10 rounds\"", output);
         Assert.Contains("BattleMain/m_strlabelCount = \"Revives left: 2\"", output);
-        string shown = JobHarness.LastShow(output);
-        Assert.Contains(Result + "m_pobjAnger = \"5\"", shown);
-        Assert.Contains(Result + "m_pobjLabelCoins = \"250\"", shown);
+        Assert.Contains(Result + "m_pobjAnger = \"5\"", output);
+        Assert.Contains(Result + "m_pobjLabelCoins = \"250\"", output);
+        // The floor won, the next one is up.
+        Assert.Contains("BattleMain/m_labelCurFloor = \"26\"", JobHarness.LastShow(output));
     }
 }

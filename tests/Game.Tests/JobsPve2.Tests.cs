@@ -23,6 +23,7 @@ public class JobsPve2Tests
         // A fight on the selected boss earns its attack points; the rank list and the friends' contributions follow.
         Assert.Contains("OpponentFighter/m_pobjLabelNickName = \"Lv.12 Ember Wyrm\"", output);
         Assert.Contains("Battle_Result_MsgBox/m_labelPoints = \"180\"", output);
+        Assert.Contains("JourneyInterface/m_labelCurPoint = \"1430\"", output);
         Assert.Contains("JourneyRankInterface/m_objGrids/001/m_labelName = \"Wren\"", output);
         string shown = JobHarness.LastShow(output);
         Assert.Contains("FriendContribution/m_objGrids/00000/m_labelContributePoitn = \"82\"", shown);
