@@ -870,6 +870,20 @@ namespace Servers
                     foreach (JsonNode bonus in award?[list] as JsonArray ?? new JsonArray())
                         if (((string)bonus).StartsWith("Coins_"))
                             user["Coins"] = (int)user["Coins"] + int.Parse(((string)bonus).Substring(6));
+                // A map cleared (its award taken) is finished, and opens the map that follows it (Prev) at its first stage.
+                if (op == "AwardClear")
+                {
+                    string map = Str(fields, "MapStageId");
+                    JsonNode next = ((JsonArray)m_servers.ReadData(file, "GetMapStageALL")["data"]).FirstOrDefault(m => (string)m["Prev"] == map);
+                    foreach (JsonNode x in (JsonArray)Progress(file, "GetUserMapStages")["Maps"])
+                    {
+                        if ((string)x["MapStageId"] == map) x["Finish"] = "1";
+                        if (next != null && (string)x["MapStageId"] == (string)next["MapStageId"]) x["Status"] = "1";
+                    }
+                    JsonNode first = next == null ? null : ((JsonArray)next["MapStageDetails"]).First(d => (string)d["Prev"] == "0");
+                    if (first != null && !stages.Any(x => (string)x["MapStageDetailId"] == (string)first["MapStageDetailId"]))
+                        stages.Add(new JsonObject { ["MapStageDetailId"] = (string)first["MapStageDetailId"], ["MapStageId"] = (string)next["MapStageId"], ["Star"] = 0, ["Counter"] = "0" });
+                }
                 if (op == "ClearMonster")
                 {
                     foreach (JsonNode x in stages) x["Counter"] = "0";
