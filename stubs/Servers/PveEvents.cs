@@ -12,6 +12,7 @@ namespace Servers
     partial class GameServer
     {
         readonly ConcurrentDictionary<Account, bool> m_thiefTimeBought = new ConcurrentDictionary<Account, bool>();   // the thieves' fight cooldown was bought off
+        readonly ConcurrentDictionary<Account, int> m_mysticTimes = new ConcurrentDictionary<Account, int>();   // the mystic maze time purchases the account made
         readonly ConcurrentDictionary<Account, JsonArray> m_thieves = new ConcurrentDictionary<Account, JsonArray>();   // the account's thieves (GetThieves' Thieves) as its fights left them
         readonly ConcurrentDictionary<Account, DateTime> m_bossWaits = new ConcurrentDictionary<Account, DateTime>();   // the boss war fight cooldown's end
         readonly ConcurrentDictionary<Account, int> m_bossHonor = new ConcurrentDictionary<Account, int>();   // the boss war honor the account's fights earned
@@ -40,6 +41,24 @@ namespace Servers
             if (file == "maze" && op == "ShowMysticMaze")
                 foreach (string id in acc.SubMazesCleared)
                     data["subMazeInfo"][id] = 1;
+            // Mystic maze time bought: the first at the price ShowMysticMaze lists, later ones at BuyTime's; each is one purchase
+            // fewer left (restTime) and adds its time (addTime) to the event's.
+            if (file == "maze" && (op == "BuyTime" || op == "ShowMysticMaze"))
+            {
+                JsonNode show = m_servers.ReadData("maze", "ShowMysticMaze")["data"];
+                int timesBought = m_mysticTimes.GetValueOrDefault(acc);
+                if (op == "BuyTime")
+                {
+                    Pay(acc, "Cash", int.Parse((string)(timesBought == 0 ? show : data)["cash"]));
+                    m_mysticTimes[acc] = ++timesBought;
+                }
+                data["restTime"] = Math.Max(0, (int)show["restTime"] - timesBought);
+                if (op == "ShowMysticMaze" && timesBought > 0)
+                {
+                    data["expire"] = (int)show["expire"] + timesBought * (int)show["addTime"];
+                    data["cash"] = m_servers.ReadData("maze", "BuyTime")["data"]["cash"].DeepClone();
+                }
+            }
             // A cooldown bought with gems: the account pays the price the client worked out from the time left.
             if ((file == "arena" && op == "BuyThievesTime") || (file == "boss" && op == "BuyTime"))
                 data["Cash"] = Pay(acc, "Cash", int.Parse(Str(fields, "Cash")));
