@@ -43,7 +43,8 @@ namespace Servers
         readonly ConcurrentDictionary<string, List<int>> m_mazeWon = new ConcurrentDictionary<string, List<int>>();   // "uid/map/layer": the maze cells the account won
         readonly ConcurrentDictionary<int, Team> m_teams = new ConcurrentDictionary<int, Team>();   // tid: a co-op maze team in its tower
         int m_n32LastTeam;
-        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); }
+        readonly ConcurrentDictionary<string, int> m_towerAwards = new ConcurrentDictionary<string, int>();   // "uid/tower": the co-op maze awards the account took
+        class Team { public Dictionary<string, int> Seats = new Dictionary<string, int>(); public List<int> Slain = new List<int>(); public DateTime Start = DateTime.Now; }
         readonly ConcurrentDictionary<string, int> m_mazeResets = new ConcurrentDictionary<string, int>();   // "uid/map": the account's maze resets
         readonly ConcurrentDictionary<string, JsonNode> m_mapStages = new ConcurrentDictionary<string, JsonNode>();   // "uid/file/op": the account's map progress (GetUserMapStages, GetMapHardState)
 
@@ -213,6 +214,21 @@ namespace Servers
                 if (refused != null)
                     return refused;
             }
+            // The data's own row (uid 10001) of a boss war, dungeon or journey rank list is the account's.
+            if ((file == "boss" && op == "GetRanks") || (file == "dungeon" && op == "GetRankUsers"))
+                foreach (JsonNode row in (JsonArray)reply["data"][file == "boss" ? "RankUsers" : "Ranks"])
+                    if ((string)row["Uid"] == "10001")
+                    {
+                        row["Uid"] = acc.Uid;
+                        PlayerFields(row, acc, "Level");
+                        if (file == "boss")
+                            row["Honor"] = (int)row["Honor"] + m_bossHonor.GetValueOrDefault(acc);
+                    }
+            if (file == "Journey" && op == "GetMyRandList")
+                foreach (JsonNode row in (JsonArray)reply["data"]["rankList"])
+                    if ((string)row["uid"] == "10001")
+                        foreach (string k in new[] { "uid", "nickName", "level", "avatar", "sex" })
+                            row[k] = acc.UserInfo[k == "uid" ? "Uid" : char.ToUpper(k[0]) + k.Substring(1)]?.DeepClone();
             // A dungeon sweep takes the account up to its sweep floor (RaidsLayer) and is used up.
             if (file == "dungeon" && op == "Sweep")
                 m_swept[acc] = true;
@@ -354,10 +370,13 @@ namespace Servers
             // A compete-king battle log's replay: the account against the player of the log row it was asked from.
             if (file == "arenaking" && op == "BattleDetail")
                 ArenaFighters(reply["data"], acc, "arenaking", "BattleLog", "", "Url", file + ".php?do=" + op + "&id=" + args["id"]);
-            // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks.
+            // A PvE fight (thief, boss, dungeon floor, maze cell, star expedition point): the account attacks; the coins it awards are the account's.
             if ((file == "arena" && op == "ThievesFight") || (file == "boss" && op == "GetFightData") || (file == "dungeon" && op == "Fight") || (file == "maze" && op == "Battle")
                 || (file == "pve" && op == "Fight") || (file == "towerdup" && op == "Battle"))
+            {
                 ArenaFighters(reply["data"], acc, null, null, null, null, null);
+                FightCoins(reply["data"], acc);
+            }
             // A friend duel: the inviter (uid1) attacks the friend who accepted (uid2); the battle id names both.
             if (file == "br" && reply["data"]["AttackPlayer"] != null)
                 Duel(reply["data"], Str(fields, "battleid"), Str(fields, "uid1"), Str(fields, "uid2"));
@@ -447,7 +466,7 @@ namespace Servers
         }
 
         /// <summary>maze.php of a map's maze: a won cell stays empty on the account's floor (a treasure or a monster fewer
-        /// remaining) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
+        /// remaining; the keeper on the up stairs: the floor finished) until the maze is reset; a reset uses a free one, else costs the gems Show lists.</summary>
         void Maze(string op, JsonObject fields, JsonNode data, Account acc)
         {
             string map = acc.Uid + "/" + Str(fields, "MapStageId");
@@ -455,11 +474,26 @@ namespace Servers
             lock (won)
             {
                 if (op == "Battle" && (int)data["Win"] == 1)
-                    won.Add(int.Parse(Str(fields, "ItemIndex")));
+                {
+                    int index = int.Parse(Str(fields, "ItemIndex"));
+                    won.Add(index);
+                    // The keeper of the top floor beaten clears the maze (a mystic maze's sub-maze, by its map, counts as cleared).
+                    JsonNode info = m_servers.ReadData("maze", "Info")["data"];
+                    if ((int)info["Map"]["Items"][index] == 5 && Str(fields, "Layer") == info["TotalLayer"].ToString())
+                    {
+                        data["ExtData"]["Clear"]["IsClear"] = 1;
+                        lock (acc) acc.SubMazesCleared.Add(Str(fields, "MapStageId"));
+                    }
+                }
                 if (op == "Info")
                     foreach (int i in won)
                     {
                         int type = (int)data["Map"]["Items"][i];
+                        if (type == 5)   // the floor's keeper beaten: the floor is finished, its up stairs stay
+                        {
+                            data["Map"]["IsFinish"] = true;
+                            continue;
+                        }
                         string remain = type == 2 ? "RemainBoxNum" : type == 3 ? "RemainMonsterNum" : null;
                         if (remain != null) data[remain] = (int)data[remain] - 1;
                         data["Map"]["Items"][i] = 0;
@@ -481,9 +515,13 @@ namespace Servers
 
         /// <summary>towerdup.php, the co-op maze: GetTeamId starts a team; the master's InTower brings the team's players
         /// (uids) in at the tower's entrance (cell 9); a move takes the player to the cell asked for (nseat), a won fight
-        /// onto the monster's cell (siteid), which stays slain. InTower and Move show where each player stands.</summary>
+        /// onto the monster's cell (siteid), which stays slain; all slain, the tower is won. InTower and Move show where each
+        /// player stands.</summary>
         void Tower(string op, JsonObject fields, JsonNode data, Account acc)
         {
+            if (op == "Show")   // each award taken uses one of the account's chances at that tower
+                foreach (JsonNode tower in (JsonArray)data["towers"])
+                    tower["remnum"] = Math.Max(0, (int)tower["remnum"] - m_towerAwards.GetValueOrDefault(acc.Uid + "/" + tower["id"]));
             if (op == "GetTeamId")
             {
                 data["tid"] = System.Threading.Interlocked.Increment(ref m_n32LastTeam);
@@ -507,6 +545,17 @@ namespace Servers
                         team.Seats[acc.Uid] = site;
                         data["ExtData"]["Grids"] = new JsonObject { [site.ToString()] = 9 };
                     }
+                }
+                // Every monster of the tower slain: the team has won it (1); the award names the time the team took.
+                bool won = m_servers.ReadData("towerdup", "InTower")["data"]["Monster"].AsObject().All(m => team.Slain.Contains(int.Parse(m.Key)));
+                if (won && op == "Battle")
+                    data["ExtData"]["IsFinish"] = 1;
+                if (won && op == "InTower")
+                    data["IsFinish"] = 1;
+                if (op == "Award")
+                {
+                    data["UseTime"] = (int)(DateTime.Now - team.Start).TotalSeconds;
+                    m_towerAwards.AddOrUpdate(acc.Uid + "/" + Str(fields, "did"), 1, (k, n) => n + 1);
                 }
                 if (op == "InTower")
                 {
@@ -765,6 +814,14 @@ namespace Servers
             }
         }
 
+        /// <summary>The coins a PvE fight's reply awards (ExtData.Award.Coins) go to the account.</summary>
+        static void FightCoins(JsonNode battle, Account acc)
+        {
+            JsonNode coins = battle["ExtData"]?["Award"]?["Coins"];
+            if (coins != null)
+                lock (acc) Earn(acc, "Coins", coins.ToString());
+        }
+
         static void Earn(Account acc, string money, string amount)
         {
             if (money != null)
@@ -898,6 +955,20 @@ namespace Servers
                     foreach (JsonNode bonus in award?[list] as JsonArray ?? new JsonArray())
                         if (((string)bonus).StartsWith("Coins_"))
                             user["Coins"] = (int)user["Coins"] + int.Parse(((string)bonus).Substring(6));
+                // A map cleared (its award taken) is finished, and opens the map that follows it (Prev) at its first stage.
+                if (op == "AwardClear")
+                {
+                    string map = Str(fields, "MapStageId");
+                    JsonNode next = ((JsonArray)m_servers.ReadData(file, "GetMapStageALL")["data"]).FirstOrDefault(m => (string)m["Prev"] == map);
+                    foreach (JsonNode x in (JsonArray)Progress(file, "GetUserMapStages")["Maps"])
+                    {
+                        if ((string)x["MapStageId"] == map) x["Finish"] = "1";
+                        if (next != null && (string)x["MapStageId"] == (string)next["MapStageId"]) x["Status"] = "1";
+                    }
+                    JsonNode first = next == null ? null : ((JsonArray)next["MapStageDetails"]).First(d => (string)d["Prev"] == "0");
+                    if (first != null && !stages.Any(x => (string)x["MapStageDetailId"] == (string)first["MapStageDetailId"]))
+                        stages.Add(new JsonObject { ["MapStageDetailId"] = (string)first["MapStageDetailId"], ["MapStageId"] = (string)next["MapStageId"], ["Star"] = 0, ["Counter"] = "0" });
+                }
                 if (op == "ClearMonster")
                 {
                     foreach (JsonNode x in stages) x["Counter"] = "0";
