@@ -453,6 +453,9 @@ public class TcpClient
     {
         Loom.QueueOnMainThread(delegate()
         {
+            // The connection may have been stopped before the send's end reaches the main thread, as OnReceive allows for.
+            if (null == clientSocket)
+                return;
             int result = clientSocket.EndSend(ar);
 
             SendBuff buffer = sendBuffers.Peek();

@@ -8,16 +8,17 @@ public class JobsSocialTests
     [Fact]
     public async Task PeakOfTheWarMatchesTwoPlayersAndPlaysTheBattleToItsResult()
     {
-        // Each turn: the player whose round it is ends it (the other's click is ignored); three turns.
+        // Each turn: the player whose round it is ends it (the other's click is ignored, a round not ended in time ends by
+        // itself); three turns, then the result once both players' screens have played them.
         const string Turns = "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
             "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\n" +
-            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nwait 15\nshow\nclick UIRoot/Camera/MatchResult/ButtonOK\nwait 3\n";
+            "click UIRoot/Camera/BattleGround_Match/OnClickManualBattle\nuntil (BattleGround_MatchResult)\nshow\nclick UIRoot/Camera/MatchResult/ButtonOK\nwait 3\n";
         // An exercise match, then a contest match.
         const string Match = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\n" +
             "click UIRoot/Camera/EntranceInterface/OnClickExercise\nwait 2\n" +
-            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nwait 60\n" + Turns +
+            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nuntil (BattleGround_Match)\n" + Turns +
             "click UIRoot/Camera/ExerciseModeInterface/OnBackButton\nwait 1\nclick UIRoot/Camera/EntranceInterface/OnClickMatch\nwait 2\n" +
-            "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nwait 60\n" + Turns;
+            "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nuntil (BattleGround_Match)\n" + Turns;
         // A third player opens the watch list while the exercise match is played.
         const string Watch = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\nclick UIRoot/Camera/EntranceInterface/OnClickWatch\n" +
             "wait 40\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nwait 20\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nerrors";
