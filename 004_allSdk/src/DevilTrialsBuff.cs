@@ -615,7 +615,7 @@ public class DevilTrialsConfigure : UILayer
         {
             if (pos > -1)
             {
-                peakCards[group].Insert(pos, newUserId);
+                peakCards[group][pos] = newUserId;
             }
             else
             {
@@ -662,7 +662,7 @@ public class DevilTrialsConfigure : UILayer
         {
             if (pos > -1)
             {
-                peakRunes[group].Insert(pos, newUserId);
+                peakRunes[group][pos] = newUserId;
             }
             else
             {
