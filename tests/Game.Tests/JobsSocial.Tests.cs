@@ -16,9 +16,9 @@ public class JobsSocialTests
         // An exercise match, then a contest match.
         const string Match = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\n" +
             "click UIRoot/Camera/EntranceInterface/OnClickExercise\nwait 2\n" +
-            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nuntil (BattleGround_Match)\n" + Turns +
+            "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nuntil (BattleGround_Match)\nwait 50\n" + Turns +
             "click UIRoot/Camera/ExerciseModeInterface/OnBackButton\nwait 1\nclick UIRoot/Camera/EntranceInterface/OnClickMatch\nwait 2\n" +
-            "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nuntil (BattleGround_Match)\n" + Turns;
+            "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nuntil (BattleGround_Match)\nwait 50\n" + Turns;
         // A third player opens the watch list while the exercise match is played.
         const string Watch = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\nclick UIRoot/Camera/EntranceInterface/OnClickWatch\n" +
             "wait 40\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nwait 20\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nerrors";
