@@ -61,3 +61,7 @@ static class JobHarness
         return i < 0 ? string.Empty : output.Substring(i);
     }
 }
+
+/// <summary>Tests of several players at once run with no other test beside them, so the players keep in step.</summary>
+[Xunit.CollectionDefinition("Players at once", DisableParallelization = true)]
+public class PlayersAtOnce { }
