@@ -1,7 +1,8 @@
 // Stand-in for the game's TCP match battle server (MatchGameServer.cs), framing and layouts as in
 // MatchServer.cs. It holds the rooms the matchmaker opened: players (and spectators) log in and join a
 // room; once both players are in, each gets the battle's start (data/matchbattle.Init.json with the two
-// players' uuids, nicknames and levels filled in). Round ends, status changes and chat lines are relayed
+// players' uuids, nicknames and levels filled in); a spectator who joins gets it at once, with the turns played so far
+// (BattleRefresh_Notify). Round ends, status changes and chat lines are relayed
 // to the room; a surrender ends the battle with the other player as winner. Each player's turn (ManualBattle_Req)
 // gets the room the next turn of the battle's record (data/matchbattle.Turns.json), the last with the winner. No
 // battle rules are run. A contest's end carries the bonus of the record (ExtData: BonusWin / BonusLose). The rooms still
@@ -17,7 +18,7 @@ namespace Servers
 {
     class BattleServer
     {
-        const ushort Login = 101, LoginAck = 102, Heart = 103, Join = 104, JoinAck = 105, InitNotify = 106, ResultNotify = 108,
+        const ushort Login = 101, LoginAck = 102, Heart = 103, Join = 104, JoinAck = 105, InitNotify = 106, RefreshNotify = 107, ResultNotify = 108,
             PlayFinish = 109, PlayFinishNotify = 110, ManualBattle = 111, StatusChange = 112, StatusNotify = 113, Chat = 114, ChatNotify = 115;
         const int OK = 0, NotYourRoom = 2, RoomNotMatch = 3, BattleOver = 9;
         const short Surrender = 5;
@@ -102,9 +103,11 @@ namespace Servers
                             p.Room = room;
                             room.Peers.Add(p);
                             start = battleType != 3 && room.Joined.Add(p.Uid) && room.Joined.Count == 2;
+                            // A spectator (battle type 3) is sent the battle so far: its start and the turns played.
+                            if (battleType == 3) Frame.Send(p, RefreshNotify, w => Frame.WriteString(w, Start(room, room.Turn)));
                         }
                         if (start)
-                            ToRoom(room, InitNotify, w => Frame.WriteString(w, Start(room)));
+                            ToRoom(room, InitNotify, w => Frame.WriteString(w, Start(room, 0)));
                         break;
                     }
                 case PlayFinish:
@@ -117,12 +120,15 @@ namespace Servers
                         Console.WriteLine("[battle] " + p.Nick + " plays " + Frame.ReadString(m));
                         var record = m_servers.ReadData("matchbattle", "Turns")["data"];
                         var turns = (JsonArray)record["Turns"];
-                        int turn = room.Turn++;
-                        if (turn >= turns.Count) break;
-                        room.Over = turn == turns.Count - 1;
-                        var result = new JsonObject { ["data"] = new JsonObject { ["BattleId"] = room.Id, ["Win"] = room.Over ? record["Win"].DeepClone() : 0, ["Battle"] = turns[turn].DeepClone() } };
-                        if (room.Over && room.Mode == 2) result["data"]["ExtData"] = record["ExtData"].DeepClone();
-                        ToRoom(room, ResultNotify, w => Frame.WriteString(w, result.ToJsonString()));
+                        lock (room)   // a spectator joining meanwhile gets each turn once, in its start or here
+                        {
+                            int turn = room.Turn++;
+                            if (turn >= turns.Count) break;
+                            room.Over = turn == turns.Count - 1;
+                            var result = new JsonObject { ["data"] = new JsonObject { ["BattleId"] = room.Id, ["Win"] = room.Over ? record["Win"].DeepClone() : 0, ["Battle"] = turns[turn].DeepClone() } };
+                            if (room.Over && room.Mode == 2) result["data"]["ExtData"] = record["ExtData"].DeepClone();
+                            ToRoom(room, ResultNotify, w => Frame.WriteString(w, result.ToJsonString()));
+                        }
                         break;
                     }
                 case StatusChange:
@@ -161,11 +167,15 @@ namespace Servers
             return list;
         }
 
-        /// <summary>The battle's start: the data file's sides, each with its player's uuid, nickname and level.</summary>
-        string Start(Room room)
+        /// <summary>The battle's start: the data file's sides, each with its player's uuid, nickname and level; then the record's first turns played, if any.</summary>
+        string Start(Room room, int played)
         {
             var battle = m_servers.ReadData("matchbattle", "Init");
             var data = battle["data"];
+            var turns = (JsonArray)m_servers.ReadData("matchbattle", "Turns")["data"]["Turns"];
+            if (played > 0) data["Battle"] = new JsonArray();
+            for (int i = 0; i < played && i < turns.Count; i++)
+                foreach (var step in (JsonArray)turns[i]) ((JsonArray)data["Battle"]).Add(step.DeepClone());
             data["BattleId"] = room.Id;
             data["FirstUUID"] = room.UuidA;
             Player(data["AttackPlayer"], room.UidA, room.UuidA, room.NickA);

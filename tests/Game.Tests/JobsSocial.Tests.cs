@@ -20,9 +20,10 @@ public class JobsSocialTests
             "click UIRoot/Camera/ExerciseModeInterface/OnClickMatch\nuntil (BattleGround_Match)\nwait 50\n" + Turns +
             "click UIRoot/Camera/ExerciseModeInterface/OnBackButton\nwait 1\nclick UIRoot/Camera/EntranceInterface/OnClickMatch\nwait 2\n" +
             "click UIRoot/Camera/ContestModeInterface/OnClickMatch\nuntil (BattleGround_Match)\nwait 50\n" + Turns;
-        // A third player opens the watch list while the exercise match is played.
+        // A third player opens the watch list while the exercise match is played, then watches it to its end.
         const string Watch = "wait 20\nclick UIRoot/Camera/MainInterface/OnClickPeakWar\nwait 2\nclick UIRoot/Camera/EntranceInterface/OnClickWatch\n" +
-            "wait 40\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nwait 20\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\nerrors";
+            "wait 40\nclick UIRoot/Camera/PeakWatchInterface/OnClickL\nwait 2\nshow\n" +
+            "click UIRoot/Camera/PeakWatchInterface/m_objDraggablePanel/m_objGrids/000/OnClickWatch\nuntil (BattleGround_MatchResult)\nshow\nerrors";
         Task<string> rival = null, watcher = null;
         string output = JobHarness.Run(Match + "click UIRoot/Camera/ContestModeInterface/OnClickRank\nwait 2\nshow\nerrors", s =>
         {
@@ -59,6 +60,10 @@ public class JobsSocialTests
         string watched = await watcher;
         Assert.Contains("m_objGrids/000/m_labelNameL = \"", watched);
         Assert.Contains("m_objGrids/000/m_labelNameR = \"", watched);
+        // The watcher joined the battle being played: its start and turns, seen from the attacker's side.
+        Assert.Contains("BattleGround_Match/MyselfFighter/m_pobjLabelHP = \"700\"", watched);
+        Assert.Contains("BattleGround_Match/OpponentFighter/m_pobjLabelHP = \"0\"", watched);
+        Assert.Contains("RoundIndicator/m_pobjLabelRound = \"3\"", watched);
         Assert.Contains("errors: none", watched);
     }
 
