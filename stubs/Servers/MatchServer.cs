@@ -110,14 +110,17 @@ namespace Servers
         public static void Listen(TcpListener listener, Action<Peer, ushort, BinaryReader> handle, Action<Peer> left, Action<Peer> joined = null)
         {
             listener.Start();
-            Task.Run(async () =>
+            Task.Factory.StartNew(() =>
             {
                 while (true)
                 {
                     TcpClient tcp;
-                    try { tcp = await listener.AcceptTcpClientAsync(); }
+                    try { tcp = listener.AcceptTcpClient(); }
                     catch { return; }
-                    _ = Task.Run(() =>
+                    // Each link reads on a thread of its own (as the listener does): a link waits for its next message, and on the
+                    // pool's threads a few such links would hold up a new one's answers until the pool grows (seconds), past the
+                    // game's link timeout.
+                    _ = Task.Factory.StartNew(() =>
                     {
                         var p = new Peer { Stream = tcp.GetStream() };
                         if (joined != null) joined(p);
@@ -137,9 +140,9 @@ namespace Servers
                         catch (ObjectDisposedException) { }
                         left(p);
                         tcp.Close();
-                    });
+                    }, TaskCreationOptions.LongRunning);
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
 
         public static void Send(Peer p, ushort type, Action<BinaryWriter> body)
