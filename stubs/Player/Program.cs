@@ -149,10 +149,11 @@ namespace Player
                 GameObject under = go.GetComponent<Collider>() == null ? UICamera.Raycast(at) : null;
                 if (under != null && go.transform.IsChildOf(under.transform)) go = under;
                 if (!go.activeInHierarchy) return;
-                if (!UICamera.Click(go))
+                Collider col = go.GetComponent<Collider>();
+                if (!UICamera.Click(go) && (col == null || col.enabled))
                 {
                     // No collider or no camera for it: the press and click the UI kit sends, as the prefab's
-                    // collider would have received them.
+                    // collider would have received them (a disabled collider the kit sends nothing).
                     UICamera.Notify(go, "OnPress", true);
                     UICamera.Notify(go, "OnPress", false);
                     UICamera.Notify(go, "OnClick", null);

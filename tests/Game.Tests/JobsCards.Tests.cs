@@ -43,6 +43,7 @@ public class JobsCardsTests
             "click " + W + "OnButtonStrengthen\nwait 3\nshow");
         string[] picker = output.Split("> show");
         Assert.Contains("m_parentGrid/3/", picker[1]);
+        Assert.Contains("SelectBase/m_stringIDLab2 = \"0 selected\"", picker[1]);
         Assert.Contains("m_parentGrid/2/", picker[2]);
         Assert.DoesNotContain("m_parentGrid/3/", picker[2]);
         Assert.Contains(W + "m_uilabPrice = \"70\"", output);
@@ -68,16 +69,17 @@ public class JobsCardsTests
     {
         const string W = "UIRoot/Camera/CardEvolutionWash/";
         const string Super = "UIRoot/Camera/SuperClear/";
-        // Super-wash first: the card the server lists (4) gets the server's new skill.
-        string output = JobHarness.Run(Room + "OnClickSuperClear\nwait 2\nclick " + Super + "SelectCard\nwait 2\n" + Pick + "4" + Ok +
+        // Super-wash first (its button does nothing until a card is chosen): the card the server lists (4) gets the server's new skill.
+        string output = JobHarness.Run(Room + "OnClickSuperClear\nwait 2\nclick " + Super + "m_pobjButtonClearon\nclick " + Super + "SelectCard\nwait 2\n" + Pick + "4" + Ok +
             "click " + Super + "m_pobjButtonClearon\nwait 6\nshow\nclick UIRoot/Camera/StrengthenResult/OnClickBackButton\nwait 1\nclick " + Super + "OnClose\nwait 1\n" +
             "click UIRoot/Camera/StrengthenMainInterface/m_buttonEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
             Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
-            "click " + W + "OnButtonEvolution\nwait 3\nshow");
+            "click " + W + "OnButtonEvolution\nwait 3\nshow\nerrors");
         Assert.Contains("m_WashObj(Clone)/m_labelSkilE2 = \"Heal\"", output);
         Assert.Contains(W + "m_coins = \"2000\"", output);
         // The server's new skill id, named from the skill table.
         Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));
+        Assert.Contains("errors: none", JobHarness.LastShow(output));
     }
 
     [Fact]

@@ -224,7 +224,8 @@ public class JobsEconomyTests
             "click " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/m_objGrids/badge0007\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickSave\nwait 2\n" +
             "show\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Tab + "m_objChangeBadgeInterfacePrefab(Clone)/OnClickBack\n" +
             "click " + My + "OnClickUpgradeBadge\nwait 1\nshow\nclick " + Up + "OnClickUpgrade\nwait 2\nshow\n" +
-            "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Up + "OnClickBack\nwait 1\nclick " + My + "OnClickExitLegion\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow",
+            "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Up + "OnClickBack\nwait 1\nclick " + My + "OnClickExitLegion\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
+            "click " + L + "OnClickCreateLegion\nwait 1\nshow",
             s => { var info = s.FindByName("tester").UserInfo; info["Coins"] = 10000; info["Cash"] = 1000; });
         Assert.Contains(Row + "m_objLegionName = \"Silver Owls\"", shown);
         Assert.Contains(Row + "m_objCapitalName = \"Brenna\"", shown);
@@ -255,5 +256,7 @@ public class JobsEconomyTests
         Assert.Contains(Up + "m_objLine2 = \"Next level: 100 gems, 2 members, 5 contribution, 0 honor\"", shows[11]);
         Assert.Contains(Up + "m_objLine1 = \"Emblem level 2\"", shows[12]);
         Assert.Contains("Alpha_MsgBox/info = \"You have left the legion.\"", shows[13]);
+        // The create window names the settings' level and gem cost.
+        Assert.Contains(L + "m_objCreatelegionPrefab(Clone)/m_objLimit = \"Creating a legion needs level 20 and costs 200 gems.\"", shows[14]);
     }
 }

@@ -137,7 +137,7 @@ public class JobsPve2Tests
                 "click UIRoot/Camera/MapSelectorUI/world_map_1(Clone)/map1\nwait 3\n" + Tap + Tap + Tap + Tap + Tap +
                 "click UIRoot/Camera/MapUI/Map_1/m_pobjContent/1\nwait 2\nclick UIRoot/Camera/StageUI/m_szobjButtons/0\nwait 3\n" +
                 "click UIRoot/Camera/Battle_Mid_Dialog\nwait 5\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card_Dialog\nwait 2\n" +
-                "click " + Fight + "MyselfFighter/m_pobjWaitingList/atk_1\nwait 3\nclick " + Fight + "OnClickManualBattle\nwait 5\n" +
+                "click " + Fight + "MyselfFighter/m_pobjWaitingList/atk_1\nwait 3\nclick " + Fight + "m_pobjManualButton\nwait 5\n" +
                 "click UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 3\nclick UIRoot/Camera/Battle_Card3_Dialog\nwait 5\n" +
                 "show\nclick UIRoot/Camera/Battle_Card5_Dialog\nwait 2\nshow\nerrors\nquit\n");
             Assert.Contains("White_Dialog/m_objContent = \"So this is the frontier town. Monsters roam the roads beyond the gate.\"", output);
