@@ -135,12 +135,15 @@ public class JobsEconomyTests
     {
         const string C = "UIRoot/Camera/CollectCardsInterface/";
         string shown = JobHarness.Run("click " + Main + "OnClickCollectCards\nwait 2\nshow\n" +
-            "click " + C + "OnClickExchange\nshow");
+            "click " + C + "ExchangeButton\nshow\nwait 2\nshow");
         // The event's target card, its materials with held/needed counts, and the exchange ordinal.
         Assert.Contains(C + "m_Cycle/m_objGrids/000/m_labelName = \"Herald of Friends\"", shown);
         Assert.Contains(C + "m_objGridsMetrial/000001/m_labelCount = \"1/1\"", shown);
-        Assert.Contains(C + "m_btnInfo = \"Exchange card no. 1\"", shown);
-        Assert.Contains("CardRuneBornInterface/effectCamera/locator_card/CardBig(Clone)/label_name = \"Herald of Friends\"", JobHarness.LastShow(shown));
+        Assert.Contains(C + "ExchangeButton/m_btnInfo = \"Exchange card no. 1\"", shown);
+        Assert.Contains("CardRuneBornInterface/effectCamera/locator_card/CardBig(Clone)/label_name = \"Herald of Friends\"", shown);
+        // The materials spent, the button is disabled (its collider off) for the next one.
+        Assert.Contains(C + "m_objGridsMetrial/000001/m_labelCount = \"0/1\"", JobHarness.LastShow(shown));
+        Assert.DoesNotContain("button   " + C + "ExchangeButton\n", JobHarness.LastShow(shown));
     }
 
     [Fact]

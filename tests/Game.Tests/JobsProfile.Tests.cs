@@ -50,12 +50,12 @@ public class JobsProfileTests
     {
         const string W = "UIRoot/Camera/Menu_Achievement/";
         string output = JobHarness.Run(Menu + "OnClickAchievement\nwait 2\nshow\n" +
-            "click " + W + "m_objListGrids/00001/OnClickPoint\nwait 2\nshow\n" +
+            "click " + W + "m_objListGrids/00001/m_objColider\nwait 2\nshow\n" +
             "click " + W + "OnClickBack\nwait 1\nclick UIRoot/Camera/GameMenu/OnClickAchievement\nwait 2\nclick " + W + "OnClickReceive\nwait 2\nshow");
         // Two of three reached; progress against the target.
         Assert.Contains(W + "m_labelCnt = \"2/3\"", output);
         Assert.Contains("m_objListGrids/3/m_objAmount = \"7/50\"", output);
-        Assert.Contains("Coin_Brief(Clone)/m_pobjLabelDiscp = \"500\"", JobHarness.LastShow(output));
+        Assert.Contains("Coin_Brief(Clone)/m_pobjLabelDiscp = \"500\"", output.Split("> show")[2]);   // the row's own claim
         // Received once: claiming all again adds nothing to the 100 gems and the 10 received.
         Assert.Contains("MainInterface/m_pobjGemLabel = \"110\"", JobHarness.LastShow(output));
     }

@@ -135,8 +135,8 @@ public class JobsPveTests
     public void DungeonSweepsThenShowsTheNextFloorAndAFloorFight()
     {
         string output = JobHarness.Run(Main + "m_buttonArena\nwait 1\nclick UIRoot/Camera/Arena/OnClickDungeon\nwait 2\n" +
-            "click UIRoot/Camera/DungeonMain/OnClickSweep\nwait 8\nshow\n" +
-            "click UIRoot/Camera/DungeonMain/OnClickBattle\nwait 2\nshow\n" +
+            "click UIRoot/Camera/DungeonMain/m_objBtnSweep\nwait 8\nshow\n" +
+            "click UIRoot/Camera/DungeonMain/m_objBtnBattle\nwait 2\nshow\n" +
             "click UIRoot/Camera/BattleMain/OnClickBattle\nwait 8\nshow\nclick " + Result + "OnSureButton\nwait 3\nshow\n");
         // The sweep's floors rise for ~6 s, then its result shows the server's award (card 2 by name).
         const string Sweep = "DungeonMain/ShowSweepResult(Clone)/m_objGrid/";
