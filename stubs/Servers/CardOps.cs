@@ -202,6 +202,22 @@ namespace Servers
             return null;
         }
 
+        /// <summary>Super-wash, the devil trials shop and the collect-card exchange refuse what the account can't pay for, as the store does.</summary>
+        string Unpaid(string file, string op, JsonObject fields, Account acc)
+        {
+            JsonNode cost = file == "superwash" && op == "Wash" ? m_servers.ReadData("superwash", "WashCost")["data"] : null;
+            foreach (string money in new[] { "Coins", "Cash" })
+                if (cost != null && (int)acc.UserInfo[money] < (int)cost[money])
+                    return Fail(money == "Cash" ? "Not enough gems." : "Not enough coins.");
+            if (file == "bosstower" && op == "BuyGoods"
+                    && (int)m_servers.ReadData("bosstower", "Store")["data"]["TrialCoins"] - m_trialCoinsSpent.GetValueOrDefault(acc) < (int)TrialGoods(fields)["Price"])
+                return Fail("Not enough coins.");
+            if (file == "collectCard" && op == "Exchange" && ((JsonArray)m_servers.ReadData("collectCard", "CollectDetail")["data"])
+                    .Any(m => int.Parse((string)m["HavedCount"]) < (m_collected.GetValueOrDefault(acc) + 1) * int.Parse((string)m["TotalCount"])))
+                return Fail("Not enough materials.");
+            return null;
+        }
+
         void Gain(Account acc, string cardId)
         {
             JsonArray gained = m_gained.GetOrAdd(acc, a => new JsonArray());

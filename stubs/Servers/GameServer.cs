@@ -171,7 +171,7 @@ namespace Servers
             if (reply == null)
                 return Fail("Unknown operation " + file + ".php?do=" + op);
             reply["servertime"] = DateTime.Now.ToString("yyyy-M-d-H-m-s");   // the server's clock, as its replies carry it
-            string unpaid = file == "shop" && op == "Buy" ? Store(op, fields, reply, acc) : file == "meditation" && op == "Npc" ? MuseFull(acc) : null;
+            string unpaid = file == "shop" && op == "Buy" ? Store(op, fields, reply, acc) : file == "meditation" && op == "Npc" ? MuseFull(acc) : Unpaid(file, op, fields, acc);
             if (unpaid != null)
                 return unpaid;
             if (file == "login" && op == "cdnurl")

@@ -79,6 +79,8 @@ namespace Servers
                         Console.WriteLine("[passport] registered " + name + " uid " + acc.Uid);
                         return Reply(OK, Passport(acc, Str(para, "selGsId")));
                     }
+                    if (acc.Password == pwd)
+                        acc.GsId = Str(para, "selGsId");   // the game activates the server a login plays on
                     return Reply(acc.Password == pwd ? NameTaken : WrongPassword, null);
 
                 case "login":
@@ -172,10 +174,12 @@ namespace Servers
         }
 
         /// <summary>The passport the client stores (PlayerPrefs "PassPort"), with the game server it plays on (the one
-        /// picked, selGsId; none picked: the first).</summary>
+        /// picked, selGsId; none picked: the account's last, else the first).</summary>
         JsonObject Passport(Account acc, string selGsId)
         {
-            var gs = Array.Find(m_servers.ServerEntries(), e => (string)e["gsId"] == selGsId) ?? m_servers.ServerEntries()[0];
+            if (selGsId.Length > 0)
+                acc.GsId = selGsId;
+            var gs = Array.Find(m_servers.ServerEntries(), e => (string)e["gsId"] == acc.GsId) ?? m_servers.ServerEntries()[0];
             return new JsonObject
             {
                 ["key"] = acc.Key, ["U_ID"] = acc.Uid, ["userName"] = acc.UserName, ["timestamp"] = acc.Timestamp,

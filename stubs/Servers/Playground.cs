@@ -1,8 +1,9 @@
 // Stand-in for the playground host's token accounts: the replies come from data/playground.<file>.<Op>.json,
 // and this keeps each player's token balance (by suid, "s" + the passport U_ID) in step with them while the
-// server runs: tokens bought (with the game account's gems), bet (the posted antes), won (the reply's prize) and spent on a prize
-// (a coin prize's coins go to the game account); and each
+// server runs: tokens bought (the gems posted, from the game account, at the hall's rate), bet (the posted antes), won (the reply's prize) and spent on a prize
+// (a coin prize's coins go to the game account; a prize counts down its purchases left today); and each
 // player's rounds (the antes posted and the prize the round gave), which getRecords lists newest first.
+// What the player can't pay for, or a prize none is left of today, is refused (ret: the game shows "arcade_<ret>").
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Text.Json.Nodes;
@@ -13,7 +14,9 @@ namespace Servers
     {
         readonly Dictionary<string, int> m_tokens = new Dictionary<string, int>();
         readonly List<KeyValuePair<string, JsonObject>> m_rounds = new List<KeyValuePair<string, JsonObject>>();   // suid, round (newest first)
+        readonly Dictionary<string, int> m_prizesBought = new Dictionary<string, int>();   // "day/prize id": the prize's purchases that day
         readonly StandIns m_servers;
+        const int NoGems = 10008, NoTokens = 10009, NoneLeft = 10010;
 
         public Playground(StandIns servers) { m_servers = servers; }
 
@@ -31,14 +34,25 @@ namespace Servers
                     hall["tokens"] = m_tokens[id];
                     return;
                 }
+                if (op == "getPrizeList")
+                    foreach (var prize in reply["prizeList"].AsArray())
+                        prize["leftnum"] = Left(prize);
                 string suid = form["suid"];
                 if (suid == null || !m_tokens.ContainsKey(suid))
                     return;
                 switch (op)
                 {
                     case "exchangeTokens":   // the tokens are paid in the game account's gems
+                        int gems = int.Parse(form["crystalCount"]);
+                        if ((int?)m_servers.FindByUid(suid.Substring(1))?.UserInfo["Cash"] < gems)
+                        {
+                            reply["ret"] = NoGems;
+                            return;
+                        }
+                        reply["crystalCount"] = gems;
+                        reply["num"] = gems * (int)m_servers.ReadData("playground.login", "verifyAccount")["hall"]["exchange"];
                         m_tokens[suid] += (int)reply["num"];
-                        Earn(suid, "Cash", -(int)reply["crystalCount"]);
+                        Earn(suid, "Cash", -gems);
                         return;
                     case "openRoulette": reply["token"] = m_tokens[suid]; return;
                     case "setAnte":
@@ -72,7 +86,11 @@ namespace Servers
                         foreach (var prize in m_servers.ReadData("playground.login", "getPrizeList")["prizeList"].AsArray())
                             if ((string)prize["id"] == form["id"])
                             {
+                                reply["ret"] = m_tokens[suid] < (int)prize["token"] ? NoTokens : Left(prize) == 0 ? NoneLeft : 0;
+                                if ((int)reply["ret"] != 0)
+                                    return;
                                 m_tokens[suid] -= (int)prize["token"];
+                                m_prizesBought[Today(prize)] = m_prizesBought.GetValueOrDefault(Today(prize)) + 1;
                                 if ((string)prize["type"] == "3")   // a coin prize goes to the game account
                                     Earn(suid, "Coins", int.Parse((string)prize["num"]));
                             }
@@ -81,6 +99,14 @@ namespace Servers
                 reply["leftToken"] = m_tokens[suid];
             }
         }
+
+        /// <summary>The prize's purchases left today (-1: no limit).</summary>
+        int Left(JsonNode prize)
+        {
+            return (int)prize["leftnum"] == -1 ? -1 : (int)prize["leftnum"] - m_prizesBought.GetValueOrDefault(Today(prize));
+        }
+
+        static string Today(JsonNode prize) { return System.DateTime.Today.ToString("yyyy-MM-dd") + "/" + (string)prize["id"]; }
 
         void Earn(string suid, string money, int amount)
         {

@@ -201,9 +201,7 @@ namespace Servers
             // Devil trials shop goods (card or prop) are paid in trial coins at the store's price.
             if (file == "bosstower" && op == "BuyGoods")
             {
-                JsonNode store = m_servers.ReadData("bosstower", "Store")["data"];
-                JsonNode goods = ((JsonArray)store[Str(fields, "GoodsType") == "1" ? "StoreProps" : "StoreCards"])
-                    .First(g => (string)g[Str(fields, "GoodsType") == "1" ? "PropId" : "CardId"] == Str(fields, "GoodsId"));
+                JsonNode goods = TrialGoods(fields);
                 m_trialCoinsSpent.AddOrUpdate(acc, (int)goods["Price"], (a, spent) => spent + (int)goods["Price"]);
                 data["TrialCoins"] = (int)goods["Price"];
             }
@@ -304,6 +302,13 @@ namespace Servers
                     int won = (int)battle["data"]["ExtData"]["Award"]["TrialCoins"];
                     m_trialCoinsSpent.AddOrUpdate(acc, -won, (a, spent) => spent - won);
                 }
+        }
+
+        /// <summary>The devil trials shop goods asked for (GoodsType 1: a prop, else a card).</summary>
+        JsonNode TrialGoods(JsonObject fields)
+        {
+            return ((JsonArray)m_servers.ReadData("bosstower", "Store")["data"][Str(fields, "GoodsType") == "1" ? "StoreProps" : "StoreCards"])
+                .First(g => (string)g[Str(fields, "GoodsType") == "1" ? "PropId" : "CardId"] == Str(fields, "GoodsId"));
         }
 
         /// <summary>The account pays the amount in the given currency of its user info; returns the amount.</summary>

@@ -16,6 +16,7 @@ namespace Servers
     {
         public string UserName, Password, Uid, Key, Udid;
         public string Timestamp;
+        public string GsId;   // the game server the account last played on, as the game named it to the passport (none yet: the first)
         public DateTime LastLogin;   // the game server's last login of the account (none yet: default)
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;

@@ -12,14 +12,21 @@ public class JobsAccountTests
     [Fact]
     public void LogsOutLogsInAsAnotherAccountAndSwitchesBack()
     {
-        string output = JobHarness.Run(Logout + JobHarness.ToMainScreen.Replace("tester", "rival") + "show\n" +
-            "click UIRoot/Camera/MainInterface/OnSysMenu\nwait 1\nclick UIRoot/Camera/GameMenu/OnChangeAccount\nwait 1\n" +
+        // The rival logs in on S2, where he last played.
+        const string S2 = "click " + Box + "OnSelectServer\nwait 2\nclick UIRoot/Camera/AccountLogin_ServerList/m_objGrids/ServerElement_1/OnClick\n" +
+            "click UIRoot/Camera/AccountLogin_ServerList/OnClickOk\nwait 1\n";
+        string output = JobHarness.Run(Logout + JobHarness.ToMainScreen.Replace("tester", "rival").Replace("LoginRegister\n", "LoginRegister\n" + S2) + "show\n" +
+            "click UIRoot/Camera/MainInterface/OnSysMenu\nwait 1\nclick UIRoot/Camera/GameMenu/OnChangeAccount\nwait 1\nshow\n" +
             "click UIRoot/Camera/ChangeAccount/OnClickOk\nwait 3\nclick UIRoot/Camera/LoginRegister\nwait 5\nshow",
-            JobHarness.Rival(null));
+            s => { JobHarness.Rival(null)(s); s.FindByName("rival").GsId = "2"; });
 
         string last = JobHarness.LastShow(output), rival = output.Substring(0, output.Length - last.Length);
-        // The other account's nickname, then the saved account picked from the switch list.
-        Assert.Contains("m_pobjNameLabel = \"Rival\"", rival.Substring(rival.LastIndexOf("> show", StringComparison.Ordinal)));
+        // The other account's nickname, then the saved account picked from the switch list (the logins made, no other).
+        Assert.Contains("m_pobjNameLabel = \"Rival\"", rival);
+        string switchList = rival.Substring(rival.LastIndexOf("> show", StringComparison.Ordinal));
+        Assert.Contains("ChangeAccount/m_labCurAccount = \"S2-rival\"", switchList);
+        Assert.Contains("ChangeAccount/m_labTarAccount = \"S1-tester\"", switchList);
+        Assert.DoesNotContain("S1-rival", switchList);
         Assert.Contains("m_pobjNameLabel = \"Tester\"", last);
     }
 

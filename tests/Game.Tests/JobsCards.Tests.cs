@@ -68,13 +68,15 @@ public class JobsCardsTests
     {
         const string W = "UIRoot/Camera/CardEvolutionWash/";
         const string Super = "UIRoot/Camera/SuperClear/";
-        // Super-wash first: the card the server lists (4) gets the server's new skill.
+        // Super-wash first: the card the server lists (4) gets the server's new skill; a second wash is more than the 2000 coins left.
         string output = JobHarness.Run(Room + "OnClickSuperClear\nwait 2\nclick " + Super + "SelectCard\nwait 2\n" + Pick + "4" + Ok +
-            "click " + Super + "m_pobjButtonClearon\nwait 6\nshow\nclick UIRoot/Camera/StrengthenResult/OnClickBackButton\nwait 1\nclick " + Super + "OnClose\nwait 1\n" +
+            "click " + Super + "m_pobjButtonClearon\nwait 6\nshow\nclick UIRoot/Camera/StrengthenResult/OnClickBackButton\nwait 1\n" +
+            "click " + Super + "m_pobjButtonClearon\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Super + "OnClose\nwait 1\n" +
             "click UIRoot/Camera/StrengthenMainInterface/m_buttonEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
             Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
             "click " + W + "OnButtonEvolution\nwait 3\nshow");
         Assert.Contains("m_WashObj(Clone)/m_labelSkilE2 = \"Heal\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Not enough coins.\"", output);
         Assert.Contains(W + "m_coins = \"2000\"", output);
         // The server's new skill id, named from the skill table.
         Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));

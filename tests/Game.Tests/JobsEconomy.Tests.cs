@@ -135,19 +135,22 @@ public class JobsEconomyTests
     {
         const string C = "UIRoot/Camera/CollectCardsInterface/";
         string shown = JobHarness.Run("click " + Main + "OnClickCollectCards\nwait 2\nshow\n" +
-            "click " + C + "OnClickExchange\nshow");
+            "click " + C + "OnClickExchange\nshow\nwait 3\nclick " + C + "OnClickExchange\nwait 2\nshow");
         // The event's target card, its materials with held/needed counts, and the exchange ordinal.
         Assert.Contains(C + "m_Cycle/m_objGrids/000/m_labelName = \"Herald of Friends\"", shown);
         Assert.Contains(C + "m_objGridsMetrial/000001/m_labelCount = \"1/1\"", shown);
         Assert.Contains(C + "m_btnInfo = \"Exchange card no. 1\"", shown);
-        Assert.Contains("CardRuneBornInterface/effectCamera/locator_card/CardBig(Clone)/label_name = \"Herald of Friends\"", JobHarness.LastShow(shown));
+        Assert.Contains("CardRuneBornInterface/effectCamera/locator_card/CardBig(Clone)/label_name = \"Herald of Friends\"", shown);
+        // The materials were spent: a second exchange is refused.
+        Assert.Contains("Alpha_MsgBox/info = \"Not enough materials.\"", JobHarness.LastShow(shown));
     }
 
     [Fact]
     public void PlaygroundBuysTokensPlaysARouletteRoundAndSpendsTheWinOnAPrize()
     {
         const string P = "UIRoot/Camera/PlayGroundInterface/", R = "UIRoot/Camera/Roulette/", E = "UIRoot/Camera/ExchangeAwardInterface/";
-        string shown = JobHarness.Run("click " + Main + "OnClickGame\nwait 2\nclick " + P + "OnAddToken\nwait 1\nshow\n" +
+        const string Buy = "click UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + E + "m_Grid/000/OnClickItem\nclick " + E + "OnClickBuy\nwait 2\n";
+        string shown = JobHarness.Run("click " + Main + "OnClickGame\nwait 2\nclick " + P + "OnAddToken\nwait 1\nclick " + P + "AddTokenInterface(Clone)/OnClickRight\nshow\n" +
             "click " + P + "AddTokenInterface(Clone)/OnSureButton\nwait 2\nshow\n" +
             "click " + P + "m_Grid/000/OnClickItem\nwait 2\nclick " + R + "BetPanel/m_pobjBetButtonRoot/Bet103/OnClick\n" +
             "click " + R + "BetPanel/m_pobjConfirmButton\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 1\nshow\n" +
@@ -155,30 +158,34 @@ public class JobsEconomyTests
             "click UIRoot/Camera/RouletteMyRecords/OnClickQuit\nwait 1\nclick " + R + "OnClickRecords\nwait 2\nshow\n" +
             "click UIRoot/Camera/RouletteRecords/OnClickBack\nwait 1\nclick " + R + "OnClickQuit\nwait 2\n" +
             "click " + P + "OnClickRank\nwait 2\nshow\nclick UIRoot/Camera/TokenRankInterface/OnClickBack\nwait 1\n" +
-            "click " + P + "OnClickExchange\nwait 2\nclick " + E + "m_Grid/001/OnClickItem\nclick " + E + "OnClickBuy\nwait 2\nshow");
+            "click " + P + "OnClickExchange\nwait 2\nclick " + E + "m_Grid/001/OnClickItem\nclick " + E + "OnClickBuy\nwait 2\nshow\n" + Buy + "show\n" + Buy + "show");
         Assert.Contains(P + "m_Grid/000/m_strlabelTitle = \"Roulette\"", shown);
         Assert.Contains(P + "m_Grid/000/m_strlabelPersons = \"12 playing now\"", shown);
-        // 10 gems at the hall's rate of 10 give 100 tokens.
-        Assert.Contains(P + "AddTokenInterface(Clone)/m_labelToken = \"100\"", shown);
-        Assert.Contains(P + "m_labelToken = \"220\"", shown);
-        Assert.Contains(P + "m_labelCash = \"90\"", shown);
+        // 30 gems at the hall's rate of 10 give 300 tokens.
+        Assert.Contains(P + "AddTokenInterface(Clone)/m_labelToken = \"300\"", shown);
+        Assert.Contains(P + "m_labelToken = \"420\"", shown);
+        Assert.Contains(P + "m_labelCash = \"70\"", shown);
         // 10 tokens bet on slot 103; the wheel stops on the server's 103, which pays 90.
         Assert.Contains(R + "BetPanel/m_pobjBetButtonRoot/Bet103/m_pobjBetCount = \"10\"", shown);
-        Assert.Contains(R + "m_pobjTokens = \"210\"", shown);
+        Assert.Contains(R + "m_pobjTokens = \"410\"", shown);
         Assert.Contains("RoulettePrize/m_pobjContent/m_pobjLabelTitle = \"You won tokens!\"", shown);
         Assert.Contains("RoulettePrize/m_pobjContent/m_pobjNumber = \"90\"", shown);
-        Assert.Contains(R + "m_pobjTokens = \"300\"", shown);
+        Assert.Contains(R + "m_pobjTokens = \"500\"", shown);
         // The player's round as the server kept it (bet, win), and the round's result in the recent results, named from the wheel.
         Assert.Contains("RouletteMyRecords/BetPanel/m_pobjBetButtonRoot/Bet103/m_pobjBetCount = \"10\"", shown);
         Assert.Contains("RouletteMyRecords/m_strLabelRight = \"Won 90 tokens\"", shown);
         Assert.Contains("RouletteRecords/m_Grid/000/m_strlabelName = \"Moon Huntress\"", shown);
         Assert.Contains("TokenRankInterface/m_Grid/000/m_strlabelName = \"Brenna\"", shown);
-        Assert.Contains("TokenRankInterface/m_labelTokens = \"300\"", shown);
-        // The prize list names the card prize from the card table; the 100-token coin prize is bought.
+        Assert.Contains("TokenRankInterface/m_labelTokens = \"500\"", shown);
+        // The prize list names the card prize from the card table; the 100-token coin prize, then the 250-token card (one of
+        // today's two left) are bought; the card again is more than the 150 tokens left.
+        Assert.Contains(E + "m_Grid/000/m_strlabelTitle = \"Moon Huntress\"", shown);
+        Assert.Contains(E + "m_labelTokens = \"400\"", shown);
+        Assert.Contains("Alpha_MsgBox/info = \"Prize exchanged.\"", shown);
         string end = JobHarness.LastShow(shown);
-        Assert.Contains(E + "m_Grid/000/m_strlabelTitle = \"Moon Huntress\"", end);
-        Assert.Contains(E + "m_labelTokens = \"200\"", end);
-        Assert.Contains("Alpha_MsgBox/info = \"Prize exchanged.\"", end);
+        Assert.Contains(E + "m_Grid/000/m_strlabelHint = \"Today: [ff0000]1 left[-]\"", end);
+        Assert.Contains(E + "m_labelTokens = \"150\"", end);
+        Assert.Contains("Alpha_MsgBox/info = \"Not enough tokens.\"", end);
     }
 
     [Fact]

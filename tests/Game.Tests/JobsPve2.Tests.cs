@@ -85,14 +85,14 @@ public class JobsPve2Tests
     [Fact]
     public void DevilTrialsShowsTheBossAndPaysToClearTheBuffCooldown()
     {
+        const string Buy = "click UIRoot/Camera/DevilTrialsShopInterface/cardGrid/0\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\n";
         string output = JobHarness.Run(Main + "OnClickDevilTrials\nwait 2\n" +
             "click UIRoot/Camera/DevilTrialsInterface/OnBuffButton\nwait 2\n" +
             "click UIRoot/Camera/BuffStatusInterface/OnClearCDButton\nwait 1\n" +
             "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\nshow\n" +
             "click UIRoot/Camera/BuffStatusInterface/buffs/0/OnExchangeItem\nwait 1\nclick UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 1\n" +
             "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/BuffStatusInterface/OnReturnButton\nwait 1\n" +
-            "click UIRoot/Camera/DevilTrialsInterface/OnExchangeButton\nwait 2\nclick UIRoot/Camera/DevilTrialsShopInterface/cardGrid/0\nwait 1\n" +
-            "click UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\nclick UIRoot/Camera/DevilTrialsShopInterface/OnReturnButton\nwait 1\n" +
+            "click UIRoot/Camera/DevilTrialsInterface/OnExchangeButton\nwait 2\n" + Buy + Buy + Buy + "click UIRoot/Camera/DevilTrialsShopInterface/OnReturnButton\nwait 1\n" +
             "click UIRoot/Camera/DevilTrialsInterface/OnRankButton\nwait 2\nshow\nclick UIRoot/Camera/DevilTrialsRanks/OnReturn\nwait 1\n" +
             "click UIRoot/Camera/DevilTrialsInterface/OnUpdateGroupButton\nwait 2\nclick UIRoot/Camera/DevilTrialsConfigure/team2\nwait 1\nshow\n" +
             "click UIRoot/Camera/DevilTrialsConfigure/OnBtnBack\nwait 1\nclick UIRoot/Camera/DevilTrialsInterface/OnFightButton\nwait 10\nshow\n" +
@@ -106,14 +106,15 @@ public class JobsPve2Tests
         Assert.Contains("BuffStatusInterface/cash = \"80\"", output);
         Assert.Contains("count/m_labelTimeTxt = \"00:00:00\"", output);
         Assert.Contains("BuffStatusInterface/cash = \"50\"", output);
-        // The shop's Forest Archer for 120 of the 340 trial coins; the ranks; team 2's card; the tower fight won.
+        // The shop's Forest Archer for 120 of the 340 trial coins, twice; a third is more than the 100 left. The ranks; team 2's card; the tower fight won.
         Assert.Contains("DevilTrialsShopInterface/slzzCoin = \"220\"", output);
+        Assert.Contains("Alpha_MsgBox/info = \"Not enough coins.\"", output);
         Assert.Contains("DevilTrialsRanks/m_objGrids/001/m_labelName = \"Wren\"", output);
         Assert.Contains("DevilTrialsConfigure/cards/0/m_transCardParent/CardSmall(Clone)/label_name = \"Savage Brute\"", output);
         Assert.Contains("Battle_Result_MsgBox/m_pobjWinMark = \"Victory\"", output);
         Assert.Contains("Battle_Result_MsgBox/m_pobjSlzz = \"45\"", output);
-        // 340 trial coins less the 120 spent, plus the 45 won.
-        Assert.Contains("DevilTrialsInterface/txt_slzzNum = \"265\"", shown);
+        // 340 trial coins less the 240 spent, plus the 45 won.
+        Assert.Contains("DevilTrialsInterface/txt_slzzNum = \"145\"", shown);
     }
 
     [Fact]

@@ -73,6 +73,7 @@ public class JobsSocialTests
         Task<string> rival = null;
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 20\n" + Friends +
             "click " + F + "OnClickSearchButton\nwait 2\n" +
+            "click " + S + "OnClickApplyButton\nwait 1\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "type " + S + "m_bojSearchLabel Riv\nclick " + S + "OnSearchButton\nwait 2\nshow\n" +
             "click " + S + "m_objGrids/friendPanel_black_0\nclick " + S + "OnClickApplyButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             Say + "Applied\nclick " + Chat + "OnSubmit\nuntil Energy sent\n" +
@@ -87,12 +88,14 @@ public class JobsSocialTests
                 "click UIRoot/Camera/FriendApplyInterface/OnAgree\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 2\nshow\n" +
                 "click " + F + "OnClickBatch\nwait 1\nclick UIRoot/Camera/Batch_Operate_MsgBox/OnClickLeft\nwait 3\n" +
                 Say + "Energy sent\nclick " + Chat + "OnSubmit\nwait 3\nerrors", t => rival = t));
-        string found = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
+        // Applying with no player picked asks to pick one.
+        Assert.Contains("Alpha_MsgBox/info = \"Choose a player first.\"", output);
+        string found = output.Substring(output.IndexOf("OnSearchButton", StringComparison.Ordinal));
         // The account whose nickname holds the typed text, with its level; none are friends yet.
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objName = \"Rival\"", found);
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objLevel = \"30\"", found);
         Assert.Contains(S + "m_objLabelFriendCnt = \"0/20\"", found);
-        Assert.Contains("(Alpha_MsgBox)", output.Substring(output.IndexOf("OnClickApplyButton", StringComparison.Ordinal)));
+        Assert.Contains("(Alpha_MsgBox)", output.Substring(output.LastIndexOf("OnClickApplyButton", StringComparison.Ordinal)));
         // The rival agreed (the tester is on his list) and sent energy to all his friends; the tester collected it.
         string rivalShown = await rival;
         Assert.Contains(F + "m_objGrids/000/m_objName = \"Tester\"", rivalShown);
