@@ -16,6 +16,7 @@ namespace Servers
     {
         public string UserName, Password, Uid, Key, Udid;
         public string Timestamp;
+        public string GsId;   // the game server the account last played on, as the game named it to the passport (none yet: the first)
         public DateTime LastLogin;   // the game server's last login of the account (none yet: default)
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;
@@ -134,6 +135,9 @@ namespace Servers
         {
             Friends.Befriend(a.Uid, b.Uid);
         }
+
+        /// <summary>A card the account gains outside the game server's own replies (a playground prize).</summary>
+        public void Gain(Account acc, string cardId) { m_game.Gain(acc, cardId); }
 
         public Account FindByUid(string uid)
         {
