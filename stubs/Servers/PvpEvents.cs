@@ -1,6 +1,6 @@
 // Stand-in for the game server's PvP operations that depend on the account (free and ranked arena, cup, compete king,
-// legion battle records, peak arena shop, force and cross-server battles and bets): its waits, attempts, sign-ups, fights
-// and purchases, kept while the server runs. Prices are the ones the data files list (or the client's own price of a wait); the account pays them.
+// legion battle records, peak arena shop, force and cross-server battles and bets, the force battle's stones and Mysterious
+// Store): its waits, attempts, sign-ups, fights and purchases, kept while the server runs. Prices are the ones the data files list (or the client's own price of a wait); the account pays them.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,6 +16,8 @@ namespace Servers
         readonly ConcurrentDictionary<Account, int[]> m_kingBattles = new ConcurrentDictionary<Account, int[]>();   // compete king battles bought, fought
         readonly ConcurrentDictionary<string, int> m_cupResets = new ConcurrentDictionary<string, int>();   // "uid/type": the cup decks dealt anew
         readonly ConcurrentDictionary<Account, List<string>> m_peakBought = new ConcurrentDictionary<Account, List<string>>();   // the peak shop's goods bought, "refresh" a refresh
+        readonly DateTime m_forceStart = DateTime.Now;   // the force battle began with the servers
+        readonly ConcurrentDictionary<Account, int[]> m_forceStones = new ConcurrentDictionary<Account, int[]>();   // the force battle's stones the account collected, spent
 
         void PvpEvents(string file, string op, JsonObject fields, JsonNode reply, Account acc)
         {
@@ -63,6 +65,45 @@ namespace Servers
             }
             if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightResult")
                 ArenaFighters(data, acc, null, null, null, null, null);
+            // The force battle (openStatus 2) lasts the stand-in's ForceBattleSeconds, the countdown its time left; then its results
+            // and the Mysterious Store are open for the status file's countdown. The stones collected or won are the account's (and
+            // its camp's, JoinForceBattle's red one); the store trades them for its cards, those they can't pay for refused.
+            int[] stones = file == "forceBattle" ? m_forceStones.GetOrAdd(acc, a => new int[2]) : null;
+            if (stones != null)
+                lock (m_forceStones)
+                {
+                    if (op == "CollectStone" || op == "GetFightResult")
+                        stones[0] += int.Parse((op == "CollectStone" ? data["collectStone"] : data["ExtData"]["Stone"]).ToString());
+                    if (op == "GetForceActStatus" || op == "GetMapInfo")
+                    {
+                        JsonNode stoneCnt = m_servers.ReadData(file, "GetMapInfo")["data"]["mapInfo"]["stoneCnt"], ended = m_servers.ReadData(file, "GetForceActStatus")["data"]["actStatus"];
+                        int battle = (int)Math.Ceiling(m_servers.ForceBattleSeconds - (DateTime.Now - m_forceStart).TotalSeconds);
+                        var status = new JsonObject { ["openStatus"] = battle > 0 ? "2" : "3", ["countDown"] = battle > 0 ? battle : Math.Max(0, (int)ended["countDown"] + battle) };
+                        int red = (int)stoneCnt["redForce"] + m_forceStones.Values.Sum(n => n[0]);
+                        (op == "GetMapInfo" ? data["mapInfo"] : data)["actStatus"] = status;
+                        if (op == "GetMapInfo")
+                            data["mapInfo"]["stoneCnt"]["redForce"] = red;
+                        else
+                        {
+                            data["redStoneCnt"] = red;
+                            data["blueStoneCnt"] = stoneCnt["blueForce"].DeepClone();
+                        }
+                    }
+                    JsonNode goods = op == "ExchangeStone" ? ((JsonArray)m_servers.ReadData(file, "GetSecretShop")["data"]["exchangeShop"]).First(g => (string)g["exchangeId"] == Str(fields, "ExchangeId")) : null;
+                    if (goods != null && stones[0] - stones[1] < int.Parse((string)goods["stoneNum"]))
+                    {
+                        reply["status"] = 0;
+                        reply["message"] = "Not enough stones.";
+                        return;
+                    }
+                    if (goods != null)
+                    {
+                        stones[1] += int.Parse((string)goods["stoneNum"]);
+                        Gain(acc, (string)goods["itemId"]);
+                    }
+                    if (op == "GetSecretShop" || op == "ExchangeStone")
+                        data["stoneNum"] = stones[0] - stones[1];
+                }
             // A force or cross-server fight record's replay: the account against the player of the record row.
             if ((file == "forceBattle" || file == "crossServerBattle") && op == "GetFightRecordDes")
                 ArenaFighters(data, acc, file, "GetFightRecords", "userFightRecords", "Id", Str(fields, "Id"));

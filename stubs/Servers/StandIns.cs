@@ -32,6 +32,8 @@ namespace Servers
         public int MatchPort { get; private set; }
         public int BattlePort { get; private set; }
         public string DataDir { get; private set; }
+        /// <summary>How long the force battle lasts from the servers' start, in seconds (<c>$FORCE_BATTLE_SECONDS</c>, else 3725); then its results show.</summary>
+        public int ForceBattleSeconds { get; set; } = int.TryParse(Environment.GetEnvironmentVariable("FORCE_BATTLE_SECONDS"), out int s) ? s : 3725;
 
         public string PassportUrl { get { return "http://127.0.0.1:" + PassportPort + "/pp/"; } }
         public string GameUrl { get { return "http://127.0.0.1:" + GamePort + "/"; } }

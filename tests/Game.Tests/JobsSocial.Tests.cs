@@ -105,20 +105,25 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void ForceBattleSignUpMapMoveCollectShopAndRanks()
+    public void ForceBattleSignUpMapMoveCollectShopRanksThenResultsAndMysteriousStore()
     {
         const string M = "UIRoot/Camera/MapInterface/";
+        // A battle of 25 s (the wait outlasts it: an engine second takes at least 0.09 s), then its results and store.
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nshow\n" +
             "click UIRoot/Camera/SignUpInterface/OnClickSignUp\nwait 3\n" +
             "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
             "click " + M + "OnClickCollect\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "click " + M + "OnClickProp\nwait 2\nshow\nclick UIRoot/Camera/PowerBattleShop/m_UIGrid/m_GoodsElement(Clone)\n" +
             "click UIRoot/Camera/PowerBattleShop/OnGUIBuy\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
-            "click UIRoot/Camera/PowerBattleShop/OnGUIRetrun\nclick " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/ForceRankInterface/OnClickRecords\nwait 2\nshow\nerrors");
+            "click UIRoot/Camera/PowerBattleShop/OnGUIRetrun\nclick " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/ForceRankInterface/OnClickRecords\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ForceBattleRecordsInterface/OnClickBack\nclick UIRoot/Camera/ForceRankInterface/OnClickBack\nclick " + M + "OnClickBack\nwait 270\n" +
+            "click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nclick UIRoot/Camera/ResultInterface/OnClickMysteriousStore\nwait 2\n" +
+            "click UIRoot/Camera/MysteriousStore/m_Grid/000\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nerrors",
+            s => s.ForceBattleSeconds = 25);
         string signUp = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
-        // Battle phase (openStatus 2) and the server's 3725 s shown as hours:minutes:seconds.
+        // Battle phase (openStatus 2) and what is left of the server's 25 s.
         Assert.Contains("SignUpInterface/m_strlabelStatus = \"Faction battle ends in\"", signUp);
-        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"01:02:0", signUp);
+        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"00:00:", signUp);
         string map = output.Substring(output.IndexOf("> click " + M + "OnClickCollect", StringComparison.Ordinal));
         // The 21 stations named from the server's points by their parents' numbers; the stones of each side.
         Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", map);
@@ -132,8 +137,13 @@ public class JobsSocialTests
         Assert.Contains("/m_labelName = \"Scout Report\"", output);
         // The first buff bought at its 20 gems (100 less 20), then the ranks and the player's fight records.
         Assert.Contains("PowerBattleShop/m_labelCash = \"80\"", output);
-        Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", JobHarness.LastShow(output));
-        Assert.Contains("ForceBattleRecordsInterface/m_objGrids/001/m_labelName = \"Garrick\"", JobHarness.LastShow(output));
+        Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", output);
+        Assert.Contains("ForceBattleRecordsInterface/m_objGrids/001/m_labelName = \"Garrick\"", output);
+        // The battle over: its results (the red side's 30 and the 12 collected) and the store, where the 12 stones buy a 10-stone card.
+        string store = JobHarness.LastShow(output);
+        Assert.Contains("ResultInterface/m_labelPointStribe = \"42\"", store);
+        Assert.Contains("MysteriousStore/m_labelStoneCnt = \"2\"", store);
+        Assert.Contains("Alpha_MsgBox/info = \"Card exchanged.\"", store);
         Assert.Contains("errors: none", output);
     }
 
