@@ -16,6 +16,7 @@ namespace Servers
     {
         public string UserName, Password, Uid, Key, Udid;
         public string Timestamp;
+        public string GsId;   // the game server the account last played on, as the game named it to the passport (none yet: the first)
         public DateTime LastLogin;   // the game server's last login of the account (none yet: default)
         public JsonObject UserInfo;   // reply of GetUserinfo for this account (nick, level, resources…)
         public bool NickSet;
@@ -32,6 +33,8 @@ namespace Servers
         public int MatchPort { get; private set; }
         public int BattlePort { get; private set; }
         public string DataDir { get; private set; }
+        /// <summary>How long the force battle lasts from the servers' start, in seconds (<c>$FORCE_BATTLE_SECONDS</c>, else 3725); then its results show.</summary>
+        public int ForceBattleSeconds { get; set; } = int.TryParse(Environment.GetEnvironmentVariable("FORCE_BATTLE_SECONDS"), out int s) ? s : 3725;
 
         public string PassportUrl { get { return "http://127.0.0.1:" + PassportPort + "/pp/"; } }
         public string GameUrl { get { return "http://127.0.0.1:" + GamePort + "/"; } }
@@ -134,6 +137,9 @@ namespace Servers
         {
             Friends.Befriend(a.Uid, b.Uid);
         }
+
+        /// <summary>A card the account gains outside the game server's own replies (a playground prize).</summary>
+        public void Gain(Account acc, string cardId) { m_game.Gain(acc, cardId); }
 
         public Account FindByUid(string uid)
         {

@@ -78,6 +78,7 @@ public class JobsSocialTests
         Task<string> rival = null;
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/m_pobjChatHints\nwait 20\n" + Friends +
             "click " + F + "OnClickSearchButton\nwait 2\n" +
+            "click " + S + "OnClickApplyButton\nwait 1\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "type " + S + "m_bojSearchLabel Riv\nclick " + S + "OnSearchButton\nwait 2\nshow\n" +
             "click " + S + "m_objGrids/friendPanel_black_0\nclick " + S + "OnClickApplyButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             Say + "Applied\nclick " + Chat + "OnSubmit\nuntil Energy sent\n" +
@@ -92,12 +93,14 @@ public class JobsSocialTests
                 "click UIRoot/Camera/FriendApplyInterface/OnAgree\nwait 2\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 2\nshow\n" +
                 "click " + F + "OnClickBatch\nwait 1\nclick UIRoot/Camera/Batch_Operate_MsgBox/OnClickLeft\nwait 3\n" +
                 Say + "Energy sent\nclick " + Chat + "OnSubmit\nwait 3\nerrors", t => rival = t));
-        string found = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
+        // Applying with no player picked asks to pick one.
+        Assert.Contains("Alpha_MsgBox/info = \"Choose a player first.\"", output);
+        string found = output.Substring(output.IndexOf("OnSearchButton", StringComparison.Ordinal));
         // The account whose nickname holds the typed text, with its level; none are friends yet.
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objName = \"Rival\"", found);
         Assert.Contains(S + "m_objGrids/friendPanel_black_0/m_objLevel = \"30\"", found);
         Assert.Contains(S + "m_objLabelFriendCnt = \"0/20\"", found);
-        Assert.Contains("(Alpha_MsgBox)", output.Substring(output.IndexOf("OnClickApplyButton", StringComparison.Ordinal)));
+        Assert.Contains("(Alpha_MsgBox)", output.Substring(output.LastIndexOf("OnClickApplyButton", StringComparison.Ordinal)));
         // The rival agreed (the tester is on his list) and sent energy to all his friends; the tester collected it.
         string rivalShown = await rival;
         Assert.Contains(F + "m_objGrids/000/m_objName = \"Tester\"", rivalShown);
@@ -110,20 +113,25 @@ public class JobsSocialTests
     }
 
     [Fact]
-    public void ForceBattleSignUpMapMoveCollectShopAndRanks()
+    public void ForceBattleSignUpMapMoveCollectShopRanksThenResultsAndMysteriousStore()
     {
         const string M = "UIRoot/Camera/MapInterface/";
+        // A battle of 25 s (the wait outlasts it: an engine second takes at least 0.09 s), then its results and store.
         string output = JobHarness.Run("click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nshow\n" +
             "click UIRoot/Camera/SignUpInterface/OnClickSignUp\nwait 3\n" +
             "click " + M + "m_objmapParent/02/map\nclick " + M + "m_objmapParent/02/map\nwait 2\n" +
             "click " + M + "OnClickCollect\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\n" +
             "click " + M + "OnClickProp\nwait 2\nshow\nclick UIRoot/Camera/PowerBattleShop/m_UIGrid/m_GoodsElement(Clone)\n" +
             "click UIRoot/Camera/PowerBattleShop/OnGUIBuy\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\n" +
-            "click UIRoot/Camera/PowerBattleShop/OnGUIRetrun\nclick " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/ForceRankInterface/OnClickRecords\nwait 2\nshow\nerrors");
+            "click UIRoot/Camera/PowerBattleShop/OnGUIRetrun\nclick " + M + "OnClickRank\nwait 2\nclick UIRoot/Camera/ForceRankInterface/OnClickRecords\nwait 2\nshow\n" +
+            "click UIRoot/Camera/ForceBattleRecordsInterface/OnClickBack\nclick UIRoot/Camera/ForceRankInterface/OnClickBack\nclick " + M + "OnClickBack\nwait 270\n" +
+            "click UIRoot/Camera/MainInterface/OnClickForce\nwait 2\nclick UIRoot/Camera/ResultInterface/OnClickMysteriousStore\nwait 2\n" +
+            "click UIRoot/Camera/MysteriousStore/m_Grid/000\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nerrors",
+            s => s.ForceBattleSeconds = 25);
         string signUp = output.Substring(output.IndexOf("> show", StringComparison.Ordinal));
-        // Battle phase (openStatus 2) and the server's 3725 s shown as hours:minutes:seconds.
+        // Battle phase (openStatus 2) and what is left of the server's 25 s.
         Assert.Contains("SignUpInterface/m_strlabelStatus = \"Faction battle ends in\"", signUp);
-        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"01:02:0", signUp);
+        Assert.Contains("SignUpInterface/m_time/m_labelTimeTxt = \"00:00:", signUp);
         string map = output.Substring(output.IndexOf("> click " + M + "OnClickCollect", StringComparison.Ordinal));
         // The 21 stations named from the server's points by their parents' numbers; the stones of each side.
         Assert.Contains(M + "m_objmapParent/21/name = \"Blue Keep\"", map);
@@ -137,8 +145,13 @@ public class JobsSocialTests
         Assert.Contains("/m_labelName = \"Scout Report\"", output);
         // The first buff bought at its 20 gems (100 less 20), then the ranks and the player's fight records.
         Assert.Contains("PowerBattleShop/m_labelCash = \"80\"", output);
-        Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", JobHarness.LastShow(output));
-        Assert.Contains("ForceBattleRecordsInterface/m_objGrids/001/m_labelName = \"Garrick\"", JobHarness.LastShow(output));
+        Assert.Contains("ForceRankInterface/m_objGrids/001/m_labelName = \"Ysolde\"", output);
+        Assert.Contains("ForceBattleRecordsInterface/m_objGrids/001/m_labelName = \"Garrick\"", output);
+        // The battle over: its results (the red side's 30 and the 12 collected) and the store, where the 12 stones buy a 10-stone card.
+        string store = JobHarness.LastShow(output);
+        Assert.Contains("ResultInterface/m_labelPointStribe = \"42\"", store);
+        Assert.Contains("MysteriousStore/m_labelStoneCnt = \"2\"", store);
+        Assert.Contains("Alpha_MsgBox/info = \"Card exchanged.\"", store);
         Assert.Contains("errors: none", output);
     }
 
