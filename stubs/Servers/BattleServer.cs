@@ -172,10 +172,13 @@ namespace Servers
         {
             var battle = m_servers.ReadData("matchbattle", "Init");
             var data = battle["data"];
-            var turns = (JsonArray)m_servers.ReadData("matchbattle", "Turns")["data"]["Turns"];
-            if (played > 0) data["Battle"] = new JsonArray();
-            for (int i = 0; i < played && i < turns.Count; i++)
-                foreach (var step in (JsonArray)turns[i]) ((JsonArray)data["Battle"]).Add(step.DeepClone());
+            if (played > 0)
+            {
+                var turns = (JsonArray)m_servers.ReadData("matchbattle", "Turns")["data"]["Turns"];
+                data["Battle"] = new JsonArray();
+                for (int i = 0; i < played && i < turns.Count; i++)
+                    foreach (var step in (JsonArray)turns[i]) ((JsonArray)data["Battle"]).Add(step.DeepClone());
+            }
             data["BattleId"] = room.Id;
             data["FirstUUID"] = room.UuidA;
             Player(data["AttackPlayer"], room.UidA, room.UuidA, room.NickA);

@@ -194,9 +194,9 @@ namespace Servers
         /// <summary>The store refuses goods the account can't pay for; ten at once draw ten times the data's cards.</summary>
         string Store(string op, JsonObject fields, JsonNode reply, Account acc)
         {
-            foreach (var (money, price) in GoodsPrice(fields))
-                if ((int)acc.UserInfo[money] < price)
-                    return Fail(money == "Cash" ? "Not enough gems." : money == "Coins" ? "Not enough coins." : "Not enough tickets.");
+            string unpaid = Short(acc, GoodsPrice(fields));
+            if (unpaid != null)
+                return unpaid;
             if (Str(fields, "TenTimesBatch") == "1")
                 reply["data"] = string.Join("_", Enumerable.Repeat((string)reply["data"], 10));
             return null;
@@ -205,16 +205,26 @@ namespace Servers
         /// <summary>Super-wash, the devil trials shop and the collect-card exchange refuse what the account can't pay for, as the store does.</summary>
         string Unpaid(string file, string op, JsonObject fields, Account acc)
         {
-            JsonNode cost = file == "superwash" && op == "Wash" ? m_servers.ReadData("superwash", "WashCost")["data"] : null;
-            foreach (string money in new[] { "Coins", "Cash" })
-                if (cost != null && (int)acc.UserInfo[money] < (int)cost[money])
-                    return Fail(money == "Cash" ? "Not enough gems." : "Not enough coins.");
+            if (file == "superwash" && op == "Wash")
+            {
+                JsonNode cost = m_servers.ReadData("superwash", "WashCost")["data"];
+                return Short(acc, new[] { ("Coins", (int)cost["Coins"]), ("Cash", (int)cost["Cash"]) });
+            }
             if (file == "bosstower" && op == "BuyGoods"
                     && (int)m_servers.ReadData("bosstower", "Store")["data"]["TrialCoins"] - m_trialCoinsSpent.GetValueOrDefault(acc) < (int)TrialGoods(fields)["Price"])
                 return Fail("Not enough coins.");
             if (file == "collectCard" && op == "Exchange" && ((JsonArray)m_servers.ReadData("collectCard", "CollectDetail")["data"])
                     .Any(m => int.Parse((string)m["HavedCount"]) < (m_collected.GetValueOrDefault(acc) + 1) * int.Parse((string)m["TotalCount"])))
                 return Fail("Not enough materials.");
+            return null;
+        }
+
+        /// <summary>The store's refusal where the account holds less than a price (in Coins, Cash or Ticket); else null.</summary>
+        string Short(Account acc, IEnumerable<(string money, int price)> prices)
+        {
+            foreach (var (money, price) in prices)
+                if ((int)acc.UserInfo[money] < price)
+                    return Fail(money == "Cash" ? "Not enough gems." : money == "Coins" ? "Not enough coins." : "Not enough tickets.");
             return null;
         }
 

@@ -44,7 +44,7 @@ namespace Servers
                 {
                     case "exchangeTokens":   // the tokens are paid in the game account's gems
                         int gems = int.Parse(form["crystalCount"]);
-                        if ((int?)m_servers.FindByUid(suid.Substring(1))?.UserInfo["Cash"] < gems)
+                        if ((int?)Player(suid)?.UserInfo["Cash"] < gems)
                         {
                             reply["ret"] = NoGems;
                             return;
@@ -93,7 +93,7 @@ namespace Servers
                                 m_prizesBought[Today(prize)] = m_prizesBought.GetValueOrDefault(Today(prize)) + 1;
                                 if ((string)prize["type"] == "3")   // a coin prize goes to the game account
                                     Earn(suid, "Coins", int.Parse((string)prize["num"]));
-                                else if ((string)prize["type"] == "1" && m_servers.FindByUid(suid.Substring(1)) is Account acc)   // a card prize joins the account's cards
+                                else if ((string)prize["type"] == "1" && Player(suid) is Account acc)   // a card prize joins the account's cards
                                     m_servers.Gain(acc, (string)prize["tid"]);
                             }
                         break;
@@ -110,9 +110,12 @@ namespace Servers
 
         static string Today(JsonNode prize) { return System.DateTime.Today.ToString("yyyy-MM-dd") + "/" + (string)prize["id"]; }
 
+        /// <summary>The game account of the playground's player ("s" + its passport U_ID).</summary>
+        Account Player(string suid) { return m_servers.FindByUid(suid.Substring(1)); }
+
         void Earn(string suid, string money, int amount)
         {
-            Account acc = m_servers.FindByUid(suid.Substring(1));
+            Account acc = Player(suid);
             if (acc != null)
                 acc.UserInfo[money] = (int)acc.UserInfo[money] + amount;
         }

@@ -90,14 +90,14 @@ namespace Servers
                         }
                     }
                     JsonNode goods = op == "ExchangeStone" ? ((JsonArray)m_servers.ReadData(file, "GetSecretShop")["data"]["exchangeShop"]).First(g => (string)g["exchangeId"] == Str(fields, "ExchangeId")) : null;
-                    if (goods != null && stones[0] - stones[1] < int.Parse((string)goods["stoneNum"]))
-                    {
-                        reply["status"] = 0;
-                        reply["message"] = "Not enough stones.";
-                        return;
-                    }
                     if (goods != null)
                     {
+                        if (stones[0] - stones[1] < int.Parse((string)goods["stoneNum"]))
+                        {
+                            reply["status"] = 0;
+                            reply["message"] = "Not enough stones.";
+                            return;
+                        }
                         stones[1] += int.Parse((string)goods["stoneNum"]);
                         Gain(acc, (string)goods["itemId"]);
                     }
