@@ -11,7 +11,7 @@ namespace Protocol
         /// id equal to "" is not written.
         /// </summary>
         [ProtoMember(1), DefaultValue("")]
-        public String id { get; set; }
+        public String id { get; set; } = "";
         [ProtoMember(2)]
         public int itemid { get; set; }
         [ProtoMember(3)]
