@@ -82,7 +82,7 @@ public class AccountLogin_Register:MonoBehaviour
 
                 // This loop needs m_ServerList to be set. When GAME_SERVER was absent it is null,
                 // or it still holds an older response.
-                if (callback.data["returnObjs"].Contains("RECOMMENT_SERVER_ID"))
+                if (m_ServerList != null && callback.data["returnObjs"].Contains("RECOMMENT_SERVER_ID"))
                 {
                     string lastSelectServerID = UserSettings.CachedAccounts.GSID();
                     for (int i = 0; i < m_ServerList.Count; i++)
