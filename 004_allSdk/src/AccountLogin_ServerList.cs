@@ -33,6 +33,7 @@ public class AccountLogin_ServerList : UIMessageBox
             Destroy(m_objGrids.transform.GetChild(i).gameObject);
         }
         m_objGrids.transform.DetachChildren();
+        m_GameServers.Clear();
         for (int i = 0; i < lists.Count; ++i)
         {
             GameServerItem node = new GameServerItem(lists[i]["GS_ID"].ToString(), lists[i]["GS_NAME"].ToString(), lists[i]["GS_IP"].ToString(), lists[i]["GS_CHAT_IP"].ToString(), lists[i]["GS_CHAT_PORT"].ToString(), lists[i]["GS_STATUS"].ToString());
@@ -50,6 +51,7 @@ public class AccountLogin_ServerList : UIMessageBox
             Destroy(m_objGrids.transform.GetChild(i).gameObject);
         }
         m_objGrids.transform.DetachChildren();
+        m_GameServers.Clear();
 
         for (int i = 0; i < lists.Count; ++i)
         {
