@@ -56,6 +56,11 @@ public class AccountLogin_ServerSelect : MonoBehaviour {
             }
             // lastindex only reaches the data count, which the grow loop above has ensured list
             // can hold, so list[index] stays in range.
+            if (list[lastindex].transform.parent != m_objGrids.transform)
+            {
+                list[lastindex].transform.parent = m_objGrids.transform;
+                list[lastindex].transform.localScale = Vector3.one;
+            }
             AddServerElement(lastindex, serverItem.SPP_ID, serverItem.SPP_NAME);
             lastindex++;
         }
