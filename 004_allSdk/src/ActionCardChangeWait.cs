@@ -18,7 +18,13 @@ public class ActionCardChangeWait : BattleAction
 		else
 		{
 			for (int i = 0; i < Target.Count; i++) {
-				FindCard(Target[i]).ChangeWait(Value, OP == BattleAction.OpCode.Op_TargetChangeWait);
+				var card = FindCard(Target[i]);
+				if (card == null)
+				{
+					Debug.LogWarning("ActionCardChangeWait: card not found: " + Target[i]);
+					continue;
+				}
+				card.ChangeWait(Value, OP == BattleAction.OpCode.Op_TargetChangeWait);
 			}
 		}
 		m_n32FinishCount = 1;
