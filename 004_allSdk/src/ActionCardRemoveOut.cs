@@ -8,9 +8,14 @@ public class ActionCardRemoveOut : BattleAction
 	}
 	protected override void Work()
 	{
-		// No null check here: a missing card would fail on Owner.
+		// A missing card finishes the step at once.
 		FighterBase.Card card = this.FindCard(UUID);
 		m_n32FinishCount = 1;
+		if (card == null)
+		{
+			OnFinish();
+			return;
+		}
 		card.Owner.MoveCard(card, FighterBase.Card.Status.Instock, true, new Action(OnFinish));
 	}
 }
