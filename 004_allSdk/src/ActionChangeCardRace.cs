@@ -10,9 +10,12 @@ public class ActionChangeCardRace : BattleAction
 	}
 	protected override void Work()
 	{
-		// With null Target this returns without OnFinish, so the step never reports done.
-		if (Target == null)
+		// With null Target there is nothing to change, so the step reports done at once.
+		if (Target == null) {
+			m_n32FinishCount = 1;
+			OnFinish();
 			return;
+		}
 		for (int i = 0; i < Target.Count; i++) {
 			FindCard(Target[i]).ChangeRace(Value.ToString());
 			
