@@ -171,6 +171,9 @@ public class AliYunSDK : MonoBehaviour
 			}
 			
 		}catch(System.Exception e) {
+			DebugLog.Log("C#Login err: " + e.ToString());
+			bLogin = false;
+			onLogin();
 		}
 	}
 	
