@@ -239,7 +239,8 @@ public class ArenakingArenaHall : UILayer {
                         sG.AddElement(g_szCardGroupTxtKey[i], 0);
                 }
 
-                sG.setSelectElement(int.Parse(UserData.Instance.Info.DefaultGroup));
+                if (!String.IsNullOrEmpty(UserData.Instance.Info.DefaultGroup))
+                    sG.setSelectElement(int.Parse(UserData.Instance.Info.DefaultGroup));
                 sG.ShowGroup(OnClickCardGroupChg);
             }
         );
@@ -278,7 +279,8 @@ public class ArenakingArenaHall : UILayer {
     {
 		// A group with empty skill slots asks for confirmation first; only the agree result (1)
 		// opens the opponent window.
-		if (UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup).HaveNullSkillNew())
+		if (UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup) != null
+		    && UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup).HaveNullSkillNew())
 		{
 			UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_MsgBox",
 			    delegate (UIMessageBox layer) {
