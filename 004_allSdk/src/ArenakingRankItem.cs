@@ -119,7 +119,7 @@ public class ArenakingRankItem : MonoBehaviour {
 
 	public string GetRank()
 	{
-		return m_JsData["rank"].ToString();
+		return m_JsData["Rank"].ToString();
 	}
 
 
