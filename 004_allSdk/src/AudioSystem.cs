@@ -141,9 +141,9 @@ public class AudioSystem : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		bool needToDisableBGM = false;
+		bool needToDisableBGM = DisableBGM;
 
-		// needToDisableBGM is always false, so this only ever clears DisableBGM each frame.
+		// needToDisableBGM follows DisableBGM, so this leaves the player's setting as it is.
 		if (DisableBGM && needToDisableBGM == false)
 			DisableBGM = false;
 		else if (DisableBGM == false && needToDisableBGM)
