@@ -143,7 +143,8 @@ public class AutoMazeInterface : UILayer
 			{
 				PauseBattle();
 				// On a failed request the run pauses and this floor is requested again on resume,
-				// since the layer was already counted.
+				// so the layer that was already counted is stepped back.
+				m_n32Layer--;
 				m_bNextFloor = true;
 				return;
 			}
