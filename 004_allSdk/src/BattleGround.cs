@@ -539,6 +539,7 @@ public class BattleGround : BattleGroundBase
         if (m_pobjChatInput.to == ChatHide)
         {
             m_pobjChatInput.gameObject.SetActive(true);
+            m_pobjChatInput.onFinished = null;
             m_pobjChatInput.to = ChatShow;
         }
         else
