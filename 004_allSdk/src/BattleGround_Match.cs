@@ -315,12 +315,12 @@ public class BattleGround_Match : BattleGroundBase
 
     private void OnMatchBattleResultNotify(MatchBattleProtocol.BattleResult_Notify notify)
     {
-        OnBattleResult(notify.result);
         // A result ends the current waiting and manual phase; OnPlayerFinish sets new state after
         // the replay.
         Waiting = false;
         this.InManualControlling = false;
         CountingDown = false;
+        OnBattleResult(notify.result);
     }
 
     private void OnPlayFinishNotify(MatchBattleProtocol.PlayFinish_Notify notify)
@@ -530,7 +530,10 @@ public class BattleGround_Match : BattleGroundBase
         {
             //自由操作
             player.status = FighterBase.Status.Normal;
-            this.Managed = false;
+            if (player == Myself)
+            {
+                this.Managed = false;
+            }
         }
         else if (notify.status == 5)
         {
@@ -540,10 +543,11 @@ public class BattleGround_Match : BattleGroundBase
         else if (notify.status == 6)
         {
             //正常连接
+            bool wasManaged = Myself.status == FighterBase.Status.Managed;
             player.status = FighterBase.Status.Normal;
             // After reconnecting, managed mode is asked for again and the finished round
             // re-reported, since the server may have missed both while offline.
-            if (Myself.status == FighterBase.Status.Managed && (matchType != MatchType.Spectator))
+            if (wasManaged && (matchType != MatchType.Spectator))
             {
                 MatchGameServer.Instance.RequestUserStatusControl(3);
             }
