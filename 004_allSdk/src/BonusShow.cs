@@ -206,9 +206,13 @@ public class BonusShow
                     script.Init("Prop_Brief");
                     script.Set("SetTitle", "congratulations5");
                     PropData prop = PropDataBase.Instance.GetPropDataForID(parts[1]);
-                    // The prop is used with no null check, unlike the card and rune branches.
-                    script.Set("SetPropImg", prop.PropId);
-                    script.Set("SetPropInfo", prop.Name + " X " + parts[2]);
+                    // The prop is checked for null, like the card and rune branches.
+                    if (prop != null) {
+                        script.Set("SetPropImg", prop.PropId);
+                        script.Set("SetPropInfo", prop.Name + " X " + parts[2]);
+                    } else {
+                        script.Set("SetPropInfo", string.Empty);
+                    }
                 }
                 else if (parts[0] == "JourneyPointLevel")
                 {
