@@ -330,10 +330,13 @@ public class CardCompose : UILayer
 			GameServer.Instance.Request("cardchip.php?do=GetCardChip", param, retList => {
 					
 					UISystem.Instance.OnLoadOK(this.gameObject);
-					// This callback reads the outer ret, the compose reply, and never the retList
-					// that came back from GetCardChip.
-					m_FragData = ret.Data;
-					int count = ret.Data["CardChips"].Count;
+					if (!retList.Success)
+					{
+						return;
+					}
+					// This callback reads the retList that came back from GetCardChip.
+					m_FragData = retList.Data;
+					int count = retList.Data["CardChips"].Count;
 					m_MaxPage = count / m_cnOnePageNum + 1;
 					if (m_MaxPage > 1 && count % m_cnOnePageNum == 0)
 					{
@@ -349,19 +352,19 @@ public class CardCompose : UILayer
 					for (int i = 0; i < count; i++)
 					{
 						
-						if (ret.Data["CardChips"][i]["CardId"].ToString() == "6001")
+						if (retList.Data["CardChips"][i]["CardId"].ToString() == "6001")
 						{
-							m_nFrag3 = int.Parse(ret.Data["CardChips"][i]["ChipNum"].ToString());
+							m_nFrag3 = int.Parse(retList.Data["CardChips"][i]["ChipNum"].ToString());
 							m_objFrag1.text = m_nFrag3.ToString();
 						}
-						if (ret.Data["CardChips"][i]["CardId"].ToString() == "6002")
+						if (retList.Data["CardChips"][i]["CardId"].ToString() == "6002")
 						{
-							m_nFrag4 = int.Parse(ret.Data["CardChips"][i]["ChipNum"].ToString());
+							m_nFrag4 = int.Parse(retList.Data["CardChips"][i]["ChipNum"].ToString());
 							m_objFrag2.text = m_nFrag4.ToString();
 						}
-						if (ret.Data["CardChips"][i]["CardId"].ToString() == "6003")
+						if (retList.Data["CardChips"][i]["CardId"].ToString() == "6003")
 						{
-							m_nFrag5 = int.Parse(ret.Data["CardChips"][i]["ChipNum"].ToString());
+							m_nFrag5 = int.Parse(retList.Data["CardChips"][i]["ChipNum"].ToString());
 							m_objFrag3.text = m_nFrag5.ToString();
 						}
 						
