@@ -289,6 +289,8 @@ public class CardEvolutionWash : UILayer
 		// card.
 		m_coins.text = string.Empty;
 		m_washLevel.text = string.Empty;
+		m_strSkillNew = null;
+		m_strSkillLevel = null;
 	}
 
 	private void clearRightElement()
@@ -623,7 +625,10 @@ public class CardEvolutionWash : UILayer
 		{
 			return;
 		}
-		UserData.Instance.Info.Coins -= int.Parse(m_strCoins);
+		if (!string.IsNullOrEmpty(m_strCoins))
+		{
+			UserData.Instance.Info.Coins -= int.Parse(m_strCoins);
+		}
 		UserCardInfo tempUserCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_SelectData.m_strIDs[0]);
 		m_strSkillNew = skillNew;
 		// A picked skill is always shown at level "S".
