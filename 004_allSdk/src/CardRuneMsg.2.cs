@@ -367,14 +367,23 @@ public class StrengthenResult : UILayer
 
 		if ( m_bIsCard )
 		{
-		    // This reads from Cards and Runes only, without the CardGroup fallback used by the
-		    // Init methods.
-		    UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(m_strID);
+		    // This uses the same CardGroup fallback as the Init methods.
+		    UserCardInfo userCard = null;
+		    if( UserData.Instance.Cards != null ){
+		        userCard = UserData.Instance.Cards.GetUserCardInfo(m_strID);
+		    } else if( UserData.Instance.CardGroup != null ) {
+		        userCard = UserData.Instance.CardGroup.GetUserCardInfo(m_strID);
+		    }
 		    TiptopCardRuneDetails.ShowUserCard(userCard, TiptopCardRuneDetails.ButtonType.None, TiptopCardRuneDetails.ButtonType.None, null);
 		}
 		else
 		{
-		    UserRuneInfo userRune = UserData.Instance.Runes.GetUserRuneInfo(m_strID);
+		    UserRuneInfo userRune = null;
+		    if( UserData.Instance.Runes != null ){
+		        userRune = UserData.Instance.Runes.GetUserRuneInfo(m_strID);
+		    } else if( UserData.Instance.CardGroup != null ) {
+		        userRune = UserData.Instance.CardGroup.GetUserRuneInfo(m_strID);
+		    }
 		    TiptopCardRuneDetails.ShowUserRune(userRune, TiptopCardRuneDetails.ButtonType.None, TiptopCardRuneDetails.ButtonType.None, null);
 		}
 	}
