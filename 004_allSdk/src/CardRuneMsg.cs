@@ -1077,9 +1077,8 @@ public class CardRuneMsg : UILayer
     bool OnCanShow_CardMaterial(string userID, bool bCheckbox)
     {
         UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(userID);
-        CardData carddata = CardDataBase.Instance.GetCardForID(userCardInfo.CardId);
-        // The null check comes after userCardInfo.CardId has already been read, so it cannot catch
-        // a missing card here.
+        CardData carddata = userCardInfo == null ? null : CardDataBase.Instance.GetCardForID(userCardInfo.CardId);
+        // A card that is missing from Cards or from the card database is not shown.
         if (userCardInfo == null || carddata == null)
         {
             return false;
@@ -1138,7 +1137,7 @@ public class CardRuneMsg : UILayer
     bool OnCanShow_RuneMaterial(string userID, bool bCheckbox)
     {
         UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(userID);
-        RuneData carddata = RuneDataBase.Instance.GetRuneForID(userRuneInfo.RuneId);
+        RuneData carddata = userRuneInfo == null ? null : RuneDataBase.Instance.GetRuneForID(userRuneInfo.RuneId);
         if (userRuneInfo == null || carddata == null)
         {
             return false;
@@ -1174,7 +1173,7 @@ public class CardRuneMsg : UILayer
         }
 
         UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(userID);
-        CardData carddata = CardDataBase.Instance.GetCardForID(userCardInfo.CardId);
+        CardData carddata = userCardInfo == null ? null : CardDataBase.Instance.GetCardForID(userCardInfo.CardId);
         if (userCardInfo == null || carddata == null)
         {
             return false;
