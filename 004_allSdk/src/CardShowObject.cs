@@ -70,12 +70,17 @@ public class CardShowObject : MonoBehaviour
 		if (UserCard == null)
 			InitBack();
 		else
+		{
            Init(UserCard.BaseCard, UserCard.Level, UserCard.Evolution, UserCard.SkillNew, UserCard.WashTime, UserCard.SuperWashTime, 0, 0);
+           if (Card != null)
+               UserCard = userCard;
+		}
 	}
 
 	public void Init(CardData card, int level = 0, bool isEvolution = false, string newSkill = null, int washTime = 0, int superWashTime = 0, int addAtk = 0, int addHp = 0)
 	{
 		Card = card;
+		UserCard = null;
 		if (Card == null)
 		{
 			InitBack();
