@@ -44,6 +44,10 @@ public class CardsContainer
     public void Clear()
     {
         m_dictUserCardInfo.Clear();
+        if (m_listUserCardInfo != null)
+        {
+            SetCardsSortType(m_eCardsSortType);
+        }
     }
 
     public UserCardInfo GetUserCardInfo(string userCardID)
