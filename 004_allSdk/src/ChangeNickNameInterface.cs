@@ -111,7 +111,7 @@ public class ChangeNickNameInterface : MonoBehaviour
         UISystem.Instance.OnLoadOK(null);
         if (res.NetError || !res.Success)
             return;
-        UserData.Instance.Info.Cash = UserData.Instance.Info.Cash - 100;
+        UserData.Instance.Info.Cash = UserData.Instance.Info.Cash - int.Parse(m_strGem);
         UserData.Instance.Info.NickName = m_strNewName;
         Destroy(gameObject);
     }
