@@ -13,8 +13,8 @@ public class ChatServer : ActiveClient
     {
         public float delay = 0;
         /// <summary>
-        /// The number is taken when the Chat is constructed, not when it is added. A delayed chat
-        /// therefore keeps the lower number it got on arrival.
+        /// The number is taken when the Chat is constructed; a delayed chat takes a new one when
+        /// it is added.
         /// </summary>
         public int counter = ++s_counter;
         public ChatMessageType type;
@@ -673,10 +673,10 @@ public class ChatServer : ActiveClient
             }
 
             // Delayed chats are added later through NextTick. The lambda captures this chat
-            // object, so it should not be changed after scheduling.
+            // object and gives it a fresh counter when it is added, so it sorts after earlier chats.
             if (chat.delay > 0)
             {
-                GameClient.Instance.NextTick(() => { AddChat(chat); }, chat.delay);
+                GameClient.Instance.NextTick(() => { chat.counter = ++Chat.s_counter; AddChat(chat); }, chat.delay);
             }
             else
             {
