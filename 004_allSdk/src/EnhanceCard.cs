@@ -243,6 +243,10 @@ public class EnhanceCard : UILayer
             enHanceCadCfg = new Dictionary<string, JsonData>();
             // The first assignment is replaced at once by the parsed reply.
             enHanceCadCfg = JsonMapper.ToObject<Dictionary<string, JsonData>>(ret.Data.ToJson());
+            UISystem.Instance.OnLoadOK(this.gameObject);
+        }
+        else
+        {
             UISystem.Instance.OnWindowLoadFailedAndBackward(this);
         }
 
