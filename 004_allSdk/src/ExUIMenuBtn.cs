@@ -28,7 +28,9 @@ public class ExUIMenuBtn : MonoBehaviour
 
     public GameObject CreateElement(GoodsData parameter)
     {
-        // Fails if called before the asynchronous prefab load in Awake has finished.
+        // Loads the prefab directly if the asynchronous load in Awake has not finished yet.
+        if (m_ElementObj == null)
+            m_ElementObj = ResourceSystem.Load("GUI/Store/RechargeGoods") as GameObject;
         GameObject obj = (GameObject)Instantiate(m_ElementObj);
         obj.SendMessage("InitGoods", parameter, SendMessageOptions.DontRequireReceiver);
         return obj;
