@@ -51,24 +51,24 @@ public class ExchangeAwardInterface : UILayer {
 		for(int i=0; i<10; i++)
 		{
 			// Rows are added in the load callback, so the order of m_objRecords follows load
-			// completion. Every callback reads the same captured i, so the value it sees depends
-			// on when the callback runs.
+			// completion. Each callback reads its own copy of i, taken when the load is started.
+			int idx = i;
 			ResourceSystem.LoadAsync("GUI/PlayGround/TokenAwardPrefab", (prefab)=>{
 				var n = Instantiate(prefab) as GameObject;
 				n.transform.parent = m_Grid.gameObject.transform;
-				n.name = i.ToString("000");
+				n.name = idx.ToString("000");
 				n.transform.localScale = Vector3.one;
 				n.transform.localPosition = new Vector3(0,0,-2);
-				if(i<res.Data["prizeList"].Count)
+				if(idx<res.Data["prizeList"].Count)
 				{
-					n.GetComponent<TokenAwardPrefab>().Init(this,res.Data["prizeList"][i]);
+					n.GetComponent<TokenAwardPrefab>().Init(this,res.Data["prizeList"][idx]);
 				}
 				else
 				{
 					n.SetActive(false);
 				}
 				Item t = new Item();
-				t.m_n32Index = i;
+				t.m_n32Index = idx;
 				t.m_pobjGameObject = n;
 				m_objRecords.Add(t);
 			});
