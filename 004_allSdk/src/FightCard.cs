@@ -241,12 +241,14 @@ public class FightCard : MonoBehaviour
         if (Card.IsActive && battleGround.InManualControlling && Card.Owner.m_bIsControlSide)
         {
             Singleton<GuideSystem>.Instance.OnEvent(GuideEvent.AttackerCardWaitReady, battleGround.Wrapper);
-            // The effect loads asynchronously and the field is set only in its callback. Frames in
-            // between can request more glows.
-            if (m_pobjActiveEffect == null)
+            // The effect loads asynchronously and the field is set only in its callback. A loading
+            // flag keeps frames in between from requesting more glows.
+            if (m_pobjActiveEffect == null && !m_bActiveEffectLoading)
                 {
+                    m_bActiveEffectLoading = true;
                     CreateEffect("fx_card_active", delegate (Effect effect)
                     {
+                            m_bActiveEffectLoading = false;
                             m_pobjActiveEffect = effect;
                     });
                 }
@@ -396,20 +398,20 @@ public class FightCard : MonoBehaviour
         if (m_bInAttack) return;
         m_bInAttack = true;
         cardObject.showHalo = true;
-        Vector3 pos = Mover.transform.localPosition;
+        Vector3 pos = Trans.localPosition;
         // The card moves 10 units toward the enemy: up for the controlling side, down for the
         // other side.
         pos.y += Card.currFighter.m_bIsControlSide ? 10f : -10f;
-        Mover.transform.localPosition = pos;
+        Trans.localPosition = pos;
     }
     public virtual void EndAttack()
     {
         if (!m_bInAttack) return;
         m_bInAttack = false;
         cardObject.showHalo = false;
-        Vector3 pos = Mover.transform.localPosition;
+        Vector3 pos = Trans.localPosition;
         pos.y += Card.currFighter.m_bIsControlSide ? -10f : 10f;
-        Mover.transform.localPosition = pos;
+        Trans.localPosition = pos;
     }
     protected bool m_bInAttack = false;
     #endregion
@@ -441,6 +443,7 @@ public class FightCard : MonoBehaviour
 
     protected Shader m_pobjShaderOrigin;
     protected Effect m_pobjActiveEffect;
+    private bool m_bActiveEffectLoading = false;
     Dictionary<int, Effect> m_dictBuffs;
     public void CreateBuff(int buffID, Effect.OnEffectCreate cb)
     {
