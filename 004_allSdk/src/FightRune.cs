@@ -32,7 +32,8 @@ public class FightRune : MonoBehaviour
         m_pobjProgress.fillAmount = (float)m_nRemainTimes / m_pobjRune.ProtoData.SkillTimes;
 
         gameObject.AddComponent<UIButtonMessage>();
-        Common.setGrayColor(m_pobjSprite.gameObject, false);
+        if (m_pobjRune.RemainSkillTimes >= 0)
+            Common.setGrayColor(m_pobjSprite.gameObject, false);
 	}
 
 	public void Active(Action cb)
