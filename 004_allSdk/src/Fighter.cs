@@ -277,9 +277,8 @@ public class Fighter : FighterBase
 			return;
 		}
 		FighterBase.Card pobjCard = GetCard(cardID);
-		// Requires the card to still be waiting; SimulateCard is read without a null check, so a
-		// matching enter is assumed.
-		if(pobjCard == null || pobjCard.m_eStatus != FighterBase.Card.Status.Waiting || pobjCard.FightCard == null)
+		// Requires the card to still be waiting and to hold a preview from a matching enter.
+		if(pobjCard == null || pobjCard.m_eStatus != FighterBase.Card.Status.Waiting || pobjCard.FightCard == null || pobjCard.SimulateCard == null)
 		{
 			DebugLog.LogWarning("Card " + cardID + " not inwaiting");
 			onFinish();
