@@ -30,9 +30,9 @@ public class FragMaterialCard : MonoBehaviour{
 
     public bool CanCompose()
     {
-        // Own chips must reach SelfFragNeed and own plus pool must strictly exceed ChipAmount;
-        // e.g. own 5, pool 5, amount 10 is not composable.
-        return m_nNum >= m_nSelfFragNeed && m_nNum + m_nAllNum > m_nMaxNum;
+        // Own chips must reach SelfFragNeed and own plus pool must reach ChipAmount;
+        // e.g. own 5, pool 5, amount 10 is composable.
+        return m_nNum >= m_nSelfFragNeed && m_nNum + m_nAllNum >= m_nMaxNum;
     }
     public string GetID()
     {
