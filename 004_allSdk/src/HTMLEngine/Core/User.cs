@@ -24,15 +24,15 @@ public enum CardMask
     Race_5 = 1 << 4,
     Race_All    = 31 ,
 
-    Star_1 = 1 << 4,
-    Star_2 = 1 << 5,
-    Star_3 = 1 << 6,
-    Star_4 = 1 << 7,
-    Star_5 = 1 << 8,
+    Star_1 = 1 << 5,
+    Star_2 = 1 << 6,
+    Star_3 = 1 << 7,
+    Star_4 = 1 << 8,
+    Star_5 = 1 << 9,
     /// <summary>
-    /// 496 is 16 + 32 + 64 + 128 + 256, the five Star values combined.
+    /// 992 is 32 + 64 + 128 + 256 + 512, the five Star values combined.
     /// </summary>
-    Star_All = 496,
+    Star_All = 992,
 }
 /// <summary>
 /// 卡牌排序类型
