@@ -43,7 +43,7 @@ public class HTMLParser
         int nQuote = 0;
         for (int i = 0; i < text.Length; ++i )
         {
-            if (text[i] == '"' || text[i] == '\'' )
+            if (nStart >= 0 && (text[i] == '"' || text[i] == '\''))
             {
                 if (nQuote == 0)
                     nQuote = text[i];
