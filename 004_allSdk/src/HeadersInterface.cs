@@ -73,6 +73,8 @@ public class HeadersInterface : UIMessageBox
                 if (idx >= dataCnt) continue;
                 var card = m_headerData[idx].card;
                 tf.GetChild(i).GetComponent<HeaderPrefab>().Init(card, m_headerData[idx].isActive, OnSelectHeader);
+                if (tf.GetChild(i).GetComponent<HeaderPrefab>().ID == UserData.Instance.Info.Avatar)
+                    m_curHeaderObj = tf.GetChild(i).GetComponent<HeaderPrefab>();
             }
         });
         Show();
