@@ -132,10 +132,11 @@ public class JourneyInterface : UILayer
         else if(ret.Data["journeyList"]["nextPointAward"]["type"].ToString() == "4")
         {
             var card  = Singleton<CardDataBase>.Instance.GetCardForID(ret.Data["journeyList"]["nextPointAward"]["value"].ToString());
-            // An unknown card id returns here, before OnLoadOK at the end is reached, and the rest
-            // of the reply is never applied.
+            // An unknown card id hides the next reward; the rest of the reply is still applied.
             if(card == null)
-                return;
+                m_objNext.SetActive(false);
+            else
+            {
             ResourceSystem.LoadAsync(Common.GetCardHeadPath(card.CardId) , delegate(Object asset)
             {
                 m_uitexCardTex.mainTexture = asset as Texture;
@@ -148,12 +149,15 @@ public class JourneyInterface : UILayer
             m_StarNumManager.setStarNum(card.Star);
             m_StarNumManager.gameObject.SetActive(true);           
             m_texBK.gameObject.SetActive(false);
+            }
         }
         else if(ret.Data["journeyList"]["nextPointAward"]["type"].ToString() == "7")
         {
             var card = Singleton<CardDataBase>.Instance.GetCardForID(ret.Data["journeyList"]["nextPointAward"]["value"].ToString());
             if(card == null)
-                return;
+                m_objNext.SetActive(false);
+            else
+            {
             ResourceSystem.LoadAsync(Common.GetCardHeadPath(card.CardId) , delegate(Object asset)
             {
                 m_uitexCardTex.mainTexture = asset as Texture;
@@ -166,6 +170,7 @@ public class JourneyInterface : UILayer
             m_StarNumManager.setStarNum(card.Star);
             m_StarNumManager.gameObject.SetActive(true);
             m_texBK.gameObject.SetActive(true);
+            }
         }
         else if(ret.Data["journeyList"]["nextPointAward"]["type"].ToString() == "10")
         {
