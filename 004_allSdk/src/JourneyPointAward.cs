@@ -47,6 +47,7 @@ public class JourneyPointAward : MonoBehaviour
                     // "007" before 10 -> "010".
                     obj.name = t.ToString("000");
                     obj.GetComponent<ItemPrefab>().InitJourney(data["pointStatus"][t]);
+                    m_ItemGrid.Reposition();
                 });
             }
             // This runs before the async items are created, so it can lay out fewer items than the
