@@ -22,7 +22,7 @@ public class JourneyRankItem : MonoBehaviour
 
     public string GetNickName()
     {
-        return m_JsData["NickName"].ToString();
+        return m_JsData["nickName"].ToString();
     }
 
     /// <summary>
@@ -36,6 +36,7 @@ public class JourneyRankItem : MonoBehaviour
         m_Type = type;
         if (m_Type == 0)
         {
+            m_objLevel.gameObject.SetActive(true);
             m_labelName.text = data["nickName"].ToString();
             m_labelLevel.text = data["level"].ToString();
             m_labelPoints.text = data["point"].ToString();
@@ -46,7 +47,7 @@ public class JourneyRankItem : MonoBehaviour
         }
         else
         {
-            // Guild rows hide the level texture, and nothing in this class turns it back on if the
+            // Guild rows hide the level texture; the player branch turns it back on if the
             // row is later set up as a player row.
             m_objLevel.gameObject.SetActive(false);
             m_labelName.text = data["legionName"].ToString();
