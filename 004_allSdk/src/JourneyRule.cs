@@ -45,6 +45,7 @@ public class JourneyRule : MonoBehaviour {
                     obj.name = index.ToString("000");
                     
                     obj.GetComponent<JourneyCard>().Init(data["actCards"][index].ToString());
+                    m_ItemGrid.Reposition();
                 
                 }); 
             }
