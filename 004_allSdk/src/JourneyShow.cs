@@ -213,6 +213,9 @@ public class JourneyShow : UILayer
             return;
         }
         
+        m_objLeft.SetActive(true);
+        m_objRight.SetActive(true);
+
         if (pos == 0)
         {
             m_objLeft.SetActive(false);
