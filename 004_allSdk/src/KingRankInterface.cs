@@ -31,7 +31,7 @@ public class KingRankInterface : UILayer
         // unranked, and the button is disabled for that value.
         form.AddField("StartRank", this.m_strRank);
         form.AddField("Amount", "50");
-        GameServer.Instance.Request("peakwarmaster.php?do=GetRanks", form, new System.Action<GameServer.Response>(this.OnGetProgressList));
+        GameServer.Instance.Request(UserData.Instance.PeakOfTheWarData.ContestMaster + "peakwarmaster.php?do=GetRanks", form, new System.Action<GameServer.Response>(this.OnGetProgressList));
         UISystem.Instance.StartLoading(base.gameObject);
     }
 
