@@ -153,10 +153,10 @@ public class LanguageSystem: MonoBehaviour
 		float oldHeight = texture.mainTexture.height;
 		if (texture.mainTexture.name.StartsWith("text_"))
 		{
-			// If the localized asset is missing, mainTexture becomes null and the width read on
-			// the next line throws.
+			// If the localized asset is missing, mainTexture becomes null and no rescale is
+			// done.
 			texture.mainTexture = ResourceSystem.Load("Localization/" + lang + "/textures/text/" + texture.mainTexture.name) as Texture;
-			resetSprite = texture.mainTexture.width != oldWidth || texture.mainTexture.height != oldHeight;
+			resetSprite = texture.mainTexture != null && (texture.mainTexture.width != oldWidth || texture.mainTexture.height != oldHeight);
 		}
 		else if (texture.mainTexture.name.StartsWith("rect_"))
 		{
