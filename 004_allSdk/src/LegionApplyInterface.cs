@@ -108,6 +108,7 @@ public class LegionApplyInterface : MonoBehaviour
                 m_objApplys[index].name = "LegionApply" + index.ToString();
                 LegionApplyPanel objLegionApplyPanel = m_objApplys[index].GetComponent<LegionApplyPanel>();
                 objLegionApplyPanel.Init(res.Data["Applys"][index], gameObject);
+                m_objGrids.GetComponent<UIGrid>().Reposition();
             });
         }
 
