@@ -54,8 +54,8 @@ public class LegionBattleInterface_MapData : MonoBehaviour
 			m_btnRecord.SetActive(true);
 		} else {
 			m_btnRecord.SetActive(false);
-			// Init creates a new frame object each call, so every exit from record mode adds
-			// another hidden or visible frame under "text".
+			// Init replaces the frame object on each call, so exiting record mode keeps a single
+			// frame under "text".
 			Init(m_JsData, m_JsMy);
 		}
 	}
@@ -70,6 +70,9 @@ public class LegionBattleInterface_MapData : MonoBehaviour
 		m_bOpen = true;
 		m_btnRecord.SetActive (false);
 		//添加蓝色边框
+		if (blue_frame != null) {
+			Destroy (blue_frame);
+		}
 		blue_frame = new GameObject ();
 		blue_frame.transform.parent = transform.Find ("text");
 		
