@@ -116,9 +116,10 @@ public class LegionMemberInterface : MonoBehaviour {
         // count are hidden.
         for (int i = 0; i < 10; ++i)
         {
-            // Each row loads asynchronously, so the rows are added to m_objRecords when their
-            // loads finish, not in index order. Each iteration has its own i, so every callback
-            // sees its own value.
+            // Each row loads asynchronously, so the rows reach m_objRecords when their loads
+            // finish and are inserted at their index order. Each iteration copies i, so every
+            // callback sees its own value.
+            int index = i;
             ResourceSystem.LoadAsync(strPath, (asset) =>
             {
                 if (asset == null)
@@ -128,14 +129,14 @@ public class LegionMemberInterface : MonoBehaviour {
                 }
                 GameObject obj = GameObject.Instantiate(asset) as GameObject;
                 obj.transform.parent = m_objGrids.transform;
-                obj.transform.localPosition = new Vector3(0, 0, -1);
+                obj.transform.localPosition = new Vector3(0, -index * m_objGrids.cellHeight, -1);
                 obj.transform.localScale = Vector3.one;
-                obj.name = i.ToString("00000");
+                obj.name = index.ToString("00000");
 
-                if (i < res.Data["Members"].Count)
+                if (index < res.Data["Members"].Count)
                 {
                     LegionMemberPanel panel = obj.GetComponent<LegionMemberPanel>();
-                    panel.Init(m_JsData[i], gameObject);
+                    panel.Init(m_JsData[index], gameObject);
                 }
                 else
                 {
@@ -143,9 +144,12 @@ public class LegionMemberInterface : MonoBehaviour {
                 }
 
                 Item item = new Item();
-                item.m_n32Index = i;
+                item.m_n32Index = index;
                 item.m_pobjGameObject = obj;
-                m_objRecords.Add(item);
+                int at = 0;
+                while (at < m_objRecords.Count && m_objRecords[at].m_n32Index < index)
+                    ++at;
+                m_objRecords.Insert(at, item);
             });
         }
 
