@@ -25,6 +25,14 @@ public class LegionPanel : MonoBehaviour {
         return LegionId;
     }
 
+    private static string GetField(LitJson.JsonData data, string key)
+    {
+        System.Collections.IDictionary dict = data;
+        if (!dict.Contains(key) || dict[key] == null)
+            return string.Empty;
+        return dict[key].ToString();
+    }
+
     /// <summary>
     /// pos is the row's place in the list; obj must carry a LegionListInterface, which OnClick
     /// uses.
@@ -40,32 +48,32 @@ public class LegionPanel : MonoBehaviour {
         UITexture t = m_objEmblemPic.GetComponent<UITexture>();
         // A missing Emblem yields "badge" with no number, so the load finds no texture and the
         // picture is cleared.
-        System.String szPicName = "badge" + (data["Emblem"] == null ? string.Empty : data["Emblem"].ToString());
+        System.String szPicName = "badge" + GetField(data, "Emblem");
         t.mainTexture = Resources.Load("Imgs/legion/" + szPicName, typeof(Texture)) as Texture;
         
         UISprite s = m_objEmblemFrame.GetComponent<UISprite>();
         // The frame sprite is "legion_frame0" plus the level, e.g. level 3 gives "legion_frame03".
-        s.spriteName = "legion_frame0" + (data["EmblemLevel"] == null ? string.Empty : data["EmblemLevel"].ToString());
+        s.spriteName = "legion_frame0" + GetField(data, "EmblemLevel");
 
         // Fields missing from the JSON show as empty labels; a missing LegionId is not guarded
         // this way.
         UILabel l = m_objLegionLevel.GetComponent<UILabel>();
-        l.text = data["LegionLevel"] == null ? string.Empty : data["LegionLevel"].ToString();
+        l.text = GetField(data, "LegionLevel");
 
         l = m_objPerson.GetComponent<UILabel>();
-        l.text = data["MemberCount"] == null ? string.Empty : data["MemberCount"].ToString();
+        l.text = GetField(data, "MemberCount");
 
         l = m_objLegionName.GetComponent<UILabel>();
-        l.text = data["Name"] == null ? string.Empty : data["Name"].ToString();
+        l.text = GetField(data, "Name");
 
         l = m_objCapitalName.GetComponent<UILabel>();
-        l.text = data["HeadName"] == null ? string.Empty : data["HeadName"].ToString();
+        l.text = GetField(data, "HeadName");
 
         l = m_objCapitalLevel.GetComponent<UILabel>();
-        l.text = data["HeadLevel"] == null ? string.Empty : data["HeadLevel"].ToString();
+        l.text = GetField(data, "HeadLevel");
 
         l = m_objSlogan.GetComponent<UILabel>();
-        l.text = data["Slogan"] == null ? string.Empty : data["Slogan"].ToString();
+        l.text = GetField(data, "Slogan");
     }
 
     void OnClick()
