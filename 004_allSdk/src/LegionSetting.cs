@@ -58,8 +58,8 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int create_level_limit()
     {
-        // Every getter assumes m_objData is set. It is null before the first successful load and
-        // from a Refresh call until the server answers, so a call in that window throws.
+        // Every getter assumes m_objData is set. It is null before the first successful load,
+        // so a call in that window throws.
         int limit = int.Parse(m_objData["create_level_limit"].ToString());
         return limit;
     }
@@ -191,10 +191,9 @@ public class LegionSetting : Singleton<LegionSetting>
         // Callbacks are chained with +=, so several Refresh calls made before one answer are all
         // invoked by that single answer, then cleared together.
         m_pfunOnUpdated += callback;
-        m_bLoaded = false;
-        // The cached data is dropped at once, so IsLoaded stays false and the getters cannot be
-        // used until the reply arrives, even if the request fails.
-        m_objData = null;
+        m_bLoaded = m_objData != null;
+        // The cached data is kept, so the getters stay usable until the reply replaces it,
+        // and after a failed request.
 
         GameServer.Instance.Request("legion.php?do=GetSetting", null, OnAckGetLegionSetting);
     }
@@ -221,7 +220,7 @@ public class LegionSetting : Singleton<LegionSetting>
         }
 
         // Callbacks run on failure as well, with the failed response, so callers must check
-        // Success themselves; on failure m_objData stays null.
+        // Success themselves; on failure m_objData keeps its previous value.
         if (m_pfunOnUpdated != null)
         {
             m_pfunOnUpdated(ret);
