@@ -212,7 +212,7 @@ public class LegionTabControl : UILayer
 		LegionListInterface list = 
 			m_objLegionListInterface.GetComponent< LegionListInterface >();
         
-		if (UserData.Instance.Legion.m_pobjData["LegionId"].ToString() == "0")
+		if (UserData.Instance.Legion == null || UserData.Instance.Legion.m_pobjData["LegionId"].ToString() == "0")
 		{
 			m_objLegionMemberButton.SetActive(false);
 			m_objMyLegionButton.SetActive(false);
