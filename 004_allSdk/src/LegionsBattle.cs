@@ -112,7 +112,7 @@ public class LegionsBattle : UILayer
 		} 
 		
 		// Trailing regions that the server did not list are closed.
-		for (int i=res.Data["info"].Count; i<m_objMapData.Length; ++i) {
+		for (int i=(res.Data.Contains("info") && res.Data["info"].IsArray) ? res.Data["info"].Count : 0; i<m_objMapData.Length; ++i) {
 			m_objMapData[i].SetOpenFlag(false);
 		}
 
