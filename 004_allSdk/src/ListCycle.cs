@@ -108,7 +108,7 @@ public class ListCycle : MonoBehaviour
             obj.name = i.ToString("000");
             // In loop mode pool rows wrap onto the data, so 10 rows with 3 items show
             // 0,1,2,0,1,2,... Without looping, rows past totalCount start hidden.
-            int index = m_bIsLoop ? i % m_n32Count : i;
+            int index = m_bIsLoop && m_n32Count > 0 ? i % m_n32Count : i;
             if (index < m_n32Count)
                 m_UpdateCallback(index, obj);
             else
