@@ -18,11 +18,15 @@ public class LoginServerElement : MonoBehaviour
         m_n32Index = index;
         m_strID = id;
         m_labelServerName.text = name;
-        // A false isSelect leaves the previous background and flag untouched. Reused rows can
-        // therefore keep a stale highlight.
+        // A false isSelect resets the background and flag, so reused rows drop any old highlight.
         if (isSelect)
         {
             OnSelectServer(m_strID);
+        }
+        else
+        {
+            m_bIsSelect = false;
+            m_sprBackground.spriteName = "background_stimina";
         }
     }
 
