@@ -19,12 +19,18 @@ public class MapInstance : MonoBehaviour
     {
         this.m_pobjMap = pMap;
         MapDataBase.MapData data = MapDataBase.Instance.GetMapData(pMap.SelectMapID);
-        // The array is sized only on first use, so a later map with more stages than the first
-        // would index past its end.
-        if (m_szButtons == null)
+        // The array is sized for each map, and buttons left from a previous map are destroyed first.
+        if (m_szButtons != null)
         {
-            this.m_szButtons = new ButtonStage[data.StageCount];
+            foreach (ButtonStage oldButton in m_szButtons)
+            {
+                if (oldButton != null)
+                {
+                    Destroy(oldButton.gameObject);
+                }
+            }
         }
+        this.m_szButtons = new ButtonStage[data.StageCount];
 
         for (int i = 0; i < data.StageCount; ++i)
         {
