@@ -62,9 +62,9 @@ public class MapPointUnlockAnimation : MonoBehaviour
     /// </summary>
     public void play()
     {
-        // Nothing plays if the lock sprite is disabled; isPlaying is cleared only after the final
+        // Nothing plays if the lock sprite is disabled or inactive; isPlaying is cleared only after the final
         // name fade ends.
-        if (!this.sp_locker.enabled)
+        if (!this.sp_locker.enabled || !this.sp_locker.gameObject.activeInHierarchy)
         {
             return;
         }
