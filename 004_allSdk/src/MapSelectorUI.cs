@@ -93,7 +93,7 @@ public class MapSelectorUI : UILayer
 			// Each page and the capture camera are shifted 1500 units per index while that page's
 			// mask is captured in init; updateCurrentMapView later resets both to zero.
 			Vector3 rtpos = rtCamera.transform.localPosition;
-			rtpos.x += i*1500;
+			rtpos.x = i*1500;
 			rtCamera.transform.localPosition = rtpos;
 			Vector3 rpos1 = go.transform.localPosition;
 			rpos1.x += i*1500;
