@@ -736,7 +736,7 @@ public class MapUI : UILayer
 				if (bMapClear && nextMap != null && nextMap.isActive)
 				{
 					UISystem.Instance.Backward(this.gameObject);
-					this.mapSelectorUI.playUnlockAnimationByMapId(nextMap.ID);
+					if (this.mapSelectorUI != null) this.mapSelectorUI.playUnlockAnimationByMapId(nextMap.ID);
 				}
 			});
         });
