@@ -61,7 +61,7 @@ public class MasterServer : HttpUtility
 	/// </summary>
 	protected IEnumerator Post (string url, string urlParam, WWWForm data, Action<GameServer.Response> callback)
 	{
-		url = url + "?" + urlParam;
+		url = url + (url.Contains("?") ? "&" : "?") + urlParam;
 		
 		WWW www = new WWW(url, data);
 		yield return www;
