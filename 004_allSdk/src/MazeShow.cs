@@ -303,7 +303,9 @@ public class MazeShow : UILayer
 					isClear = true;
 					if (!result["Clear"]["Coins"].Equals(0))
 					{
-						addcoins += int.Parse(result["Clear"]["Coins"].ToString());
+						int clearcoins = int.Parse(result["Clear"]["Coins"].ToString());
+						addcoins += clearcoins;
+						UserData.Instance.Info.Coins += clearcoins;
 						BonusShow.AddBonus("MazeCoinsExp_" + result["Clear"]["Coins"] + "_0");
 					}
 
