@@ -98,10 +98,10 @@ public class MysteriousCardPrefab : MonoBehaviour
 			var objs = new string[2];
 			var card = Singleton<CardDataBase>.Instance.GetCardForID(m_JsData["itemId"].ToString());
 			objs[0] = m_JsData["stoneNum"].ToString();
-			objs[1] = card.CardName;
+			objs[1] = card != null ? card.CardName : m_JsData["itemId"].ToString();
 			if (m_JsData.Contains("Type") && m_JsData["Type"].Equals(1))
 			{
-				objs[1] = Common.FillString(LanguageSystem.Instance.IDTable.GetUIString("cardFragment"), new string[] { card.CardName }) + " x" + m_JsData["Num"];
+				objs[1] = Common.FillString(LanguageSystem.Instance.IDTable.GetUIString("cardFragment"), new string[] { objs[1] }) + " x" + (m_JsData.Contains("Num") ? m_JsData["Num"].ToString() : "1");
 			}
 			msg.Init("exchangeWarning");
 			msg.Format(objs);
