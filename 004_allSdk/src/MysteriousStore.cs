@@ -48,8 +48,9 @@ public class MysteriousStore : UILayer
 			m_Grid.transform.DetachChildren();
 		}
 		m_objGood = new GameObject[res.Data["exchangeShop"].Count];
-		for(int i = 0; i < m_objGood.Length; ++i)
+		for(int n = 0; n < m_objGood.Length; ++n)
 		{
+			int i = n;
             ResourceSystem.LoadAsync("GUI/PowerBattle/CardPrefab", delegate(Object prefab)
             {
                 m_objGood[i] = Instantiate(prefab) as GameObject;
@@ -58,9 +59,12 @@ public class MysteriousStore : UILayer
 				m_objGood[i].transform.localPosition = new Vector3(0,0,-3);
                 m_objGood[i].name = i.ToString("000");
                 m_objGood[i].GetComponent<MysteriousCardPrefab>().Init(res.Data["exchangeShop"][i],gameObject);
+                if (i == m_objGood.Length - 1)
+                {
+                    m_objGood[i].GetComponent<MysteriousCardPrefab>().Last();
+                }
             });
 		}
-        m_objGood[m_objGood.Length - 1].GetComponent<MysteriousCardPrefab>().Last();
 		m_Grid.Reposition();
 	}
     /// <summary>
