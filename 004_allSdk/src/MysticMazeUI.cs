@@ -130,6 +130,10 @@ public class MysticMazeUI : UILayer
 		{
 			int z = i;
 			GameObject tmo = m_Mazes[i];
+			if (int.Parse(res.Data["subMazeInfo"][(z+2).ToString()].ToString())==0)
+			{
+				IsOpen = false;
+			}
 
 			//异步初始化mazeItem
 			ResourceSystem.LoadAsync("GUI/MysticMaze/mazeItem", delegate(UnityEngine.Object prefab)
@@ -152,9 +156,12 @@ public class MysticMazeUI : UILayer
 		{
 			//全部显示没开启
 			m_objT.SetActive(false);
-			// m_objs[0] comes from an async load and may not exist yet here; the open branch
-			// checks for null but this one does not.
-			m_objs[0].GetComponent<mazeItem>().Init(false,gameObject);
+			// m_objs[0] comes from an async load and may not exist yet here; both branches
+			// check for null.
+			if(m_objs[0]!=null)
+			{
+				m_objs[0].GetComponent<mazeItem>().Init(false,gameObject);
+			}
 		}
 		else
 		{
