@@ -115,6 +115,7 @@ public class PeakArenaInterface : UILayer
                                 headTexs[j].mainTexture = asset as Texture;
                             });
                             
+                            stars[i].gameObject.SetActive(true);
                             stars[i].setStarNum(card.Star);
                         }
                     }
