@@ -20,6 +20,7 @@ public class PeakArenaRecordTarget : MonoBehaviour
     public UILabel m_labelChange;
 
     JsonData m_JsData;
+    private string m_strDefaultResult;
     public string Url
     {
         get { return m_JsData["Url"].ToString(); }
@@ -51,8 +52,12 @@ public class PeakArenaRecordTarget : MonoBehaviour
             m_objHeaderTex.mainTexture = texture as Texture;
         });
         // IsWin may arrive as a JSON bool or as a string or number; only "1" counts as a win in
-        // the second form. A loss leaves the sprite unchanged, so a reused row may keep its
-        // earlier "win" sprite.
+        // the second form. A loss shows the sprite the row had before its first Init.
+        if (m_strDefaultResult == null)
+        {
+            m_strDefaultResult = m_objBattleResult.spriteName;
+        }
+        m_objBattleResult.spriteName = m_strDefaultResult;
         if (data["IsWin"].IsBoolean)
         {//与正常流程的返回值不同，从指定战报中获取的战报里的isWin是bool类型的
             if ((bool)data["IsWin"])
