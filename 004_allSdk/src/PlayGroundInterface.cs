@@ -84,28 +84,29 @@ public class PlayGroundInterface : UILayer {
 		// short when Update first runs, and Update does nothing until there are two rows.
 		for(int i=0; i<10;i++)
 		{
+			int n32Row = i;
 			ResourceSystem.LoadAsync("GUI/PlayGround/PlayItemPrefab", (prefab)=>{
 				
 				var n = Instantiate(prefab) as GameObject;
 				n.transform.parent = m_Grid.gameObject.transform;
-				n.name = i.ToString("000");
+				n.name = n32Row.ToString("000");
 				n.transform.localScale = Vector3.one;
 				n.transform.localPosition = new Vector3(0,0,-2);
-				// Every load callback uses the same captured i, so the index a row gets depends on
-				// when its callback runs.
-				if(i<res.Data["hall"]["games"].Count)
+				// Each load callback uses its own copy of the row index taken in the loop.
+				if(n32Row<res.Data["hall"]["games"].Count)
 				{
-					n.GetComponent<PlayItemPrefab>().Init(this,res.Data["hall"]["games"][i]);
+					n.GetComponent<PlayItemPrefab>().Init(this,res.Data["hall"]["games"][n32Row]);
 				}
 				else
 				{
 					n.SetActive(false);
 				}
 				Item t = new Item();
-				t.m_n32Index = i;
+				t.m_n32Index = n32Row;
 				t.m_pobjGameObject = n;
 
 				m_objRecords.Add(t);
+				if(m_objRecords.Count == 10) m_Grid.Reposition();
 			});
 		}
 		m_Grid.Reposition();
