@@ -405,7 +405,7 @@ public class PosterGirlController : MonoBehaviour
             // between 1 and that radius. For example, with radius 20 and step 5, each axis samples
             // -20, -15 … 20.
             m_nCheckArea = Mathf.Clamp(m_nCheckArea, 0, Mathf.Max(m_YourWife.width, m_YourWife.height));
-            m_nCheckPrecision = Mathf.Clamp(m_nCheckPrecision, 1, m_nCheckArea);
+            m_nCheckPrecision = Mathf.Clamp(m_nCheckPrecision, 1, Mathf.Max(1, m_nCheckArea));
             if (callback != null) callback(m_bLoaded);
         });
     }
@@ -422,7 +422,7 @@ public class PosterGirlController : MonoBehaviour
         Vector3 worldPos = UISystem.Instance.uiCamera.cachedCamera.ScreenToWorldPoint(mousePos);
         // Converts the point into the texture's local space, offset by its local position, to use
         // it as pixel coordinates. This relies on the widget drawing the texture at 1:1 scale.
-        worldPos = m_texYourWife.transform.parent.InverseTransformPoint(worldPos) + m_texYourWife.transform.localPosition;
+        worldPos = m_texYourWife.transform.parent.InverseTransformPoint(worldPos) - m_texYourWife.transform.localPosition;
 
         for (int y = -m_nCheckArea; y <= m_nCheckArea; y += m_nCheckPrecision)
         {
@@ -459,7 +459,7 @@ public class PosterGirlController : MonoBehaviour
         if (++m_nClickCount > 10 && m_dicCurSeRiFu.ContainsKey(Type.Impatient))
             type = Type.Impatient;
         else if (ActivitiesEntrance.HaveAnyActivity && m_dicCurSeRiFu.ContainsKey(Type.Activity))
-            type = UnityEngine.Random.Range(0F, 10F) > 5 ? Type.Default : Type.Activity;
+            type = UnityEngine.Random.Range(0F, 10F) > 5 && m_dicCurSeRiFu.ContainsKey(Type.Default) ? Type.Default : Type.Activity;
         else if (!m_dicCurSeRiFu.ContainsKey(type))
             return;
 
