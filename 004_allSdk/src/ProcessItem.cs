@@ -27,6 +27,7 @@ public class ProcessItem : MonoBehaviour
         else if (d["BetStatus"].ToString() == "1")
         {
             m_btnBK.spriteName = "redBtn";
+            m_btnBK.gameObject.transform.parent.GetComponent<UIButton>().isEnabled=true;
             m_btnName.stringID = "jingcai";
         }
         else if (d["BetStatus"].ToString() == "2")
