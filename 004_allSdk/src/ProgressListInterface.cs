@@ -27,8 +27,8 @@ public class ProgressListInterface : UILayer
         // level formula used in PeakAwardInterface.
         form.AddField("StartRank", ((UserData.Instance.PeakOfTheWarData.Contest.star / 3) + 1).ToString());
         form.AddField("Amount", "50");
-        // Unlike the top list, this request has no ContestMaster prefix.
-        GameServer.Instance.Request("peakwarmaster.php?do=GetUsers", form, new System.Action<GameServer.Response>(this.OnGetProgressList));
+        // Like the top list, this request uses the ContestMaster prefix.
+        GameServer.Instance.Request(UserData.Instance.PeakOfTheWarData.ContestMaster + "peakwarmaster.php?do=GetUsers", form, new System.Action<GameServer.Response>(this.OnGetProgressList));
         UISystem.Instance.StartLoading(base.gameObject);
     }
 
