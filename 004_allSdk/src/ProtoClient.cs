@@ -42,6 +42,7 @@ public class ProtoClient
 
     protected Queue<Buff> idle_buffers = new Queue<Buff>();
     protected Queue<Buff> send_buffers = new Queue<Buff>();
+    protected bool sending;
 
     protected Dictionary<uint, System.Action<msgHead, object>> pendingReqs;
     protected uint reqSign;
@@ -82,6 +83,7 @@ public class ProtoClient
         try
         {
             clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            Socket socket = clientSocket;
             clientSocket.BeginConnect(ipString, port, delegate(System.IAsyncResult ar2)
             {
                 try
@@ -92,7 +94,7 @@ public class ProtoClient
 
 
                     Buff recvBuff = AllocBuffer();
-                    clientSocket.BeginReceive(recvBuff.buff, 0, recvBuff.buff.Length, SocketFlags.None, new System.AsyncCallback(OnReceive), recvBuff);
+                    clientSocket.BeginReceive(recvBuff.buff, 0, recvBuff.buff.Length, SocketFlags.None, delegate(System.IAsyncResult ar) { OnReceive(ar, socket); }, recvBuff);
 
                     Loom.QueueOnMainThread(delegate()
                     {
@@ -273,10 +275,15 @@ public class ProtoClient
         if (send_buffers.Count == 0)
             return;
 
+        if (sending)
+            return;
+
+        sending = true;
         Buff buff = send_buffers.Peek();
         Send(buff, 
             delegate(bool success)
             {
+                sending = false;
                 if (success)
                 {
                     send_buffers.Dequeue();
@@ -364,7 +371,7 @@ public class ProtoClient
         }
     }
 
-    protected void OnReceive(System.IAsyncResult ar2)
+    protected void OnReceive(System.IAsyncResult ar2, Socket socket)
     {
         Loom.QueueOnMainThread(delegate()
         {
@@ -372,7 +379,13 @@ public class ProtoClient
             try
             {
                 Buff recvBuff = ar2.AsyncState as Buff;
-                recvBuff.wptr += clientSocket.EndReceive(ar2);
+                int received = socket.EndReceive(ar2);
+                if (0 == received)
+                {
+                    OnSocketError(socket);
+                    return;
+                }
+                recvBuff.wptr += received;
                 Process(recvBuff);
 
                 if (0 != recvBuff.rptr && 0 != recvBuff.Length)
@@ -384,12 +397,17 @@ public class ProtoClient
                     idle_buffers.Enqueue(recvBuff);
                     recvBuff = buf1;
                 }
+                else if (0 == recvBuff.Length)
+                {
+                    recvBuff.Clear();
+                }
 
-                clientSocket.BeginReceive(recvBuff.buff, recvBuff.wptr, recvBuff.buff.Length - recvBuff.wptr, SocketFlags.None, new System.AsyncCallback(OnReceive), recvBuff);
+                socket.BeginReceive(recvBuff.buff, recvBuff.wptr, recvBuff.buff.Length - recvBuff.wptr, SocketFlags.None, delegate(System.IAsyncResult ar) { OnReceive(ar, socket); }, recvBuff);
             }
             catch (System.Exception ex)
             {
-                OnSocketError(ar2.AsyncState as Socket);
+                if (ex is SocketException)
+                    OnSocketError(socket);
             }
         });
     }
