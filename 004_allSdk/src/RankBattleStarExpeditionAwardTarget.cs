@@ -25,6 +25,7 @@ public class RankBattleStarExpeditionAwardTarget : MonoBehaviour
     public UITexture jRank;
 
     CardObject m_cardObj;
+    RuneObject m_runeObj;
 
     public void Init(JsonData data)
     {
@@ -89,6 +90,7 @@ public class RankBattleStarExpeditionAwardTarget : MonoBehaviour
                 }
                 m_cardObj.independentPanel = false;
                 m_sprHeaderPic.gameObject.SetActive(false);
+                m_texHeaderPic.gameObject.SetActive(false);
                 CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(data["AwardValue"].ToString());
                 if (cardData != null)
                 {
@@ -110,13 +112,18 @@ public class RankBattleStarExpeditionAwardTarget : MonoBehaviour
             case 5:                 //rune
                 if (m_cardObj)
                 {
-                    m_cardObj.gameObject.SetActive(true);
+                    m_cardObj.gameObject.SetActive(false);
                 }
-                // A new rune head is created on every call and never kept or removed, so a reused
-                // row can build up rune objects under m_tranCardParent.
-                RuneObject runeObj = RuneObject.Create(RuneObject.Type.Head, m_tranCardParent);
+                // The rune head is created lazily and kept, so later rune rows reuse the same
+                // object under m_tranCardParent.
+                if (m_runeObj == null)
+                {
+                    m_runeObj = RuneObject.Create(RuneObject.Type.Head, m_tranCardParent);
+                }
+                RuneObject runeObj = m_runeObj;
                 runeObj.independentPanel = false;
                 m_sprHeaderPic.gameObject.SetActive(false);
+                m_texHeaderPic.gameObject.SetActive(false);
                 RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(data["AwardValue"].ToString());
                 if (runeData != null)
                 {
@@ -143,6 +150,7 @@ public class RankBattleStarExpeditionAwardTarget : MonoBehaviour
                 }
                 m_cardObj.independentPanel = false;
                 m_sprHeaderPic.gameObject.SetActive(false);
+                m_texHeaderPic.gameObject.SetActive(false);
                 CardData card = Singleton<CardDataBase>.Instance.GetCardForID(data["AwardValue"].ToString());
                 if (card != null)
                 {
@@ -167,6 +175,10 @@ public class RankBattleStarExpeditionAwardTarget : MonoBehaviour
                 {
                     m_texHeaderPic.mainTexture = asset as Texture;
                 });
+                if (m_cardObj)
+                {
+                    m_cardObj.gameObject.SetActive(false);
+                }
                 m_texHeaderPic.gameObject.SetActive(true);
                 m_sprHeaderPic.gameObject.SetActive(false);
                 m_lblAwardCount.text += data["AwardNum"].ToString();
