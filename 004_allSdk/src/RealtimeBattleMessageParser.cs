@@ -237,6 +237,12 @@ public class RealtimeBattleMessageParser
 								UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", 
 									(UIMessageBox obj) =>
 									{
+										if (battleGround != null)
+										{
+											UISystem.Instance.Backward(battleGround.gameObject);
+											battleGround = null;
+										}
+
 										RequestBattleOver();
 										var mb = obj.GetComponent<Alpha_MsgBox>();
 										mb.Init("realtimebattle_invite_expires", "dialog_sclose");
