@@ -616,6 +616,7 @@ public class ResourceSystem : MonoBehaviour
 
     IEnumerator Check()
     {
+        m_eStatus = Status.Checking;
         if (GameClient.Instance.EditorNotUsePatch || GameClient.Instance.DoNotUpgrading)
         {
             DebugLog.LogWarning("Set to not upgrading");
