@@ -120,6 +120,10 @@ public class RouletteRecords : UILayer
                 item.m_pobjGameObject = newobj;
 
                 m_objRecords.Add(item);
+                if (m_objRecords.Count == 10)
+                {
+                    m_Grid.Reposition();
+                }
             });
         }
         // The rows arrive asynchronously, so at this point the grid may not yet hold them when it
