@@ -137,9 +137,9 @@ public class RoundIndicator : MonoBehaviour
 		{
 			Rect rect = m_noticeAnim.uvRect;
 			// The texture is an 8 by 8 frame sheet read row by row from the top, e.g. frame 10
-			// gives x = 0.25 and y = 0.875.
+			// gives x = 0.25 and y = 0.75.
 			rect.x = (float)(m_nCurFrame % 8) / 8;
-			rect.y = 1 - (float)(m_nCurFrame / 8) / 8;
+			rect.y = 1 - (float)(m_nCurFrame / 8 + 1) / 8;
 			m_noticeAnim.uvRect = rect;
 		}
 		else
