@@ -69,13 +69,16 @@ public class SPassportServer : HttpUtility
             yield break;
         }
 
-        // On a transport error the callback is never called; only the message box from debugInfo
-        // appears.
+        // On a transport error the message box from debugInfo appears and the callback gets a
+        // failed response.
         if (!string.IsNullOrEmpty(www.error))
         {
             DebugLog.Log("Operation \"" + url + "\" failed because " + www.error);
+            m_pobjResponse = new JsonData();
+            m_pobjResponse["retcode"] = "1";
             m_pobjResponse["message"] = www.error;
             debugInfo(www.error);
+            callback(m_pobjResponse);
             yield break;
         }
 
@@ -93,6 +96,8 @@ public class SPassportServer : HttpUtility
         else
         {
             DebugLog.LogError("Error: HTTP Server return " + www.text + "\n");
+            m_pobjResponse = new JsonData();
+            m_pobjResponse["retcode"] = "1";
             m_pobjResponse["message"] = "Error: HTTP Server return " + www.text;
         }
         
