@@ -498,8 +498,10 @@ public class SelectBase : UILayer
 	{
 		if(m_SelectElementData.m_eRuneProperty == Common.UIRuneProperty.All)
 			return true;
-		// Unlike the other checks, this one has no null guard for an unknown rune.
+		// Like the other checks, an unknown rune never matches.
 		RuneData rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
+		if(rune == null)
+			return false;
 		if(int.Parse(rune.Property) == (int)m_SelectElementData.m_eRuneProperty)
 			return true;
 		return false;
