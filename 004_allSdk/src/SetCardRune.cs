@@ -123,6 +123,9 @@ public class SetCardRune: UILayer
 
         }
         m_groupID = script.m_groupId;
+        // Set before the call so the slot fill and the first delayed build both see the
+        // first-entry state.
+        m_bIsFirstIn = true;
 
         if (bShowCards)
         {
@@ -132,9 +135,6 @@ public class SetCardRune: UILayer
         {
             OnGUIGetUserRunes();
         }
-        // Set after the call because the build runs 0.5 s later through Invoke, so the first build
-        // still sees the first-entry state.
-        m_bIsFirstIn = true;
     }
 
     /// <summary>
@@ -441,7 +441,8 @@ public class SetCardRune: UILayer
         }
         else
         {
-            // The loading indicator started above is not stopped on this return path.
+            // The loading indicator started above is stopped before returning.
+            UISystem.Instance.OnLoadOK(gameObject);
             UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", (UIMessageBox layer) =>
             {
                 var script = layer.GetComponent<Alpha_MsgBox>();
