@@ -182,6 +182,8 @@ public class SetNickInterface : UILayer
 
 	void OnClickRandom()
 	{
+		if( m_objLastNameTable == null || m_objManNameTable == null || m_objWomanNameTable == null )
+			return;
 		string name = m_objLastNameTable["name"][Random.Range(0, m_objLastNameTable["name"].Count)].ToString();
 		
 		if( m_n32Sex == 0 )
