@@ -17,8 +17,8 @@ public class ShareInterface : UILayer
         }
         TencentSDK.Instance.setShareFinishCallback(OnShareFinished);
         // Random.Range with ints excludes its maximum, so the banner index runs from 0 to
-        // BannerCount inclusive, which is six choices.
-        ResourceSystem.LoadAsync("Imgs/Share/Banner_" + Random.Range(0, BannerCount + 1), delegate(Object tex)
+        // BannerCount - 1, which is BannerCount choices.
+        ResourceSystem.LoadAsync("Imgs/Share/Banner_" + Random.Range(0, BannerCount), delegate(Object tex)
         {
             if (tex)
             {
