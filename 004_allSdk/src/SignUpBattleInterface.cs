@@ -43,17 +43,20 @@ public class SignUpBattleInterface : MonoBehaviour {
 	void OnClickSure()
 	{
 		//离开本界面，出现杠币输入界面
+		Transform parentTrans = gameObject.transform.parent;
+		string strTime = m_label_time.text;
+		string strMapId = m_strMapId;
 		ResourceSystem.LoadAsync("GUI/Arena/LegionsBattle/SignUp_MoneyInterface", 
 		delegate (UnityEngine.Object prefab) 
 		{
 			GameObject obj = GameObject.Instantiate(prefab) as GameObject;
 			// The bid popup is parented to this popup's parent, because this object is destroyed
 			// before the asynchronous load finishes.
-			obj.transform.parent        = gameObject.transform.parent.transform;
+			obj.transform.parent        = parentTrans;
 			obj.transform.localScale    = Vector3.one;
 			obj.transform.localPosition = new Vector3(0f, 0f, -20);
 			// The countdown text is passed on so the success message can show the start time.
-			obj.GetComponent<SignUpMoneyInterface>().Init(m_strMapId,m_label_time.text);
+			obj.GetComponent<SignUpMoneyInterface>().Init(strMapId,strTime);
 		});
 		//销毁自己
 		OnClickCancel();
