@@ -39,7 +39,8 @@ public class SignUpInterface : UILayer
 		}
 		else if (res.Data["campId"].ToString() != "0")
 		{
-			// Unlike the other branches, OnLoadOK is not called before Backward here.
+			// As in the other branches, OnLoadOK is called before Backward here.
+			UISystem.Instance.OnLoadOK( gameObject );
 			UISystem.Instance.Backward( gameObject );
             // 进入主界面
             UISystem.Instance.CreateWindow("GUI/PowerBattle/MapInterface", delegate(UILayer layer) { });
