@@ -39,8 +39,7 @@ public class Slider_MsgBox : UIMessageBox {
 		}
 	}
 	/// <summary>
-	/// Content loads asynchronously, so the Init call at the end runs before it exists and the
-	/// loaded content gets no Init from here.
+	/// Content loads asynchronously; Init runs once the loaded content exists.
 	/// </summary>
 	public void Init(string strName)
 	{
@@ -53,9 +52,8 @@ public class Slider_MsgBox : UIMessageBox {
 			m_pobjContent.transform.parent = m_pobjMessageBox.transform;
 			m_pobjContent.transform.localPosition = new Vector3(0, 0, -5);
 			m_pobjContent.transform.localScale = Vector3.one;
-			GetComponent<Collider>().enabled = false;
+			Init();
 		});
-		Init();
 	}
 
 	/// <summary>
@@ -92,7 +90,10 @@ public class Slider_MsgBox : UIMessageBox {
 		{
 			OnSliderInEvent();
 		}
-		m_pobjContent.SendMessage("OnSliderIn",SendMessageOptions.DontRequireReceiver);
+		if(m_pobjContent != null)
+		{
+			m_pobjContent.SendMessage("OnSliderIn",SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	private void OnSliderOut()
