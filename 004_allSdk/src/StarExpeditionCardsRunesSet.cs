@@ -299,10 +299,14 @@ public class StarExpeditionCardsRunesSet : UILayer
 						{
 				string tRuneID = runeIDs [idx];
 
-				// The fight flag is read from data at the same index as runeIDs, so this relies on
-				// the server's rune data being in the same order and length as GetUserRuneIDs
-				// after setRuneSoft.
-				bool isFight = data[idx].Contains ("fight") ? data[idx]["fight"].ToString () == "1" : false;
+				// The fight flag is read from the data row whose UserRuneId matches this rune.
+				bool isFight = false;
+				for (int r = 0; r < data.Count; r++) {
+					if (data[r]["UserRuneId"].ToString () == tRuneID) {
+						isFight = data[r].Contains ("fight") ? data[r]["fight"].ToString () == "1" : false;
+						break;
+					}
+				}
 
 							if (tempRunes != null) {
 					if (tempRunes.Contains (tRuneID)) {
@@ -757,7 +761,8 @@ public class StarExpeditionCardsRunesSet : UILayer
 
 		// A dead card can be neither equipped nor unequipped here; the call returns false before
 		// touching the placement panel.
-		if (!cards.FindLast ((card a) => {if(a.id == id)return true;return false;}).isalive) {
+		var found = cards.FindLast ((card a) => {if(a.id == id)return true;return false;});
+		if (found != null && !found.isalive) {
 			return false;
 				}
 		bool isTrue = false;
@@ -902,10 +907,10 @@ public class StarExpeditionCardsRunesSet : UILayer
 			elem.isalive = true;
 			cards.FindLast ((card a) => {if(a.id == elem.cardId)return true;return false;}).isalive = true;
 			OnDragFinished ();
-				}
 		// The team is refetched after a revive so the next revive cost can be read in RefFUHUO.
 		transform.parent.BroadcastMessage ("RequestStarExpeditionData", SendMessageOptions.DontRequireReceiver);
 		GameServer.Instance.Request ("pve.php?do=GetUserCardGroup", null, RefFUHUO);
+				}
 			}
 	private void RefFUHUO(GameServer.Response ret)//复活返回
 	{
