@@ -53,11 +53,11 @@ public class StarExpeditionEnemyDescription : MonoBehaviour
                 CardElement leftC = go.GetComponentInChildren<CardElement>();
 
                 CardData c = CardDataBase.Instance.GetCardForID((string)cardsData[i]["CardId"].ToString());
-                // The entry is stored before the null check. An unknown card id ends the whole
-                // method, so later cards, padding, the reward and runes are not set.
+                // The entry is stored before the null check. An unknown card id skips only that
+                // card's setup, so later cards, padding, the reward and runes are still set.
                 us[i] = new UserCardInfo(cardsData[i]);
                 if(c == null){
-                    return;
+                    continue;
                 }
                 go.GetComponent<EnemyObjectID>().ID =  cardsData[i]["CardId"].ToString();
                 leftC.Init(c);
@@ -88,6 +88,7 @@ public class StarExpeditionEnemyDescription : MonoBehaviour
             }
             else
             {
+                runes[i].gameObject.SetActive(true);
                 RuneData r = RuneDataBase.Instance.GetRuneForID(runesData[i]["RuneId"].ToString());
                 // ur is sized to the slots, so hidden slots leave null entries, which the click
                 // lookup skips.
