@@ -129,7 +129,7 @@ public class StarExpeditionSelectCard : MonoBehaviour
         {
             temp = UserData.Instance.Cards.GetUserCardInfo(cardId.ToString());
         }
-        else if (UserData.Instance.CardGroup != null)
+        if (temp == null && UserData.Instance.CardGroup != null)
         {
             temp = UserData.Instance.CardGroup.GetUserCardInfo(cardId.ToString());
         }
