@@ -89,7 +89,7 @@ public class SuperClear : UILayer {
 		UserCardInfo obj = null;
 		if (null != UserData.Instance.Cards && 0 < m_SelectElementData.m_strIDs.Count)
 			obj = UserData.Instance.Cards.GetUserCardInfo (m_SelectElementData.m_strIDs [0]);
-		else if (null != UserData.Instance.CardGroup && 0 < m_SelectElementData.m_strIDs.Count)
+		if (obj == null && null != UserData.Instance.CardGroup && 0 < m_SelectElementData.m_strIDs.Count)
 			obj = UserData.Instance.CardGroup.GetUserCardInfo (m_SelectElementData.m_strIDs [0]);
 		if (obj == null) {
 		    selectCard = false;
@@ -269,6 +269,8 @@ public class SuperClear : UILayer {
 	{
 		Debug.Log ("current Card Id" + m_SelectElementData.m_strIDs [0] + "");
 		UserCardInfo userCardInfo =UserData.Instance.Cards.GetUserCardInfo (m_SelectElementData.m_strIDs [0] + "");
+		if (userCardInfo == null && null != UserData.Instance.CardGroup)
+			userCardInfo = UserData.Instance.CardGroup.GetUserCardInfo (m_SelectElementData.m_strIDs [0] + "");
 
 
 		if (isClear && hasTarget) {
