@@ -381,14 +381,15 @@ public class TcpClient
             ip = ipString;
             this.port = port;
             clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            Socket socket = clientSocket;
             clientSocket.BeginConnect(ipString,port, delegate(System.IAsyncResult ar2)
             {
                 try
                 {
-                    clientSocket.EndConnect(ar2);
+                    socket.EndConnect(ar2);
 
                     RecvBuff recvBuff = AllocBuffer();
-                    clientSocket.BeginReceive(recvBuff.buff, 0, recvBuff.buff.Length, SocketFlags.None, new System.AsyncCallback(OnReceive), recvBuff);
+                    socket.BeginReceive(recvBuff.buff, 0, recvBuff.buff.Length, SocketFlags.None, new System.AsyncCallback(OnReceive), recvBuff);
                     Loom.QueueOnMainThread(delegate()
                     {
                         callback(true);
@@ -398,6 +399,8 @@ public class TcpClient
                 {
                     UnityEngine.Debug.LogException(ex);
                     DebugLog.Log("Connect to " + ipString + ":" + port + " Failed.");
+                    if (socket != clientSocket)
+                        return;
                     Close();
                     Loom.QueueOnMainThread(delegate()
                     {
@@ -423,6 +426,7 @@ public class TcpClient
             clientSocket.Close();
             clientSocket = null;
         }
+        sendBuffers.Clear();
     }
 
    
@@ -501,6 +505,10 @@ public class TcpClient
                     recvBuff.Clear();
                     idle_buffers.Enqueue(recvBuff);
                     recvBuff = buf1;
+                }
+                else if (0 == recvBuff.Length)
+                {
+                    recvBuff.Clear();
                 }
 
                 clientSocket.BeginReceive(recvBuff.buff, recvBuff.wptr, recvBuff.buff.Length - recvBuff.wptr, SocketFlags.None, new System.AsyncCallback(OnReceive), recvBuff);
