@@ -46,6 +46,17 @@ public class ThieveList : UILayer {
             Destroy(m_Thieveparent.transform.transform.GetChild(i).gameObject);
         }
         m_Thieveparent.transform.DetachChildren();
+        if (!string.IsNullOrEmpty(m_strSelectThief))
+        {
+            bool bFound = false;
+            for (int i = 0; i < UserData.Instance.Thieves.Count; i++)
+            {
+                if (m_strSelectThief.Equals(UserData.Instance.Thieves.Get(i).ID))
+                    bFound = true;
+            }
+            if (!bFound)
+                m_strSelectThief = null;
+        }
         for (int i = 0; i < UserData.Instance.Thieves.Count; i++)
         {
             Thief thief = UserData.Instance.Thieves.Get(i);
@@ -56,8 +67,8 @@ public class ThieveList : UILayer {
             obj.name = "Thieve_" + i;
             ThieveElement element = obj.GetComponent<ThieveElement>();
 
-            // The first thief becomes selected only when nothing was selected, so a refresh keeps
-            // the earlier choice.
+            // The first thief becomes selected only when nothing was selected or the earlier choice
+            // is gone, so a refresh keeps a still listed choice.
             if (i == 0 && string.IsNullOrEmpty(m_strSelectThief))
             {
                 m_strSelectThief = thief.ID;
