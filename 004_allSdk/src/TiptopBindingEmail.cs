@@ -123,8 +123,9 @@ public class TiptopBindingPhone : UIMessageBox {
             PP.PassportAccount.GetPhoneMessageBinding(m_objEmail.text, newPhone, new PP.PassportCallback((callback) =>
             {
                 UISystem.Instance.OnLoadOK(gameObject);
+                bool requestOk = callback.Success;
                 callback.res = 0;
-                if (!callback.Success)
+                if (!requestOk)
                 {
                     PP.PassportServer.ShowPassportError("GetPhoneFail");
                     return;
