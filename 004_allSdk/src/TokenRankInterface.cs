@@ -80,8 +80,9 @@ public class TokenRankInterface : UILayer
             this.m_JsData = res.Data["ranks"];
             // Always ten rows, even with fewer ranks; the extras stay inactive so the pool size
             // stays fixed.
-            for (int j = 0; j < 10; j++)
+            for (int k = 0; k < 10; k++)
             {
+                int j = k;
                 // Each row is added when its load finishes, so rows can arrive after Reposition
                 // below and in any order.
                 ResourceSystem.LoadAsync("GUI/PlayGround/TokenRankTargetPrefab", delegate(UnityEngine.Object prefab)
