@@ -134,7 +134,7 @@ public class TournamentCardGroupInterface : UILayer
         m_labelHeroCost.text = res.Data["Cost"].ToString();
         string[] tmpAllCards = res.Data["CardAll"].ToString().Split('_');
         // 设置卡牌信息
-        string[] tmpCent = res.Data["OtherCardId"].ToString().Split('_');
+        string[] tmpCent = res.Data["OtherCardId"].ToString().Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
 
         int attack = 0;
         int hp = 0;
