@@ -74,6 +74,9 @@ public class TransferViewEffect : Singleton<TransferViewEffect>
         // is never lost.
         if(transition != null)
         {
+            TweenPosition oldTp = maskTexture.GetComponent<TweenPosition>();
+            oldTp.onFinished = null;
+            oldTp.enabled = false;
             if (transition.callback != null) transition.callback();
             transition = null;
         }
@@ -103,6 +106,9 @@ public class TransferViewEffect : Singleton<TransferViewEffect>
     {
         if (transition != null)
         {
+            TweenAlpha oldTa = maskTexture.GetComponent<TweenAlpha>();
+            oldTa.onFinished = null;
+            oldTa.enabled = false;
             if (transition.callback != null) transition.callback();
             transition = null;
         }
