@@ -166,7 +166,7 @@ public class UIArenakingConfigureCard : UILayer
 
     /// <summary>
     /// Sets the limits of ten cards, total cost 100 and four runes. For an existing team it equips
-    /// the saved cards and runes of the default group, not of m_strNowGroupId.
+    /// the saved cards and runes of m_strNowGroupId.
     /// </summary>
     private void setEquipCardsRunes()
     {
@@ -177,7 +177,7 @@ public class UIArenakingConfigureCard : UILayer
             m_UICardPlaceMain.setMaxEquipNum(maxCardNum, maxCostAll);
 			if(!m_bIsCreateNewGroud)
 			{
-				string[] cardIDs = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup).GetUserCardIDs();
+				string[] cardIDs = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(m_strNowGroupId).GetUserCardIDs();
 				for(int i = 0; i < cardIDs.Length; i++)
 				{
 					m_UICardPlaceMain.EquipCard(cardIDs[i]);
@@ -190,7 +190,7 @@ public class UIArenakingConfigureCard : UILayer
 			m_UIRunePlaceMain.setMaxEquipNum(maxRuneNum);
 			if(!m_bIsCreateNewGroud)
 			{
-				string[] runeIDs = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup).GetUserRuneIDs();
+				string[] runeIDs = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(m_strNowGroupId).GetUserRuneIDs();
 				for(int i = 0; i < runeIDs.Length; i++)
 				{
 					m_UIRunePlaceMain.EquipRune(runeIDs[i]);
@@ -271,7 +271,7 @@ public class UIArenakingConfigureCard : UILayer
 
         UserCardGroup userCardGroup = null;
         if(UserData.Instance.ArenaKingCardGroup != null){
-        	userCardGroup = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup);
+        	userCardGroup = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(m_strNowGroupId);
         }
         
         while(startIndex != endIndex)
@@ -341,7 +341,7 @@ public class UIArenakingConfigureCard : UILayer
 
         UserCardGroup userCardGroup = null;
         if(UserData.Instance.ArenaKingCardGroup != null){
-        	userCardGroup = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.Info.DefaultGroup);
+        	userCardGroup = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(m_strNowGroupId);
         }
 
         while (startIndex != endIndex)
