@@ -261,16 +261,19 @@ public class UIArenakingGetCard : UILayer
 
     /// <summary>
     /// Called by animationCard once its move tween ends. The grid count grows only after
-    /// addImageHead's async load, so the count shown here may not yet include the new card.
+    /// addImageHead's async load, so the count and next offer are shown once the new card is in.
     /// </summary>
     void OnMoveCardEnd(string id)
     {
-        addImageHead(id);
-        // Total is at least 10 plus the remaining extras plus any open offer. For example, 4
-        // cards, 2 extras and an offer shown gives 4/13.
-        m_CardGroup.Format(m_grid.transform.childCount.ToString(), (Mathf.Max(m_grid.transform.childCount, 10) + m_strExtraCount + m_nOptionalCard).ToString());
-        m_grid.repositionNow = true;
-        OptionalCardIds(m_nextCards);
+        string nextCards = m_nextCards;
+        addImageHead(id, delegate()
+        {
+            // Total is at least 10 plus the remaining extras plus any open offer. For example, 4
+            // cards, 2 extras and an offer shown gives 4/13.
+            m_CardGroup.Format(m_grid.transform.childCount.ToString(), (Mathf.Max(m_grid.transform.childCount, 10) + m_strExtraCount + m_nOptionalCard).ToString());
+            m_grid.repositionNow = true;
+            OptionalCardIds(nextCards);
+        });
     }
 
 
@@ -315,6 +318,11 @@ public class UIArenakingGetCard : UILayer
     /// </summary>
     void addImageHead(string id)
     {
+        addImageHead(id, null);
+    }
+
+    void addImageHead(string id, System.Action onAdded)
+    {
         ResourceSystem.LoadAsync(m_strImageHeadPath, delegate(UnityEngine.Object cardElement)
         {
             GameObject card = Instantiate(cardElement) as GameObject;
@@ -324,6 +332,10 @@ public class UIArenakingGetCard : UILayer
             card.transform.localScale = Vector3.one;
             card.transform.localPosition = new Vector3(0, 0, -10);
             card.GetComponent<UIArenakingCardPlaceElement>().setCardID(id);
+            if (onAdded != null)
+            {
+                onAdded();
+            }
         });
     }
 
