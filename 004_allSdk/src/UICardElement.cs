@@ -96,9 +96,8 @@ public class UICardElement : MonoBehaviour
         cardObject.check = bChecked;
 
         m_bShowLock = showLock;
-        // When showLock is true a missing userCardInfo still reaches this check and throws, though
-        // logging above does not stop execution.
-        if (showLock && userCardInfo.Lock)
+        // A missing userCardInfo is treated as unlocked; logging above does not stop execution.
+        if (showLock && userCardInfo != null && userCardInfo.Lock)
         {
             cardObject.locked = true;
         }
