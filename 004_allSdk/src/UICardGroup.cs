@@ -44,6 +44,7 @@ public class UICardGroup : UILayer {
 					OnGUIGetCardGroup();
 				}else{
 					UserData.Instance.Info.DefaultGroup = m_strNowGroupId;
+					OnGUIGetCardGroup();
 				}
 				
 			});
