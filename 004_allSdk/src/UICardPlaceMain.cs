@@ -91,8 +91,7 @@ public class UICardPlaceMain : MonoBehaviour
     }
 
     /// <summary>
-    /// The id stays in m_dicEquipCards after removal, so a second call subtracts the now-zero cost
-    /// of that slot.
+    /// The id is dropped from m_dicEquipCards on removal, so a second call returns false.
     /// </summary>
     public bool UnEquipCard(string id)
     {
@@ -109,6 +108,7 @@ public class UICardPlaceMain : MonoBehaviour
 				m_uilabNowCost.color = Color.white;
 			}
             m_UICardPlaceElements[m_dicEquipCards[id]].setCardID(null);
+            m_dicEquipCards.Remove(id);
             return true;
         }
         DebugLog.LogWarning("UICardPlaceMain->UnEquipCard err....");
@@ -121,7 +121,7 @@ public class UICardPlaceMain : MonoBehaviour
     /// </summary>
     public void setMaxEquipNum(int num, int nextLevel)
     {
-        m_32MaxEquipNum = num;
+        m_32MaxEquipNum = num > m_UICardPlaceElements.Length ? m_UICardPlaceElements.Length : num;
 
         m_n32NowCost = 0;
 
