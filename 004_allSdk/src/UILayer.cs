@@ -834,8 +834,10 @@ public abstract class UILayer : MonoBehaviour
             float width;
             if(NGUITools.FindInParents<UIGrid>(obj))
                 width = NGUITools.FindInParents<UIGrid>(obj).cellWidth;
-            else
+            else if(NGUITools.FindInParents<CardLoop>(obj))
                 width = NGUITools.FindInParents<CardLoop>(obj).m_f32CellWidth;
+            else
+                width = 0f;
             if(off.magnitude != 0f)
             {
                 Vector3 to = udp.gameObject.transform.localPosition + new Vector3(off.x + (off.x > 0 ? increase * width : -increase * width), 0, 0);
@@ -852,7 +854,8 @@ public abstract class UILayer : MonoBehaviour
         }
         else if (udp.scale.y != 0f)
         {
-            float height = NGUITools.FindInParents<UIGrid>(obj).cellHeight;
+            UIGrid grid = NGUITools.FindInParents<UIGrid>(obj);
+            float height = grid != null ? grid.cellHeight : 0f;
             if (off.magnitude != 0f)
             {
                 SpringPanel sp = SpringPanel.Begin(udp.gameObject,
