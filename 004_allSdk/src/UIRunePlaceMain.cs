@@ -91,11 +91,12 @@ public class UIRunePlaceMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the first num slots and locks the rest, which also clears their runes.
+    /// Opens the first num slots (capped at the array length) and locks the rest, which also clears
+    /// their runes.
     /// </summary>
     public void setMaxEquipNum(int num)
     {
-        m_32MaxEquipNum = num;
+        m_32MaxEquipNum = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
 
         int length = num > m_UIRunePlaceElements.Length ? m_UIRunePlaceElements.Length : num;
         for (int i = 0; i < length; ++i)
