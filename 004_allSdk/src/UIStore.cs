@@ -241,10 +241,10 @@ public class UIStore : UILayer
         isTenTimesBatch = buyTen;
 
         // Amounts to deduct on success; the batch cost replaces each price in use, while the
-        // single price omits the Add × Count surcharge.
-        m_n32CutCoins = goodData.Coins;
-        m_n32CutCash = goodData.Cash;
-        m_n32CutTicket = goodData.Ticket;
+        // single price includes the Add × Count surcharge.
+        m_n32CutCoins = goodData.Coins > 0 ? goodData.Coins + goodData.Add * goodData.Count : goodData.Coins;
+        m_n32CutCash = goodData.Cash > 0 ? goodData.Cash + goodData.Add * goodData.Count : goodData.Cash;
+        m_n32CutTicket = goodData.Ticket > 0 ? goodData.Ticket + goodData.Add * goodData.Count : goodData.Ticket;
         if (isTenTimesBatch) {
             if (m_n32CutCoins > 0) {
                 m_n32CutCoins = goodData.TenTimesBatchCost;
