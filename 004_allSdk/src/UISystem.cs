@@ -497,6 +497,12 @@ public class UISystem
 				return;
 			}
 
+			if(m_dictWindows.ContainsKey(layerName))
+			{
+				Debug.Log("Window named " + layerName + " already exists");
+				return;
+			}
+
 			GameObject layer = Object.Instantiate(prefab) as GameObject;
 
 			window = layer.GetComponent<UILayer>();
