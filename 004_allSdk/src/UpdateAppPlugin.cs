@@ -59,8 +59,8 @@ public class UpdateAppPlugin : MonoBehaviour
     public StringIDLabel stringIDLabel;
 
     /// <summary>
-    /// The five UI strings are joined by single spaces, so a string that itself contains a space
-    /// will shift the fields on the Java side.
+    /// The five UI strings are joined by single spaces, so spaces inside each string are sent as
+    /// non-breaking spaces to keep the fields apart on the Java side.
     /// </summary>
     private void initUpdateInfo()
     {
@@ -73,7 +73,7 @@ public class UpdateAppPlugin : MonoBehaviour
         string installAttention =  LanguageSystem.Instance.IDTable.GetUIString("appUpdate_installAttention");
         string ok = LanguageSystem.Instance.IDTable.GetUIString("appUpdate_ok");
         string cancel = LanguageSystem.Instance.IDTable.GetUIString("appUpdate_cancel");
-        string data = title + " " + downloadTitle + " " + installAttention + " " + ok + " " + cancel;
+        string data = title.Replace(' ', '\u00A0') + " " + downloadTitle.Replace(' ', '\u00A0') + " " + installAttention.Replace(' ', '\u00A0') + " " + ok.Replace(' ', '\u00A0') + " " + cancel.Replace(' ', '\u00A0');
         updateObj.Call("initAppUpdateData", currentActivity, data);
         updateObj.SetStatic<bool>("debugFlag", false);
     }
