@@ -276,15 +276,16 @@ public class UpdateMessagebox : UIMessageBox
             });
         }
         
-        // This block never increments the counter but its callback still decrements it, so its
-        // completion counts toward the other databases.
+        // This block counts toward the other databases like each of them.
         if (bForce || !Singleton<SkillKeywordDatabase>.Instance.isLoaded)
         {
             DebugLog.Log("Updating Skill Keywords Database...");
             
+            m_n32DataBaseCount++;
+
             Singleton<SkillKeywordDatabase>.Instance.Refresh((ret) =>
             {
-                OnDataRefreshed(true);
+                OnDataRefreshed(ret.Success);
             });
         }
 
@@ -319,8 +320,8 @@ public class UpdateMessagebox : UIMessageBox
         }
     }
     /// <summary>
-    /// Any single failure fails the data track. Later successes can still set UptoDate again after
-    /// a failure.
+    /// Any single failure fails the data track. A failed database never decrements the count, so
+    /// later successes cannot reach zero after a failure.
     /// </summary>
     private void OnDataRefreshed(bool success)
     {
