@@ -522,8 +522,8 @@ public static class UserPassportData
     {
         if (m_Passprot == null)
             return;
-        // Throws if LOGIN_TYPE is missing; an empty array is left untouched and nothing is saved.
-        if (m_Passprot["LOGIN_TYPE"].IsArray && m_Passprot["LOGIN_TYPE"].Count == 0)
+        // A missing LOGIN_TYPE or an empty array is left untouched and nothing is saved.
+        if (!m_Passprot.Contains("LOGIN_TYPE") || (m_Passprot["LOGIN_TYPE"].IsArray && m_Passprot["LOGIN_TYPE"].Count == 0))
             return;
 
         // The result is always stored back as a real array of strings, even when read from the
@@ -1008,22 +1008,23 @@ public class UserRunes
     public bool addRuneInfo(UserRuneInfo userRune)
     {
         m_dictUserRuneInfo.Add(userRune.UserRuneId, userRune);
+        if (m_listUserRuneInfo != null)
+            m_listUserRuneInfo.Add(userRune);
         return true;
     }
 
     public string[] GetUserRuneIDs()
     {
         string[] temp = new string[m_dictUserRuneInfo.Keys.Count];
-        // Get-time order relies on the dictionary's key order; any other order needs
-        // SetRunesSortType to have been called since the last add.
+        // Get-time order relies on the dictionary's key order; any other order uses the sorted
+        // list built by SetRunesSortType.
         if (m_eRunesSortType == RuneSortType.OrderByGetTime)
         {
             m_dictUserRuneInfo.Keys.CopyTo(temp, 0);
         }
         else
         {
-            // The sorted list is rebuilt only by SetRunesSortType, so runes added later are
-            // missing here and the tail stays null.
+            // The sorted list is built by SetRunesSortType and extended by addRuneInfo.
             for (int i = 0; i < m_listUserRuneInfo.Count; i++)
             {
                 temp[i] = m_listUserRuneInfo[i].UserRuneId;
