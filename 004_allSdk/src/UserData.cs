@@ -595,7 +595,7 @@ public class UserData : MonoBehaviour
 			
 			if( UserData.Instance.Info != null )
 			{
-				UserData.Instance.CardGroup.DefaultGroup = UserData.Instance.Info.DefaultGroup;	
+				m_pobjCardGroups.DefaultGroup = UserData.Instance.Info.DefaultGroup;	
 			}
         }
         UISystem.Instance.BroadcastMessage("OnGetUserCardGroup", ret);
