@@ -767,6 +767,7 @@ public class UserInfo
         }
         else
         {
+            ConsectiveDayCount = 0;
         }
 
         // Month and day are written without zero padding, matching the int.Parse read above.
