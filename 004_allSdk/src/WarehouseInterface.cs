@@ -63,12 +63,18 @@ public class WarehouseInterface : UILayer
 	}
 	
 	/// <summary>
-	/// No Success check here; a failed reply reaches the Body lookup. Tabs are added to the grid on
-	/// each call without removing old ones.
+	/// A failed reply closes the window before the Body lookup; the window is already shown, so it
+	/// goes back as the close button does. Tabs are added to the grid on each call without removing
+	/// old ones.
 	/// </summary>
 	void OnNetGetUserProps(GameServer.Response res)
 	{
 		UISystem.Instance.OnLoadOK( gameObject );
+		if( false == res.Success )
+		{
+			UISystem.Instance.Backward( gameObject );
+			return;
+		}
 		LitJson.JsonData date = res.Body["data"]["Props"];
 		
 		m_user_dictProp = new Dictionary<string, LitJson.JsonData>();
