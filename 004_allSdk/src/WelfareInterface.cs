@@ -67,6 +67,7 @@ public class WelfareInterface : MonoBehaviour
                     m_objs[index].transform.localPosition = new Vector3(0, 0, 0);
                     WelfarePrefab script = m_objs[index].GetComponent<WelfarePrefab>();
                     script.Init(res.Data["PayWelfare"][index], "1", this);
+                    m_Grid.Reposition();
                 });
                 
             }
@@ -86,7 +87,7 @@ public class WelfareInterface : MonoBehaviour
         GameServer.Instance.Request("shop.php?do=GetWelfare",
                                                 null,
                                                 OnAckGetWelfare);
-        UISystem.Instance.StartLoading(this.gameObject);
+        UISystem.Instance.StartLoading(m_tabController);
     }
 
     /// <summary>
