@@ -290,6 +290,10 @@ public class XBoxSDK
         public static void CreateStorage(int userid)
         {
             Status = StorageStatus.Finished;
+            System.Action queued = callbackWhenInitialized;
+            callbackWhenInitialized = null;
+            if (null != queued)
+                queued.Invoke();
         }
 
         /// <summary>
