@@ -22,7 +22,7 @@ namespace Protocol
         /// A name equal to "" is left off the wire.
         /// </summary>
         [ProtoMember(4), DefaultValue("")]
-        public String name { get; set; }
+        public String name { get; set; } = "";
 
         private IExtension extensionObject;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
