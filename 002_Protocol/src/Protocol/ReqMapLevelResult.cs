@@ -8,7 +8,7 @@ namespace Protocol
 	public class oppResult : IExtensible
 	{
 		[ProtoMember(1), DefaultValue("")]
-		public string target { get; set; }
+		public string target { get; set; } = "";
 		/// <summary>
 		/// A float is sent as a fixed four bytes.
 		/// </summary>
