@@ -17,7 +17,12 @@ public class ActionChangeCardRace : BattleAction
 			return;
 		}
 		for (int i = 0; i < Target.Count; i++) {
-			FindCard(Target[i]).ChangeRace(Value.ToString());
+			FighterBase.Card card = FindCard(Target[i]);
+			if (card == null) {
+				Debug.LogWarning("ActionChangeCardRace: card not found: " + Target[i]);
+				continue;
+			}
+			card.ChangeRace(Value.ToString());
 			
 		}
 		m_n32FinishCount = 1;
