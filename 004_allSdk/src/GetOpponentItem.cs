@@ -123,13 +123,13 @@ public class GetOpponentItem : MonoBehaviour
 
     public string GetUid()
     {
-        // The lowercase "uid" and "rank" keys differ from the "OUid" and "Rank" keys read in Init.
+        // The lowercase "uid" key differs from the "OUid" key read in Init.
         return m_JsData["uid"].ToString();
     }
 
     public string GetRank()
     {
-        return m_JsData["rank"].ToString();
+        return m_JsData["Rank"].ToString();
     }
 
     public void OnClickRecord()
