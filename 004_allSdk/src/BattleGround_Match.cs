@@ -675,6 +675,7 @@ public class BattleGround_Match : BattleGroundBase
         if (m_pobjChatInput.to == ChatHide)
         {
             m_pobjChatInput.gameObject.SetActive(true);
+            m_pobjChatInput.onFinished = null;
             m_pobjChatInput.to = ChatShow;
         }
         else
