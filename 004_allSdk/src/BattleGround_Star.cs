@@ -373,6 +373,7 @@ public class BattleGround_Star : BattleGroundBase
     // position lets a toggle in mid-slide reverse smoothly.
     if (m_pobjChatInput.to == ChatHide) {
       m_pobjChatInput.gameObject.SetActive(true);
+      m_pobjChatInput.onFinished = null;
       m_pobjChatInput.to = ChatShow;
     } else {
       m_pobjChatInput.to = ChatHide;
