@@ -75,11 +75,17 @@ public class JobsCardsTests
             "click " + Super + "m_pobjButtonClearon\nwait 6\nshow\nclick UIRoot/Camera/StrengthenResult/OnClickBackButton\nwait 1\n" +
             "click " + Super + "m_pobjButtonClearon\nwait 1\nclick UIRoot/Camera/Agree_Cancel_MsgBox/OnSureButton\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nclick " + Super + "OnClose\nwait 1\n" +
             "click UIRoot/Camera/StrengthenMainInterface/m_buttonEvolution\nwait 2\nclick " + W + "OnClickSelectCard\nwait 2\n" +
-            Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
+            // A pair previewed, then a mode switch there and back: the base card alone asks for the material.
+            Pick + "5" + Ok + "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "click " + W + "OnWash\nclick " + W + "OnEvolution\nwait 1\n" +
+            "click " + W + "OnClickSelectCard\nwait 2\n" + Pick + "5" + Ok + "click " + W + "OnButtonPreview\nwait 2\nshow\nclick UIRoot/Camera/Alpha_MsgBox/OnClick\nwait 1\n" +
+            "click " + W + "OnClickSelectMaterial\nwait 2\n" + Pick + "6" + Ok + "show\n" +
             "click " + W + "OnButtonEvolution\nwait 3\nshow\nerrors");
         Assert.Contains("m_WashObj(Clone)/m_labelSkilE2 = \"Heal\"", output);
         Assert.Contains("Alpha_MsgBox/info = \"Not enough coins.\"", output);
         Assert.Contains(W + "m_coins = \"2000\"", output);
+        string alone = output.Split("> show")[3];
+        Assert.Contains("Alpha_MsgBox/info = \"Choose one material card.\"", alone);
+        Assert.DoesNotContain("(StrengthenResult)", alone);
         // The server's new skill id, named from the skill table.
         Assert.Contains("m_EvolutionObj(Clone)/m_labelSkilE2 = \"Heal\"", JobHarness.LastShow(output));
         Assert.Contains("errors: none", JobHarness.LastShow(output));
