@@ -1214,7 +1214,7 @@ public class CardRuneMsg : UILayer
         }
 
         UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(userID);
-        RuneData carddata = RuneDataBase.Instance.GetRuneForID(userRuneInfo.RuneId);
+        RuneData carddata = userRuneInfo == null ? null : RuneDataBase.Instance.GetRuneForID(userRuneInfo.RuneId);
         if (userRuneInfo == null || carddata == null)
         {
             return false;
