@@ -65,8 +65,7 @@ public class LegionsBattle : UILayer
 	}
 
 	/// <summary>
-	/// Assumes a previous info reply has set m_JsData; with no "info" key the second loop would
-	/// throw.
+	/// Assumes a previous info reply has set m_JsData; with no "info" key the second loop covers every region.
 	/// </summary>
 	public void Refresh(){
 		GameServer.Instance.Request("legionattack.php?do=info", null, OnAckLegionAttackInfo);
@@ -79,7 +78,7 @@ public class LegionsBattle : UILayer
 				}
 			} 
 			// Regions beyond the server's list are also reset so none stays in record mode.
-			for (int i=m_JsData["info"].Count; i<m_objMapData.Length; ++i) {
+			for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
 				m_objMapData[i].SetRecordActive(false);
 			}
 		}
@@ -232,7 +231,7 @@ public class LegionsBattle : UILayer
 					m_objMapData[i].SetRecordActive(false);
 				}
 			} 
-			for (int i=m_JsData["info"].Count; i<m_objMapData.Length; ++i) {
+			for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
 				m_objMapData[i].SetRecordActive(false);
 			}
 		}
@@ -279,7 +278,7 @@ public class LegionsBattle : UILayer
 				m_objMapData[i].SetRecordActive(true);
 			}
 		} 
-		for (int i=m_JsData["info"].Count; i<m_objMapData.Length; ++i) {
+		for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
 			m_objMapData[i].SetRecordActive(false);
 		}
 	}
