@@ -208,10 +208,10 @@ public class ListCycle : MonoBehaviour
                 // index keeps growing, and only count is wrapped in loop mode, so positions stay
                 // continuous.
                 int count = tmp.m_n32Index = m_objRecords[m_objRecords.Count - 1].m_n32Index + 1;
-                if (m_bIsLoop)
+                if (m_bIsLoop && m_n32Count > 0)
                 {
                     // C# % keeps the sign of the dividend, so negative slot indices need
-                    // +m_n32Count to land in 0..m_n32Count-1. m_n32Count must not be zero here.
+                    // +m_n32Count to land in 0..m_n32Count-1. With no items nothing is wrapped.
                     count %= m_n32Count;
                     if (count < 0)
                         count += m_n32Count;
@@ -247,7 +247,7 @@ public class ListCycle : MonoBehaviour
                 m_objRecords.RemoveAt(m_objRecords.Count - 1);
 
                 int count = tmp.m_n32Index = m_objRecords[0].m_n32Index - 1;
-                if (m_bIsLoop)
+                if (m_bIsLoop && m_n32Count > 0)
                 {
                     count %= m_n32Count;
                     if (count < 0)
