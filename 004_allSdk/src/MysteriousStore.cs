@@ -63,6 +63,7 @@ public class MysteriousStore : UILayer
                 {
                     m_objGood[i].GetComponent<MysteriousCardPrefab>().Last();
                 }
+                m_Grid.Reposition();
             });
 		}
 		m_Grid.Reposition();
