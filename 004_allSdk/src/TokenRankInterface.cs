@@ -105,6 +105,10 @@ public class TokenRankInterface : UILayer
                         m_n32Index = j,
                         m_pobjGameObject = gameObject
                     });
+                    if (this.m_objRecords.Count == 10)
+                    {
+                        this.m_Grid.Reposition();
+                    }
                 });
             }
             this.m_Grid.Reposition();
