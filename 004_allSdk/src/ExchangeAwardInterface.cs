@@ -71,6 +71,7 @@ public class ExchangeAwardInterface : UILayer {
 				t.m_n32Index = idx;
 				t.m_pobjGameObject = n;
 				m_objRecords.Add(t);
+				if(m_objRecords.Count == 10) m_Grid.Reposition();
 			});
 		}
 		m_Grid.Reposition();
