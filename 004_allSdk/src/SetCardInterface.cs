@@ -432,7 +432,7 @@ public class SetCardInterface : UILayer
         if (m_eUIRuneProperty == Common.UIRuneProperty.All)
             return true;
         RuneData runeData = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
-        if (int.Parse(runeData.Property) == (int)m_eUIRuneProperty)
+        if (runeData != null && int.Parse(runeData.Property) == (int)m_eUIRuneProperty)
         {
             return true;
         }
