@@ -405,6 +405,7 @@ public class DevilSetCardRune : UILayer
         }
         else
         {
+            UISystem.Instance.OnLoadOK(this.gameObject);
             UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", (layer) =>
             {
 
@@ -412,7 +413,7 @@ public class DevilSetCardRune : UILayer
                 script.Init("ui_peakArena_pleaseConfigureCards", "dialog_sclose");
             });
 
-            // Returning here leaves the group cleared with the loading indicator started. Runes
+            // Returning here leaves the group cleared; the loading indicator is stopped above. Runes
             // are not touched on this path.
             return;
         }
