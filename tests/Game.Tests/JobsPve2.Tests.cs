@@ -56,6 +56,7 @@ public class JobsPve2Tests
     [Fact]
     public void StarExpeditionShowsTheCampaignAndBuysATicketWithGems()
     {
+        const string Race = "UIRoot/Camera/SelectGroup/m_Draggablepanel/m_ParentGrid/m_objElement(Clone)#2";   // the second race: the team's Squire is hidden
         string output = JobHarness.Run(Main + "OnClickStarExpedition\nwait 2\n" +
             "click UIRoot/Camera/StarExpeditionInterface/OnClickAddCnt\nwait 1\nshow\n" +
             "click UIRoot/Camera/Agree_Cancel_Buy_MsgBox/OnSureButton\nwait 2\nshow\n" +
@@ -63,7 +64,9 @@ public class JobsPve2Tests
             "click UIRoot/Camera/Battle_Result_MsgBox/OnSureButton\nwait 2\nclick UIRoot/Camera/StarExpeditionInterface/OnRanking\nwait 2\nshow\n" +
             "click UIRoot/Camera/StarExpeditionRanking/OnClickBack\nwait 1\nclick UIRoot/Camera/StarExpeditionInterface/OnShop\nwait 2\n" +
             "click UIRoot/Camera/StarExpeditionSecretStore/m_shopList/m_shopitemPrefab(Clone)/m_btnBuy\nwait 2\nshow\n" +
-            "click UIRoot/Camera/StarExpeditionSecretStore/btn_close\nwait 1\nclick UIRoot/Camera/StarExpeditionInterface/OnCardGroup\nwait 2\nshow",
+            "click UIRoot/Camera/StarExpeditionSecretStore/btn_close\nwait 1\nclick UIRoot/Camera/StarExpeditionInterface/OnCardGroup\nwait 2\nshow\n" +
+            "click UIRoot/Camera/StarExpeditionCardsRunesSet/OnGUIClickRaceProperty\nwait 1\ndrag " + Race + " 0 400\nwait 1\nclick " + Race + "/OnClickItem\nwait 2\n" +
+            "click UIRoot/Camera/StarExpeditionCardsRunesSet/OnClickUnequipAll\nwait 1\nerrors",
             s => s.FindByName("tester").UserInfo["actStatus"]["PveOpen"] = "1");
         Assert.Contains("Spend 20 gems to buy an expedition ticket? (3 purchases left today)", output);
         Assert.Contains("m_labelHP = \"45000/100000\"", output);
@@ -80,6 +83,8 @@ public class JobsPve2Tests
         string shown = JobHarness.LastShow(output);
         Assert.Contains("m_UICardPlaceElements/1/m_transCardParent/CardHead(Clone)/label_name = \"Squire\"", shown);
         Assert.Contains("StarExpeditionCardsRunesSet/reliveConst = \"20\"", shown);
+        // Unequip all with a race filter that hides an equipped card.
+        Assert.Contains("errors: none", output);
     }
 
     [Fact]
