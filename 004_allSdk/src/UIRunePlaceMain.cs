@@ -76,7 +76,7 @@ public class UIRunePlaceMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Entries stay in the map after unequipping; only clean() empties it.
+    /// The id is dropped from the map on unequipping, so a second call returns false.
     /// </summary>
     public bool UnEquipRune(string id)
     {
@@ -84,6 +84,7 @@ public class UIRunePlaceMain : MonoBehaviour
         if (m_dicEquipRunes.ContainsKey(id))
         {
             m_UIRunePlaceElements[m_dicEquipRunes[id]].setRuneID(null);
+            m_dicEquipRunes.Remove(id);
             return true;
         }
         DebugLog.LogWarning("UIRunePlaceMain->UnEquipRune err....");
