@@ -203,9 +203,9 @@ public class UIStoreContinueBuy : UILayer
 
         // The costs are recomputed from gData because isTenTimesBatch may have been changed by the
         // continue-buy dialog since SetCards ran.
-        m_n32CutCoins = gData.Coins;
-        m_n32CutCash = gData.Cash;
-        m_n32CutTicket = gData.Ticket;
+        m_n32CutCoins = gData.Coins > 0 ? gData.Coins + gData.Add * gData.Count : gData.Coins;
+        m_n32CutCash = gData.Cash > 0 ? gData.Cash + gData.Add * gData.Count : gData.Cash;
+        m_n32CutTicket = gData.Ticket > 0 ? gData.Ticket + gData.Add * gData.Count : gData.Ticket;
         if (isTenTimesBatch)
         {
             // 如果是十倍批次，则更改要消耗的费用
