@@ -32,6 +32,8 @@ public class UserCards
     public bool addCardInfo(UserCardInfo info)
     {
         m_dictUserCardInfo.Add(info.UserCardId, info);
+        if (m_listUserCardInfo != null)
+            m_listUserCardInfo.Add(info);
         CardData card = info.BaseCard;
         if (card != null && card.Star > MaxStar)
         {
