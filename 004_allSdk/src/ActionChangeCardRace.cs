@@ -10,11 +10,19 @@ public class ActionChangeCardRace : BattleAction
 	}
 	protected override void Work()
 	{
-		// With null Target this returns without OnFinish, so the step never reports done.
-		if (Target == null)
+		// With null Target there is nothing to change, so the step reports done at once.
+		if (Target == null) {
+			m_n32FinishCount = 1;
+			OnFinish();
 			return;
+		}
 		for (int i = 0; i < Target.Count; i++) {
-			FindCard(Target[i]).ChangeRace(Value.ToString());
+			FighterBase.Card card = FindCard(Target[i]);
+			if (card == null) {
+				Debug.LogWarning("ActionChangeCardRace: card not found: " + Target[i]);
+				continue;
+			}
+			card.ChangeRace(Value.ToString());
 			
 		}
 		m_n32FinishCount = 1;
