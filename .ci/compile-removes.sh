@@ -1,10 +1,10 @@
 #!/usr/bin/env bash
-# Regenerates 004_allSdk/Game.csproj's Compile Remove list: starting from every file, builds the game
+# Regenerates Game/Game.csproj's Compile Remove list: starting from every file, builds the game
 # project and leaves out each file that has a compile error, until the rest builds.
 # Run from the project's root: bash .ci/compile-removes.sh [artifacts-dir]
 set -u
 ART=${1:-/tmp/art-removes}
-P=004_allSdk/Game.csproj
+P=Game/Game.csproj
 write_list() {
   python3 - "$P" "$1" <<'PY'
 import sys,re
@@ -24,7 +24,7 @@ for i in $(seq 1 40); do
   n=$(grep -c . /tmp/removes-errors.txt)
   echo "pass $i: $n errors"
   [ "$n" = 0 ] && break
-  grep -oE '^[^(]+\.cs' /tmp/removes-errors.txt | sed "s#^$PWD/004_allSdk/##; s#^$PWD/#../#" | sort -u >> /tmp/removes.txt
+  grep -oE '^[^(]+\.cs' /tmp/removes-errors.txt | sed "s#^$PWD/Game/##; s#^$PWD/#../#" | sort -u >> /tmp/removes.txt
   grep -E ': error ' /tmp/removes-errors.txt | grep -vq '\.cs(' && { echo "errors not in a file:"; grep -v '\.cs(' /tmp/removes-errors.txt | head; exit 1; }
   write_list /tmp/removes.txt
 done

@@ -2,7 +2,7 @@
 // prefab path gives a GameObject carrying the script the path's last part names (or the one named in
 // prefab-scripts.txt), each public or [SerializeField] GameObject/Component field of that script filled
 // with a new child object named after the field. TextAssets are the game's data files under
-// 004_allSdk/Resources (or $UNITY_RESOURCES). Textures, sounds, shaders and materials are blank placeholders.
+// Game/Resources (or $UNITY_RESOURCES). Textures, sounds, shaders and materials are blank placeholders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,9 +86,9 @@ namespace UnityEngine
                 foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                     for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                     {
-                        string candidate = Path.Combine(d.FullName, "004_allSdk", "Resources");
+                        string candidate = Path.Combine(d.FullName, "Game", "Resources");
                         if (Directory.Exists(candidate)) return s_Root = candidate;
-                        if (d.Name == "004_allSdk" && Directory.Exists(Path.Combine(d.FullName, "Resources"))) return s_Root = Path.Combine(d.FullName, "Resources");
+                        if (d.Name == "Game" && Directory.Exists(Path.Combine(d.FullName, "Resources"))) return s_Root = Path.Combine(d.FullName, "Resources");
                     }
                 return s_Root = "";
             }

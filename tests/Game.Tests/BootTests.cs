@@ -34,7 +34,7 @@ public class BootTests
         psi.ArgumentList.Add("--passport");
         psi.ArgumentList.Add(servers.PassportUrl);
         psi.Environment["UNITY_PLAYERPREFS"] = Path.Combine(dir, "playerprefs.json");
-        psi.Environment["UNITY_RESOURCES"] = Path.Combine(Repo(), "004_allSdk", "Resources");
+        psi.Environment["UNITY_RESOURCES"] = Path.Combine(Repo(), "Game", "Resources");
         using (Process p = Process.Start(psi))
         {
             p.ErrorDataReceived += (s, e) => { };
