@@ -3,7 +3,7 @@ using ProtoBuf.Meta;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keys 50 to 63, which fall between ClientProtocolMapper.3.cs and .4.cs: Read of
+/// Keys 50 to 63, between the CreateUserRoleToGetUserRoleList and ReturnCodeToRoleSpell pieces: Read of
 /// GetUserRoleList_Ack through Write of ReturnCode, in the same order and layout as the pieces
 /// around them.
 /// </summary>
