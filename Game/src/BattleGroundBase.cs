@@ -491,24 +491,24 @@ public abstract class BattleGroundBase : UILayer
 		this.CurrentStageID = stageID;
 		this.CurrentStageIsNightmare = UserData.UserMapStageManager.IsStageNightmare(stageID);
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("MapStageDetailId", stageID);
-		wWWForm.AddField("isManual", (!this.ManualControl) ? 0 : 1);
-		GameServer.Instance.Request((!this.CurrentStageIsNightmare) ? "mapstage.php?do=EditUserMapStages" : "mapstagehard.php?do=EditUserMapStages", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("MapStageDetailId", stageID);
+		form.AddField("isManual", (!this.ManualControl) ? 0 : 1);
+		GameServer.Instance.Request((!this.CurrentStageIsNightmare) ? "mapstage.php?do=EditUserMapStages" : "mapstagehard.php?do=EditUserMapStages", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartFreeBattle(BattleGroundBase.BattleCallback callback, string uid, bool chip)
 	{
 		this.battleType = BattleGroundBase.BattleType.FreeBattle;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("isManual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("Competitor", uid);
+		WWWForm form = new WWWForm();
+		form.AddField("isManual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("Competitor", uid);
 		if (!chip)
 		{
-			wWWForm.AddField("NoChip", "1");
+			form.AddField("NoChip", "1");
 		}
-		GameServer.Instance.Request("arena.php?do=FreeFight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		GameServer.Instance.Request("arena.php?do=FreeFight", form, new Action<GameServer.Response>(this.OnBattleResult));
 		UISystem.Instance.StartLoading(base.gameObject);
 	}
 
@@ -516,9 +516,9 @@ public abstract class BattleGroundBase : UILayer
 	{
 		this.battleType = BattleGroundBase.BattleType.RankBattle;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("CompetitorRank", rank);
-		GameServer.Instance.Request("arena.php?do=RankFight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("CompetitorRank", rank);
+		GameServer.Instance.Request("arena.php?do=RankFight", form, new Action<GameServer.Response>(this.OnBattleResult));
 		UISystem.Instance.StartLoading(base.gameObject);
 	}
 
@@ -535,12 +535,12 @@ public abstract class BattleGroundBase : UILayer
 		this.battleType = BattleGroundBase.BattleType.Maze;
 		this.CurrentStageID = string.Empty;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("MapStageId", mapId);
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("Layer", floor);
-		wWWForm.AddField("ItemIndex", index);
-		GameServer.Instance.Request("maze.php?do=Battle", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("MapStageId", mapId);
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("Layer", floor);
+		form.AddField("ItemIndex", index);
+		GameServer.Instance.Request("maze.php?do=Battle", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartBossBattle(BattleGroundBase.BattleCallback callback)
@@ -554,46 +554,46 @@ public abstract class BattleGroundBase : UILayer
 	{
 		this.battleType = BattleGroundBase.BattleType.Thief;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("UserThievesId", thiefID);
-		GameServer.Instance.Request("arena.php?do=ThievesFight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("UserThievesId", thiefID);
+		GameServer.Instance.Request("arena.php?do=ThievesFight", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartJourneyBattle(string id, BattleGroundBase.BattleCallback callback)
 	{
 		this.battleType = BattleGroundBase.BattleType.Journey;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("userJourneyId", id);
-		GameServer.Instance.Request("Journey.php?do=JourneyFight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("userJourneyId", id);
+		GameServer.Instance.Request("Journey.php?do=JourneyFight", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartDungeonBattle(string id, BattleGroundBase.BattleCallback callback)
 	{
 		this.battleType = BattleGroundBase.BattleType.Dungeon;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("Layer", id);
-		wWWForm.AddField("isManual", (!this.ManualControl) ? 0 : 1);
-		GameServer.Instance.Request("dungeon.php?do=Fight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("Layer", id);
+		form.AddField("isManual", (!this.ManualControl) ? 0 : 1);
+		GameServer.Instance.Request("dungeon.php?do=Fight", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartArenakingBattle(string id, BattleGroundBase.BattleCallback callback)
 	{
 		this.battleType = BattleGroundBase.BattleType.Arenaking;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("Opponent", id);
-		GameServer.Instance.Request("arenaking.php?do=Fight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("Opponent", id);
+		GameServer.Instance.Request("arenaking.php?do=Fight", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartFightRevengeBattle(string id, BattleGroundBase.BattleCallback callback)
 	{
 		this.battleType = BattleGroundBase.BattleType.Arenaking;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("Opponent", id);
-		GameServer.Instance.Request("arenaking.php?do=FightRevenge", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("Opponent", id);
+		GameServer.Instance.Request("arenaking.php?do=FightRevenge", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	public void StartPVPBattle(BattleGroundBase.BattleCallback callback)
@@ -727,9 +727,9 @@ public abstract class BattleGroundBase : UILayer
 	{
 		this.battleType = BattleGroundBase.BattleType.Faction;
 		this.InitBattle(callback);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("Id", id);
-		GameServer.Instance.Request("forceBattle.php?do=GetFightRecordDes", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("Id", id);
+		GameServer.Instance.Request("forceBattle.php?do=GetFightRecordDes", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
     public void StartCrossServerRecord(string id, BattleGroundBase.BattleCallback callback)
@@ -749,28 +749,28 @@ public abstract class BattleGroundBase : UILayer
 	{
 		this.battleType = BattleGroundBase.BattleType.Realtime;
 		this.InitBattle(null);
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		if (offensive)
 		{
 			this.IsSource = true;
-			wWWForm.AddField("battleid", battleId);
-			GameServer.Instance.Request("br.php?do=Info", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+			form.AddField("battleid", battleId);
+			GameServer.Instance.Request("br.php?do=Info", form, new Action<GameServer.Response>(this.OnBattleResult));
 		}
 		else
 		{
 			this.IsSource = false;
 			string value = battleId;
-			wWWForm.AddField("uid1", value);
-			wWWForm.AddField("uid2", UserData.Instance.Info.UID);
-			GameServer.Instance.Request("br.php?do=Start", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+			form.AddField("uid1", value);
+			form.AddField("uid2", UserData.Instance.Info.UID);
+			GameServer.Instance.Request("br.php?do=Start", form, new Action<GameServer.Response>(this.OnBattleResult));
 		}
 	}
 
 	public void ContinueRealtimeBattle()
 	{
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("battleid", this.BattleID);
-		GameServer.Instance.Request("br.php?do=Info", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("battleid", this.BattleID);
+		GameServer.Instance.Request("br.php?do=Info", form, new Action<GameServer.Response>(this.OnBattleResult));
 		this.Waiting = false;
 	}
 
@@ -814,11 +814,11 @@ public abstract class BattleGroundBase : UILayer
 				RoundNotice.transform.parent = base.gameObject.transform;
 				RoundNotice.transform.localScale = Vector3.one;
 				RoundNotice.transform.localPosition = new Vector3(0f, 0f, -50f);
-				StringIDLabel component = RoundNotice.transform.GetChild(1).GetComponent<StringIDLabel>();
-				component.stringID = "ui_peakArena_roundNum";
+				StringIDLabel roundLabel = RoundNotice.transform.GetChild(1).GetComponent<StringIDLabel>();
+				roundLabel.stringID = "ui_peakArena_roundNum";
 				// Round number shown to the player: the wins on both sides plus one. For example,
 				// 1 to 1 shows round 3.
-				component.Format(new string[]
+				roundLabel.Format(new string[]
 				{
 					(myselfWin + opponentWin + 1).ToString()
 				});
@@ -857,17 +857,17 @@ public abstract class BattleGroundBase : UILayer
 		}
 		this.Attacker.Init(ret.Data["AttackPlayer"]);
 		this.Defender.Init(ret.Data["DefendPlayer"]);
-		string text = ret.Data["FirstUid"].ToString();
-		bool flag = text == this.Attacker.UID;
+		string firstUid = ret.Data["FirstUid"].ToString();
+		bool attackerFirst = firstUid == this.Attacker.UID;
 		// Works out whose turn it is from the round number. If the attacker moved first, odd
 		// rounds belong to the attacker: round 3 gives 3 % 2 == 1, which matches 1, so it is the
 		// attacker's round. If the defender moved first, even rounds belong to the attacker
 		// instead.
-		this.RecordPlayer.IsAttackerRound = (this.RecordPlayer.currRound % 2 == ((!flag) ? 0 : 1));
+		this.RecordPlayer.IsAttackerRound = (this.RecordPlayer.currRound % 2 == ((!attackerFirst) ? 0 : 1));
 		Debug.Log(string.Concat(new object[]
 		{
 			"=======战斗断线重新初始化： 先手方为 ",
-			(!(text == this.Myself.UID)) ? "对方" : "我",
+			(!(firstUid == this.Myself.UID)) ? "对方" : "我",
 			"  当前回合 ",
 			this.RecordPlayer.currRound,
 			"  当前状态 ",
@@ -895,12 +895,12 @@ public abstract class BattleGroundBase : UILayer
 			return;
 		}
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("MapStageDetailId", this.CurrentStageID);
-		wWWForm.AddField("isManual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request((!this.CurrentStageIsNightmare) ? "mapstage.php?do=Battle" : "mapstagehard.php?do=Battle", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("MapStageDetailId", this.CurrentStageID);
+		form.AddField("isManual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request((!this.CurrentStageIsNightmare) ? "mapstage.php?do=Battle" : "mapstagehard.php?do=Battle", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	protected void DungeonManualBattle(string cardIDs)
@@ -911,11 +911,11 @@ public abstract class BattleGroundBase : UILayer
 			return;
 		}
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request("dungeon.php?do=FightManual", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request("dungeon.php?do=FightManual", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	protected void PVEManualBattle(string cardIDs)
@@ -926,11 +926,11 @@ public abstract class BattleGroundBase : UILayer
 			return;
 		}
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request("/pve.php?do=ManualFight", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request("/pve.php?do=ManualFight", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	protected void MazeManualBattle(string cardIDs)
@@ -941,12 +941,12 @@ public abstract class BattleGroundBase : UILayer
 			return;
 		}
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("MapStageDetailId", this.CurrentStageID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request("maze.php?do=ManualBattle", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("MapStageDetailId", this.CurrentStageID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request("maze.php?do=ManualBattle", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	protected void FreeBattleManualBattle(string cardIDs)
@@ -957,11 +957,11 @@ public abstract class BattleGroundBase : UILayer
 			return;
 		}
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request("arena.php?do=FreeFightManual", wWWForm, new Action<GameServer.Response>(this.OnBattleResult));
+		WWWForm form = new WWWForm();
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request("arena.php?do=FreeFightManual", form, new Action<GameServer.Response>(this.OnBattleResult));
 	}
 
 	protected void PVPManualBattle(string cardIDs)
@@ -983,11 +983,11 @@ public abstract class BattleGroundBase : UILayer
 		}
 		this.CountingDown = false;
 		UISystem.Instance.StartLoading(base.gameObject);
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("manual", (!this.ManualControl) ? 0 : 1);
-		wWWForm.AddField("battleid", this.BattleID);
-		wWWForm.AddField("stage", cardIDs);
-		GameServer.Instance.Request("br.php?do=Start2", wWWForm, delegate(GameServer.Response ret)
+		WWWForm form = new WWWForm();
+		form.AddField("manual", (!this.ManualControl) ? 0 : 1);
+		form.AddField("battleid", this.BattleID);
+		form.AddField("stage", cardIDs);
+		GameServer.Instance.Request("br.php?do=Start2", form, delegate(GameServer.Response ret)
 		{
 			if (ret.Success)
 			{
@@ -1026,14 +1026,14 @@ public abstract class BattleGroundBase : UILayer
 		}
 		else
 		{
-			bool flag = false;
+			bool isFirstResponse = false;
 			// Recorded before m_n32BattleStatus is overwritten below. Only the first successful
 			// response runs EnterBattle; later turns replay their record straight away.
 			if (!this.IsBattleStart)
 			{
-				flag = true;
+				isFirstResponse = true;
 			}
-			bool flag2 = true;
+			bool dismissLoading = true;
 			UserData.Instance.InBattle = true;
 			// An empty BattleID marks the first response of this battle, since InitBattle always
 			// clears it. Later responses must carry the same BattleId, or the screen closes.
@@ -1049,14 +1049,14 @@ public abstract class BattleGroundBase : UILayer
 				this.Defender.Init(ret.Data["DefendPlayer"]);
 				if (this.IsRealtimeBattle)
 				{
-					string text = ret.Data["FirstUid"].ToString();
-					Debug.Log("=======战斗初始化： 进攻方为 " + text);
+					string firstUid = ret.Data["FirstUid"].ToString();
+					Debug.Log("=======战斗初始化： 进攻方为 " + firstUid);
 					// The side that did not start the battle waits for the sync message instead of
-					// dismissing the loading screen here (flag2 stays false).
+					// dismissing the loading screen here (dismissLoading stays false).
 					if (!this.IsSource)
 					{
-						flag2 = false;
-						RealtimeBattleMessageParser.RequestSyncBattle(this.BattleID, text);
+						dismissLoading = false;
+						RealtimeBattleMessageParser.RequestSyncBattle(this.BattleID, firstUid);
 					}
 				}
 				ResourceSystem.LoadAsync("Sound/bgm_combat", delegate(UnityEngine.Object asset)
@@ -1070,7 +1070,7 @@ public abstract class BattleGroundBase : UILayer
 				this.OnClose();
 				return;
 			}
-			if (flag2)
+			if (dismissLoading)
 			{
 				UISystem.Instance.OnLoadOK(base.gameObject);
 			}
@@ -1113,7 +1113,7 @@ public abstract class BattleGroundBase : UILayer
 			{
 				this.Myself.ClearSimulateBattleCard();
 			}
-			if (flag)
+			if (isFirstResponse)
 			{
 				this.EnterBattle(delegate
 				{
