@@ -372,11 +372,10 @@ public abstract class BattleGroundBase : UILayer
 		this.ManualControl = !UserSettings.AutoBattle;
 		this.RecordPlayer = base.GetComponent<BattleRecordPlayer>();
 		this.roundIndicator = base.GetComponentInChildren<RoundIndicator>();
-		FighterBase[] componentsInChildren = base.GetComponentsInChildren<FighterBase>();
-		FighterBase[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		FighterBase[] fighters = base.GetComponentsInChildren<FighterBase>();
+		for (int i = 0; i < fighters.Length; i++)
 		{
-			FighterBase fighterBase = array[i];
+			FighterBase fighterBase = fighters[i];
 			if (fighterBase.m_bIsControlSide)
 			{
 				this.Myself = fighterBase;
@@ -759,8 +758,7 @@ public abstract class BattleGroundBase : UILayer
 		else
 		{
 			this.IsSource = false;
-			string value = battleId;
-			form.AddField("uid1", value);
+			form.AddField("uid1", battleId);
 			form.AddField("uid2", UserData.Instance.Info.UID);
 			GameServer.Instance.Request("br.php?do=Start", form, new Action<GameServer.Response>(this.OnBattleResult));
 		}
