@@ -117,14 +117,14 @@ public class AliYunSDK : MonoBehaviour
 	
 	public void onInitFinish(string str)
 	{
-		bool flag = false;
+		bool initOk = false;
 		if(str.Equals("1"))
 		{
-			flag = true;
+			initOk = true;
 		}
 		
 		// Ready stays true only if Bind returned true and the init callback reported "1".
-		Ready &= flag;
+		Ready &= initOk;
 		
 		DebugLog.Log("onInitFinish: " + Ready);
 	}
@@ -145,18 +145,18 @@ public class AliYunSDK : MonoBehaviour
 		try {
 			AliYunSDKJavaObject = new AndroidJavaClass ("com.laserAliyun.LaserAliyunSdk");
 			
-			bool flag = AliYunSDKJavaObject.CallStatic<bool>("isAuth");
+			bool authorized = AliYunSDKJavaObject.CallStatic<bool>("isAuth");
 			
-			if(flag)
+			if(authorized)
 			{
 				DebugLog.Log("C#isAuth: true");
 				AliYunSDKJavaObject.CallStatic ("getUserInfo");
 				return;
 			}
 			
-			flag = AliYunSDKJavaObject.CallStatic<bool>("checkAuthAndLogin");
+			authorized = AliYunSDKJavaObject.CallStatic<bool>("checkAuthAndLogin");
 			
-			if(flag)
+			if(authorized)
 			{
 				DebugLog.Log("C#checkAuthAndLogin: true");
 				AliYunSDKJavaObject.CallStatic ("getUserInfo");

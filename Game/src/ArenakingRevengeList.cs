@@ -118,8 +118,8 @@ public class ArenakingRevengeList : UILayer {
 					
 					hasAward = true;
 					
-					string text = "Card_" + result["AwardCards"][i].ToString();
-					BonusShow.AddBonus(text);
+					string bonus = "Card_" + result["AwardCards"][i].ToString();
+					BonusShow.AddBonus(bonus);
 				}
 			}		
 
@@ -130,8 +130,8 @@ public class ArenakingRevengeList : UILayer {
 					CardData cardData = CardDataBase.Instance.GetCardForID(result["AwardChips"][i]["ChipId"].ToString());
 					if (cardData != null) {
 						hasAward = true;						
-						string text = "CardChip_" + result["AwardChips"][i]["ChipId"].ToString() + "_" + result["AwardChips"][i]["Num"].ToString();
-						BonusShow.AddBonus(text);
+						string bonus = "CardChip_" + result["AwardChips"][i]["ChipId"].ToString() + "_" + result["AwardChips"][i]["Num"].ToString();
+						BonusShow.AddBonus(bonus);
 					}
 				}
 			}

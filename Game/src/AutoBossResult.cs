@@ -81,13 +81,13 @@ public class AutoBossResult : MonoBehaviour
                 base.Invoke("CheckStatus", 3f);
                 return;
             }
-            int num = int.Parse(ret.Data["Status"].ToString());
-            if (num == 1)
+            int status = int.Parse(ret.Data["Status"].ToString());
+            if (status == 1)
             {
                 base.Invoke("CheckStatus", 3f);
                 return;
             }
-            if (num != 2)
+            if (status != 2)
             {
                 return;
             }
@@ -127,7 +127,7 @@ public class AutoBossResult : MonoBehaviour
         }
         this.m_pobjCounting.label.effectColor = new Color(0f, 0f, 0f, 0.77254903f);
         this.m_pobjCounting.text = string.Empty;
-        int num = int.Parse(ret.Data["Win"].ToString());
+        int win = int.Parse(ret.Data["Win"].ToString());
         this.m_pobjFinish.SetActive(true);
         this.m_pobjInBattle.SetActive(false);
         // Coins and exp default to "0" and honor to empty, so a missing Award entry still gives
@@ -135,7 +135,7 @@ public class AutoBossResult : MonoBehaviour
         this.m_pobjExp.text = "0";
         this.m_pobjCoins.text = "0";
         this.m_pobjHonor.text = string.Empty;
-        if (num == 1)
+        if (win == 1)
         {
             this.m_pobjTexWin.gameObject.SetActive(true);
             this.m_pobjTexLoose.gameObject.SetActive(false);
@@ -150,10 +150,10 @@ public class AutoBossResult : MonoBehaviour
         {
             if (data["Award"].Contains("Coins"))
             {
-                int num2 = int.Parse(data["Award"]["Coins"].ToString());
-                this.m_pobjCoins.text = num2.ToString();
+                int coins = int.Parse(data["Award"]["Coins"].ToString());
+                this.m_pobjCoins.text = coins.ToString();
                 // The award is added to the local coin total here; no refetch follows.
-                UserData.Instance.Info.Coins += num2;
+                UserData.Instance.Info.Coins += coins;
             }
             if (data["Award"].Contains("Exp"))
             {
@@ -192,10 +192,10 @@ public class AutoBossResult : MonoBehaviour
     {
         if (this.m_bCounting)
         {
-            float num = Time.realtimeSinceStartup - this.m_fCountStart;
+            float elapsed = Time.realtimeSinceStartup - this.m_fCountStart;
             // Minutes and seconds since Init, for example 125.4 s gives "02:05". Minutes are not
             // wrapped at an hour.
-            this.m_pobjCounting.text = ((int)(num / 60f)).ToString("00") + ":" + ((int)num % 60).ToString("00");
+            this.m_pobjCounting.text = ((int)(elapsed / 60f)).ToString("00") + ":" + ((int)elapsed % 60).ToString("00");
         }
     }
 }

@@ -100,7 +100,7 @@ public class CardEvolutionWash : UILayer
 
 	private string skillOld;
 
-	private int num;
+	private int washTimeOld;
 
 	private bool isEnchantOver;
 
@@ -312,13 +312,13 @@ public class CardEvolutionWash : UILayer
 			return;
 		}
 		m_objCardLeftDetails.SetActive(true);
-		GameObject gameObject = (GameObject)Object.Instantiate(m_objCardElement);
-		m_pobjLeftElement = gameObject;
-		gameObject.transform.parent = m_CardparentLeft;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.name = "CardElement_" + usercardInfo.UserCardId;
-		UICardElement component = gameObject.GetComponent<UICardElement>();
+		GameObject element = (GameObject)Object.Instantiate(m_objCardElement);
+		m_pobjLeftElement = element;
+		element.transform.parent = m_CardparentLeft;
+		element.transform.localPosition = new Vector3(0f, 0f, -1f);
+		element.transform.localScale = new Vector3(1f, 1f, 1f);
+		element.name = "CardElement_" + usercardInfo.UserCardId;
+		UICardElement component = element.GetComponent<UICardElement>();
 		component.setCard(usercardInfo.UserCardId, usercardInfo.Level, false, false);
 		// In wash mode the button set depends on how many washes the card has had versus the
 		// server threshold.
@@ -355,13 +355,13 @@ public class CardEvolutionWash : UILayer
 			return;
 		}
 		m_objCardRightDetails.SetActive(true);
-		GameObject gameObject = (GameObject)Object.Instantiate(m_objCardElement);
-		m_pobjRightElement = gameObject;
-		gameObject.transform.parent = m_CardparentRight;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.name = "CardElement_" + usercardInfo.UserCardId;
-		UICardElement component = gameObject.GetComponent<UICardElement>();
+		GameObject element = (GameObject)Object.Instantiate(m_objCardElement);
+		m_pobjRightElement = element;
+		element.transform.parent = m_CardparentRight;
+		element.transform.localPosition = new Vector3(0f, 0f, -1f);
+		element.transform.localScale = new Vector3(1f, 1f, 1f);
+		element.name = "CardElement_" + usercardInfo.UserCardId;
+		UICardElement component = element.GetComponent<UICardElement>();
 		component.setCard(usercardInfo.UserCardId, usercardInfo.Level, false, false);
 	}
 
@@ -522,12 +522,12 @@ public class CardEvolutionWash : UILayer
 		else
 		{
 			UISystem.Instance.StartLoading(base.gameObject);
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
-			wWWForm.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
+			WWWForm form = new WWWForm();
+			form.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
+			form.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
 			// Type 1 means evolution and 2 means wash; the server prices each one separately.
-			wWWForm.AddField("Type", m_bIsEvolution ? 1 : 2);
-			GameServer.Instance.Request("evolution.php?do=Preview", wWWForm, callback);
+			form.AddField("Type", m_bIsEvolution ? 1 : 2);
+			GameServer.Instance.Request("evolution.php?do=Preview", form, callback);
 		}
 	}
 
@@ -552,10 +552,10 @@ public class CardEvolutionWash : UILayer
 		else
 		{
 			UISystem.Instance.StartLoading(base.gameObject);
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
-			wWWForm.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
-			GameServer.Instance.Request("evolution.php?", wWWForm, OnAckEvolutionCard);
+			WWWForm form = new WWWForm();
+			form.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
+			form.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
+			GameServer.Instance.Request("evolution.php?", form, OnAckEvolutionCard);
 		}
 	}
 
@@ -580,10 +580,10 @@ public class CardEvolutionWash : UILayer
 		else
 		{
 			UISystem.Instance.StartLoading(base.gameObject);
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
-			wWWForm.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
-			GameServer.Instance.Request("evolution.php?do=Wash", wWWForm, OnAckWashCard);
+			WWWForm form = new WWWForm();
+			form.AddField("UserCardId2", m_MaterialData.m_strIDs[0]);
+			form.AddField("UserCardId1", m_SelectData.m_strIDs[0]);
+			GameServer.Instance.Request("evolution.php?do=Wash", form, OnAckWashCard);
 		}
 	}
 
@@ -636,7 +636,7 @@ public class CardEvolutionWash : UILayer
 		// The old skill and wash count are kept before UpdateCard overwrites the card, so the
 		// result window can compare before and after.
 		skillOld = tempUserCardInfo.SkillNew;
-		num = tempUserCardInfo.WashTime;
+		washTimeOld = tempUserCardInfo.WashTime;
 		pendingShowCardId = tempUserCardInfo.UserCardId;
 		UISystem.Instance.CreateWindow("GUI/CardRuneObject/CardRuneBornInterface", delegate(UILayer layer)
 		{
@@ -661,7 +661,7 @@ public class CardEvolutionWash : UILayer
 			m_strCoins = ret.Data["Coins"].ToString();
 			m_strSkillLevel = ret.Data["SkillLevel"].ToString();
 			skillOld = tempUserCardInfo.SkillNew;
-			num = tempUserCardInfo.WashTime;
+			washTimeOld = tempUserCardInfo.WashTime;
 			pendingShowCardId = tempUserCardInfo.UserCardId;
 			UISystem.Instance.CreateWindow("GUI/CardRuneObject/CardRuneBornInterface", delegate(UILayer layer)
 			{
@@ -685,11 +685,11 @@ public class CardEvolutionWash : UILayer
 			StrengthenResult component = layer.gameObject.GetComponent<StrengthenResult>();
 			if (m_bIsEvolution)
 			{
-				component.InitEvolutionCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num, false);
+				component.InitEvolutionCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, washTimeOld, false);
 			}
 			else
 			{
-				component.InitWashCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, num, false);
+				component.InitWashCard(pendingShowCardId, m_strSkillNew, m_strSkillLevel, skillOld, washTimeOld, false);
 			}
 		});
 	}
@@ -706,7 +706,7 @@ public class CardEvolutionWash : UILayer
 			m_strCoins = ret.Data["Coins"].ToString();
 			m_strSkillLevel = ret.Data["SkillLevel"].ToString();
 			skillOld = tempUserCardInfo.SkillNew;
-			num = tempUserCardInfo.WashTime;
+			washTimeOld = tempUserCardInfo.WashTime;
 			pendingShowCardId = tempUserCardInfo.UserCardId;
 			UISystem.Instance.CreateWindow("GUI/CardRuneObject/CardRuneBornInterface", delegate(UILayer layer)
 			{
