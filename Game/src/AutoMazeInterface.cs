@@ -240,18 +240,18 @@ public class AutoMazeInterface : UILayer
 		if( result["Clear"]["IsClear"].Equals(1) )
 		{
 			int coins = 0;
-			if( !result["Clear"]["Coins"].Equals((int)0) )
+			if( !result["Clear"]["Coins"].Equals(0) )
 			{
 				coins += int.Parse(result["Clear"]["Coins"].ToString());
 				BonusShow.AddBonus("MazeCoinsExp_" + result["Clear"]["Coins"] + "_0");
 			}
 			
-			if( result["Clear"].Contains("TrialStone") && !result["Clear"]["TrialStone"].Equals( (int)0 ) )
+			if( result["Clear"].Contains("TrialStone") && !result["Clear"]["TrialStone"].Equals( 0 ) )
 			{
 				BonusShow.AddBonus("TrialStone_" + result["Clear"]["TrialStone"] );
 			}
 			
-			if( !result["Clear"]["CardId"].Equals( (int)0 ) )
+			if( !result["Clear"]["CardId"].Equals( 0 ) )
 			{
 				BonusShow.AddBonus("MazeCard_" + result["Clear"]["CardId"] );
 			}

@@ -159,8 +159,8 @@ public class BossWar : UILayer
 			// Texture load is asynchronous; if no asset is found the texture object is hidden
 			// instead of showing an empty frame.
 			ResourceSystem.LoadAsync("UIAtlas/bossWar/img_bossPhoto_" + m_strBossID, (UnityEngine.Object tex) => {
-				this.m_texBoss.gameObject.SetActive((bool)tex);
-				if ((bool)tex)
+				this.m_texBoss.gameObject.SetActive(tex);
+				if (tex)
 				{
 					this.m_texBoss.mainTexture = tex as Texture;
 					TweenAlpha.Begin(this.m_texBoss.gameObject, 1, 1);

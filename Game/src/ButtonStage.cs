@@ -60,13 +60,13 @@ public class ButtonStage : MonoBehaviour
         case 0:
             icon = "icon_crown_disable";
             break;
-        case (int) ((byte) StageKind.STARTERBATTLE):
+        case (int) StageKind.STARTERBATTLE:
             icon = "icon_crown";
             break;
-        case (int) ((byte) StageKind.GETTREASURE):
+        case (int) StageKind.GETTREASURE:
             icon = "icon_treasure";
             break;
-        case (int) ((byte) StageKind.COOPERATION):
+        case (int) StageKind.COOPERATION:
             icon = "icon_coop";
             break;
         }

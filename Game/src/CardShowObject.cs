@@ -146,7 +146,7 @@ public class CardShowObject : MonoBehaviour
 	public static CardShowObject Create(Type type, Transform parent)
 	{	
 		// The prefab name comes from the enum, so Middle loads "CardShowMiddle".
-		Transform objTransform = (Instantiate(ResourceSystem.Load<GameObject>("GUI/CardRuneObject/CardShow" + type.ToString()) as GameObject) as GameObject).transform;
+		Transform objTransform = (Instantiate(ResourceSystem.Load<GameObject>("GUI/CardRuneObject/CardShow" + type.ToString())) as GameObject).transform;
 		objTransform.parent = parent;
 		objTransform.localPosition = Vector3.zero;
 		// Reparenting keeps the world transform, so local position, scale and rotation are reset
