@@ -242,8 +242,7 @@ public class AccountLogin_Register:MonoBehaviour
 
     void savePassPort(LitJson.JsonData pp)
     {
-        LitJson.JsonData tmp = pp;
-        UserPassportData.writePassPort(tmp.ToJson());
+        UserPassportData.writePassPort(pp.ToJson());
     }
     void OnChangeCaptcha()
     {

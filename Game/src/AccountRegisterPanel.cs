@@ -198,8 +198,7 @@ public class AccountRegisterPanel : MonoBehaviour
 
     void savePassPort(LitJson.JsonData pp)
     {
-        LitJson.JsonData tmp = pp;
-        UserPassportData.writePassPort(tmp.ToJson());
+        UserPassportData.writePassPort(pp.ToJson());
     }
 
     void OnLogin(GameServer.Response ret)

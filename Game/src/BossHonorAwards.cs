@@ -318,8 +318,7 @@ public class BossHonorAwards : UILayer
             CardData card = Singleton<CardDataBase>.Instance.GetCardForID(cardid);
             honorAwardElement.SetTexHead(cardid, "0");
             honorAwardElement.SetAwardType(HonorAwardElement.AwardType.Chip);
-            string num = awardAmount;
-            honorAwardElement.SetAwardNum(card.CardName + "\tx " + num);
+            honorAwardElement.SetAwardNum(card.CardName + "\tx " + awardAmount);
         }
         honorAwardElement.SetRankType(rankType);
         honorAwardElement.SetRankNum(startRank);

@@ -935,8 +935,7 @@ public class UserCardInfo
             // Writes only when the state changes, storing the flag as "1" or "0".
             if (Lock != value)
             {
-                bool v = value;
-                if (v)
+                if (value)
                 {
                     m_pobjData["Lock"] = "1";
                 }

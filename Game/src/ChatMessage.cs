@@ -159,8 +159,7 @@ public class ChatMessage : MonoBehaviour
                 }
                 else
                 {
-                    string sender = moreAboutThisChannelsMessage;
-                    moreAboutThisChannelsMessage = sender + "<a href=\"event:user_" + m_pobjChat.srcUID + "##" + m_pobjChat.srcName + "\"><u>";
+                    moreAboutThisChannelsMessage += "<a href=\"event:user_" + m_pobjChat.srcUID + "##" + m_pobjChat.srcName + "\"><u>";
                     if (!string.IsNullOrEmpty(pobjChat.title)) moreAboutThisChannelsMessage += pobjChat.title;
                     moreAboutThisChannelsMessage += m_pobjChat.srcName + "</u></a>";
 
@@ -178,8 +177,7 @@ public class ChatMessage : MonoBehaviour
             }
             else
             {
-                string sender = moreAboutThisChannelsMessage;
-                moreAboutThisChannelsMessage = sender + "<a href=\"event:user_" + m_pobjChat.srcUID + "##" + m_pobjChat.srcName + "\"><u>";
+                moreAboutThisChannelsMessage += "<a href=\"event:user_" + m_pobjChat.srcUID + "##" + m_pobjChat.srcName + "\"><u>";
                 if (!string.IsNullOrEmpty(pobjChat.title)) moreAboutThisChannelsMessage += pobjChat.title;
                 moreAboutThisChannelsMessage += m_pobjChat.srcName + "</u></a>";
             }
