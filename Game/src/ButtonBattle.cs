@@ -61,13 +61,13 @@ public class ButtonBattle : MonoBehaviour
         int n32ChipLevel = m_n32Level;
         string strItemDescription = levelData.BonusChip;
         // A bonus card applies only on nightmare maps, and an empty or "0" BonusChip means none.
-        bool modTmpBool = UserData.UserMapStageManager.IsMapNightmare(stageData.MapID) 
+        bool bonusChipApplies = UserData.UserMapStageManager.IsMapNightmare(stageData.MapID) 
                          && !string.IsNullOrEmpty(strItemDescription) 
                          && strItemDescription != "0";
 
         
         // Check if is available to get a Bonus Card
-        if (!modTmpBool)
+        if (!bonusChipApplies)
         {
             m_pobjChip.gameObject.SetActive(false);
         }
@@ -77,19 +77,19 @@ public class ButtonBattle : MonoBehaviour
             // display.
             m_pobjFinish.gameObject.SetActive(false);
             
-            bool modTmpBool_2 = false;
+            bool chipHidden = false;
             switch (n32ChipLevel)
             {
             case 0:
-                modTmpBool_2 = true;
+                chipHidden = true;
                 m_pobjChip.gameObject.SetActive(false);
                 break;
             case 1:
                 // Row 1 shows the chip only when the player sits at 1 or 2 stars and row 2 is a
                 // first clear; this reads GetLevel(2), so stages need at least three rows.
-                bool modTmpBool_2_2 = n32Star < n32ChipLevel || n32Star - n32ChipLevel > 1 || !stageData.GetLevel(n32ChipLevel + 1).FirstBlood;
-                modTmpBool_2 = modTmpBool_2_2;
-                if (modTmpBool_2_2)
+                bool rowHidesChip = n32Star < n32ChipLevel || n32Star - n32ChipLevel > 1 || !stageData.GetLevel(n32ChipLevel + 1).FirstBlood;
+                chipHidden = rowHidesChip;
+                if (rowHidesChip)
                 {
                     m_pobjChip.gameObject.SetActive(false);
                 }
@@ -97,7 +97,7 @@ public class ButtonBattle : MonoBehaviour
             default:
                 // Assignment inside the condition: from row 2 on the chip is hidden until the star
                 // count passes this row.
-                if ((modTmpBool_2 = n32Star <= n32ChipLevel))
+                if ((chipHidden = n32Star <= n32ChipLevel))
                 {
                     m_pobjChip.gameObject.SetActive(false);
                 }
@@ -106,7 +106,7 @@ public class ButtonBattle : MonoBehaviour
             
             // The card art and star rating load only while the chip is shown; an unknown card id
             // shows zero stars.
-            if (!modTmpBool_2)
+            if (!chipHidden)
             {
                 ResourceSystem.LoadAsync(Common.GetCardHeadPath(strItemDescription), delegate(UnityEngine.Object tex) {
                     m_texCard.mainTexture = tex as Texture;
