@@ -157,7 +157,7 @@ public abstract class BattleGroundBase : UILayer
 	{
 		get
 		{
-			return this.m_n32BattleStatus == 1;
+			return this.m_n32BattleStatus == (int)BattleStatus.DefenceLost;
 		}
 	}
 
@@ -165,7 +165,7 @@ public abstract class BattleGroundBase : UILayer
 	{
 		get
 		{
-			return this.m_n32BattleStatus == 2;
+			return this.m_n32BattleStatus == (int)BattleStatus.AttackLost;
 		}
 	}
 
@@ -653,7 +653,7 @@ public abstract class BattleGroundBase : UILayer
                 }
                 else if (ret.Body["code"].Equals(4))
                 {
-                    this.m_n32BattleStatus = 1;
+                    this.m_n32BattleStatus = (int)BattleStatus.DefenceLost;
                     this.OnClose();
                 }
                 else if (ret.Body["code"].Equals(0))
@@ -697,7 +697,7 @@ public abstract class BattleGroundBase : UILayer
 				}
 				else if (ret.Body["code"].Equals(4))
 				{
-					this.m_n32BattleStatus = 1;
+					this.m_n32BattleStatus = (int)BattleStatus.DefenceLost;
 					this.OnClose();
 				}
 				else if (ret.Body["code"].Equals(0))
@@ -1239,7 +1239,7 @@ public abstract class BattleGroundBase : UILayer
 				this.Opponent.status = FighterBase.Status.Surrender;
 				// When the opponent surrenders, the local player is recorded as the winner on
 				// whichever side they hold. Playback stops and the result is shown at once.
-				this.m_n32BattleStatus = ((!this.IsMeAttacker) ? 2 : 1);
+				this.m_n32BattleStatus = ((!this.IsMeAttacker) ? (int)BattleStatus.AttackLost : (int)BattleStatus.DefenceLost);
 				this.RecordPlayer.Stop();
 				this.ShowResult();
 			}
