@@ -25,11 +25,11 @@ public class CreateLegion : MonoBehaviour
 		//工会tab传入的GameObject
 		m_objTabs = obj;
 
-        StringIDLabel obj2 = m_objLimit.GetComponent<StringIDLabel>();
+        StringIDLabel limitLabel = m_objLimit.GetComponent<StringIDLabel>();
 		string[] strTemp = new string[]{Singleton<LegionSetting>.Instance.create_level_limit().ToString(),
 			Singleton<LegionSetting>.Instance.Gem_Limit().ToString()}; 
 
-        obj2.Format(strTemp);
+        limitLabel.Format(strTemp);
 	}
 	//===========================================================================
 	/**

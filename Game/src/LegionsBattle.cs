@@ -149,26 +149,26 @@ public class LegionsBattle : UILayer
 				float localScale = m_targetTran.localScale.x;
 				Vector3 vectorPos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Vector3.Distance(m_targetTran.position, cam.transform.position));
 				Vector3 clickPos = cam.ScreenToWorldPoint( vectorPos);
-				Vector3 fuckPoint = m_targetTran.InverseTransformPoint( clickPos );
+				Vector3 localClick = m_targetTran.InverseTransformPoint( clickPos );
 				Bounds bd =  NGUIMath.CalculateRelativeWidgetBounds(transform, m_targetTran);	
-				Vector2 _P = Vector2.zero;
+				Vector2 minToCenter = Vector2.zero;
 				// Converts the click into 0..1 texture coordinates: offset from the bounds'
 				// minimum corner divided by bounds size. Example: bounds 1000 wide, click 250
 				// right of min gives u 0.25.
-				_P.x = bd.center.x - bd.min.x;
-				_P.y = bd.center.y - bd.min.y;
-				Vector2 _P2 = Vector2.zero;
-				_P2.x = fuckPoint.x * localScale;
-				_P2.y = fuckPoint.y * localScale;
-				Vector2 fucktex = Vector2.zero;
-				fucktex.x = (_P + _P2).x / bd.size.x;
-				fucktex.y = (_P + _P2).y / bd.size.y;
+				minToCenter.x = bd.center.x - bd.min.x;
+				minToCenter.y = bd.center.y - bd.min.y;
+				Vector2 centerToClick = Vector2.zero;
+				centerToClick.x = localClick.x * localScale;
+				centerToClick.y = localClick.y * localScale;
+				Vector2 uv = Vector2.zero;
+				uv.x = (minToCenter + centerToClick).x / bd.size.x;
+				uv.y = (minToCenter + centerToClick).y / bd.size.y;
 
-				if ( fucktex.x < 0 || fucktex.x > 1 || fucktex.y < 0 || fucktex.y > 1) {
+				if ( uv.x < 0 || uv.x > 1 || uv.y < 0 || uv.y > 1) {
 					Debug.Log("------------");
 					return;
 				}
-				Color color = m_tex2D.GetPixel((int)(fucktex.x * m_tex2D.width), (int)(fucktex.y * m_tex2D.height));
+				Color color = m_tex2D.GetPixel((int)(uv.x * m_tex2D.width), (int)(uv.y * m_tex2D.height));
 				// Pure black pixels are outside every region.
 				if(color.r == color.g && color.g == color.b  && color.r == 0.0f)
 					return;
