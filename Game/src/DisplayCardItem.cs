@@ -145,16 +145,16 @@ public class DisplayCardItem : MonoBehaviour
     private void OnClickCard()
     {
         // Nothing to show for an empty slot.
-        UserCardInfo obj = (!(this.m_cardObj != null)) ? null : this.m_cardObj.UserCardInfoForShow;
-        if (obj == null)
+        UserCardInfo cardInfo = (!(this.m_cardObj != null)) ? null : this.m_cardObj.UserCardInfoForShow;
+        if (cardInfo == null)
         {
             return;
         }
         // The unequip button only for a real user card and when this slot allows buttons.
-        bool flag = this.m_cardObj.UserCard != null && this.m_bShowBtns;
-        TiptopCardRuneDetails.ButtonType button = (!flag) ? TiptopCardRuneDetails.ButtonType.None : TiptopCardRuneDetails.ButtonType.Unequip;
-        TiptopCardRuneDetails.ButtonType button2 = TiptopCardRuneDetails.ButtonType.None;
-        TiptopCardRuneDetails.ShowUserCard(obj, button, button2, delegate(TiptopCardRuneDetails.ButtonType btn)
+        bool canUnequip = this.m_cardObj.UserCard != null && this.m_bShowBtns;
+        TiptopCardRuneDetails.ButtonType btnUp = (!canUnequip) ? TiptopCardRuneDetails.ButtonType.None : TiptopCardRuneDetails.ButtonType.Unequip;
+        TiptopCardRuneDetails.ButtonType btnDown = TiptopCardRuneDetails.ButtonType.None;
+        TiptopCardRuneDetails.ShowUserCard(cardInfo, btnUp, btnDown, delegate(TiptopCardRuneDetails.ButtonType btn)
         {
             if (btn == TiptopCardRuneDetails.ButtonType.Unequip)
             {
@@ -173,8 +173,8 @@ public static class DisplayCardItemExt
     public static bool Contains(this DisplayCardItem[] cards, string userCardID)
     {
         int i = 0;
-        int num = cards.Length;
-        while (i < num)
+        int count = cards.Length;
+        while (i < count)
         {
             if (cards[i].UserCardID == userCardID)
             {

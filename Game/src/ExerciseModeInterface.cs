@@ -126,9 +126,9 @@ public class ExerciseModeInterface : UILayer
         // Matchmaking is stopped before the battle opens, so no second match notice can arrive.
         MatchMakingServer.Instance.StopWork();
         UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Match", delegate (UILayer layer) {
-            BattleGround_Match match1 = (BattleGround_Match) layer;
-            match1.Init(BattleGround_Match.MatchType.Excerise, this.host, this.timestamp, this.sign);
-            match1.JoinMatchBattle(ack, false);
+            BattleGround_Match match = (BattleGround_Match) layer;
+            match.Init(BattleGround_Match.MatchType.Excerise, this.host, this.timestamp, this.sign);
+            match.JoinMatchBattle(ack, false);
         }, new Color());
     }
 

@@ -22,8 +22,8 @@ public class FragResult : UILayer
             return;
         DebugLog.Log(resultData.ToJson());
         // Shows at most as many entries as there are card slots; extra data entries are dropped.
-        int num = m_FragResultCards.Length > resultData["data"].Count ? resultData["data"].Count : m_FragResultCards.Length;
-        for (int i = 0; i < num; i++)
+        int shownCount = m_FragResultCards.Length > resultData["data"].Count ? resultData["data"].Count : m_FragResultCards.Length;
+        for (int i = 0; i < shownCount; i++)
         {
             m_FragResultCards[i].Init(resultData["data"][i]["ChipId"].ToString(),
                 resultData["data"][i]["ChipNum"].ToString());

@@ -112,8 +112,8 @@ public class FriendApplyInterface : UILayer
     {
         if (m_objSelectGameObject && m_objSelectGameObject != obj)
         {
-            friendPanelControl_black gameObject = m_objSelectGameObject.GetComponent<friendPanelControl_black>();
-            gameObject.PrimaryColor();
+            friendPanelControl_black previousRow = m_objSelectGameObject.GetComponent<friendPanelControl_black>();
+            previousRow.PrimaryColor();
         }
         m_strSelectFriend = Uid;
         m_objSelectGameObject = obj;

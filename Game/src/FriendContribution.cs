@@ -71,7 +71,7 @@ public class FriendContribution : UILayer
 		_objLabel.text = res.Data["friendNum"].ToString();
       
         //列表
-		int num = res.Data["friendPointsList"].Count;
+		int friendCount = res.Data["friendPointsList"].Count;
 		m_JsData = res.Data["friendPointsList"];
 
   
@@ -84,7 +84,7 @@ public class FriendContribution : UILayer
 			_objFriendPanel.transform.localScale = Vector3.one;
 			_objFriendPanel.transform.localPosition = new Vector3(0.0f, 0.0f, -1.0f);
 			_objFriendPanel.name = i.ToString("00000");
-			if (i < num)
+			if (i < friendCount)
 			{
 				FriendItem item = _objFriendPanel.GetComponent<FriendItem>();
 				item.Init(res.Data["friendPointsList"][i], gameObject);

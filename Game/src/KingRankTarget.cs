@@ -39,7 +39,7 @@ public class KingRankTarget : MonoBehaviour
         this.m_labelName.text = data["NickName"].ToString();
         this.m_labelLevel.text = data["Level"].ToString();
         // The total is summed once and reused as the match count and the divisor for the rate.
-        int num = int.Parse(data["Win"].ToString()) + int.Parse(data["Lose"].ToString());
+        int gameCount = int.Parse(data["Win"].ToString()) + int.Parse(data["Lose"].ToString());
         // With zero games the rate would divide by zero, so "--" is shown instead.
         if ((int.Parse(data["Win"].ToString()) == 0) && (int.Parse(data["Lose"].ToString()) == 0))
         {
@@ -48,9 +48,9 @@ public class KingRankTarget : MonoBehaviour
         else
         {
             // Integer division rounds down: 2 wins out of 3 shows 66%.
-            this.m_labelRate.text = (((int.Parse(data["Win"].ToString()) * 100) / num)).ToString() + "%";
+            this.m_labelRate.text = (((int.Parse(data["Win"].ToString()) * 100) / gameCount)).ToString() + "%";
         }
-        this.m_labelCnt.text = num.ToString();
+        this.m_labelCnt.text = gameCount.ToString();
         this.m_labelRank.text = data["Rank"].ToString();
         ResourceSystem.LoadAsync(Common.GetCardHeadPath(data["Avatar"].ToString(), data["Sex"].ToString()), delegate (UnityEngine.Object texture) {
             this.m_objHeaderTex.mainTexture = texture as Texture;
