@@ -53,7 +53,7 @@ public class EntranceInterface : UILayer
                     // The countdown is measured against realtimeSinceStartup so it keeps running
                     // when timeScale is changed.
                     this.m_fSTime = Time.realtimeSinceStartup;
-                    this.flag = true;
+                    this.m_bCounting = true;
                     this.m_n32Total = int.Parse(res.Data["StartCountdown"].ToString());
                     this.m_n32Time = this.m_n32Total;
                     this.index = 2;
@@ -62,7 +62,7 @@ public class EntranceInterface : UILayer
                 else if (res.Data.Contains("OverCountdown") && (int.Parse(res.Data["OverCountdown"].ToString()) > 0))
                 {
                     this.m_fSTime = Time.realtimeSinceStartup;
-                    this.flag = true;
+                    this.m_bCounting = true;
                     this.m_n32Total = int.Parse(res.Data["OverCountdown"].ToString());
                     this.m_n32Time = this.m_n32Total;
                     this.index = 0;
@@ -111,7 +111,7 @@ public class EntranceInterface : UILayer
 
     private void Update()
     {
-        if (this.flag)
+        if (this.m_bCounting)
         {
             this.UpdateTime();
         }
@@ -127,7 +127,7 @@ public class EntranceInterface : UILayer
         if (this.m_n32Time < 0)
         {
             // The flag is cleared before the request so only one re-fetch is sent per expiry.
-            this.flag = false;
+            this.m_bCounting = false;
             this.m_n32Time = 0;
             UISystem.Instance.StartLoading(base.gameObject);
             GameServer.Instance.Request("peakwar.php?do=GetActInfo", null, new System.Action<GameServer.Response>(this.OnAckGetAckInfo));
@@ -138,7 +138,7 @@ public class EntranceInterface : UILayer
         }
     }
 
-    private bool flag;
+    private bool m_bCounting;
     private float m_fSTime;
     private int m_n32Total;
     private int m_n32Time;

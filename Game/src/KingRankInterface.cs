@@ -8,7 +8,7 @@ using UnityEngine;
 public class KingRankInterface : UILayer
 {
     public UIButton m_btnMyRank;
-    private JsonData m_JsServerList;
+    private JsonData m_JsRankUsers;
     private string m_strRank;
     public ListCycle m_Cycle;
 
@@ -16,7 +16,7 @@ public class KingRankInterface : UILayer
     {
         // index comes from ListCycle and must stay below RankUsers.Count, which was passed to
         // Init.
-        obj.GetComponent<KingRankTarget>().Init(this.m_JsServerList[index]);
+        obj.GetComponent<KingRankTarget>().Init(this.m_JsRankUsers[index]);
     }
 
     private void OnClickBack()
@@ -72,7 +72,7 @@ public class KingRankInterface : UILayer
             // data.
             this.m_Cycle.Clear();
             this.m_strRank = res.Data["MyRank"].ToString();
-            this.m_JsServerList = res.Data["RankUsers"];
+            this.m_JsRankUsers = res.Data["RankUsers"];
             this.m_Cycle.Init(res.Data["RankUsers"].Count, new ListCycle.UpdateCallback(this.Callback));
             if (this.m_strRank == "0")
             {
