@@ -719,7 +719,7 @@ public class CoopMazeHall : UILayer {
     private void StartFight() {
         UISystem.Instance.StartLoading(this.gameObject);
         WWWForm post = new WWWForm();
-        post.AddField("did", (int)hallId);
+        post.AddField("did", hallId);
         GameServer.Instance.Request("towerdup.php?do=GetTeamId", post, delegate(GameServer.Response ret) {
             if(!ret.Success) {
                 UISystem.Instance.OnLoadOK(this.gameObject);

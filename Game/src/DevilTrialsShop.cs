@@ -144,11 +144,11 @@ using LitJson;
         /// </summary>
         private void updateExContentStatus()
         {
-            UISprite cardButtonSelected = (UISprite)this.btn_exchangeCard.transform.Find("bg_selected").GetComponent<UISprite>();
-            UISprite cardButtonNormal = (UISprite)this.btn_exchangeCard.transform.Find("bg").GetComponent<UISprite>();
+            UISprite cardButtonSelected = this.btn_exchangeCard.transform.Find("bg_selected").GetComponent<UISprite>();
+            UISprite cardButtonNormal = this.btn_exchangeCard.transform.Find("bg").GetComponent<UISprite>();
 
-            UISprite materialButtonSelected = (UISprite)this.btn_exchangeMaterial.transform.Find("bg_selected").GetComponent<UISprite>();
-            UISprite materialButtonNormal = (UISprite)this.btn_exchangeMaterial.transform.Find("bg").GetComponent<UISprite>();
+            UISprite materialButtonSelected = this.btn_exchangeMaterial.transform.Find("bg_selected").GetComponent<UISprite>();
+            UISprite materialButtonNormal = this.btn_exchangeMaterial.transform.Find("bg").GetComponent<UISprite>();
 
             cardButtonSelected.gameObject.SetActive(this.status == 0);
             cardButtonNormal.gameObject.SetActive(!(this.status == 0));

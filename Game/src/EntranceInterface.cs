@@ -104,7 +104,7 @@ public class EntranceInterface : UILayer
         // Seconds are turned into a DateTime from tick zero, so Day - 1 gives whole days. For
         // example, 90061 seconds gives 1 day, 1 hour, 1 minute, 1 second. Spans of a month or more
         // would wrap, because Day only counts within a month.
-        System.DateTime time = new System.DateTime(0L).AddSeconds((double) this.m_n32Time);
+        System.DateTime time = new System.DateTime(0L).AddSeconds(this.m_n32Time);
         string[] values = new string[] { (time.Day - 1).ToString(), time.Hour.ToString(), time.Minute.ToString(), time.Second.ToString() };
         this.m_labelGameT.text = Common.FillString(LanguageSystem.Instance.IDTable.GetUIString(this.m_strT[this.index]), values);
     }

@@ -51,7 +51,7 @@ public class ForceBattleRecordsInterface : UILayer {
 
 	public void SelectRecord( ForceBattleRecord obj ) {
 		// Reselecting the current row does nothing, so its highlight is not cancelled.
-		if( (UnityEngine.Object)obj == m_objSelectRecord )
+		if( obj == m_objSelectRecord )
 			return;
 			
 		 if( m_objSelectRecord != null )

@@ -105,7 +105,7 @@ public class ForceRankInterface : UILayer {
 	}
 
 	public void SelectRecord( ForceRankItem obj ) {
-		if( (UnityEngine.Object)obj == null )
+		if( obj == null )
 			return;
 		ForceRankItem newform = obj.GetComponent<ForceRankItem>();
 		if( newform.GetUid() == m_strSelectUdid )

@@ -48,7 +48,7 @@ public class FriendItem : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("friendUid", m_Jsdata["friendId"].ToString());
 		GameServer.Instance.Request("Journey.php?do=GetContributePoints", form, OnAckGetPoint);
-		UISystem.Instance.StartLoading((GameObject)null);
+		UISystem.Instance.StartLoading(null);
 	}
 
 	void OnAckGetPoint(GameServer.Response res)

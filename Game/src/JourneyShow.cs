@@ -508,7 +508,7 @@ public class JourneyShow : UILayer
             // Price is whole cooldown steps rounded up times the cash per step; e.g. 130 seconds
             // left with a step of 60 and 10 cash costs (2 + 1) * 10 = 30.
             str[0] = (m_labelCDTime.NowTime / int.Parse(m_JsClearCDT["time"].ToString()) +
-                            (int)((m_labelCDTime.NowTime % int.Parse(m_JsClearCDT["time"].ToString())) == 0 ? 0 : 1)) * int.Parse(m_JsClearCDT["cash"].ToString()) + string.Empty;
+                            ((m_labelCDTime.NowTime % int.Parse(m_JsClearCDT["time"].ToString())) == 0 ? 0 : 1)) * int.Parse(m_JsClearCDT["cash"].ToString()) + string.Empty;
             ret.Init("clearCoolTime", str);
             ret.SetCallback(MessageBoxCallback);
         });

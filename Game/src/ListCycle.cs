@@ -195,7 +195,7 @@ public class ListCycle : MonoBehaviour
         // Index of the first row to keep, offset back by prefabCount/2.5 so spare rows stay above
         // the view. For example, a 40-unit scroll with cellHeight 20 and prefabCount 10 gives
         // round(2 - 4) = -2.
-        int n32Index = Mathf.RoundToInt((m_objPanel.transform.localPosition.y - m_fOrignalY) / m_objGrids.cellHeight - (float)prefabCount / 2.5f);
+        int n32Index = Mathf.RoundToInt((m_objPanel.transform.localPosition.y - m_fOrignalY) / m_objGrids.cellHeight - prefabCount / 2.5f);
         if (m_fLastY < m_objPanel.transform.localPosition.y)
         {
             while (m_objRecords[0].m_n32Index < n32Index)
