@@ -343,11 +343,11 @@ public class CoopMazeMain : UILayer {
 	{		
 		JsonData mvData = null;
 		// Chat (op 1) carries plain text in param2, so only the other ops are parsed as JSON.
-		if(data.op != 1)
+		if(data.op != (short)SYNC_OP.SYNC_OP_CHAT)
 			mvData = JsonMapper.ToObject(data.param2);
 		switch(data.op)
 		{
-		case 1:
+		case (short)SYNC_OP.SYNC_OP_CHAT:
 			map.OnUserSpeak(data.uid, data.param2);
 			break;
 		case 2:
@@ -578,7 +578,7 @@ public class CoopMazeMain : UILayer {
 	void OnClickSendChat(string text)
 	{
 		CoopMazeMessageParser.SyncData hd = new CoopMazeMessageParser.SyncData();
-		hd.op = 1;
+		hd.op = (short)SYNC_OP.SYNC_OP_CHAT;
 		hd.param1 = 1;
 		
 		text = LanguageSystem.Instance.Sensitive.Filter(text, true);												

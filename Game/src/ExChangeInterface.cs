@@ -73,7 +73,7 @@ public class ExChangeInterface : UILayer
 
         // Runes are grouped by Property "1" to "4" in that order; a rune with any other Property
         // is skipped and leaves a null slot at the tail.
-        RuneData[] list = Singleton<RuneDataBase>.Instance.GetRunes( (RuneMask)(1+2+4+8+64+128+256));
+        RuneData[] list = Singleton<RuneDataBase>.Instance.GetRunes(RuneMask.Property_All | RuneMask.Star_3 | RuneMask.Star_4 | RuneMask.Star_5);
         // Two extra slots hold the gold and purple fragment entries appended after the runes.
         m_objRunes = new RuneData[list.Length + 2];
         int rid = 0;
