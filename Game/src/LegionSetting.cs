@@ -60,8 +60,7 @@ public class LegionSetting : Singleton<LegionSetting>
     {
         // Every getter assumes m_objData is set. It is null before the first successful load,
         // so a call in that window throws.
-        int limit = int.Parse(m_objData["create_level_limit"].ToString());
-        return limit;
+        return int.Parse(m_objData["create_level_limit"].ToString());
     }
 
     /// <summary>
@@ -71,8 +70,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int join_legion_level()
     {
-        int limit = int.Parse(m_objData["join_legion_level"].ToString());
-        return limit;
+        return int.Parse(m_objData["join_legion_level"].ToString());
     }
 
     /// <summary>
@@ -82,8 +80,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int Gem_Limit()
     {
-        int limit = int.Parse(m_objData["create_legion_cash"].ToString());
-        return limit;
+        return int.Parse(m_objData["create_legion_cash"].ToString());
     }
 
     /// <summary>
@@ -93,8 +90,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int conis_contribute_limit()
     {
-        int limit = int.Parse(m_objData["conis_contribute_limit"].ToString());
-        return limit;
+        return int.Parse(m_objData["conis_contribute_limit"].ToString());
     }
 
     /// <summary>
@@ -105,8 +101,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int contribute_scale_coins()
     {
-        int limit = int.Parse(m_objData["contribute_scale_coins"].ToString());
-        return limit;
+        return int.Parse(m_objData["contribute_scale_coins"].ToString());
     }
 
     /// <summary>
@@ -117,8 +112,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int contribute_scale_cash()
     {
-        int limit = int.Parse(m_objData["contribute_scale_cash"].ToString());
-        return limit;
+        return int.Parse(m_objData["contribute_scale_cash"].ToString());
     }
 
     /// <summary>
@@ -129,8 +123,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int honor_scale_coins()
     {
-        int limit = int.Parse(m_objData["honor_scale_coins"].ToString());
-        return limit;
+        return int.Parse(m_objData["honor_scale_coins"].ToString());
     }
 
     /// <summary>
@@ -141,8 +134,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int honor_scale_cash()
     {
-        int limit = int.Parse(m_objData["honor_scale_cash"].ToString());
-        return limit;
+        return int.Parse(m_objData["honor_scale_cash"].ToString());
     }
 
     /// <summary>
@@ -152,8 +144,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int shop_clear_user_cd_time()
     {
-        int time = int.Parse(m_objData["shop_clear_user_cd_time"].ToString());
-        return time;
+        return int.Parse(m_objData["shop_clear_user_cd_time"].ToString());
     }
 
     /// <summary>
@@ -164,8 +155,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int shop_clear_user_cd_cash()
     {
-        int cash = int.Parse(m_objData["shop_clear_user_cd_cash"].ToString());
-        return cash;
+        return int.Parse(m_objData["shop_clear_user_cd_cash"].ToString());
     }
 
     /// <summary>
@@ -176,8 +166,7 @@ public class LegionSetting : Singleton<LegionSetting>
     /// <returns></returns>
     public int shop_clear_user_cd_add()
     {
-        int add = int.Parse(m_objData["shop_clear_user_cd_add"].ToString());
-        return add;
+        return int.Parse(m_objData["shop_clear_user_cd_add"].ToString());
     }
 
     /// <summary>
