@@ -39,27 +39,27 @@ public class PeakAwardInterface : UILayer
         {
             for (int j = 0; j < this.m_JsData[type].Count; j++)
             {
-                GameObject obj4 = UnityEngine.Object.Instantiate(this.m_objPeakAward) as GameObject;
-                obj4.transform.parent = this.m_objGrids.transform;
-                obj4.transform.localPosition = new Vector3(0f, 0f, 0f);
-                obj4.transform.localScale = Vector3.one;
+                GameObject obj = UnityEngine.Object.Instantiate(this.m_objPeakAward) as GameObject;
+                obj.transform.parent = this.m_objGrids.transform;
+                obj.transform.localPosition = new Vector3(0f, 0f, 0f);
+                obj.transform.localScale = Vector3.one;
                 // Level rewards pass their own level field. Rank rewards pass "0".
-                obj4.GetComponent<AwardTarget>().Init(this.m_JsData[type][j], "saijipaimingjiangli", type, this.m_JsData[type][j]["level"].ToString());
-                obj4.name = j.ToString("000");
-                this.m_objRecords.Add(obj4);
+                obj.GetComponent<AwardTarget>().Init(this.m_JsData[type][j], "saijipaimingjiangli", type, this.m_JsData[type][j]["level"].ToString());
+                obj.name = j.ToString("000");
+                this.m_objRecords.Add(obj);
             }
         }
         else if (type == "RankReward")
         {
             for (int k = 0; k < this.m_JsData[type].Count; k++)
             {
-                GameObject obj5 = UnityEngine.Object.Instantiate(this.m_objPeakAward) as GameObject;
-                obj5.transform.parent = this.m_objGrids.transform;
-                obj5.transform.localPosition = new Vector3(0f, 0f, 0f);
-                obj5.transform.localScale = Vector3.one;
-                obj5.GetComponent<AwardTarget>().Init(this.m_JsData[type][k], "wangzhejifenpaimingjiangli", type, "0");
-                obj5.name = k.ToString("000");
-                this.m_objRecords.Add(obj5);
+                GameObject obj = UnityEngine.Object.Instantiate(this.m_objPeakAward) as GameObject;
+                obj.transform.parent = this.m_objGrids.transform;
+                obj.transform.localPosition = new Vector3(0f, 0f, 0f);
+                obj.transform.localScale = Vector3.one;
+                obj.GetComponent<AwardTarget>().Init(this.m_JsData[type][k], "wangzhejifenpaimingjiangli", type, "0");
+                obj.name = k.ToString("000");
+                this.m_objRecords.Add(obj);
             }
         }
         // Row building is synchronous, so loading closes here. Any type other than the two known

@@ -108,12 +108,12 @@ public class PeakWatchListInterface : UILayer
             {
                 for (int i = 0; i < this.m_JsData["List"].Count; i++)
                 {
-                    GameObject obj2 = UnityEngine.Object.Instantiate(this.m_objWatchObj) as GameObject;
-                    obj2.transform.parent = this.m_objGrids.transform;
-                    obj2.transform.localPosition = new Vector3(0f, 0f, 0f);
-                    obj2.transform.localScale = Vector3.one;
-                    obj2.GetComponent<WatchObj>().Init(this.m_JsData["List"][i], this.m_strType, this.host, this.timestamp, this.sign);
-                    obj2.name = i.ToString("000");
+                    GameObject obj = UnityEngine.Object.Instantiate(this.m_objWatchObj) as GameObject;
+                    obj.transform.parent = this.m_objGrids.transform;
+                    obj.transform.localPosition = new Vector3(0f, 0f, 0f);
+                    obj.transform.localScale = Vector3.one;
+                    obj.GetComponent<WatchObj>().Init(this.m_JsData["List"][i], this.m_strType, this.host, this.timestamp, this.sign);
+                    obj.name = i.ToString("000");
                 }
             }
             this.m_objGrids.Reposition();

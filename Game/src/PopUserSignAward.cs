@@ -18,14 +18,14 @@ public class PopUserSignAward : MonoBehaviour
 		{
 			return true;
 		}
-		string str1 = PlayerPrefs.GetString(UserData.Instance.Info.UID+"_LastGetUserInfo");
-		DateTime date1;
-		if(!DateTime.TryParse(str1,out date1))
+		string lastGetText = PlayerPrefs.GetString(UserData.Instance.Info.UID+"_LastGetUserInfo");
+		DateTime lastGet;
+		if(!DateTime.TryParse(lastGetText,out lastGet))
 		{
 			return true;
 		}
 		
-		if(date1.Year != DateTime.Now.Year || date1.Month != DateTime.Now.Month || date1.Day != DateTime.Now.Day)
+		if(lastGet.Year != DateTime.Now.Year || lastGet.Month != DateTime.Now.Month || lastGet.Day != DateTime.Now.Day)
 		{
 			return true;
 		}

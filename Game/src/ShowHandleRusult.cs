@@ -14,21 +14,21 @@ public class ShowHandleRusult : UIMessageBox
         m_objScript = script;
         if (data["Rewards"].Count > 0)
         {
-            GameObject obj0 = Instantiate(m_objItemPrefab) as GameObject;
-            StringIDLabel l0 = obj0.GetComponentInChildren<StringIDLabel>();
-            obj0.name = "0_0";
-            obj0.transform.parent = m_objGrid.transform;
-            obj0.transform.localScale = Vector3.one;
-            obj0.transform.localPosition = new Vector3(0f, 0f, -2f);
+            GameObject header = Instantiate(m_objItemPrefab) as GameObject;
+            StringIDLabel headerLabel = header.GetComponentInChildren<StringIDLabel>();
+            header.name = "0_0";
+            header.transform.parent = m_objGrid.transform;
+            header.transform.localScale = Vector3.one;
+            header.transform.localPosition = new Vector3(0f, 0f, -2f);
 
-            l0.FontSize = new Vector2(22f, 22f);
+            headerLabel.FontSize = new Vector2(22f, 22f);
             // Each label is set by string id to fetch its translation, then the id is cleared so
             // the coloured text is kept.
-            l0.stringID = "恭喜你,获得:";
-            string str0 = "[FFEB82]" + l0.text+"[-]";
-            l0.stringID = string.Empty;
-            l0.text = str0;
-            obj0.GetComponent<ShowItem>().Init(gameObject,false);
+            headerLabel.stringID = "恭喜你,获得:";
+            string title = "[FFEB82]" + headerLabel.text+"[-]";
+            headerLabel.stringID = string.Empty;
+            headerLabel.text = title;
+            header.GetComponent<ShowItem>().Init(gameObject,false);
         }
         for (int i = 0; i < data["Rewards"].Count; i++)
         {
@@ -48,23 +48,23 @@ public class ShowHandleRusult : UIMessageBox
                 if (data["Rewards"][i]["Value"].ToString() == "3")
                 {
                     l.stringID = "蓝色碎片";
-                    string str1 = "[0000ff]" + l.text+"[-]";
+                    string fragmentName = "[0000ff]" + l.text+"[-]";
                     l.stringID = string.Empty;
-                    l.text = str1 + "\t[ffffff]* " + data["Rewards"][i]["Num"]+"[-]";
+                    l.text = fragmentName + "\t[ffffff]* " + data["Rewards"][i]["Num"]+"[-]";
                 }
                 else if (data["Rewards"][i]["Value"].ToString() == "4")
                 {
                     l.stringID = "紫色碎片";
-                    string str1 = "[ff00ff]" + l.text+"[-]";
+                    string fragmentName = "[ff00ff]" + l.text+"[-]";
                     l.stringID = string.Empty;
-                    l.text = str1 + "\t[ffffff]* " + data["Rewards"][i]["Num"]+"[-]";
+                    l.text = fragmentName + "\t[ffffff]* " + data["Rewards"][i]["Num"]+"[-]";
                 }
                 else if (data["Rewards"][i]["Value"].ToString() == "5")
                 {
                     l.stringID = "金色碎片";
-                    string str1 = "[ffff11]" + l.text+"[-]";
+                    string fragmentName = "[ffff11]" + l.text+"[-]";
                     l.stringID = string.Empty;
-                    l.text = str1 + "\t[ffffff]* " + data["Rewards"][i]["Num"] + "[-]";
+                    l.text = fragmentName + "\t[ffffff]* " + data["Rewards"][i]["Num"] + "[-]";
                 }
             }
             else if (data["Rewards"][i]["Type"].ToString() == "2")
@@ -95,19 +95,19 @@ public class ShowHandleRusult : UIMessageBox
         }
         if (data["Sells"].Count > 0)
         {
-            GameObject obj0 = Instantiate(m_objItemPrefab) as GameObject;
-            StringIDLabel l0 = obj0.GetComponentInChildren<StringIDLabel>();
-            obj0.name = "1_0";
-            obj0.transform.parent = m_objGrid.transform;
-            obj0.transform.localScale = Vector3.one;
-            obj0.transform.localPosition = new Vector3(0f, 0f, -2f);
+            GameObject header = Instantiate(m_objItemPrefab) as GameObject;
+            StringIDLabel headerLabel = header.GetComponentInChildren<StringIDLabel>();
+            header.name = "1_0";
+            header.transform.parent = m_objGrid.transform;
+            header.transform.localScale = Vector3.one;
+            header.transform.localPosition = new Vector3(0f, 0f, -2f);
 
-            l0.FontSize = new Vector2(22f, 22f);
-            l0.stringID = "你出售了以下物品：";
-            string str0 = "[FFEB82]" + l0.text + "[-]";
-            l0.stringID = string.Empty;
-            l0.text = str0;
-            obj0.GetComponent<ShowItem>().Init(gameObject,false);
+            headerLabel.FontSize = new Vector2(22f, 22f);
+            headerLabel.stringID = "你出售了以下物品：";
+            string title = "[FFEB82]" + headerLabel.text + "[-]";
+            headerLabel.stringID = string.Empty;
+            headerLabel.text = title;
+            header.GetComponent<ShowItem>().Init(gameObject,false);
         }
         for (int i = 0; i < data["Sells"].Count; i++)
         {
@@ -148,19 +148,19 @@ public class ShowHandleRusult : UIMessageBox
         long coins = System.Int64.Parse(data["Coins"].ToString()) - UserData.Instance.Info.Coins;
         if (coins > 0)
         {
-            GameObject obj0 = Instantiate(m_objItemPrefab) as GameObject;
-            StringIDLabel l0 = obj0.GetComponentInChildren<StringIDLabel>();
-            obj0.name = "3_0";
-            obj0.transform.parent = m_objGrid.transform;
-            obj0.transform.localScale = Vector3.one;
-            obj0.transform.localPosition = new Vector3(0f, 0f, -2f);
+            GameObject header = Instantiate(m_objItemPrefab) as GameObject;
+            StringIDLabel headerLabel = header.GetComponentInChildren<StringIDLabel>();
+            header.name = "3_0";
+            header.transform.parent = m_objGrid.transform;
+            header.transform.localScale = Vector3.one;
+            header.transform.localPosition = new Vector3(0f, 0f, -2f);
 
-            l0.FontSize = new Vector2(22f, 22f);
-            l0.stringID = "共获得金币：";
-            string str0 = "[FFEB82]" + l0.text;
-            l0.stringID = string.Empty;
-            l0.text = str0 + "  " + coins.ToString()+"[-]";
-            obj0.GetComponent<ShowItem>().Init(gameObject,false);
+            headerLabel.FontSize = new Vector2(22f, 22f);
+            headerLabel.stringID = "共获得金币：";
+            string title = "[FFEB82]" + headerLabel.text;
+            headerLabel.stringID = string.Empty;
+            headerLabel.text = title + "  " + coins.ToString()+"[-]";
+            header.GetComponent<ShowItem>().Init(gameObject,false);
         }
         // Filler rows pad the grid; with one reward and one sale, i runs 4 to 8, adding five blank
         // rows.
