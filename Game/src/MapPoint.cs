@@ -47,8 +47,8 @@ public class MapPoint : MonoBehaviour
         // isInArea matches a clicked pixel against it.
         int mapNumber = int.Parse(base.name.Substring(3));
         int blue = mapNumber % 4;
-        int green = Mathf.FloorToInt((float)(mapNumber / 4)) % 4;
-        int red = Mathf.FloorToInt((float)(mapNumber / 0x10)) % 4;
+        int green = Mathf.FloorToInt(mapNumber / 4) % 4;
+        int red = Mathf.FloorToInt(mapNumber / 0x10) % 4;
         m_PiexlColor = new Color(0.25f * red, 0.25f * green, 0.25f * blue);
         if (m_picture != null)
         {
