@@ -28,8 +28,7 @@ public class LoginRegisterUI : UILayer
         prepared = false;
 
         tween_logo.gameObject.SetActive(false);
-        string str1 = "ver: " + GameClient.Instance.m_strGameVersion + " Build: " + GameClient.Instance.m_strBuildTime;
-        label_version.text = str1;
+        label_version.text = "ver: " + GameClient.Instance.m_strGameVersion + " Build: " + GameClient.Instance.m_strBuildTime;
         label_version.gameObject.SetActive(false);
         ResourceSystem.LoadAsync("Sound/bgm_main", delegate (UnityEngine.Object asset) {
             AudioSystem.PlayBGM(asset as AudioClip);
@@ -39,9 +38,7 @@ public class LoginRegisterUI : UILayer
             tween_logo.gameObject.SetActive(true);
             if (GameClient.Instance.m_strLanguage == "en")
             {
-                Vector3 vector3;
-                vector3 = new Vector3(0, 156.6f, 0);
-                tween_logo.gameObject.transform.localPosition = vector3;
+                tween_logo.gameObject.transform.localPosition = new Vector3(0, 156.6f, 0);
             }
             tween_logo.Reset();
             tween_logo.Play(true);

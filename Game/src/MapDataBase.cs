@@ -72,8 +72,7 @@ public class MapDataBase : Singleton< MapDataBase >
         // such map.
         if(UserData.UserMapStageManager.IsMapNightmare(mapID))
         {
-            MapData map = new MapData(MapDataBaseHard.Instance.GetMapData(mapID).m_pobjData);
-            return map;
+            return new MapData(MapDataBaseHard.Instance.GetMapData(mapID).m_pobjData);
         }
 
         MapData result;

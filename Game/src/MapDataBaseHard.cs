@@ -75,8 +75,7 @@ public class MapDataBaseHard : Singleton< MapDataBaseHard >
         {
             // A normal-mode StageData is returned, rebuilt from the hard stage's JSON, so callers
             // get the MapDataBase type. Each call builds a new object.
-            MapDataBase.StageData stage = new MapDataBase.StageData(result.m_pobjData);
-            return stage;
+            return new MapDataBase.StageData(result.m_pobjData);
         }
         return null;
     }

@@ -156,8 +156,7 @@ public class RuneData
         SkillData skill = GetSkill(level);
         contents[1] = skill == null ? "????" : skill.Name;
         contents[2] = SkillTimes.ToString();
-        string str = Common.FillString(LanguageSystem.Instance.IDTable.GetUIString(strFormat), contents);
-        return str;
+        return Common.FillString(LanguageSystem.Instance.IDTable.GetUIString(strFormat), contents);
     }
 
     public int Price
