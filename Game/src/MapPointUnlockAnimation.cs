@@ -9,8 +9,8 @@ public class MapPointUnlockAnimation : MonoBehaviour
     public UISprite sp_locker;
     public UITexture tx_map;
 
-    bool flag = false;
-    float param = 0f;
+    bool coloring = false;
+    float colorRate = 0f;
     public float plusValue = 0.02f;
 
 	public AnimationCurve rotation_curve;
@@ -113,26 +113,26 @@ public class MapPointUnlockAnimation : MonoBehaviour
         Color c = sp_locker.GetComponent<UISprite>().color;
         c.a = 1f;
         sp_locker.GetComponent<UISprite>().color = c;
-        flag = true;
-        param = 0f;
+        coloring = true;
+        colorRate = 0f;
     }
 
     void FixedUpdate()
     {
-        if (flag)
+        if (coloring)
         {
-            // Each fixed step adds plusValue, so at 0.02 the color change takes 50 steps; param is
+            // Each fixed step adds plusValue, so at 0.02 the color change takes 50 steps; colorRate is
             // clamped to 1 at the end.
-            if (param < 1f)
+            if (colorRate < 1f)
             {
-                param += plusValue;
-                tx_map.material.SetFloat("_Color_Rate", alpha_curve.Evaluate(param));
+                colorRate += plusValue;
+                tx_map.material.SetFloat("_Color_Rate", alpha_curve.Evaluate(colorRate));
                 refreshMapTex();
             }
             else
             {
-                param = 1f;
-                flag = false;
+                colorRate = 1f;
+                coloring = false;
                 shineAttention();
                 this.GetComponent<MapPoint>().mapName.gameObject.SetActive(true);
                 TweenAlpha ta2 = TweenAlpha.Begin(this.GetComponent<MapPoint>().mapName.gameObject, 1f, 1f);

@@ -25,7 +25,7 @@ public class Menu_Mail : UILayer
     private GameObject[] awardGroup;
 
     private ListCycle lc;
-    private JsonData lj;
+    private JsonData mails;
     private MailRecord m_objOpeanMail;    // 当前打开的邮件
     private int m_n32NewMailCnt = 0;            // 未读邮件数量
 
@@ -61,12 +61,12 @@ public class Menu_Mail : UILayer
             UISystem.Instance.Backward(gameObject);
             return;
         }
-        lj = res.Data;
+        mails = res.Data;
         // Rows are recycled by ListCycle, so each row is rebound from the JSON entry at its index
         // rather than keeping its own copy.
-        lc.Init(lj.Count, delegate(int idx, GameObject obj)
+        lc.Init(mails.Count, delegate(int idx, GameObject obj)
         {
-            obj.GetComponent<MailRecord>().Init(lj[idx], gameObject);
+            obj.GetComponent<MailRecord>().Init(mails[idx], gameObject);
         });
         for (int i = 0; i < res.Data.Count; i++)
         {
@@ -281,11 +281,11 @@ public class Menu_Mail : UILayer
         {
             return;
         }
-        for (int index = 0; index < lj.Count; index++)
+        for (int index = 0; index < mails.Count; index++)
         {
             // The flag is written into the JSON data, so rows recycled later also show the new
             // selection state.
-            lj[index]["checked"] = check;
+            mails[index]["checked"] = check;
         }
         for (int i = 0; i < lc.m_objRecords.Count; i++)
         {

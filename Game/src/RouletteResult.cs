@@ -16,13 +16,13 @@ public class RouletteResult : MonoBehaviour
     private RouletteRecords m_ParentScript;
     private LitJson.JsonData m_JsData;
     private string m_strCardID;
-    bool flag = true;
+    bool clickable = true;
    
     public void Init(RouletteRecords script, LitJson.JsonData data)
     {
-        // Rows are reused, so the click flag is reset on each Init before the cases below may
+        // Rows are reused, so the clickable flag is reset on each Init before the cases below may
         // clear it.
-        flag = true;
+        clickable = true;
         m_ParentScript = script;
 
         string[] param = new string[1];
@@ -47,7 +47,7 @@ public class RouletteResult : MonoBehaviour
         // reacting to clicks.
         if (CardID == 8008 || CardID == 7001)
         {         
-            flag = false;
+            clickable = false;
             int twID = 17;
             ResourceSystem.LoadAsync("Imgs/AchievementTex/" + twID, delegate(UnityEngine.Object asset)
             {
@@ -58,7 +58,7 @@ public class RouletteResult : MonoBehaviour
         }
         if (CardID == 8007 || CardID == 7002)
         {
-            flag = false;
+            clickable = false;
             int twID = 19;
             ResourceSystem.LoadAsync("Imgs/AchievementTex/" + twID, delegate(UnityEngine.Object asset)
             {
@@ -108,8 +108,8 @@ public class RouletteResult : MonoBehaviour
 
     void OnClickTex()
     {
-        // Only card prizes open card details; the special prizes clear flag in Init.
-        if (flag)
+        // Only card prizes open card details; the special prizes clear clickable in Init.
+        if (clickable)
         {
             TiptopCardRuneDetails.ShowBaseCard(m_strCardID, null);
         }
