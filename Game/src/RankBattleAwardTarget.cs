@@ -81,10 +81,10 @@ public class RankBattleAwardTarget : MonoBehaviour
 				if( m_cardObj ) m_cardObj.gameObject.SetActive(true); else m_cardObj = CardObject.Create(CardObject.Type.Head, m_tranCardParent);
 				
 				m_sprHeaderPic.gameObject.SetActive( false );
-				CardData data1 = Singleton<CardDataBase>.Instance.GetCardForID(data["id"].ToString());
-				if( data1 != null )
+				CardData card = Singleton<CardDataBase>.Instance.GetCardForID(data["id"].ToString());
+				if( card != null )
 				{
-					m_lblAwardDetailName.text = data1.CardName;
+					m_lblAwardDetailName.text = card.CardName;
 					m_strlabelType.stringID = "Award_4";
 				}
 				else
@@ -93,7 +93,7 @@ public class RankBattleAwardTarget : MonoBehaviour
 					m_strlabelType.text = string.Empty;
 				}
 				// Called even when the card lookup returned null.
-				m_cardObj.Init( data1 );
+				m_cardObj.Init( card );
 				m_cardObj.showWait = false;
 				m_lblAwardCount.text += data ["value"].ToString();
 				break;
@@ -102,10 +102,10 @@ public class RankBattleAwardTarget : MonoBehaviour
 				if( m_cardObj ) m_cardObj.gameObject.SetActive(true); else m_cardObj = CardObject.Create(CardObject.Type.Head, m_tranCardParent);
 				
 				m_sprHeaderPic.gameObject.SetActive( false );
-				CardData data2 = Singleton<CardDataBase>.Instance.GetCardForID(data["id"].ToString());
-				if( data2 != null )
+				CardData chipCard = Singleton<CardDataBase>.Instance.GetCardForID(data["id"].ToString());
+				if( chipCard != null )
 				{
-					m_lblAwardDetailName.text = data2.CardName;
+					m_lblAwardDetailName.text = chipCard.CardName;
 					m_strlabelType.stringID = "chip";
 				}
 				else
@@ -115,7 +115,7 @@ public class RankBattleAwardTarget : MonoBehaviour
 				}
 				// Same as the card case but the second argument is true and the label reads
 				// "chip".
-				m_cardObj.Init( data2, true );
+				m_cardObj.Init( chipCard, true );
 				m_cardObj.showWait = false;
 				m_lblAwardCount.text += data ["value"].ToString();
 				break;

@@ -109,10 +109,10 @@ using System;
                     m_sprHeaderPic.gameObject.SetActive(false);
                     // The cover overlay marks the icon as a fragment instead of a whole card.
                     m_texHeadCover.gameObject.SetActive(true);
-                    CardData card2 = Singleton<CardDataBase>.Instance.GetCardForID(m_strID);
-                    if (card2 != null)
+                    CardData chipCard = Singleton<CardDataBase>.Instance.GetCardForID(m_strID);
+                    if (chipCard != null)
                     {
-                        m_lblAwardDetailName.text = card2.CardName;
+                        m_lblAwardDetailName.text = chipCard.CardName;
                         m_strlabelType.stringID = "chip";
                     }
                     else

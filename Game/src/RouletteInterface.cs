@@ -401,16 +401,16 @@ public class RouletteInterface : UILayer
 				box.Set("SetMonochrome", true);
 			}
 
-			int star3 = int.Parse(m_pobjResult["prize"]["bigPrize"].ToString());
-			if( star3 > 0){
+			int bigPrize = int.Parse(m_pobjResult["prize"]["bigPrize"].ToString());
+			if( bigPrize > 0){
 				box.Set("SetTitle2", "arcade_g1_result4");
-				box.Set("FillTitle2", new string[]{ star3.ToString() });
+				box.Set("FillTitle2", new string[]{ bigPrize.ToString() });
 				// The jackpot title with particles is shown only if this player bet on the winning
 				// id.
 				if(m_dictBetTable.ContainsKey(int.Parse(m_pobjResult["prize"]["id"].ToString())))
 				{
 					box.Set("SetTitle", "arcade_g1_result3");
-					box.Set("FillTitle", new string[]{ star3.ToString() });
+					box.Set("FillTitle", new string[]{ bigPrize.ToString() });
 					box.Set("SetParticle", true);
 				}
 			}else{

@@ -42,12 +42,12 @@ public class ShareAwardItem : MonoBehaviour
                 m_labAwardName.text = cardData.CardName;
                 break;
             case "7":
-                CardData cardData2 = Singleton<CardDataBase>.Instance.GetCardForID(data["AwardValue"].ToString());
+                CardData chipCard = Singleton<CardDataBase>.Instance.GetCardForID(data["AwardValue"].ToString());
                 m_cardObj = CardObject.Create(CardObject.Type.Head, m_tsfCardRuneParent);
-                m_cardObj.Init(cardData2, true);
-                if (cardData2 == null)
+                m_cardObj.Init(chipCard, true);
+                if (chipCard == null)
                     break;
-                m_labAwardName.text = cardData2.CardName + "\n" + LanguageSystem.Instance.IDTable.GetUIString("chip") + "x" + data["AwardAmount"].ToString();
+                m_labAwardName.text = chipCard.CardName + "\n" + LanguageSystem.Instance.IDTable.GetUIString("chip") + "x" + data["AwardAmount"].ToString();
                 break;
         }
     }

@@ -170,10 +170,10 @@ public class ShowSweepResult : MonoBehaviour
         }
         UserData.Instance.Info.Exp = int.Parse(m_Jsdata["UserLevelInfo"]["Exp"].ToString());
         UserData.Instance.Info.PrevExp = int.Parse(m_Jsdata["UserLevelInfo"]["PrevExp"].ToString());
-        int a = 0;
+        int nextExp = 0;
         // TryParse is used so that a NextExp the server sends in a non-numeric form falls back to
         // 0 instead of throwing.
-        int.TryParse(m_Jsdata["UserLevelInfo"]["NextExp"].ToString(), out a);
-        UserData.Instance.Info.NextExp = a;
+        int.TryParse(m_Jsdata["UserLevelInfo"]["NextExp"].ToString(), out nextExp);
+        UserData.Instance.Info.NextExp = nextExp;
     }
 }
