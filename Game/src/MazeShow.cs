@@ -250,9 +250,9 @@ public class MazeShow : UILayer
 
 				int addcoins = int.Parse(result["Award"]["Coins"].ToString());
 				// Fixed energy cost of one maze battle, subtracted locally.
-				int num=2;
+				int energyCost=2;
 				UserData.Instance.Info.Coins += addcoins;
-				UserData.Instance.Info.Energy -= num;
+				UserData.Instance.Info.Energy -= energyCost;
 
 				if (m_pobjLabelLuck && m_pobjMazeData.Contains("RandomNow5") && m_pobjMazeData.Contains("RandomMax5"))
 				{

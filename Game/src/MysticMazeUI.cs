@@ -129,7 +129,7 @@ public class MysticMazeUI : UILayer
 		for (int i=0;i<m_Mazes.Length;i++)
 		{
 			int z = i;
-			GameObject tmo = m_Mazes[i];
+			GameObject mazeSlot = m_Mazes[i];
 			if (int.Parse(res.Data["subMazeInfo"][(z+2).ToString()].ToString())==0)
 			{
 				IsOpen = false;
@@ -139,7 +139,7 @@ public class MysticMazeUI : UILayer
 			ResourceSystem.LoadAsync("GUI/MysticMaze/mazeItem", delegate(UnityEngine.Object prefab)
 			{
 				m_objs[z+1] = UnityEngine.Object.Instantiate(prefab) as GameObject;
-				m_objs[z+1].transform.parent = tmo.transform;
+				m_objs[z+1].transform.parent = mazeSlot.transform;
 				m_objs[z+1].transform.localScale = Vector3.one;
 				m_objs[z+1].transform.localPosition = new Vector3(0, 0, -5);
 				m_objs[z+1].GetComponent<mazeItem>().Init(int.Parse(res.Data["subMazeInfo"][(z+2).ToString()].ToString()),z+2,gameObject);
