@@ -74,29 +74,29 @@ public class TokenAwardPrefab : MonoBehaviour
             if (cardForID != null)
             {
                 this.m_strlabelTitle.text = cardForID.CardName;
-                string text2 = LanguageSystem.Instance.IDTable.GetUIString("startLv_" + cardForID.Star.ToString());
-                string text3 = string.Empty;
+                string starText = LanguageSystem.Instance.IDTable.GetUIString("startLv_" + cardForID.Star.ToString());
+                string raceText = string.Empty;
                 // Race must parse as an integer or this throws; values outside 1 to 5 leave the
                 // race text empty but still build the content line.
                 switch (int.Parse(cardForID.Race))
                 {
                     case 1:
-                        text3 = LanguageSystem.Instance.IDTable.GetUIString("kindom");
+                        raceText = LanguageSystem.Instance.IDTable.GetUIString("kindom");
                         break;
                     case 2:
-                        text3 = LanguageSystem.Instance.IDTable.GetUIString("senlin");
+                        raceText = LanguageSystem.Instance.IDTable.GetUIString("senlin");
                         break;
                     case 3:
-                        text3 = LanguageSystem.Instance.IDTable.GetUIString("manghuan");
+                        raceText = LanguageSystem.Instance.IDTable.GetUIString("manghuan");
                         break;
                     case 4:
-                        text3 = LanguageSystem.Instance.IDTable.GetUIString("hell");
+                        raceText = LanguageSystem.Instance.IDTable.GetUIString("hell");
                         break;
                     case 5:
-                        text3 = LanguageSystem.Instance.IDTable.GetUIString("mozu");
+                        raceText = LanguageSystem.Instance.IDTable.GetUIString("mozu");
                         break;
                 }
-                this.m_strlabelContent.text = text2 + text3 + LanguageSystem.Instance.IDTable.GetUIString("Award_4");
+                this.m_strlabelContent.text = starText + raceText + LanguageSystem.Instance.IDTable.GetUIString("Award_4");
             }
         }
         else if (data["type"].ToString() == "2")
@@ -111,25 +111,25 @@ public class TokenAwardPrefab : MonoBehaviour
             if (runeForID != null)
             {
                 this.m_strlabelTitle.text = runeForID.RuneName;
-                string text4 = LanguageSystem.Instance.IDTable.GetUIString("startLv_" + runeForID.Star.ToString());
-                string text5 = string.Empty;
+                string starText = LanguageSystem.Instance.IDTable.GetUIString("startLv_" + runeForID.Star.ToString());
+                string elementText = string.Empty;
                 // Property must parse as an integer; values outside 1 to 4 give no element text.
                 switch (int.Parse(runeForID.Property))
                 {
                     case 1:
-                        text5 = LanguageSystem.Instance.IDTable.GetUIString("g_grop");
+                        elementText = LanguageSystem.Instance.IDTable.GetUIString("g_grop");
                         break;
                     case 2:
-                        text5 = LanguageSystem.Instance.IDTable.GetUIString("w_grop");
+                        elementText = LanguageSystem.Instance.IDTable.GetUIString("w_grop");
                         break;
                     case 3:
-                        text5 = LanguageSystem.Instance.IDTable.GetUIString("wi_grop");
+                        elementText = LanguageSystem.Instance.IDTable.GetUIString("wi_grop");
                         break;
                     case 4:
-                        text5 = LanguageSystem.Instance.IDTable.GetUIString("f_grop");
+                        elementText = LanguageSystem.Instance.IDTable.GetUIString("f_grop");
                         break;
                 }
-                this.m_strlabelContent.text = text4 + text5 + LanguageSystem.Instance.IDTable.GetUIString("Award_5");
+                this.m_strlabelContent.text = starText + elementText + LanguageSystem.Instance.IDTable.GetUIString("Award_5");
             }
         }
         else if (data["type"].ToString() == "3")

@@ -49,10 +49,10 @@ public class TokenRankInterface : UILayer
         this.m_labelCash.text = UserData.Instance.Info.Cash.ToString();
         // The screen stays in loading state until OnAckRank reports OnLoadOK on either path.
         op.startLoading = true;
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("type", "0");
-        wWWForm.AddField("suid", Singleton<PlayGroundData>.Instance.m_strSuid);
-        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", wWWForm, new Action<PlayGroundServer.Response>(this.OnAckRank));
+        WWWForm form = new WWWForm();
+        form.AddField("type", "0");
+        form.AddField("suid", Singleton<PlayGroundData>.Instance.m_strSuid);
+        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", form, new Action<PlayGroundServer.Response>(this.OnAckRank));
     }
 
     private void OnAckRank(PlayGroundServer.Response res)
@@ -132,11 +132,11 @@ public class TokenRankInterface : UILayer
         // index 3 are recycled.
         if (this.m_fLastY < this.m_objPanel.transform.localPosition.y)
         {
-            float num = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
-            int num2 = (int)(num / this.m_Grid.cellHeight);
+            float offset = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
+            int index = (int)(offset / this.m_Grid.cellHeight);
             this.m_fLastY = this.m_objPanel.transform.localPosition.y;
-            num2 -= 2;
-            while (this.m_objRecords[0].m_n32Index < num2)
+            index -= 2;
+            while (this.m_objRecords[0].m_n32Index < index)
             {
                 TokenRankInterface.Item item = this.m_objRecords[0];
                 this.m_objRecords.RemoveAt(0);
@@ -159,28 +159,28 @@ public class TokenRankInterface : UILayer
         }
         else if (this.m_fLastY > this.m_objPanel.transform.localPosition.y)
         {
-            float num3 = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
-            int num4 = (int)(num3 / this.m_Grid.cellHeight);
+            float offset = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
+            int index = (int)(offset / this.m_Grid.cellHeight);
             this.m_fLastY = this.m_objPanel.transform.localPosition.y;
-            num4 -= 2;
-            num4 += 10;
+            index -= 2;
+            index += 10;
             // Scrolling back up: the window ends ten rows after the first kept one, so rows past
             // that index move to the front with the index before the current first.
-            while (this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index > num4)
+            while (this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index > index)
             {
-                TokenRankInterface.Item item2 = this.m_objRecords[this.m_objRecords.Count - 1];
+                TokenRankInterface.Item item = this.m_objRecords[this.m_objRecords.Count - 1];
                 this.m_objRecords.RemoveAt(this.m_objRecords.Count - 1);
-                item2.m_n32Index = this.m_objRecords[0].m_n32Index - 1;
-                this.m_objRecords.Insert(0, item2);
-                item2.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item2.m_n32Index) * this.m_Grid.cellHeight, 0f);
-                if (item2.m_n32Index >= this.m_JsData.Count || item2.m_n32Index < 0)
+                item.m_n32Index = this.m_objRecords[0].m_n32Index - 1;
+                this.m_objRecords.Insert(0, item);
+                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item.m_n32Index) * this.m_Grid.cellHeight, 0f);
+                if (item.m_n32Index >= this.m_JsData.Count || item.m_n32Index < 0)
                 {
-                    item2.m_pobjGameObject.SetActive(false);
+                    item.m_pobjGameObject.SetActive(false);
                 }
                 else
                 {
-                    item2.m_pobjGameObject.SetActive(true);
-                    item2.m_pobjGameObject.GetComponent<TokenRankTargetPrefab>().Init(this, this.m_JsData[item2.m_n32Index]);
+                    item.m_pobjGameObject.SetActive(true);
+                    item.m_pobjGameObject.GetComponent<TokenRankTargetPrefab>().Init(this, this.m_JsData[item.m_n32Index]);
                 }
             }
         }

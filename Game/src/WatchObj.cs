@@ -35,11 +35,11 @@ public class WatchObj : MonoBehaviour
     private void OnClickWatch()
     {
         UISystem.Instance.CreateWindow("GUI/Battle/BattleGround_Match", delegate (UILayer layer) {
-            BattleGround_Match match1 = (BattleGround_Match) layer;
+            BattleGround_Match match = (BattleGround_Match) layer;
             // The list's spectator credentials go to Init, and the battle's own credentials travel
             // in room.
-            match1.Init(BattleGround_Match.MatchType.Spectator, this.host, this.timestamp, this.sign);
-            match1.JoinMatchBattle(this.room, false);
+            match.Init(BattleGround_Match.MatchType.Spectator, this.host, this.timestamp, this.sign);
+            match.JoinMatchBattle(this.room, false);
         }, new Color());
     }
 }
