@@ -16,11 +16,11 @@ public class TimeCountdown : MonoBehaviour {
     public int NowTime { get { return m_n32Time; } }
   
 
-    private bool flag = false;
+    private bool m_bCounting = false;
     /// <param name="time">秒</param>
     public void setTime(int time)
     {
-        flag = true;
+        m_bCounting = true;
         if (IsInvoking("UpdateTime"))
         {
             CancelInvoke("UpdateTime");
@@ -51,7 +51,7 @@ public class TimeCountdown : MonoBehaviour {
 
     void Update()
     {
-        if (flag)
+        if (m_bCounting)
         {
             UpdateTime();
         }
@@ -65,7 +65,7 @@ public class TimeCountdown : MonoBehaviour {
         // updates stop.
         if (m_n32Time < 0)
         {
-            flag = false;
+            m_bCounting = false;
             m_n32Time = 0;
             if (m_labelTimeTxt != null)
                 m_labelTimeTxt.text = Common.SecondToStrTime(0, m_strFormat);
