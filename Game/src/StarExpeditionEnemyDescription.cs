@@ -52,7 +52,7 @@ public class StarExpeditionEnemyDescription : MonoBehaviour
                 go.GetComponent<UIDragPanelContents>().draggablePanel = enemySwpan.parent.GetComponent<UIDraggablePanel>();
                 CardElement leftC = go.GetComponentInChildren<CardElement>();
 
-                CardData c = CardDataBase.Instance.GetCardForID((string)cardsData[i]["CardId"].ToString());
+                CardData c = CardDataBase.Instance.GetCardForID(cardsData[i]["CardId"].ToString());
                 // The entry is stored before the null check. An unknown card id skips only that
                 // card's setup, so later cards, padding, the reward and runes are still set.
                 us[i] = new UserCardInfo(cardsData[i]);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,7 +51,7 @@ public class TokenRankInterface : UILayer
         WWWForm form = new WWWForm();
         form.AddField("type", "0");
         form.AddField("suid", Singleton<PlayGroundData>.Instance.m_strSuid);
-        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", form, new Action<PlayGroundServer.Response>(this.OnAckRank));
+        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", form, this.OnAckRank);
     }
 
     private void OnAckRank(PlayGroundServer.Response res)
@@ -144,7 +143,7 @@ public class TokenRankInterface : UILayer
                 // by index.
                 item.m_n32Index = this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index + 1;
                 this.m_objRecords.Add(item);
-                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item.m_n32Index) * this.m_Grid.cellHeight, 0f);
+                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, -(float)item.m_n32Index * this.m_Grid.cellHeight, 0f);
                 // Indices outside the rank list hide the row instead of reading past the data.
                 if (item.m_n32Index >= this.m_JsData.Count || item.m_n32Index < 0)
                 {
@@ -172,7 +171,7 @@ public class TokenRankInterface : UILayer
                 this.m_objRecords.RemoveAt(this.m_objRecords.Count - 1);
                 item.m_n32Index = this.m_objRecords[0].m_n32Index - 1;
                 this.m_objRecords.Insert(0, item);
-                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item.m_n32Index) * this.m_Grid.cellHeight, 0f);
+                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, -(float)item.m_n32Index * this.m_Grid.cellHeight, 0f);
                 if (item.m_n32Index >= this.m_JsData.Count || item.m_n32Index < 0)
                 {
                     item.m_pobjGameObject.SetActive(false);
