@@ -158,7 +158,7 @@ public class StarExpeditionCardsRunes : UILayer
     }
     private bool isSelectStar(string cardID)
     {
-        if ((int)m_eCardUIStar == (int)UIStar.All)
+        if (m_eCardUIStar == UIStar.All)
             return true;
 
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(cardID);
@@ -168,7 +168,7 @@ public class StarExpeditionCardsRunes : UILayer
     {
         CardData cardData = Singleton<CardDataBase>.Instance.GetCardForID(cardID);
         
-        if ((int)m_eUICardRace == (int)UICardRace.All)
+        if (m_eUICardRace == UICardRace.All)
             return cardData != null && RacesCanSelect.Contains(cardData.Race);
         else
             return cardData != null && int.Parse(cardData.Race) == (int)m_eUICardRace;

@@ -205,7 +205,7 @@ public class StarExpeditionCreaTeam : UILayer
     {
         // A value of 0 turns the star filter off. Otherwise the enum value must equal
         // CardData.Star, so a value of 4 keeps only four-star cards.
-        if ((int)m_eCardUIStar == 0)
+        if (m_eCardUIStar == Common.UIStar.All)
             return true;
         CardData cardData = CardDataBase.Instance.GetCardForID(cardID);
         return cardData != null && (int)m_eCardUIStar == cardData.Star;
@@ -213,7 +213,7 @@ public class StarExpeditionCreaTeam : UILayer
     bool isSelectRace(string cardID)
     {
         CardData cardData = CardDataBase.Instance.GetCardForID(cardID);
-        if ((int)m_eUICardRace == 0)
+        if (m_eUICardRace == Common.UICardRace.All)
             return cardData != null && RacesCanSelect.Contains(cardData.Race);
         // A specific race filter compares numbers, so the race "98" matches an enum value of 98.
         // int.Parse throws on a non-numeric race.

@@ -56,7 +56,7 @@ public static class UserPassportData
         {
             // Outside the "chs" language, or on any non-zero auth platform, binding is treated as
             // already done so no phone prompt applies.
-            if(((int)GameClient.Instance.m_eAuthPlatforms != 0) || GameClient.Instance.m_strLanguage != "chs")
+            if((GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None) || GameClient.Instance.m_strLanguage != "chs")
             {
                 return true;
             }
@@ -79,7 +79,7 @@ public static class UserPassportData
     {
         get
         {
-            if(((int)GameClient.Instance.m_eAuthPlatforms != 0) || GameClient.Instance.m_strLanguage != "chs")
+            if((GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None) || GameClient.Instance.m_strLanguage != "chs")
             {
                 return true;
             }
@@ -89,7 +89,7 @@ public static class UserPassportData
         {
             // The setter enforces the same override as the getter: on those platforms or languages
             // the stored flag is always true.
-            _isIDCardBound = (((int)GameClient.Instance.m_eAuthPlatforms != 0) || GameClient.Instance.m_strLanguage != "chs") ? true : value;
+            _isIDCardBound = ((GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None) || GameClient.Instance.m_strLanguage != "chs") ? true : value;
         }
     }
 
@@ -181,7 +181,7 @@ public static class UserPassportData
         {
             // On a non-zero auth platform the currently selected plugin server wins over any
             // cached passport or master data.
-            if ((int)GameClient.Instance.m_eAuthPlatforms != 0 && PluginConnect.Instance._m_currentServer != null)
+            if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None && PluginConnect.Instance._m_currentServer != null)
                 return PluginConnect.Instance._m_currentServer.gsChatIp;
             if (m_Passprot != null && m_Passprot.Contains("GS_CHAT_IP"))
                 return (string)m_Passprot["GS_CHAT_IP"];
@@ -195,7 +195,7 @@ public static class UserPassportData
     {
         get
         {
-            if ((int)GameClient.Instance.m_eAuthPlatforms != 0 && PluginConnect.Instance._m_currentServer != null)
+            if (GameClient.Instance.m_eAuthPlatforms != GameClient.AuthPlatform.None && PluginConnect.Instance._m_currentServer != null)
                 return PluginConnect.Instance._m_currentServer.gsChatPort;
             if (m_Passprot != null && m_Passprot.Contains("GS_CHAT_PORT"))
                 return (string)m_Passprot["GS_CHAT_PORT"];
