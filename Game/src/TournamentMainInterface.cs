@@ -267,7 +267,7 @@ public class TournamentMainInterface : UILayer {
             UISystem.Instance.CreateWindow ("GUI/Arena/Tournament/TournamentCardGroupInterface", obj => {
                 obj.GetComponent<TournamentCardGroupInterface>().Init(UserData.Instance.Info.UID, "1", false);
                 // Sets status 3 only after the window has been created.
-                Singleton<TournamentLogicData>.Instance.status = 3;
+                Singleton<TournamentLogicData>.Instance.status = TournamentMatchInfo.Status.COMPETETIVE;
             });
         }
         else {
@@ -303,7 +303,7 @@ public class TournamentMainInterface : UILayer {
         UserData.Instance.Info.Coins -= int.Parse(m_labelCoins.text);
         // Switches the button to deck view so a second tap cannot sign up again.
         m_uiSpriteRedButtonCoin.spriteName = "rect_chakancansaikazu";
-        Singleton<TournamentLogicData>.Instance.status = 2;
+        Singleton<TournamentLogicData>.Instance.status = TournamentMatchInfo.Status.SIGN_UP;
 
         JsonData d = res.Data;
         UISystem.Instance.CreateWindow ("GUI/Arena/Tournament/ChangeCardsInterface", layer => {
@@ -361,7 +361,7 @@ public class TournamentMainInterface : UILayer {
         else if (m_uiSpriteRedButtonCash.spriteName == "rect_chakancansaikazu") {
             UISystem.Instance.CreateWindow ("GUI/Arena/Tournament/TournamentCardGroupInterface", obj => {
                 obj.GetComponent<TournamentCardGroupInterface>().Init(UserData.Instance.Info.UID, "2", false);
-                Singleton<TournamentLogicData>.Instance.status = 3;
+                Singleton<TournamentLogicData>.Instance.status = TournamentMatchInfo.Status.COMPETETIVE;
             });
         }
         else {
@@ -395,7 +395,7 @@ public class TournamentMainInterface : UILayer {
         // Takes the fee from Cash, parsed from m_labelCash.
         UserData.Instance.Info.Cash-= int.Parse(m_labelCash.text);
 
-        Singleton<TournamentLogicData>.Instance.status = 2;
+        Singleton<TournamentLogicData>.Instance.status = TournamentMatchInfo.Status.SIGN_UP;
         m_uiSpriteRedButtonCash.spriteName = "rect_chakancansaikazu";
         JsonData d = res.Data;
         UISystem.Instance.CreateWindow ("GUI/Arena/Tournament/ChangeCardsInterface", layer => {

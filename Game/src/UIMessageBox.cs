@@ -79,9 +79,9 @@ public class UIMessageBox : UILayer
 		}
 		if (this.mask)
 		{
-			TweenAlpha.Begin(this.mask.gameObject, 0.1f, this.origin_alpha);
+			TweenAlpha.Begin(this.mask.gameObject, FadeInOutTime, this.origin_alpha);
 		}
-		TweenScale.Begin(this.scaleRoot, 0.1f, Vector3.one).onFinished = delegate(UITweener tweener)
+		TweenScale.Begin(this.scaleRoot, FadeInOutTime, Vector3.one).onFinished = delegate(UITweener tweener)
 		{
 			// Cleared before OnEnter so the hook runs once per Show, even if this tween is reused.
 			tweener.onFinished = null;
@@ -106,9 +106,9 @@ public class UIMessageBox : UILayer
 		}
 		if (this.mask)
 		{
-			TweenAlpha.Begin(this.mask.gameObject, 0.1f, 0f);
+			TweenAlpha.Begin(this.mask.gameObject, FadeInOutTime, 0f);
 		}
-		TweenScale.Begin(this.scaleRoot, 0.1f, new Vector3(0.1f, 0.1f, 0.1f)).onFinished = delegate(UITweener tweener)
+		TweenScale.Begin(this.scaleRoot, FadeInOutTime, new Vector3(0.1f, 0.1f, 0.1f)).onFinished = delegate(UITweener tweener)
 		{
 			// onFinished is invoked without a null check, so callers must always pass one.
 			UnityEngine.Object.Destroy(base.gameObject);
