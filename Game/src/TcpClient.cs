@@ -184,8 +184,7 @@ public partial class ProtocolBase
                 throw new System.Exception("ReadHead not happened at the begining of the message!");
             }
 
-            msgHead head = (msgHead)ReadObject(typeof(msgHead));
-            return head;
+            return (msgHead)ReadObject(typeof(msgHead));
         }
         public short ReadShort()
         {

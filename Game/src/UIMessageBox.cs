@@ -26,10 +26,9 @@ public class UIMessageBox : UILayer
 	{
 		set
 		{
-			Vector3 b = new Vector3(0f, 0f, (float)this.zOrder);
 			// Visible boxes sit at their zOrder depth; hidden ones move to the shared hide
 			// position.
-			base.transform.localPosition = (!value) ? b : UILayer.hidePosition;
+			base.transform.localPosition = (!value) ? new Vector3(0f, 0f, (float)this.zOrder) : UILayer.hidePosition;
 		}
 	}
 

@@ -241,8 +241,7 @@ public class UserCardGroups
             // 0.005, then truncated toward zero. Example: (1000+50+950) × 10 × 0.5 × 20 × 0.5 × 4
             // × 0.5 × 0.005 = 1000. A zero star, cost or skill count makes the power 0.
             double dPower = (m_dictUserCardGroups[groupID].GetAttack() + UserData.Instance.Info.EnergyMax + UserData.Instance.Info.HP) * m_dictUserCardGroups[groupID].GetStar() * 0.5 * m_dictUserCardGroups[groupID].GetCost() * 0.5 * m_dictUserCardGroups[groupID].GetSkillNum() * 0.5 * 0.005;
-            int nPower = (int)dPower;
-            return nPower;
+            return (int)dPower;
         }
         return 0;
     }
