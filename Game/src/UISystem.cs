@@ -357,7 +357,7 @@ public class UISystem
         UIMessageBox messageBox = TopLayer as UIMessageBox;
         // Boxes with z below -800 sit in front of the loading overlay, which is placed at -800.
         // They still get joystick input while loading is in progress.
-        if (messageBox != null && (int)messageBox.zOrder < -800)
+        if (messageBox != null && messageBox.zOrder < UILayer.ZOrder.Layer_Loading)
         {
             messageBox.UpdateJoystickInput();
             return;
@@ -1088,7 +1088,7 @@ public class UISystem
             Dialogue.transform.parent = uiCamera.transform;
             Dialogue.transform.localScale = Vector3.one;
             // The dialog sits at -700, behind the loading overlay at -800.
-            Dialogue.transform.localPosition = new Vector3(0.0f, 0.0f, -700.0f);
+            Dialogue.transform.localPosition = new Vector3(0.0f, 0.0f, (float)UILayer.ZOrder.Layer_Dialogue);
             Dialogue.transform.localEulerAngles = Vector3.zero;
             Dialogue.name = boxName;
             
@@ -1121,7 +1121,7 @@ public class UISystem
             
             Dialogue.transform.parent = uiCamera.transform;
             Dialogue.transform.localScale = Vector3.one;
-            Dialogue.transform.localPosition = new Vector3(0.0f, 0.0f, -700.0f);
+            Dialogue.transform.localPosition = new Vector3(0.0f, 0.0f, (float)UILayer.ZOrder.Layer_Dialogue);
             Dialogue.transform.localEulerAngles = Vector3.zero;
             Dialogue.name = boxName;
             
@@ -1238,7 +1238,7 @@ public class UISystem
 
 			m_pobjLoadingUI.transform.parent = uiCamera.transform;
 			m_pobjLoadingUI.transform.localScale = Vector3.one;
-			m_pobjLoadingUI.transform.localPosition = new Vector3(0.0f, 0.0f, -800.0f);
+			m_pobjLoadingUI.transform.localPosition = new Vector3(0.0f, 0.0f, (float)UILayer.ZOrder.Layer_Loading);
 			m_pobjLoadingUI.transform.localEulerAngles = Vector3.zero;
 
 			if(callback != null)
