@@ -32,7 +32,7 @@ public class ThieveElement : MonoBehaviour {
         {
             sprite[i].MakePixelPerfect();
         }
-        UIPanel pane = (UIPanel)transform.GetComponent<UIPanel>();
+        UIPanel pane = transform.GetComponent<UIPanel>();
         if (pane != null)
             Destroy(pane);
     }
