@@ -86,23 +86,23 @@ public class TokenRankInterface : UILayer
                 // below and in any order.
                 ResourceSystem.LoadAsync("GUI/PlayGround/TokenRankTargetPrefab", delegate(UnityEngine.Object prefab)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
-                    gameObject.transform.parent = this.m_Grid.gameObject.transform;
-                    gameObject.name = j.ToString("000");
-                    gameObject.transform.localScale = Vector3.one;
-                    gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+                    GameObject row = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                    row.transform.parent = this.m_Grid.gameObject.transform;
+                    row.name = j.ToString("000");
+                    row.transform.localScale = Vector3.one;
+                    row.transform.localPosition = new Vector3(0f, 0f, -2f);
                     if (j < res.Data["ranks"].Count)
                     {
-                        gameObject.GetComponent<TokenRankTargetPrefab>().Init(this, res.Data["ranks"][j]);
+                        row.GetComponent<TokenRankTargetPrefab>().Init(this, res.Data["ranks"][j]);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        row.SetActive(false);
                     }
                     this.m_objRecords.Add(new TokenRankInterface.Item
                     {
                         m_n32Index = j,
-                        m_pobjGameObject = gameObject
+                        m_pobjGameObject = row
                     });
                     if (this.m_objRecords.Count == 10)
                     {
@@ -232,10 +232,10 @@ public class TokenRankInterface : UILayer
     {
         ResourceSystem.LoadAsync("GUI/PlayGround/AddTokenInterface", delegate(UnityEngine.Object prefab)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
-            gameObject.transform.parent = base.gameObject.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = new Vector3(0f, 0f, -50f);
+            GameObject window = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            window.transform.parent = base.gameObject.transform;
+            window.transform.localScale = Vector3.one;
+            window.transform.localPosition = new Vector3(0f, 0f, -50f);
         });
     }
 }
