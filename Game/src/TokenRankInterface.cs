@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -49,10 +48,10 @@ public class TokenRankInterface : UILayer
         this.m_labelCash.text = UserData.Instance.Info.Cash.ToString();
         // The screen stays in loading state until OnAckRank reports OnLoadOK on either path.
         op.startLoading = true;
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("type", "0");
-        wWWForm.AddField("suid", Singleton<PlayGroundData>.Instance.m_strSuid);
-        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", wWWForm, new Action<PlayGroundServer.Response>(this.OnAckRank));
+        WWWForm form = new WWWForm();
+        form.AddField("type", "0");
+        form.AddField("suid", Singleton<PlayGroundData>.Instance.m_strSuid);
+        PlayGroundServer.Instance.Request2("roulette.php?do=getRankList", form, this.OnAckRank);
     }
 
     private void OnAckRank(PlayGroundServer.Response res)
@@ -87,23 +86,23 @@ public class TokenRankInterface : UILayer
                 // below and in any order.
                 ResourceSystem.LoadAsync("GUI/PlayGround/TokenRankTargetPrefab", delegate(UnityEngine.Object prefab)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
-                    gameObject.transform.parent = this.m_Grid.gameObject.transform;
-                    gameObject.name = j.ToString("000");
-                    gameObject.transform.localScale = Vector3.one;
-                    gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+                    GameObject row = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                    row.transform.parent = this.m_Grid.gameObject.transform;
+                    row.name = j.ToString("000");
+                    row.transform.localScale = Vector3.one;
+                    row.transform.localPosition = new Vector3(0f, 0f, -2f);
                     if (j < res.Data["ranks"].Count)
                     {
-                        gameObject.GetComponent<TokenRankTargetPrefab>().Init(this, res.Data["ranks"][j]);
+                        row.GetComponent<TokenRankTargetPrefab>().Init(this, res.Data["ranks"][j]);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        row.SetActive(false);
                     }
                     this.m_objRecords.Add(new TokenRankInterface.Item
                     {
                         m_n32Index = j,
-                        m_pobjGameObject = gameObject
+                        m_pobjGameObject = row
                     });
                     if (this.m_objRecords.Count == 10)
                     {
@@ -132,11 +131,11 @@ public class TokenRankInterface : UILayer
         // index 3 are recycled.
         if (this.m_fLastY < this.m_objPanel.transform.localPosition.y)
         {
-            float num = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
-            int num2 = (int)(num / this.m_Grid.cellHeight);
+            float offset = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
+            int index = (int)(offset / this.m_Grid.cellHeight);
             this.m_fLastY = this.m_objPanel.transform.localPosition.y;
-            num2 -= 2;
-            while (this.m_objRecords[0].m_n32Index < num2)
+            index -= 2;
+            while (this.m_objRecords[0].m_n32Index < index)
             {
                 TokenRankInterface.Item item = this.m_objRecords[0];
                 this.m_objRecords.RemoveAt(0);
@@ -144,7 +143,7 @@ public class TokenRankInterface : UILayer
                 // by index.
                 item.m_n32Index = this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index + 1;
                 this.m_objRecords.Add(item);
-                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item.m_n32Index) * this.m_Grid.cellHeight, 0f);
+                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, -(float)item.m_n32Index * this.m_Grid.cellHeight, 0f);
                 // Indices outside the rank list hide the row instead of reading past the data.
                 if (item.m_n32Index >= this.m_JsData.Count || item.m_n32Index < 0)
                 {
@@ -159,28 +158,28 @@ public class TokenRankInterface : UILayer
         }
         else if (this.m_fLastY > this.m_objPanel.transform.localPosition.y)
         {
-            float num3 = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
-            int num4 = (int)(num3 / this.m_Grid.cellHeight);
+            float offset = this.m_objPanel.transform.localPosition.y - this.m_fOrignalY;
+            int index = (int)(offset / this.m_Grid.cellHeight);
             this.m_fLastY = this.m_objPanel.transform.localPosition.y;
-            num4 -= 2;
-            num4 += 10;
+            index -= 2;
+            index += 10;
             // Scrolling back up: the window ends ten rows after the first kept one, so rows past
             // that index move to the front with the index before the current first.
-            while (this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index > num4)
+            while (this.m_objRecords[this.m_objRecords.Count - 1].m_n32Index > index)
             {
-                TokenRankInterface.Item item2 = this.m_objRecords[this.m_objRecords.Count - 1];
+                TokenRankInterface.Item item = this.m_objRecords[this.m_objRecords.Count - 1];
                 this.m_objRecords.RemoveAt(this.m_objRecords.Count - 1);
-                item2.m_n32Index = this.m_objRecords[0].m_n32Index - 1;
-                this.m_objRecords.Insert(0, item2);
-                item2.m_pobjGameObject.transform.localPosition = new Vector3(0f, (float)(-(float)item2.m_n32Index) * this.m_Grid.cellHeight, 0f);
-                if (item2.m_n32Index >= this.m_JsData.Count || item2.m_n32Index < 0)
+                item.m_n32Index = this.m_objRecords[0].m_n32Index - 1;
+                this.m_objRecords.Insert(0, item);
+                item.m_pobjGameObject.transform.localPosition = new Vector3(0f, -(float)item.m_n32Index * this.m_Grid.cellHeight, 0f);
+                if (item.m_n32Index >= this.m_JsData.Count || item.m_n32Index < 0)
                 {
-                    item2.m_pobjGameObject.SetActive(false);
+                    item.m_pobjGameObject.SetActive(false);
                 }
                 else
                 {
-                    item2.m_pobjGameObject.SetActive(true);
-                    item2.m_pobjGameObject.GetComponent<TokenRankTargetPrefab>().Init(this, this.m_JsData[item2.m_n32Index]);
+                    item.m_pobjGameObject.SetActive(true);
+                    item.m_pobjGameObject.GetComponent<TokenRankTargetPrefab>().Init(this, this.m_JsData[item.m_n32Index]);
                 }
             }
         }
@@ -233,10 +232,10 @@ public class TokenRankInterface : UILayer
     {
         ResourceSystem.LoadAsync("GUI/PlayGround/AddTokenInterface", delegate(UnityEngine.Object prefab)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
-            gameObject.transform.parent = base.gameObject.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = new Vector3(0f, 0f, -50f);
+            GameObject window = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            window.transform.parent = base.gameObject.transform;
+            window.transform.localScale = Vector3.one;
+            window.transform.localPosition = new Vector3(0f, 0f, -50f);
         });
     }
 }
