@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>The account jobs (JOBS.md §3 J1, J2), driven from the main screen as a player would.</summary>
+/// <summary>The account jobs, driven from the main screen as a player would.</summary>
 public class JobsAccountTests
 {
     const string Box = "UIRoot/Camera/LoginMainMessagebox/";

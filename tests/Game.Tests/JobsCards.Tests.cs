@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The Cards jobs (J15-J20) driven from the main screen as a player would.</summary>
+/// <summary>The Cards jobs driven from the main screen as a player would.</summary>
 public class JobsCardsTests
 {
     const string Room = "click UIRoot/Camera/MainInterface/m_buttonStrength\nwait 1\nclick UIRoot/Camera/StrengthenMainInterface/";

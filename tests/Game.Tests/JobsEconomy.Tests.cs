@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The Economy jobs (J43-J52) driven from the main screen as a player would.</summary>
+/// <summary>The Economy jobs driven from the main screen as a player would.</summary>
 public class JobsEconomyTests
 {
     const string Main = "UIRoot/Camera/MainInterface/";

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The main screen after the boot and the game settings (J7), driven as a player would.</summary>
+/// <summary>The main screen after the boot and the game settings, driven as a player would.</summary>
 public class JobsMainTests
 {
     const string Main = "UIRoot/Camera/MainInterface/";

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The Profile jobs (J5-J14) driven from the main screen as a player would.</summary>
+/// <summary>The Profile jobs driven from the main screen as a player would.</summary>
 public class JobsProfileTests
 {
     const string Main = "UIRoot/Camera/MainInterface/";

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>PvE jobs (J21-J26) driven from the main screen as a player would.</summary>
+/// <summary>PvE jobs driven from the main screen as a player would.</summary>
 public class JobsPveTests
 {
     const string Main = "click UIRoot/Camera/MainInterface/";

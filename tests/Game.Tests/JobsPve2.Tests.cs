@@ -2,7 +2,7 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
 
-/// <summary>The event PvE jobs (J27 journey, J28 co-op maze, J29 star expedition, J30 devil trials) driven from the main screen.</summary>
+/// <summary>The event PvE jobs (journey, co-op maze, star expedition, devil trials) driven from the main screen.</summary>
 public class JobsPve2Tests
 {
     const string Main = "click UIRoot/Camera/MainInterface/";

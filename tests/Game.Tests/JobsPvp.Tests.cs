@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>The PvP jobs (J31-J36) driven from the main screen as a player would.</summary>
+/// <summary>The PvP jobs driven from the main screen as a player would.</summary>
 public class JobsPvpTests
 {
     const string Arena = "click UIRoot/Camera/MainInterface/m_buttonArena\nwait 1\n";

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Xunit;
 
-/// <summary>The social jobs (J37-J42) driven from the main screen as a player would.</summary>
+/// <summary>The social jobs driven from the main screen as a player would.</summary>
 [Collection("Players at once")]
 public class JobsSocialTests
 {

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Xunit;
 
-/// <summary>The two-player social jobs (J38 friend duel, J42 chat and blacklist) driven from the main screen.</summary>
+/// <summary>The two-player social jobs (friend duel, chat and blacklist) driven from the main screen.</summary>
 [Collection("Players at once")]
 public class JobsSocial2Tests
 {
