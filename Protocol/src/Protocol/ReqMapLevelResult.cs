@@ -22,7 +22,7 @@ namespace Protocol
 		}
 	}
 	
-#if false // second copies: 001's PBMessageModule.cs defines both classes in full
+#if false // second copies: PBMessageModule.cs defines both classes in full
 	[ProtoContract]
 	public class ReqMapLevelResult_Ack : IExtensible {
 
