@@ -87,7 +87,7 @@ namespace Player
             view.orthographic = true;
             view.orthographicSize = Screen.height / 2f;
             camera.AddComponent<UICamera>();
-            GameObject logo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/LogoScene")) as GameObject;
+            GameObject logo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/LogoScene"));
             logo.name = "LogoScene";
             logo.transform.parent = camera.transform;
         }
