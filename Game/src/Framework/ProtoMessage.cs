@@ -52,8 +52,7 @@ namespace Framework
             }
 
             Marshal.Copy(buf, startindex, nativeBuff, size);
-            object obj = Marshal.PtrToStructure(nativeBuff, type);
-            return obj;
+            return Marshal.PtrToStructure(nativeBuff, type);
         }
 
         public static object BytesToStruct(byte[] buff, Type type) { return BytesToStruct(buff, 0, type); }
