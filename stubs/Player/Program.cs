@@ -239,10 +239,6 @@ namespace Player
             return n == 0 ? t.gameObject.name : t.gameObject.name + "#" + n;
         }
 
-        /// <summary>
-        /// The open windows (active UILayer objects) and what their active widgets show; then the open
-        /// panels that are not windows (active game scripts directly under a camera, e.g. the chat panel).
-        /// </summary>
         static void Until(string text)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -257,6 +253,10 @@ namespace Player
             Out.WriteLine("not seen: " + text);
         }
 
+        /// <summary>
+        /// The open windows (active UILayer objects) and what their active widgets show; then the open
+        /// panels that are not windows (active game scripts directly under a camera, e.g. the chat panel).
+        /// </summary>
         public static void Show()
         {
             foreach (GameObject root in EngineLoop.Roots)
