@@ -130,7 +130,7 @@ public class CoopMazeResultBox : UIMessageBox
     {
         for (int i = 0; i < cardChips.Count; i++)
         {
-            GameObject card = GameObject.Instantiate(prefab);
+            GameObject card = GameObject.Instantiate(prefab) as GameObject;
             card.SetActive(true);
             card.transform.parent=grid.transform;
             card.transform.localPosition = Vector3.zero;
@@ -142,7 +142,7 @@ public class CoopMazeResultBox : UIMessageBox
 
     private void AddTrialStone(UIGrid grid,string trialStones)
     {
-        GameObject card = GameObject.Instantiate(gridAwardPass.transform.GetChild(1) .gameObject);
+        GameObject card = GameObject.Instantiate(gridAwardPass.transform.GetChild(1) .gameObject) as GameObject;
         card.SetActive(true);
         card.transform.parent = grid.transform;
         card.transform.localPosition = Vector3.zero;
@@ -153,7 +153,7 @@ public class CoopMazeResultBox : UIMessageBox
 
     void addProp(UIGrid grid, string propId, string num)
     {
-        GameObject card = GameObject.Instantiate(gridAwardPass.transform.GetChild(2).gameObject);
+        GameObject card = GameObject.Instantiate(gridAwardPass.transform.GetChild(2).gameObject) as GameObject;
         card.SetActive(true);
         card.transform.parent = grid.transform;
         card.transform.localPosition = Vector3.zero;

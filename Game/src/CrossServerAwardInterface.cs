@@ -82,7 +82,7 @@ public class CrossServerAwardInterface : UILayer
         }
         for (int i = 0; i < m_JsData.Count; ++i)
         {
-            GameObject go = Instantiate(m_objperson);
+            GameObject go = Instantiate(m_objperson) as GameObject;
             go.transform.parent = m_objGrids.transform;
             go.transform.localPosition = new Vector3(0,0,0);
             go.transform.localScale = Vector3.one;
@@ -99,7 +99,7 @@ public class CrossServerAwardInterface : UILayer
             m_JsData = res.Data["failReward"];
             for (int i = 0; i < res.Data["failReward"].Count; ++i)
             {
-                GameObject go = Instantiate(m_objperson);
+                GameObject go = Instantiate(m_objperson) as GameObject;
                 go.transform.parent = m_objGrids.transform;
                 go.transform.localPosition = new Vector3(0, 0, 0);
                 go.transform.localScale = Vector3.one;

@@ -73,7 +73,7 @@ public class CrossServerRankInterface : UILayer
 		// automatically.
 		for(int i = 0;i<10;i++)
 		{
-			GameObject obj = Instantiate(m_objCrossServerRankItem);
+			GameObject obj = Instantiate(m_objCrossServerRankItem) as GameObject;
 			obj.transform.parent = m_objGrids.transform;
 			obj.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 			obj.transform.localScale = Vector3.one;

@@ -42,7 +42,7 @@ public class CrossServerRecordsInterface : UILayer
         m_objRecords = new CrossServerRecord[res.Data["userFightRecords"].Count];
         for (int i = 0; i < res.Data["userFightRecords"].Count; i++)
         {
-            m_objRecords[i] = Instantiate(m_objRecordPrefab).GetComponent<CrossServerRecord>();
+            m_objRecords[i] = ((GameObject)Instantiate(m_objRecordPrefab)).GetComponent<CrossServerRecord>();
             m_objRecords[i].gameObject.transform.parent = m_objGrids.transform;
             m_objRecords[i].gameObject.transform.localPosition=new Vector3(0,0,0);
             m_objRecords[i].gameObject.transform.localScale = Vector3.one;

@@ -130,7 +130,7 @@ public class CrossServerShop : UILayer
 
         foreach (string key in m_dictGoods.Keys)
         {
-            GameObject store_element = Instantiate(m_GoodsElement);
+            GameObject store_element = Instantiate(m_GoodsElement) as GameObject;
             store_element.transform.parent = m_UIGrid.transform;
             store_element.transform.localPosition = Vector3.zero;
             store_element.transform.localScale = Vector3.one;

@@ -179,7 +179,7 @@ public class DungeonMain : UILayer
         m_objFloorInfo.SetActive(false);
         m_texFloor.gameObject.SetActive(false);
 
-        m_AniFloor = UnityEngine.Object.Instantiate(m_AniFloorPrefab);
+        m_AniFloor = (GameObject)UnityEngine.Object.Instantiate(m_AniFloorPrefab);
         m_AniFloor.transform.parent = m_texFloor.transform.parent;
         m_AniFloor.transform.localScale = Vector3.one;
         m_AniFloor.transform.localPosition = new Vector3(0, 0, 0);
@@ -203,7 +203,7 @@ public class DungeonMain : UILayer
         }
         m_objFloorInfo.SetActive(true);
         m_texFloor.gameObject.SetActive(true);
-        GameObject a = GameObject.Instantiate(m_objShowSweepRusultPrefab);
+        GameObject a = (GameObject)GameObject.Instantiate(m_objShowSweepRusultPrefab);
         a.transform.parent = gameObject.transform;
         a.transform.localScale = Vector3.one;
         // z of -100 draws the result popup in front of the floor view.

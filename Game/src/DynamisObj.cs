@@ -19,7 +19,7 @@ public class DynamisObj : MonoBehaviour
         Transform parent = m_objGrid != null ? m_objGrid.transform : transform;
         for (int i = 0; i < data.Count; i++)
         {
-            GameObject obj = Instantiate(m_objPrefab);
+            GameObject obj = Instantiate(m_objPrefab) as GameObject;
             obj.transform.parent = parent;
             obj.transform.localScale = Vector3.one;
             obj.SetActive(true);

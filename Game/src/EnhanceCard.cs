@@ -97,7 +97,7 @@ public class EnhanceCard : UILayer
         // children 0 to 5 and assume all six exist.
         for (int i = 0; i < 6; i++)
         {
-            GameObject pobjElement = UnityEngine.Object.Instantiate(m_preObjMaterials);
+            GameObject pobjElement = UnityEngine.Object.Instantiate(m_preObjMaterials) as GameObject;
             // Parent is set before scale and position so those apply in the grid's local space.
             pobjElement.transform.parent = m_gridItem.transform;//!!!必须先将父对象赋值
             pobjElement.transform.localScale = Vector3.one;
@@ -187,7 +187,7 @@ public class EnhanceCard : UILayer
 
         m_objBtnDetails.SetActive(true);
         #region 添加选择的卡
-        GameObject pobjElement = Instantiate(m_objCardElement);
+        GameObject pobjElement = Instantiate(m_objCardElement) as GameObject;
         m_pobjElement = pobjElement;
         pobjElement.transform.parent = m_pobjParent;
         pobjElement.transform.localPosition = new Vector3(0, 0, -100f);

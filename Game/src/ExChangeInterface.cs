@@ -95,7 +95,7 @@ public class ExChangeInterface : UILayer
         // display.
         for (int i = 0; i < 10; i++)
         {
-            GameObject obj = Instantiate(m_objRuneInfoPanelPrefab);
+            GameObject obj = Instantiate(m_objRuneInfoPanelPrefab) as GameObject;
             obj.name = i.ToString("000");
             obj.transform.parent = m_objGrids.gameObject.transform;
             obj.transform.localScale = Vector3.one;

@@ -31,7 +31,7 @@ public class ExUIMenuBtn : MonoBehaviour
         // Loads the prefab directly if the asynchronous load in Awake has not finished yet.
         if (m_ElementObj == null)
             m_ElementObj = ResourceSystem.Load("GUI/Store/RechargeGoods") as GameObject;
-        GameObject obj = Instantiate(m_ElementObj);
+        GameObject obj = (GameObject)Instantiate(m_ElementObj);
         obj.SendMessage("InitGoods", parameter, SendMessageOptions.DontRequireReceiver);
         return obj;
     }

@@ -34,7 +34,7 @@ public class ForceBattleRecordsInterface : UILayer {
 		m_objRecords = new ForceBattleRecord[ res.Data[ "userFightRecords" ].Count ];
 		for( int i=0; i<res.Data[ "userFightRecords"].Count; i ++ ) {
 			
-			m_objRecords[i] 						= Instantiate(m_objRecordPrefab).GetComponent<ForceBattleRecord>();
+			m_objRecords[i] 						= (Instantiate(m_objRecordPrefab) as GameObject).GetComponent<ForceBattleRecord>();
 			m_objRecords[i].gameObject.transform.parent 		= m_objGrids.transform;
 			m_objRecords[i].gameObject.transform.localPosition 	= new Vector3(0, 0, 0);
 			m_objRecords[i].gameObject.transform.localScale 	= Vector3.one;

@@ -59,7 +59,7 @@ public class ForceRankInterface : UILayer {
 		// range.
 		for( int i=0; i<10; i ++ ) {
 			
-			var obj			= Instantiate(m_objForceRankItem);
+			var obj			= (Instantiate(m_objForceRankItem) as GameObject);
 			obj.transform.parent 		= m_objGrids.transform;
 			obj.transform.localPosition 	= new Vector3(0, 0, 0);
 			obj.transform.localScale 	= Vector3.one;

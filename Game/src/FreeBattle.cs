@@ -50,7 +50,7 @@ public class FreeBattle : UILayer
 
         for (int i = 0; i < res.Data["Competitors"].Count; i++)
         {
-            m_objFreeRecords[i] = Instantiate(m_objFreeBattleTargetRecord);
+            m_objFreeRecords[i] = Instantiate(m_objFreeBattleTargetRecord) as GameObject;
             m_objFreeRecords[i].transform.parent = m_objGrids.transform;
             m_objFreeRecords[i].transform.localPosition = new Vector3(0, 0, 0);
             m_objFreeRecords[i].transform.localScale = Vector3.one;

@@ -78,7 +78,7 @@ public class FriendApplyInterface : UILayer
         for (int i = 0; i < m_objFriends.Length; ++i)
         {
 
-            GameObject newFriendPanel = Object.Instantiate(m_objFriendPanel);
+            GameObject newFriendPanel = Object.Instantiate(m_objFriendPanel) as GameObject;
             newFriendPanel.transform.parent = m_objGrids.transform;
             newFriendPanel.transform.localScale = Vector3.one;
             newFriendPanel.transform.localPosition = new Vector3(0.0f, 0.0f, -1.0f);

@@ -79,7 +79,7 @@ public class FriendContribution : UILayer
 		// to data.
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject _objFriendPanel = GameObject.Instantiate(m_objFriendPanel);
+			GameObject _objFriendPanel = GameObject.Instantiate(m_objFriendPanel) as GameObject;
 			_objFriendPanel.transform.parent = m_objGrids.transform;
 			_objFriendPanel.transform.localScale = Vector3.one;
 			_objFriendPanel.transform.localPosition = new Vector3(0.0f, 0.0f, -1.0f);

@@ -108,7 +108,7 @@ public class GetOpponent : UILayer
 					break;
 				}
 
-				GameObject objThieveElement = GameObject.Instantiate(m_objThieveElement);
+				GameObject objThieveElement = GameObject.Instantiate(m_objThieveElement) as GameObject;
 
 				objThieveElement.transform.parent = m_gridParent.transform;
 				objThieveElement.transform.localPosition = new Vector3(0f, 0f, -1f);

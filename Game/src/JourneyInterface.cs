@@ -64,7 +64,7 @@ public class JourneyInterface : UILayer
 
         for(int i = 0 ; i < ret.Data["journeyList"]["journeyList"].Count ; i++)
         {
-            GameObject obj = GameObject.Instantiate(m_objThieveElement);
+            GameObject obj = GameObject.Instantiate(m_objThieveElement) as GameObject;
             obj.transform.parent      = m_Thieveparent.transform;
             // A z of -1 keeps each row just in front of the grid.
             obj.transform.localPosition= new Vector3(0f,0f,-1);

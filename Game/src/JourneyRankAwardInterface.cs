@@ -89,7 +89,7 @@ public class JourneyRankAwardInterface : UILayer
         // full for scrolling.
         for(int i = 0 ; i < 10 ; i ++)
         {
-            GameObject obj = GameObject.Instantiate(m_objJourneyRankAwardItem);
+            GameObject obj = GameObject.Instantiate(m_objJourneyRankAwardItem) as GameObject;
             obj.transform.parent        = m_objGrids.transform;
             obj.transform.localPosition = new Vector3(0f,0f,0f);
             obj.transform.localScale    = Vector3.one;

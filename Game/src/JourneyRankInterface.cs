@@ -103,7 +103,7 @@ public class JourneyRankInterface : UILayer
         // their slot in the recycling order.
         for (int i = 0; i < 10; ++i)
         {
-            GameObject item				= UnityEngine.GameObject.Instantiate(m_objJourneyRankItem);
+            GameObject item				= (GameObject)UnityEngine.GameObject.Instantiate(m_objJourneyRankItem);
             item.transform.parent	    = m_objGrids.transform;
             item.transform.localPosition= new Vector3(0.0f, 0.0f, 0.0f);
             item.transform.localScale	= Vector3.one;

@@ -84,7 +84,7 @@ public class LegionListInterface : MonoBehaviour
 		for(int i = 0; i <  m_objLegions.Length; ++i)
 		{
 			//生成prefab
-			m_objLegions[i] = Instantiate(m_objLegionPanelPrefab);
+			m_objLegions[i] = Instantiate(m_objLegionPanelPrefab) as GameObject;
 
 			m_objLegions[i].name = "LegionPanel" + i;
 			//规定prefab的父子继承关系，根据类型控制管理
@@ -143,7 +143,7 @@ public class LegionListInterface : MonoBehaviour
 		}
 		
 		//重新实例化list
-		m_objLegionList = Instantiate(m_objLegionListPrefab);
+		m_objLegionList = Instantiate(m_objLegionListPrefab) as GameObject;
 		m_objLegionList.transform.parent =	m_objListAnchor.transform;
 		m_objLegionList.transform.localScale = Vector3.one;
 		
@@ -228,7 +228,7 @@ public class LegionListInterface : MonoBehaviour
         }
         
 		
-		GameObject prefab = Instantiate(m_objCreatelegionPrefab);
+		GameObject prefab = Instantiate(m_objCreatelegionPrefab) as GameObject;
 		
 		//规定prefab的父子继承关系，根据类型控制管理
 		prefab.transform.parent = gameObject.transform;
@@ -380,7 +380,7 @@ public class LegionListInterface : MonoBehaviour
 		for(int i = 0; i <  m_objLegions.Length; ++i)
 		{
 			//生成prefab
-			m_objLegions[i] = Instantiate(m_objLegionPanelPrefab);
+			m_objLegions[i] = Instantiate(m_objLegionPanelPrefab) as GameObject;
 
 			m_objLegions[i].name = "LegionPanel" + i;
 			//规定prefab的父子继承关系，根据类型控制管理

@@ -65,7 +65,7 @@ public class LegionShopInterface : MonoBehaviour
 
         for (int i = 0; i < m_objShopCards.Length; i++)
 		{
-			m_objShopCards[i] = GameObject.Instantiate(m_objShopCardPrefab);
+			m_objShopCards[i] = GameObject.Instantiate(m_objShopCardPrefab) as GameObject;
 			m_objShopCards[i].name = i.ToString("000000");
 
 			m_objShopCards[i].transform.parent = m_objGrids.transform;

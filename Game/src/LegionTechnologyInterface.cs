@@ -131,7 +131,7 @@ public class LegionTechnologyInterface : MonoBehaviour
 
 			if (res.Data["Techs"].Contains(i.ToString()))
 			{
-				m_objTechs[i] = GameObject.Instantiate(m_objTechIconPrefab);
+				m_objTechs[i] = GameObject.Instantiate(m_objTechIconPrefab) as GameObject;
 				m_objTechs[i].name = i.ToString("000000");
 
 				m_objTechs[i].transform.parent = m_objGrids.transform;
@@ -240,7 +240,7 @@ public class LegionTechnologyInterface : MonoBehaviour
 	void OnClickLegionShop()
 	{
 		// 军团商店
-		GameObject obj = GameObject.Instantiate(m_objLegionShopPrefab);
+		GameObject obj = GameObject.Instantiate(m_objLegionShopPrefab) as GameObject;
 		obj.transform.parent = gameObject.transform;
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = new Vector3(0f, 0f, -15f);
@@ -274,7 +274,7 @@ public class LegionTechnologyInterface : MonoBehaviour
 
 	private void CreateDonateResourceWindow()
 	{
-		GameObject obj = GameObject.Instantiate(m_objDonateResourceWindowPrefab);
+		GameObject obj = GameObject.Instantiate(m_objDonateResourceWindowPrefab) as GameObject;
 		obj.transform.parent = gameObject.transform;
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = new Vector3(0f, 0f, -15f);
@@ -286,7 +286,7 @@ public class LegionTechnologyInterface : MonoBehaviour
 
 	private void CreateDonateTypeWindow()
 	{
-		GameObject obj = GameObject.Instantiate(m_objDateTypeWindowPrefabe);
+		GameObject obj = GameObject.Instantiate(m_objDateTypeWindowPrefabe) as GameObject;
 		obj.transform.parent = gameObject.transform;
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = new Vector3(0f, 0f, -15f);

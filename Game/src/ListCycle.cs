@@ -101,7 +101,7 @@ public class ListCycle : MonoBehaviour
 		m_objPanel = m_objDraggablePanel.GetComponent<UIPanel>();
         for (int i = 0; i < prefabCount; i++)
         {
-            GameObject obj = Instantiate(m_objPrefab);
+            GameObject obj = (GameObject)Instantiate(m_objPrefab);
             obj.transform.parent = m_objGrids.transform;
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
