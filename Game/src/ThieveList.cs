@@ -46,17 +46,8 @@ public class ThieveList : UILayer {
             Destroy(m_Thieveparent.transform.transform.GetChild(i).gameObject);
         }
         m_Thieveparent.transform.DetachChildren();
-        if (!string.IsNullOrEmpty(m_strSelectThief))
-        {
-            bool bFound = false;
-            for (int i = 0; i < UserData.Instance.Thieves.Count; i++)
-            {
-                if (m_strSelectThief.Equals(UserData.Instance.Thieves.Get(i).ID))
-                    bFound = true;
-            }
-            if (!bFound)
-                m_strSelectThief = null;
-        }
+        if (!string.IsNullOrEmpty(m_strSelectThief) && UserData.Instance.Thieves.GetByID(m_strSelectThief) == null)
+            m_strSelectThief = null;
         for (int i = 0; i < UserData.Instance.Thieves.Count; i++)
         {
             Thief thief = UserData.Instance.Thieves.Get(i);
