@@ -78,12 +78,20 @@ public class LegionsBattle : UILayer
 				}
 			} 
 			// Regions beyond the server's list are also reset so none stays in record mode.
-			for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
+			for (int i=ListedCount(m_JsData); i<m_objMapData.Length; ++i) {
 				m_objMapData[i].SetRecordActive(false);
 			}
 		}
 	}
 	
+	/// <summary>
+	/// The number of regions in the reply's "info" list; 0 when the reply has no list.
+	/// </summary>
+	private static int ListedCount(JsonData data)
+	{
+		return data.Contains("info") && data["info"].IsArray ? data["info"].Count : 0;
+	}
+
 	public string FindMapName(string id){
 		return Singleton<MapDataBase>.Instance.GetMapData(id).Name;
 	}
@@ -111,7 +119,7 @@ public class LegionsBattle : UILayer
 		} 
 		
 		// Trailing regions that the server did not list are closed.
-		for (int i=(res.Data.Contains("info") && res.Data["info"].IsArray) ? res.Data["info"].Count : 0; i<m_objMapData.Length; ++i) {
+		for (int i=ListedCount(res.Data); i<m_objMapData.Length; ++i) {
 			m_objMapData[i].SetOpenFlag(false);
 		}
 
@@ -231,7 +239,7 @@ public class LegionsBattle : UILayer
 					m_objMapData[i].SetRecordActive(false);
 				}
 			} 
-			for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
+			for (int i=ListedCount(m_JsData); i<m_objMapData.Length; ++i) {
 				m_objMapData[i].SetRecordActive(false);
 			}
 		}
@@ -278,7 +286,7 @@ public class LegionsBattle : UILayer
 				m_objMapData[i].SetRecordActive(true);
 			}
 		} 
-		for (int i=(m_JsData.Contains("info") && m_JsData["info"].IsArray) ? m_JsData["info"].Count : 0; i<m_objMapData.Length; ++i) {
+		for (int i=ListedCount(m_JsData); i<m_objMapData.Length; ++i) {
 			m_objMapData[i].SetRecordActive(false);
 		}
 	}
