@@ -279,8 +279,8 @@ public class ArenakingArenaHall : UILayer {
     {
 		// A group with empty skill slots asks for confirmation first; only the agree result (1)
 		// opens the opponent window.
-		if (UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup) != null
-		    && UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup).HaveNullSkillNew())
+		UserCardGroup group = UserData.Instance.ArenaKingCardGroup.GetUserCardGroup(UserData.Instance.ArenaKingCardGroup.DefaultGroup);
+		if (group != null && group.HaveNullSkillNew())
 		{
 			UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Agree_Cancel_MsgBox",
 			    delegate (UIMessageBox layer) {
