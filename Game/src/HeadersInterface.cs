@@ -72,9 +72,10 @@ public class HeadersInterface : UIMessageBox
                 tf.GetChild(i).gameObject.SetActive(idx < dataCnt);
                 if (idx >= dataCnt) continue;
                 var card = m_headerData[idx].card;
-                tf.GetChild(i).GetComponent<HeaderPrefab>().Init(card, m_headerData[idx].isActive, OnSelectHeader);
-                if (tf.GetChild(i).GetComponent<HeaderPrefab>().ID == UserData.Instance.Info.Avatar)
-                    m_curHeaderObj = tf.GetChild(i).GetComponent<HeaderPrefab>();
+                var header = tf.GetChild(i).GetComponent<HeaderPrefab>();
+                header.Init(card, m_headerData[idx].isActive, OnSelectHeader);
+                if (header.ID == UserData.Instance.Info.Avatar)
+                    m_curHeaderObj = header;
             }
         });
         Show();
