@@ -59,13 +59,13 @@ public class CardElementReadOnly : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns m_n32UserCardId, which is only ever set to null here.
+	/// The card id that setCardID assigned, or null while the slot is empty.
 	/// </summary>
 	public string CardID
 	{
 		get
 		{
-			return m_n32UserCardId;
+			return m_n32Cardid;
 		}
 	}
 
