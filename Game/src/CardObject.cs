@@ -350,12 +350,9 @@ public class CardObject : MonoBehaviour {
 		Init(card, false, 0, false);
 	}
 	
-	/// <summary>
-	/// The isFragment argument is ignored. This overload always marks the card as a fragment.
-	/// </summary>
 	public void Init(CardData card, bool isFragment)
 	{
-		Init(card, false, 0, true);
+		Init(card, false, 0, isFragment);
 	}
 
 	public int addAtk = 0;
