@@ -606,8 +606,8 @@ public class CoopMazeMessageParser : ProtocolBase
             chat.channelName = "coopParty";
             chat.time = System.DateTime.Now;
             ChatServer.Instance.AddChat(chat);
-            // The chat log receives the text as it arrived, while only the copy passed on to the
-            // fight screen is filtered.
+            // The chat log's copy is filtered by Chat.content's setter; the copy passed on to the
+            // fight screen is filtered here.
             data.param2 = LanguageSystem.Instance.Sensitive.Filter(data.param2, true);
         }
 
