@@ -51,12 +51,14 @@ public class ExChangeInterface : UILayer
             strUrl = "GUI/Muse/runeInfoPanel_ru";
         }
 
-        // The prefab is used further down in this method, so the loop below needs this callback to
-        // have run before it.
         ResourceSystem.LoadAsync(strUrl, (prefab) =>
         {
             m_objRuneInfoPanelPrefab = prefab as GameObject;
         });
+        // The rows below need the prefab now: load it directly if the asynchronous load has not
+        // finished yet.
+        if (m_objRuneInfoPanelPrefab == null)
+            m_objRuneInfoPanelPrefab = ResourceSystem.Load(strUrl) as GameObject;
         
         // Rows from an earlier open are destroyed and detached so the grid is rebuilt from index
         // 0.

@@ -90,11 +90,13 @@ public class PeakArenaEditCardRune : UILayer {
         }
 
         // The prefab is only assigned when the async load completes. BeginCreate below reads it
-        // straight away, so the load must already have finished by then.
+        // straight away, so it is loaded directly if that load has not finished yet.
         ResourceSystem.LoadAsync(path, asset =>
         {
             cycle.m_objPrefab = asset as GameObject;
         });
+        if (cycle.m_objPrefab == null)
+            cycle.m_objPrefab = ResourceSystem.Load(path) as GameObject;
 
         BeginCreate();
     }
