@@ -52,12 +52,12 @@ public class UICardsRunesSet : UILayer
 
         OnGUISeeDetails(false);
 
+        m_bIsFirstIn = true;
         if (bShowCards)
             RequestUserCards();
         else
             RequestUserRunes();
 
-        m_bIsFirstIn = true;
         m_strNowGroupId = nowGroupId;
     }
 
