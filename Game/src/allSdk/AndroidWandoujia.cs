@@ -33,7 +33,7 @@ namespace allSdk
             this.desc = desc;
         }
 
-		public string type { get; private set; }
+		public string type { get { return AuthPlatform.ANDROID_WANDOUJIA.ToString(); } }
 
 		/// <summary>
 		/// Kept false, so init() returns before its native call.
