@@ -70,9 +70,11 @@ public class MainInterface : UILayer
 		m_firstPayPanel.Init(this);
 
 		// The ID ring starts hidden until the asynchronous check in CheckBindIDCard reports back.
+		// The phone ring is set first, so that CheckBindIDCard can hide both where binding is not
+		// checked.
 		m_pobjBindIDRing.SetActive(false);
-		CheckBindIDCard ();
 		CheckBindPhone();
+		CheckBindIDCard ();
         
 		m_btnAnim.ChangeRotateDirection();
 

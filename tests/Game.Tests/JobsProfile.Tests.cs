@@ -10,10 +10,13 @@ public class JobsProfileTests
     public void BindPhoneChecksTheTextedCode()
     {
         const string Box = "UIRoot/Camera/TiptopBindingPhone/";
-        string shown = JobHarness.LastShow(JobHarness.Run("click " + Main + "OnClickBindPhoneRing\nwait 1\n" +
+        string output = JobHarness.Run("click " + Main + "m_pobjBindPhoneRing\nclick " + Main + "OnClickBindPhoneRing\nwait 1\n" +
             "type " + Box + "m_objEmail 13800138000\nclick " + Box + "OnSendMessage\nwait 2\n" +
             "type " + Box + "m_objPassword 246810\nclick " + Box + "OnSureButton\nwait 2\nshow",
-            s => s.FindByName("tester").PhoneCode = "246810"));   // the code the server texts to the phone
+            s => s.FindByName("tester").PhoneCode = "246810");   // the code the server texts to the phone
+        // Binding is not checked on this platform: the phone ring is hidden with the ID ring.
+        Assert.Contains("not active: " + Main + "m_pobjBindPhoneRing", output);
+        string shown = JobHarness.LastShow(output);
         Assert.Contains("info = \"Binding complete.\"", shown);
         Assert.DoesNotContain("TiptopBindingPhone", shown);
     }
