@@ -59,11 +59,16 @@ public class BlackListInterface : UILayer
         GameServer.Instance.Request("friend.php?do=Shield", form, OnNetGetPlayerInfo);
     }
     /// <summary>
-    /// The list is rebuilt from scratch on every reply, so rows never hold entries from an earlier
-    /// fetch.
+    /// The list is rebuilt from scratch on every successful reply, so rows never hold entries from
+    /// an earlier fetch; a failed reply only ends the loading.
     /// </summary>
     private void OnNetGetPlayerInfo(GameServer.Response res)
     {
+        if (res.NetError || !res.Success)
+        {
+            UISystem.Instance.OnLoadOK(gameObject);
+            return;
+        }
         m_listblacks.Clear();
 
         for (int i = 0; i < res.Data["Friends"].Count; i++)
