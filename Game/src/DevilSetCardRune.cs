@@ -390,10 +390,10 @@ public class DevilSetCardRune : UILayer
         string strCards = string.Empty;
         // The working group is cleared before it is rebuilt from the slots. The cards are sent
         // joined by "_", for example "a_b_c", with empty slots skipped.
-        m_peakCard[m_NowGroupId].Clear();
         string[] listCard = m_UICardPlaceMain.GetEquipCards();
         if (listCard != null)
         {
+            m_peakCard[m_NowGroupId].Clear();
             for (int i = 0; i < listCard.Length; ++i)
                 if (!string.IsNullOrEmpty(listCard[i]))
                 {
@@ -413,8 +413,8 @@ public class DevilSetCardRune : UILayer
                 script.Init("ui_peakArena_pleaseConfigureCards", "dialog_sclose");
             });
 
-            // Returning here leaves the group cleared; the loading indicator is stopped above. Runes
-            // are not touched on this path.
+            // Returning here leaves the group as it was; the loading indicator is stopped above.
+            // Runes are not touched on this path.
             return;
         }
 

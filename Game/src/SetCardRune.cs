@@ -419,13 +419,12 @@ public class SetCardRune: UILayer
         UISystem.Instance.StartLoading(gameObject);
         WWWForm newform = new WWWForm();
         string strCards = string.Empty;
-        // The local group is cleared before the null check below, so a null card result leaves
-        // this group empty locally though nothing is sent.
-        m_peakCard[m_NowGroupId].Clear();
-
+        // The local group is cleared only once there are cards to rebuild it from, so a null card
+        // result leaves it as it was, and nothing is sent.
         string[] cardLd = m_UICardPlaceMain.GetEquipCards();
         if (cardLd != null)
         {
+            m_peakCard[m_NowGroupId].Clear();
             for (int i = 0; i < cardLd.Length; i++)
             {
                 if (!string.IsNullOrEmpty(cardLd[i]))
