@@ -49,10 +49,19 @@ public class UIRunePlaceMain : MonoBehaviour
         {
             if (!m_UIRunePlaceElements[i].IsLock && m_UIRunePlaceElements[i].IsEquipRune)
             {
-                // Uses Runes only; both lookups must succeed or this comparison throws.
-                UserRuneInfo info = UserData.Instance.Runes.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
-                UserRuneInfo curInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
-                if (info.RuneId == curInfo.RuneId)
+                // Runes first, CardGroup as fallback on a miss, as the slot's own lookup does. A rune
+                // that neither knows matches nothing.
+                UserRuneInfo info = null, curInfo = null;
+                if (UserData.Instance.Runes != null)
+                {
+                    info = UserData.Instance.Runes.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
+                    curInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
+                }
+                if (info == null)
+                    info = UserData.Instance.CardGroup.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
+                if (curInfo == null)
+                    curInfo = UserData.Instance.CardGroup.GetUserRuneInfo(id);
+                if (info != null && curInfo != null && info.RuneId == curInfo.RuneId)
                 {
                     UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate(UIMessageBox layer) {
                         Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
