@@ -49,18 +49,9 @@ public class UIRunePlaceMain : MonoBehaviour
         {
             if (!m_UIRunePlaceElements[i].IsLock && m_UIRunePlaceElements[i].IsEquipRune)
             {
-                // Runes first, CardGroup as fallback on a miss, as the slot's own lookup does. A rune
-                // that neither knows matches nothing.
-                UserRuneInfo info = null, curInfo = null;
-                if (UserData.Instance.Runes != null)
-                {
-                    info = UserData.Instance.Runes.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
-                    curInfo = UserData.Instance.Runes.GetUserRuneInfo(id);
-                }
-                if (info == null)
-                    info = UserData.Instance.CardGroup.GetUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
-                if (curInfo == null)
-                    curInfo = UserData.Instance.CardGroup.GetUserRuneInfo(id);
+                // A rune that neither list knows matches nothing.
+                UserRuneInfo info = FindUserRuneInfo(m_UIRunePlaceElements[i].RuneID);
+                UserRuneInfo curInfo = FindUserRuneInfo(id);
                 if (info != null && curInfo != null && info.RuneId == curInfo.RuneId)
                 {
                     UISystem.Instance.CreateMessageBox("GUI/CommonWindows/Alpha_MsgBox", delegate(UIMessageBox layer) {
@@ -82,6 +73,15 @@ public class UIRunePlaceMain : MonoBehaviour
             m_dicEquipRunes[id] = emptyID;
         }
         return hasEmpty;
+    }
+
+    /// <summary>
+    /// The player's runes first, the card groups' runes on a miss, as RuneCheckItem looks them up.
+    /// </summary>
+    static UserRuneInfo FindUserRuneInfo(string userRuneId)
+    {
+        UserRuneInfo info = UserData.Instance.Runes != null ? UserData.Instance.Runes.GetUserRuneInfo(userRuneId) : null;
+        return info != null ? info : UserData.Instance.CardGroup.GetUserRuneInfo(userRuneId);
     }
 
     /// <summary>
